@@ -1,0 +1,1441 @@
+using TelbeLia.CrossPlatform;
+using TelbeLia.Utilities;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using System.Threading;
+using System.Windows.Forms;
+
+namespace TelbeLia.Controls
+{
+	internal class RichTextConverter
+	{
+		private const string STR_SHADOW = "\\shad";
+
+		private const string STR_HYPERLINK = "{HYPERLINK";
+
+		[DllImport("user32", CharSet=CharSet.Ansi, SetLastError=true)]
+		private static extern long OpenClipboard(IntPtr hWnd);
+
+		[DllImport("user32", CharSet=CharSet.Ansi, SetLastError=true)]
+		private static extern long CloseClipboard();
+
+		[DllImport("user32", CharSet=CharSet.Ansi, SetLastError=true)]
+		private static extern long EmptyClipboard();
+
+		[DllImport("user32", CharSet=CharSet.Ansi, SetLastError=true)]
+		private static extern long SetClipboardData(uint wFormat, IntPtr hMem);
+
+		[DllImport("user32", CharSet=CharSet.Ansi, SetLastError=true)]
+		private static extern IntPtr GetClipboardData(uint wFormat);
+
+		[DllImport("user32", CharSet=CharSet.Ansi, SetLastError=true)]
+		private static extern uint EnumClipboardFormats(uint format);
+
+		public RichTextBox SelectedTextBox
+		{
+			get
+			{
+				return this.m_tester;
+			}
+		}
+
+		private object RetrieveClipboard(out string format)
+		{
+			object result;
+			try
+			{
+                object clipLock;
+                Monitor.Enter(clipLock = RichTextConverter.m_ClipLock);
+				try
+				{
+					if (Clipboard.ContainsText())
+					{
+						result = Clipboard.GetText();
+						format = DataFormats.Text;
+					}
+					else if (Clipboard.ContainsAudio())
+					{
+						result = Clipboard.GetAudioStream();
+						format = DataFormats.WaveAudio;
+					}
+					else if (Clipboard.ContainsFileDropList())
+					{
+						result = (object)Clipboard.GetFileDropList();
+						format = DataFormats.FileDrop;
+					}
+					else if (Clipboard.ContainsImage())
+					{
+						result = Clipboard.GetImage();
+						format = DataFormats.Bitmap;
+					}
+					else
+					{
+						result = null;
+						format = string.Empty;
+					}
+				}
+				finally
+				{
+					Monitor.Exit(clipLock);
+				}
+			}
+			catch (Exception)
+			{
+				format = string.Empty;
+				result = null;
+			}
+			return result;
+		}
+
+		private void SetClipboard(object data, string format)
+		{
+			try
+			{
+                object clipLock;
+                Monitor.Enter(clipLock = RichTextConverter.m_ClipLock);
+				try
+				{
+					if (data == null || format == string.Empty)
+					{
+						Clipboard.Clear();
+					}
+					else
+					{
+						Clipboard.SetData(format, data);
+					}
+				}
+				finally
+				{
+					Monitor.Exit(clipLock);
+				}
+			}
+			catch (Exception)
+			{
+			}
+		}
+
+		private void SetRtf(RichTextBox rtf, bool CopyGlobal)
+		{
+			this.m_tester.Size = rtf.Size;
+			this.m_tester.WordWrap = rtf.WordWrap;
+			this.m_tester.RightToLeft = rtf.RightToLeft;
+			this.m_tester.Font = rtf.Font;
+			this.m_OriginalSelectionStart = rtf.SelectionStart;
+			this.m_OriginalSelectionLength = rtf.SelectionLength;
+			if (rtf.TextLength == 0)
+			{
+				return;
+			}
+			if (CopyGlobal)
+			{
+				this.m_CurrentSelectionStart = 0;
+				this.m_CurrentSelectionLength = rtf.TextLength;
+			}
+			else
+			{
+				this.m_CurrentSelectionStart = this.m_OriginalSelectionStart;
+				this.m_CurrentSelectionLength = this.m_OriginalSelectionLength;
+			}
+			this.m_tester.Rtf = rtf.Rtf;
+		}
+
+		private void GetRtf(RichTextBox rtf, bool CopyGlobal)
+		{
+			if (this.m_tester.TextLength == 0)
+			{
+				return;
+			}
+			this.m_OriginalSelectionStart = rtf.SelectionStart;
+			this.m_OriginalSelectionLength = rtf.SelectionLength;
+			if (CopyGlobal)
+			{
+				this.m_CurrentSelectionStart = 0;
+				this.m_CurrentSelectionLength = rtf.TextLength;
+			}
+			else
+			{
+				this.m_CurrentSelectionStart = this.m_OriginalSelectionStart;
+				this.m_CurrentSelectionLength = this.m_OriginalSelectionLength;
+			}
+			if (CopyGlobal || (this.m_CurrentSelectionStart == 0 & this.m_CurrentSelectionLength == this.m_tester.TextLength))
+			{
+				this.m_tester.SelectAll();
+				rtf.SelectAll();
+			}
+			else
+			{
+				if (rtf.SelectionStart != this.m_OriginalSelectionStart)
+				{
+					rtf.SelectionStart = this.m_OriginalSelectionStart;
+				}
+				if (rtf.SelectionLength != this.m_OriginalSelectionLength)
+				{
+					rtf.SelectionLength = this.m_OriginalSelectionLength;
+				}
+				this.m_tester.SelectionStart = this.m_CurrentSelectionStart;
+				this.m_tester.SelectionLength = this.m_CurrentSelectionLength;
+			}
+			rtf.SelectedRtf = this.m_tester.SelectedRtf;
+			if (rtf.SelectionStart != this.m_OriginalSelectionStart | rtf.SelectionLength != this.m_OriginalSelectionLength)
+			{
+				int num = this.m_OriginalSelectionStart;
+				int num2 = this.m_OriginalSelectionLength;
+				if (num >= rtf.TextLength)
+				{
+					num = rtf.TextLength - 1;
+				}
+				if (num < 0)
+				{
+					num = 0;
+				}
+				int num3 = rtf.TextLength - num - num2;
+				if (num3 < 0)
+				{
+					num2 -= num3;
+				}
+				if (num2 < 0)
+				{
+					num2 = 0;
+				}
+				rtf.SelectionStart = num;
+				rtf.SelectionLength = num2;
+			}
+		}
+
+		private static List<object> RunSafePropertyChange(RichTextBox rtf, bool ApplyGlobal, RichTextConverter.PropertyCmd command, object param1, object param2)
+		{
+			return RichTextConverter.RunSafePropertyChange(rtf, ApplyGlobal, true, command, param1, param2);
+		}
+
+		private static List<object> RunSafePropertyChange(RichTextBox rtf, bool ApplyGlobal, bool AllowBlankChar, RichTextConverter.PropertyCmd command, object param1, object param2)
+		{
+			List<object> result;
+			if (rtf == null)
+			{
+				result = null;
+			}
+			else
+			{
+				if (AllowBlankChar && rtf.SelectionLength == 0 && rtf.SelectionFont != null && !ApplyGlobal)
+				{
+					object value = command((RichTextBox)RuntimeHelpers.GetObjectValue(rtf), RuntimeHelpers.GetObjectValue(param1), RuntimeHelpers.GetObjectValue(param2));
+					result = new List<object>(new object[]
+					{
+						RuntimeHelpers.GetObjectValue(value)
+					});
+				}
+				else
+				{
+					RichTextConverter richTextConverter = new RichTextConverter();
+					richTextConverter.SetRtf(rtf, ApplyGlobal);
+					List<object> result2 = richTextConverter.RunPropertyCommand(command, RuntimeHelpers.GetObjectValue(param1), RuntimeHelpers.GetObjectValue(param2));
+					richTextConverter.GetRtf(rtf, ApplyGlobal);
+					richTextConverter.CleanRtf();
+					result = result2;
+				}
+			}
+			return result;
+		}
+
+		private static List<object> RunSafePropertyQuerry(RichTextBox rtf, bool CheckGlobal, RichTextConverter.PropertyCmd command, object param1, object param2)
+		{
+			return RichTextConverter.RunSafePropertyQuerry(rtf, CheckGlobal, true, command, param1, param2);
+		}
+
+		private static List<object> RunSafePropertyQuerry(RichTextBox rtf, bool CheckGlobal, bool AllowBlankChar, RichTextConverter.PropertyCmd command, object param1, object param2)
+		{
+			List<object> result;
+			if (rtf == null)
+			{
+				result = new List<object>();
+			}
+			else
+			{
+				List<object> list = new List<object>();
+				if (AllowBlankChar && rtf.SelectionLength == 0 && rtf.SelectionFont != null && !CheckGlobal)
+				{
+					list.Add(command((RichTextBox)RuntimeHelpers.GetObjectValue(rtf), RuntimeHelpers.GetObjectValue(param1), RuntimeHelpers.GetObjectValue(param2)));
+					result = list;
+				}
+				else
+				{
+					RichTextConverter richTextConverter = new RichTextConverter();
+					richTextConverter.SetRtf(rtf, CheckGlobal);
+					list.AddRange(richTextConverter.RunPropertyCommand(command, RuntimeHelpers.GetObjectValue(param1), RuntimeHelpers.GetObjectValue(param2)));
+					richTextConverter.CleanRtf();
+					result = list;
+				}
+			}
+			return result;
+		}
+
+		public void CleanRtf()
+		{
+			this.m_tester.Clear();
+			try
+			{
+				this.m_tester.Dispose();
+			}
+			catch (Exception)
+			{
+			}
+			GC.Collect();
+		}
+
+		private static List<T> ConvertList<T>(List<object> original, bool KeepNullObjects, bool KeepDuplicateItems)
+		{
+			List<T> list = new List<T>();
+			int num = original.Count - 1;
+			for (int i = 0; i <= num; i++)
+			{
+				T item = default(T);
+				try
+				{
+					item = (T)original[i];
+				}
+				catch (Exception)
+				{
+					item = default(T);
+				}
+				if (item == null | original[i] == null)
+				{
+					if (KeepNullObjects)
+					{
+						list.Add(item);
+					}
+				}
+				else if (list.IndexOf(item) != -1)
+				{
+					if (KeepDuplicateItems)
+					{
+						list.Add(item);
+					}
+				}
+				else
+				{
+					list.Add(item);
+				}
+			}
+			return list;
+		}
+
+		private List<object> RunPropertyCommand(RichTextConverter.PropertyCmd command, object param1, object param2)
+		{
+			List<object> list = new List<object>();
+			int num = this.m_CurrentSelectionStart;
+			int num2 = num + this.m_CurrentSelectionLength;
+			int textLength = this.m_tester.TextLength;
+			if (num == num2)
+			{
+				if (num > 0)
+				{
+					num--;
+				}
+				else
+				{
+					num2++;
+				}
+			}
+			while (num < num2)
+			{
+				this.m_tester.SelectionStart = num;
+				this.m_tester.SelectionLength = 1;
+				list.Add(command(this.m_tester, RuntimeHelpers.GetObjectValue(param1), RuntimeHelpers.GetObjectValue(param2)));
+				if (textLength == this.m_tester.TextLength)
+				{
+					num++;
+				}
+				else
+				{
+					num2 = this.m_tester.TextLength;
+				}
+				textLength = this.m_tester.TextLength;
+			}
+			return list;
+		}
+
+		public static void FixRTFIndent(RichTextBox rtf, int indent)
+		{
+			if (RichTextConverter.NeedsToFixRTFIndent(rtf, indent))
+			{
+				RichTextConverter.RunSafePropertyChange(rtf, true, new RichTextConverter.PropertyCmd(RichTextConverter.RunFixRTFIndent), indent, null);
+			}
+		}
+
+		public static bool NeedsToFixRTFIndent(RichTextBox rtf, int indent)
+		{
+			List<bool> rTFIndentCheckList = RichTextConverter.GetRTFIndentCheckList(rtf, indent);
+			bool result;
+			if (rTFIndentCheckList.IndexOf(false) != -1)
+			{
+				result = true;
+			}
+			else
+			{
+				result = false;
+			}
+			return result;
+		}
+
+		public static void ClearUnsuportedRTF(RichTextBox rtf, SortedList<string, FontFamily> fontList, FontFamily defaultFontFamily)
+		{
+			bool checkFontFilter = defaultFontFamily != null;
+			if (RichTextConverter.NeedsToCleanUnsuportedRTF(rtf, fontList, checkFontFilter))
+			{
+				RichTextConverter.RunSafePropertyChange(rtf, true, new RichTextConverter.PropertyCmd(RichTextConverter.RunClearUnsupoertedRTF), fontList, defaultFontFamily);
+			}
+			RichTextConverter.ClearHyperLink(rtf);
+		}
+
+		private static void ClearHyperLink(RichTextBox rtf)
+		{
+			bool flag = false;
+			string text = rtf.Rtf;
+			int selectionStart = rtf.SelectionStart;
+			int selectionLength = rtf.SelectionLength;
+			checked
+			{
+				for (;;)
+				{
+					int num = text.IndexOf(RichTextConverter.STR_HYPERLINK);
+					if (num == -1)
+					{
+						break;
+					}
+					flag = true;
+					int num2 = text.IndexOf("}", num);
+					if (num2 == -1)
+					{
+						break;
+					}
+					num2 = num2 - num + 1;
+					text = text.Remove(num, num2);
+				}
+				if (flag)
+				{
+					rtf.Rtf = text;
+					rtf.SelectionStart = selectionStart;
+					rtf.SelectionLength = selectionLength;
+				}
+			}
+		}
+
+		public static bool NeedsToCleanUnsuportedRTF(RichTextBox rtf, SortedList<string, FontFamily> fontFilterList, bool checkFontFilter)
+		{
+			List<RichTextConverter.RTFType> rTFTypeList = RichTextConverter.GetRTFTypeList(rtf);
+			List<FontFamily> list = null;
+			if (checkFontFilter && fontFilterList != null && fontFilterList.Count > 0)
+			{
+				list = RichTextConverter.GetFontFamilies(rtf, true);
+			}
+			bool result;
+			if (rTFTypeList == null)
+			{
+				result = false;
+			}
+			else
+			{
+				bool flag = false;
+				checked
+				{
+					int num;
+					for (int i = 0; i < RichTextConverter.m_RTFTypeFilterList.Count; i++)
+					{
+						num = rTFTypeList.IndexOf(RichTextConverter.m_RTFTypeFilterList[i]);
+						if (num != -1)
+						{
+							flag = true;
+						}
+					}
+					if (flag)
+					{
+						result = true;
+					}
+					else
+					{
+						if (list != null)
+						{
+							for (int i = 0; i < list.Count; i++)
+							{
+								if (list[i] != null && !fontFilterList.ContainsKey(list[i].Name))
+								{
+									flag = true;
+									break;
+								}
+							}
+						}
+						result = flag;
+					}
+				}
+			}
+			return result;
+		}
+
+		public static void ApendStyle(RichTextBox rtf, FontStyle style, bool state)
+		{
+			RichTextConverter.RunSafePropertyChange(rtf, false, new RichTextConverter.PropertyCmd(RichTextConverter.RunStyleChange), style, state);
+		}
+
+		public static void AppendShadow(RichTextBox rtf, bool state)
+		{
+			RichTextConverter.RunSafePropertyChange(rtf, false, new RichTextConverter.PropertyCmd(RichTextConverter.RunShadowChange), state, null);
+		}
+
+		public static FontStyle GetStyleChange(FontStyle original, FontStyle apended, bool state)
+		{
+			FontStyle fontStyle = FontStyle.Regular;
+			IEnumerator enumerator = default(IEnumerator);
+			try
+			{
+				enumerator = Enum.GetValues(typeof(FontStyle)).GetEnumerator();
+				checked
+				{
+					while (enumerator.MoveNext())
+					{
+						FontStyle fontStyle2 = (FontStyle)RuntimeHelpers.GetObjectValue(enumerator.Current);
+						if (apended == (apended | fontStyle2))
+						{
+							if (state)
+							{
+								fontStyle |= fontStyle2;
+							}
+						}
+						else if (original == (original | fontStyle2))
+						{
+							fontStyle |= fontStyle2;
+						}
+					}
+				}
+			}
+			finally
+			{
+				if (enumerator is IDisposable)
+				{
+					(enumerator as IDisposable).Dispose();
+				}
+			}
+			return fontStyle;
+		}
+
+		public static void ApendSize(RichTextBox rtf, float size)
+		{
+			RichTextConverter.RunSafePropertyChange(rtf, false, new RichTextConverter.PropertyCmd(RichTextConverter.RunSizeChange), size, null);
+		}
+
+		public static bool AppendFontFamily(RichTextBox rtf, FontFamily family, System.Drawing.FontStyle style)
+		{
+			List<object> list = RichTextConverter.RunSafePropertyChange(rtf, false, true, new RichTextConverter.PropertyCmd(RichTextConverter.RunFontFamilyChange), family, style);
+			bool result;
+			if (list == null)
+			{
+				result = true;
+			}
+			else
+			{
+				int num = 0;
+				int num2 = 0;
+				checked
+				{
+					int num3 = list.Count - 1;
+					for (int i = 0; i <= num3; i++)
+					{
+						bool flag = true;
+						if (list[i] != null && (object)list[i].GetType() == typeof(bool) && !(bool)list[i])
+						{
+							flag = false;
+						}
+						if (flag)
+						{
+							num++;
+						}
+						else
+						{
+							num2++;
+						}
+					}
+					if (num2 > num)
+					{
+						result = false;
+					}
+					else
+					{
+						result = true;
+					}
+				}
+			}
+			return result;
+		}
+
+		public static void AppendTextColor(RichTextBox rtf, Color TextColor)
+		{
+			if (TextColor == Color.Transparent || TextColor == Color.Empty)
+			{
+				return;
+			}
+			rtf.SelectionColor = TextColor;
+		}
+
+		public static void AppendBackColor(RichTextBox rtf, Color BackColor)
+		{
+			if (BackColor == Color.Transparent || BackColor == Color.Empty)
+			{
+				int selectionStart = rtf.SelectionStart;
+				int selectionLength = rtf.SelectionLength;
+				if (rtf.SelectionLength == 0)
+				{
+					rtf.SelectionLength = 1;
+					if (rtf.SelectionStart > 0)
+					{
+						rtf.SelectionStart = checked(rtf.SelectionStart - 1);
+					}
+				}
+				rtf.SelectedRtf = rtf.SelectedRtf.Replace("\\highlight", "\\highlight999");
+				rtf.SelectionStart = selectionStart;
+				rtf.SelectionLength = selectionLength;
+				return;
+			}
+			rtf.SelectionBackColor = BackColor;
+		}
+
+		public static void SetGlobalColor(RichTextBox rtf, Color TextColor, Color BackColor)
+		{
+			RichTextConverter.RunSafePropertyChange(rtf, true, new RichTextConverter.PropertyCmd(RichTextConverter.RunColorChange), TextColor, BackColor);
+		}
+
+		public static void SetGlobalAlignment(RichTextBox rtf, HorizontalAlignment alignment)
+		{
+			RichTextConverter.RunSafePropertyChange(rtf, true, new RichTextConverter.PropertyCmd(RichTextConverter.RunAlignmentChange), alignment, null);
+			rtf.SelectionAlignment = alignment;
+		}
+
+		public static void SetGlobalProperties(RichTextBox rtf, RichTextProperties properties)
+		{
+			if (properties == null)
+			{
+				return;
+			}
+			int selectionStart = rtf.SelectionStart;
+			int selectionLength = rtf.SelectionLength;
+			rtf.SelectAll();
+			rtf.SelectionAlignment = properties.SelectionAlignment;
+			RichTextConverter.RunSafePropertyChange(rtf, true, new RichTextConverter.PropertyCmd(RichTextConverter.RunPropertiesChange), properties, null);
+			rtf.SelectionStart = selectionStart;
+			rtf.SelectionLength = selectionLength;
+		}
+
+		public static List<RichTextConverter.RTFType> GetRTFTypeList(RichTextBox rtf)
+		{
+			List<object> original = RichTextConverter.RunSafePropertyQuerry(rtf, true, new RichTextConverter.PropertyCmd(RichTextConverter.RunRTFTypeQuery), null, null);
+			return RichTextConverter.ConvertList<RichTextConverter.RTFType>(original, false, false);
+		}
+
+		public static List<bool> GetRTFIndentCheckList(RichTextBox rtf, int indent)
+		{
+			List<object> original = RichTextConverter.RunSafePropertyQuerry(rtf, true, new RichTextConverter.PropertyCmd(RichTextConverter.RunRTFIndentQuery), indent, null);
+			return RichTextConverter.ConvertList<bool>(original, false, false);
+		}
+
+		public static List<FontFamily> GetFontFamilies(RichTextBox rtf)
+		{
+			return RichTextConverter.GetFontFamilies(rtf, false);
+		}
+
+		public static List<FontFamily> GetFontFamilies(RichTextBox rtf, bool fromAllText)
+		{
+			List<object> original = RichTextConverter.RunSafePropertyQuerry(rtf, fromAllText, new RichTextConverter.PropertyCmd(RichTextConverter.RunFontFamilyQuery), null, null);
+			return RichTextConverter.ConvertList<FontFamily>(original, false, false);
+		}
+
+		public static List<float> GetFontSizes(RichTextBox rtf)
+		{
+			List<object> original = RichTextConverter.RunSafePropertyQuerry(rtf, false, new RichTextConverter.PropertyCmd(RichTextConverter.RunFontSizeQuery), null, null);
+			return RichTextConverter.ConvertList<float>(original, false, false);
+		}
+
+		internal static bool GetSelectionShadow(RichTextBoxEx rtf)
+		{
+			return rtf.SelectedRtf.IndexOf(RichTextConverter.STR_SHADOW) != -1;
+		}
+
+		public static FontStyle GetSelectionFontStyle(RichTextBox rtf)
+		{
+			List<FontStyle> fontStyles = RichTextConverter.GetFontStyles(rtf);
+			FontStyle result;
+			if (fontStyles.Count == 0)
+			{
+				result = FontStyle.Regular;
+			}
+			else
+			{
+				FontStyle fontStyle = fontStyles[0];
+				checked
+				{
+					int num = fontStyles.Count - 1;
+					for (int i = 1; i <= num; i++)
+					{
+						fontStyle = (fontStyle | fontStyles[i]) ^ fontStyle ^ fontStyles[i];
+					}
+					result = fontStyle;
+				}
+			}
+			return result;
+		}
+
+		public static List<FontStyle> GetFontStyles(RichTextBox rtf)
+        {
+			List<object> original = RichTextConverter.RunSafePropertyQuerry(rtf, false, new RichTextConverter.PropertyCmd(RichTextConverter.RunFontStyleQuery), null, null);
+			return RichTextConverter.ConvertList<FontStyle>(original, false, false);
+        }
+
+		public static Size GetRTFSize(RichTextBox rtf)
+		{
+			Size result;
+			if (rtf == null)
+			{
+				result = Size.Empty;
+			}
+			else if (rtf.TextLength == 0)
+			{
+				result = Size.Empty;
+			}
+			else
+			{
+				List<object> original = RichTextConverter.RunSafePropertyQuerry(rtf, true, new RichTextConverter.PropertyCmd(RichTextConverter.RunTextSizeQuery), null, null);
+				List<Size> list = RichTextConverter.ConvertList<Size>(original, false, false);
+                int num = 0;
+				int num2 = 0;
+				checked
+				{
+					int num3 = list.Count - 1;
+					for (int i = 0; i <= num3; i++)
+					{
+						if (list[i].Width > num)
+						{
+							num = list[i].Width;
+						}
+						if (list[i].Height > num2)
+						{
+							num2 = list[i].Height;
+						}
+					}
+				}
+				result = new Size(num,num2);
+			}
+			return result;
+		}
+
+		public static RightToLeft GetRTL(RichTextBox rtf)
+		{
+			RightToLeft result;
+			if (rtf == null)
+			{
+				result = RightToLeft.Inherit;
+			}
+			else
+			{
+				List<object> original = RichTextConverter.RunSafePropertyQuerry(rtf, false, false, new RichTextConverter.PropertyCmd(RichTextConverter.RunRTLQuery), null, null);
+				List<RightToLeft> list = RichTextConverter.ConvertList<RightToLeft>(original, false, false);
+				RightToLeft rightToLeft = RightToLeft.Inherit;
+				if (list.IndexOf(RightToLeft.No) != -1 & list.IndexOf(RightToLeft.Yes) == -1)
+				{
+					rightToLeft = RightToLeft.No;
+				}
+				else if (list.IndexOf(RightToLeft.No) == -1 & list.IndexOf(RightToLeft.Yes) != -1)
+				{
+					rightToLeft = RightToLeft.Yes;
+				}
+				result = rightToLeft;
+			}
+			return result;
+		}
+
+		public static RichTextConverter BackupRtf(RichTextBox rtf)
+		{
+			RichTextConverter richTextConverter = new RichTextConverter();
+			int selectionStart = rtf.SelectionStart;
+			int selectionLength = rtf.SelectionLength;
+			richTextConverter.SetRtf(rtf, true);
+			richTextConverter.m_tester.SelectionStart = selectionStart;
+			richTextConverter.m_tester.SelectionLength = selectionLength;
+			return richTextConverter;
+		}
+
+		public void RestoreRtf(RichTextBox rtf)
+		{
+			int selectionStart = rtf.SelectionStart;
+			int selectionLength = rtf.SelectionLength;
+			this.GetRtf(rtf, true);
+			rtf.SelectionStart = selectionStart;
+			rtf.SelectionLength = selectionLength;
+		}
+
+		public static void SetRTL(RichTextBox rtf, RightToLeft textDirection)
+		{
+			int selectionStart = rtf.SelectionStart;
+			int selectionLength = rtf.SelectionLength;
+			int lineFromCharIndex = rtf.GetLineFromCharIndex(rtf.SelectionStart);
+			int num = rtf.SelectionLength + rtf.SelectionStart;
+			if (num > rtf.TextLength)
+			{
+				num = rtf.TextLength;
+			}
+			int lineFromCharIndex2 = rtf.GetLineFromCharIndex(num);
+			List<HorizontalAlignment> list = new List<HorizontalAlignment>();
+			int num2;
+            int num3 = checked(rtf.Lines.Length - 1);
+			for (int i = 0; i <= num3; i++)
+			{
+				num2 = rtf.GetFirstCharIndexFromLine(i);
+				rtf.SelectionStart = num2;
+				list.Add(rtf.SelectionAlignment);
+			}
+			string text = rtf.Rtf;
+			if (textDirection == RightToLeft.No)
+			{
+				text = text.Replace("rtlpar", "ltrpar");
+			}
+			else
+			{
+				text = text.Replace("ltrpar", "rtlpar");
+			}
+			rtf.RightToLeft = textDirection;
+			rtf.Rtf = text;
+            int num4 = checked(list.Count - 1);
+			for (int j = 0; j <= num4; j++)
+			{
+				num2 = rtf.GetFirstCharIndexFromLine(j);
+				rtf.SelectionStart = num2;
+				if (j >= lineFromCharIndex & j <= lineFromCharIndex2)
+				{
+					if (list[j] == HorizontalAlignment.Center)
+					{
+						rtf.SelectionAlignment = HorizontalAlignment.Center;
+					}
+					else
+					{
+						rtf.SelectionAlignment = ((textDirection == RightToLeft.Yes) ? HorizontalAlignment.Right : HorizontalAlignment.Left);
+					}
+				}
+				else
+				{
+					rtf.SelectionAlignment = list[j];
+				}
+			}
+			rtf.SelectionStart = selectionStart;
+			rtf.SelectionLength = selectionLength;
+		}
+
+		private static object RunClearUnsupoertedRTF(RichTextBox rtf, object fontFilterList, object defaultFont)
+		{
+			object result;
+			if (rtf == null)
+			{
+				result = false;
+			}
+			else
+			{
+				RichTextConverter.RTFType rTFType = (RichTextConverter.RTFType)RichTextConverter.RunRTFTypeQuery(rtf, null, null);
+				int num = RichTextConverter.m_RTFTypeFilterList.IndexOf(rTFType);
+				if (num == -1)
+				{
+					if (fontFilterList != null && rtf.SelectionFont != null && defaultFont != null && ((SortedList<string, FontFamily>)fontFilterList).Count > 0)
+					{
+						bool flag = false;
+						bool flag2 = true;
+						if (rtf.Tag != null && rtf.Tag is int)
+						{
+							if ((int)rtf.Tag >= 0 && ((SortedList<string, FontFamily>)fontFilterList).Keys[(int)rtf.Tag] == rtf.SelectionFont.Name)
+							{
+								flag2 = false;
+							}
+						}
+						if (flag2)
+						{
+							rtf.Tag = ((SortedList<string, FontFamily>)fontFilterList).IndexOfKey(rtf.SelectionFont.Name);
+							if ((int)rtf.Tag < 0)
+							{
+								flag = true;
+							}
+						}
+						if (flag)
+						{
+							FontEx fontEx = FontEx.CreateFont((FontFamily)defaultFont, rtf.SelectionFont.Size, rtf.SelectionFont.Style);
+							if (fontEx != null)
+							{
+								rtf.SelectionFont = fontEx.Font;
+								result = true;
+								return result;
+							}
+							result = false;
+							return result;
+						}
+					}
+					result = false;
+				}
+				else if (rTFType == RichTextConverter.RTFType.image)
+				{
+					rtf.SelectedRtf = string.Empty;
+					result = true;
+				}
+				else if (rTFType == RichTextConverter.RTFType.spoiledText)
+				{
+					RichTextConverter.RepairSpoiledText(rtf);
+					result = true;
+				}
+				else
+				{
+					rtf.SelectedRtf = string.Empty;
+					result = true;
+				}
+			}
+			return result;
+		}
+
+		private static object RunFixRTFIndent(RichTextBox rtf, object indent, object UNUSED2)
+		{
+			if (rtf == null || indent == null)
+			{
+				return null;
+			}
+			if (rtf.SelectionIndent < (int)indent)
+			{
+				rtf.SelectionIndent = (int)indent;
+			}
+			if (rtf.SelectionRightIndent < (int)indent)
+			{
+				rtf.SelectionRightIndent = (int)indent;
+			}
+			return null;
+		}
+
+		private static bool RepairSpoiledText(RichTextBox rtf)
+		{
+			Font font = null;
+			string text = rtf.SelectedRtf;
+			checked
+			{
+				int num = text.IndexOf("fonttbl");
+				if (num != -1)
+				{
+					num = text.IndexOf('{', num);
+					if (num != -1)
+					{
+						int num2 = text.IndexOf('}', num);
+						if (num2 != -1)
+						{
+							text = text.Substring(num, num2 - num);
+							num = text.IndexOf(' ');
+							if (num != -1)
+							{
+								string text2 = text.Substring(num);
+								text2 = text2.Trim(new char[]
+								{
+									' ',
+									':',
+									';',
+									'}'
+								});
+								FontFamily fontFamily = null;
+								try
+								{
+									fontFamily = new FontFamily(text2);
+								}
+								catch (Exception)
+								{
+								}
+								if (fontFamily != null)
+								{
+									float num3 = 24f;
+									num = rtf.SelectedRtf.IndexOf("fs");
+									if (num != -1)
+									{
+										num2 = rtf.SelectedRtf.IndexOf('\\', num);
+										if (num2 != -1)
+										{
+											string expression = rtf.SelectedRtf.Substring(num, num2 - num);
+											expression = expression.Trim(new char[]
+											{
+												'f',
+												's',
+												' ',
+												'\\'
+											});
+											if (!OsUtils.TryParse(expression, out num3))
+											{
+												num3 = 24f;
+											}
+										}
+									}
+									if (num3 <= 0f)
+									{
+										num3 = 24f;
+									}
+									num3 /= 2f;
+									FontStyle fontStyle = FontStyle.Regular;
+									FontStyle fontStyle2 = FontStyle.Regular;
+									if (rtf.SelectedRtf.IndexOf("\\b\\") != -1)
+									{
+										fontStyle = FontStyle.Bold;
+									}
+									if (rtf.SelectedRtf.IndexOf("\\i\\") != -1)
+									{
+										fontStyle ^= FontStyle.Italic;
+									}
+									if (rtf.SelectedRtf.IndexOf("\\ul\\") != -1)
+									{
+										fontStyle2 ^= FontStyle.Underline;
+									}
+									FontEx fontEx = FontEx.CreateFont(fontFamily, num3, fontStyle, fontStyle2);
+									if (fontEx != null)
+									{
+										font = fontEx.Font;
+									}
+								}
+							}
+						}
+					}
+				}
+				if (font != null)
+				{
+					rtf.SelectionFont = font;
+					return true;
+				}
+				return false;
+			}
+		}
+
+		private static object RunShadowChange(RichTextBox rtf, object state, object UNUSED)
+		{
+			string text = rtf.SelectedRtf;
+			int selectionStart = rtf.SelectionStart;
+			int selectionLength = rtf.SelectionLength;
+			object result;
+			if (string.IsNullOrEmpty(text))
+			{
+				result = null;
+			}
+			else if (state == null)
+			{
+				result = null;
+			}
+			else
+			{
+				checked
+				{
+					if (!(bool)state)
+					{
+						text = text.Replace(RichTextConverter.STR_SHADOW, string.Empty);
+					}
+					else
+					{
+						RichTextConverter.RunShadowChange(rtf, false, null);
+						text = rtf.SelectedRtf;
+						int num = text.LastIndexOf("\\highlight");
+						if (num > -1)
+						{
+							num += 10;
+							num = text.IndexOf('\\', num);
+						}
+						if (num == -1)
+						{
+							num = text.LastIndexOf("\\pard\\");
+							if (num == -1)
+							{
+								num = text.LastIndexOf("\\fs");
+								if (num == -1)
+								{
+									result = null;
+									return result;
+								}
+							}
+						}
+						text = text.Insert(num, RichTextConverter.STR_SHADOW);
+					}
+					rtf.SelectedRtf = text;
+					rtf.SelectionStart = selectionStart;
+					rtf.SelectionLength = selectionLength;
+					result = null;
+				}
+			}
+			return result;
+		}
+
+		private static object RunStyleChange(RichTextBox rtf, object style, object state)
+		{
+			if (rtf.SelectionFont != null)
+			{
+				FontEx fontEx = FontEx.CreateFont(rtf.SelectionFont.FontFamily, rtf.SelectionFont.Size, RichTextConverter.GetStyleChange(rtf.SelectionFont.Style, (FontStyle)RuntimeHelpers.GetObjectValue(style), (bool)state));
+				if (fontEx != null)
+				{
+					rtf.SelectionFont = fontEx.Font;
+				}
+			}
+			return null;
+		}
+
+		private static object RunSizeChange(RichTextBox rtf, object size, object UNUSED)
+		{
+			object result;
+			if ((float)size < 0f)
+			{
+				result = null;
+			}
+			else
+			{
+				if (rtf.SelectionFont != null)
+				{
+					rtf.SelectionFont = new Font(rtf.SelectionFont.FontFamily, (float)size, rtf.SelectionFont.Style);
+				}
+				result = null;
+			}
+			return result;
+		}
+
+		private static object RunFontFamilyChange(RichTextBox rtf, object family, object style)
+		{
+			object result;
+			if (family == null)
+			{
+				result = false;
+			}
+			else
+			{
+				bool flag = false;
+				if (rtf.SelectionFont != null)
+				{
+					FontStyle style2 = rtf.SelectionFont.Style;
+					if (style != null)
+					{
+						style2 = (FontStyle)RuntimeHelpers.GetObjectValue(style);
+					}
+					FontEx fontEx = FontEx.CreateFont((FontFamily)family, rtf.SelectionFont.Size, style2);
+					if (fontEx != null)
+					{
+						if (rtf.TextLength == 0)
+						{
+							rtf.Font = fontEx.Font;
+							rtf.SelectionFont = fontEx.Font;
+							flag = true;
+						}
+						else
+						{
+							Font selectionFont = rtf.SelectionFont;
+							rtf.SelectionFont = fontEx.Font;
+							if (rtf.SelectionFont != null && rtf.SelectionFont.FontFamily != null && rtf.SelectionFont.FontFamily.Name == ((FontFamily)family).Name)
+							{
+								flag = true;
+							}
+							if (!flag)
+							{
+								rtf.SelectionFont = selectionFont;
+							}
+						}
+					}
+					else
+					{
+						flag = false;
+					}
+				}
+				result = flag;
+			}
+			return result;
+		}
+
+		private static object RunRTFTypeQuery(RichTextBox rtf, object UNUSED1, object UNUSED2)
+		{
+			object result;
+			if (rtf.SelectionType == RichTextBoxSelectionTypes.Empty)
+			{
+				result = RichTextConverter.RTFType.none;
+			}
+			else if (EnumEx.IsInside(rtf.SelectionType, RichTextBoxSelectionTypes.Text))
+			{
+				if (rtf.SelectionFont == null)
+				{
+					result = RichTextConverter.RTFType.spoiledText;
+				}
+				else
+				{
+					result = RichTextConverter.RTFType.text;
+				}
+			}
+			else
+			{
+				RichTextConverter.RTFType rtftype = RichTextConverter.RTFType.unknown;
+				checked
+				{
+					if (rtf.SelectedRtf.IndexOf("\\cell") != -1)
+					{
+						rtftype = RichTextConverter.RTFType.cell;
+					}
+					else if (rtf.SelectedRtf.IndexOf("{\\pict") != -1)
+					{
+						rtftype = RichTextConverter.RTFType.image;
+					}
+					result = rtftype;
+				}
+			}
+			return result;
+		}
+
+		private static object RunRTFIndentQuery(RichTextBox rtf, object indent, object UNUSED2)
+		{
+			object result;
+			if (rtf == null || indent == null)
+			{
+				result = true;
+			}
+			else
+			{
+				if (rtf.SelectionIndent < (int)indent || rtf.SelectionRightIndent < (int)indent)
+				{
+					if (!EnumEx.IsInside(rtf.SelectionType, RichTextBoxSelectionTypes.MultiChar))
+					{
+						result = false;
+						return result;
+					}
+				}
+				result = true;
+			}
+			return result;
+		}
+
+		private static object RunFontFamilyQuery(RichTextBox rtf, object UNUSED1, object UNUSED2)
+		{
+			object result;
+			if (rtf == null)
+			{
+				result = null;
+			}
+			else if (rtf.SelectionFont == null)
+			{
+				result = null;
+			}
+			else
+			{
+				result = rtf.SelectionFont.FontFamily;
+			}
+			return result;
+		}
+
+		private static object RunFontSizeQuery(RichTextBox rtf, object UNUSED1, object UNUSED2)
+		{
+			object result;
+			if (rtf == null)
+			{
+				result = null;
+			}
+			else if (rtf.SelectionFont == null)
+			{
+				result = null;
+			}
+			else
+			{
+				result = rtf.SelectionFont.Size;
+			}
+			return result;
+		}
+
+		private static object RunFontStyleQuery(RichTextBox rtf, object UNUSED1, object UNUSED2)
+		{
+			object result;
+			if (rtf == null)
+			{
+				result = null;
+			}
+			else if (rtf.SelectionFont == null)
+			{
+				result = null;
+			}
+			else
+			{
+				result = rtf.SelectionFont.Style;
+			}
+			return result;
+		}
+
+		private static object RunRTLQuery(RichTextBox rtf, object UNUSED1, object UNUSED2)
+		{
+			RightToLeft rightToLeft = RightToLeft.Inherit;
+			string text = rtf.SelectedRtf;
+			checked
+			{
+				if (text.Length == 0 && rtf.SelectionLength == 0 && rtf.TextLength == 0)
+				{
+					text = rtf.Rtf;
+				}
+				if (text.IndexOf("ltrpar") != -1)
+				{
+					rightToLeft = RightToLeft.No;
+				}
+				else if (text.IndexOf("rtlpar") != -1)
+				{
+					rightToLeft = RightToLeft.Yes;
+				}
+				return rightToLeft;
+			}
+		}
+
+		private static object RunTextSizeQuery(RichTextBox rtf, object UNUSED1, object UNUSED2)
+		{
+			int num = 0;
+			int num2 = 0;
+			checked
+			{
+				int selectionStart = rtf.SelectionStart;
+				List<Point> list = new List<Point>();
+				list.Add(rtf.GetPositionFromCharIndex(selectionStart));
+				rtf.SelectionStart = selectionStart + 1;
+				rtf.SelectionLength = 0;
+				rtf.SelectedText = "X";
+				list.Add(rtf.GetPositionFromCharIndex(selectionStart + 1));
+				rtf.SelectionStart = selectionStart + 1;
+				rtf.SelectionLength = 1;
+				rtf.SelectedText = string.Empty;
+				rtf.SelectionStart = selectionStart;
+				rtf.SelectionLength = 1;
+				int num3 = selectionStart - 1;
+				if (num3 < 0)
+				{
+					num3 = 0;
+				}
+				rtf.SelectionStart = num3;
+				rtf.SelectionLength = 0;
+				rtf.SelectedText = "X";
+				list.Add(rtf.GetPositionFromCharIndex(selectionStart + 1));
+				rtf.SelectionStart = num3;
+				rtf.SelectionLength = 1;
+				rtf.SelectedText = string.Empty;
+				rtf.SelectionStart = selectionStart;
+				rtf.SelectionLength = 1;
+				if (rtf.SelectionStart == rtf.TextLength - 1)
+				{
+					int textLength = rtf.TextLength;
+					rtf.SelectionStart = rtf.TextLength;
+					rtf.SelectionLength = 0;
+					rtf.SelectedText = "\nX";
+					list.Add(rtf.GetPositionFromCharIndex(rtf.TextLength - 1));
+					rtf.SelectionStart = textLength;
+					rtf.SelectionLength = rtf.TextLength - textLength;
+					rtf.SelectedText = string.Empty;
+				}
+				int count = list.Count;
+				int i = 0;
+				while (i < count)
+				{
+					if (list[i].X > num)
+					{
+						num = list[i].X;
+					}
+					if (list[i].Y > num2)
+					{
+						num2 = list[i].Y;
+					}
+					i++;
+				}
+				return new Size(num, num2);
+			}
+		}
+
+		private static object RunColorChange(RichTextBox rtf, object textColor, object backColor)
+		{
+			if (rtf == null)
+			{
+				return null;
+			}
+			if (textColor != null && (object)textColor.GetType() == typeof(Color) && (Color)RuntimeHelpers.GetObjectValue(textColor) != Color.Empty)
+			{
+				rtf.SelectionColor = (Color)textColor;
+			}
+			if (backColor != null && (object)backColor.GetType() == typeof(Color) && (Color)RuntimeHelpers.GetObjectValue(backColor) != Color.Empty)
+			{
+				RichTextConverter.AppendBackColor(rtf, (Color)RuntimeHelpers.GetObjectValue(backColor));
+			}
+			return null;
+		}
+
+		private static object RunAlignmentChange(RichTextBox rtf, object alignment, object UNUSED2)
+		{
+			object result;
+			if (alignment == null)
+			{
+				result = null;
+			}
+			else if ((object)alignment.GetType() != typeof(HorizontalAlignment))
+			{
+				result = null;
+			}
+			else
+			{
+				rtf.SelectionAlignment = (HorizontalAlignment)RuntimeHelpers.GetObjectValue(alignment);
+				result = null;
+			}
+			return result;
+		}
+
+		private static object RunPropertiesChange(RichTextBox rtf, object properties, object UNUSED2)
+		{
+			object result;
+			if (properties == null)
+			{
+				result = null;
+			}
+			else if ((object)properties.GetType() != typeof(RichTextProperties))
+			{
+				result = null;
+			}
+			else
+			{
+				RichTextProperties richTextProperties = (RichTextProperties)RuntimeHelpers.GetObjectValue(properties);
+				RichTextConverter.RunAlignmentChange(rtf, richTextProperties.SelectionAlignment, null);
+				RichTextConverter.RunColorChange(rtf, richTextProperties.SelectionColor, richTextProperties.SelectionBackColor);
+				result = null;
+			}
+			return result;
+		}
+
+		private RichTextConverter()
+		{
+		}
+
+		private int m_OriginalSelectionStart = 0;
+
+		private int m_OriginalSelectionLength = 0;
+
+		private int m_CurrentSelectionStart = 0;
+
+		private int m_CurrentSelectionLength = 0;
+
+		private MemoryStream m_MemoryBuffer = new MemoryStream();
+
+		private RichTextBox m_tester = new RichTextBox();
+
+		private static List<RichTextConverter.RTFType> m_RTFTypeFilterList = new List<RichTextConverter.RTFType>(new RichTextConverter.RTFType[]
+		{
+			RichTextConverter.RTFType.image,
+			RichTextConverter.RTFType.hyperlink,
+			RichTextConverter.RTFType.unknown,
+			RichTextConverter.RTFType.spoiledText
+		});
+
+		private static object m_ClipLock = new object();
+
+		public enum RTFType
+		{
+			none,
+			text,
+			spoiledText,
+			image,
+			hyperlink,
+			cell,
+			unknown
+		}
+
+		private delegate object PropertyCmd(RichTextBox rtf, object param1, object param2);
+	}
+}

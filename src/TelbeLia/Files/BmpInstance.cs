@@ -1,0 +1,140 @@
+using System;
+using System.Drawing;
+using System.Collections.Specialized;
+using TelbeLia.Utilities;
+using TelbeLia.Objects;
+
+
+namespace TelbeLia.Files
+{
+    /// <summary>
+    /// Summary description for BmpInstance.
+    /// </summary>
+    public class BmpInstance : TmplFileElement
+    {
+        #region "Variables"
+
+        protected string m_path = string.Empty;
+        protected Image m_image = null;
+
+        protected bool m_transparent = false;
+        protected Color m_transparentColor = Color.White;
+
+        protected StringCollection m_actions = new StringCollection();
+
+        public enum SizeTypes
+        {
+            Free,
+            StretchW,
+            StretchH,
+            StretchBoth
+        }
+
+        #endregion
+
+
+        #region "public properties"
+
+        public StringCollection Actions {
+            get { return this.m_actions; }
+        }
+
+        public bool Transparent {
+            get { return this.m_transparent; }
+            set {
+                this.m_transparent = value;
+            }
+        }
+
+        public Color TransparentColor {
+            get { return this.m_transparentColor; }
+            set {
+                this.m_transparentColor = value;
+            }
+        }
+
+        public string Path {
+            get { return this.m_path; }
+            set {
+                this.m_path = value;
+            }
+        }
+
+        public Image Image {
+            get { return this.m_image; }
+            set {
+                this.m_image = value;
+            }
+        }
+
+        #endregion
+        #region "constructor"
+
+        public BmpInstance()
+            : base() {
+            this.Type = ElTypes.Bmp;
+            this.m_backColor = Color.Empty;
+        }
+
+        #endregion
+        public override string GetDescription() {
+            return System.IO.Path.GetFileName(this.m_path);
+        }
+
+        public override void Copy(TmplFileElement el) {
+            base.Copy(el);
+            if (el is BmpInstance) {
+                BmpInstance obj = (BmpInstance)el;
+                this.m_path = obj.m_path;
+                this.m_transparent = obj.m_transparent;
+                this.m_transparentColor = obj.m_transparentColor;
+                this.m_image = obj.m_image == null?null:(Image)obj.m_image.Clone();
+                this.m_backColor = obj.m_backColor;
+                this.Actions.Clear();
+                if (obj.Actions.Count > 0) {
+                    string[] actions = new string[obj.Actions.Count];
+                    obj.Actions.CopyTo(actions, 0);
+                    this.Actions.AddRange(actions);
+                }
+            }
+        }
+
+        public override TmplFileElement Clone() {
+            BmpInstance el = new BmpInstance();
+            el.Copy(this);
+            return el;
+        }
+
+
+        public override bool CompareTo(object obj) {
+            // same object
+            bool ret = object.Equals(obj, this);
+            if (ret == false) {
+                ret = base.CompareTo(obj);
+                if (ret) {
+                    ret = (obj is BmpInstance);
+                    if (ret) {
+                        BmpInstance obj2 = (BmpInstance)obj;
+                        ret = string.Compare(System.IO.Path.GetFileName(this.m_path), System.IO.Path.GetFileName(obj2.m_path), true, System.Globalization.CultureInfo.InvariantCulture) == 0;
+                        if (ret) ret = (this.m_opacity == 100) || TmplFileElement.IsSameColor(this.m_backColor, obj2.m_backColor);
+                        if (ret) ret = (this.m_transparent == obj2.m_transparent);
+                        if (ret) {
+                            ret = this.m_transparent?TmplFileElement.IsSameColor(this.m_transparentColor, obj2.m_transparentColor):true;
+                            if (ret) {
+                                ret = (this.m_actions.Count == obj2.m_actions.Count);
+                                if (ret) {
+                                    for (int i = 0; i < this.m_actions.Count; i++) {
+                                        ret = string.Compare(this.m_actions[i], obj2.m_actions[i], true, System.Globalization.CultureInfo.InvariantCulture) == 0;
+                                        if (!ret)
+                                            break;
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+            return ret;
+        }
+    }
+}

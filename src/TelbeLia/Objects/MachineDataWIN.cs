@@ -1,0 +1,68 @@
+/*
+ * Printer settings for a Windows printer: MachineData plus a printer name, with DriverType set to
+ * WIN by Clean. Copy and CloneConcreteMachine carry the printer name along with the base part.
+ */
+using TelbeLia.Forms;
+
+namespace TelbeLia.Objects
+{
+	public class MachineDataWIN : MachineData
+	{
+		protected string m_printerName;
+
+		public MachineDataWIN()
+		{
+			Clean();
+		}
+
+		public MachineDataWIN(MachineData source) 
+		{
+			Clean();
+			base.Copy(source);
+		}
+
+		public MachineDataWIN(MachineDataWIN source) 
+		{
+			Copy(source);
+		}
+
+		public override void Clean()
+		{
+			base.Clean();
+			m_printerName = ""; 
+			DriverType = MachineDrivers.WIN;
+		}
+		public void Copy(MachineDataWIN source) 
+		{
+			PrinterName = source.PrinterName;
+			DriverType  = source.DriverType;
+			base.Copy(source);
+		}
+
+		public string PrinterName
+		{ 
+			get {return m_printerName;}
+			set {m_printerName = value;}
+		}
+
+		public override void Copy(MachineData source)
+		{
+			try 
+			{
+				// A source of another type makes this cast throw; the empty catch then leaves this
+				// object unchanged.
+				MachineDataWIN fdata = (MachineDataWIN)source;
+				m_printerName = fdata.m_printerName;
+				base.Copy(source);
+			}
+			catch {}
+		}
+
+		public override MachineData CloneConcreteMachine()
+		{
+			MachineDataWIN clone = new MachineDataWIN();
+			clone.Copy(this);
+			return clone;
+		}
+	}
+}

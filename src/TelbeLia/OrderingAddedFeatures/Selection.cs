@@ -1,0 +1,37 @@
+/*
+ * Defines the single-or-multiple selection mode for the ordering features namespace.
+ */
+using System;
+using System.Windows.Forms;
+using System.Drawing.Imaging;
+using TelbeLia.Logics;
+using TelbeLia.Prints;
+using TelbeLia.Files;
+using TelbeLia.Objects;
+using TelbeLia.Graphics;
+using TelbeLia.Printgate;
+using TelbeLia.Jobs;
+using TelbeLia.Remote;
+using TelbeLia.Transfer;
+using TelbeLia.Calculations;
+using TelbeLia.Packages;
+using TelbeLia.Shipment;
+using TelbeLia.Coupons;
+using TelbeLia.Dialogs;
+using TelbeLia.Storage;
+using TelbeLia.Sound;
+using TelbeLia.CD;
+
+
+namespace TelbeLia.OrderingAddedFeatures
+{
+    /// <summary>
+    /// This is a different type from FinishingLogics.Selection despite having the same members.
+    /// Where both namespaces are imported, the bare name is ambiguous and must be qualified.
+    /// </summary>
+    public enum Selection
+    {
+        Single,
+        Multiple
+    }
+}

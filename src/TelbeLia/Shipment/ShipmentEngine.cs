@@ -1,0 +1,3 @@
+namespace TelbeLia.Shipment
+{
+} // namespace TelbeLia.Shipment

@@ -1,0 +1,8 @@
+namespace UI_Customisation
+{
+    internal partial class ConfigPanel : System.Windows.Forms.UserControl
+    {
+        
+        
+    }
+}

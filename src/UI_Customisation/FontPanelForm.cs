@@ -1,0 +1,11 @@
+using System.Windows.Forms;
+
+namespace UI_Customisation
+{
+    class FontPanelForm : Form
+    {
+        public FontPanelForm()
+        {
+        }
+    }
+}
