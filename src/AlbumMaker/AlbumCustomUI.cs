@@ -5,17 +5,13 @@ using System.Windows.Forms;
 using TelbeLia;
 using TelbeLia.Objects;
 using TelbeLia.Files;
-using TelbeLia.Configuration;
-using TelbeLia.Configuration.WinForms;
 using TelbeLia.Controls;
-using TelbeLia.Utilities.ApplicationTexts;
+using static TelbeLia.Utilities.ApplicationTexts;
 using TelbeLia.Utilities;
 
 using System.Drawing.Printing;
 
 using CrossPlatform;
-using CrossPlatform.Interfaces;
-using CrossPlatform.LangLib;
 
 namespace AlbumMaker
 {

@@ -5,9 +5,7 @@
  */
 using System.Xml.Serialization;
 using System.Windows.Forms;
-using TelbeLia.Generals;
 using TelbeLia.Files;
-using TelbeLia.GlobalConstants;
 
 namespace AlbumMaker
 {

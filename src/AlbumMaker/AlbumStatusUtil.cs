@@ -2,7 +2,6 @@ using System;
 
 using TelbeLia.Objects;
 using TelbeLia.Database;
-using TelbeLia.Localization;
 
 namespace AlbumMaker
 {

@@ -7,7 +7,6 @@ using System.IO;
 
 using TelbeLia.Files;
 using TelbeLia.Utilities;
-using TelbeLia.Parameters;
 using TelbeLia.Objects;
 
 namespace AlbumMaker

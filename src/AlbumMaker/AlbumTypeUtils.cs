@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Collections;
-using TelbeLia.TranslationSupport;
 using TelbeLia.Utilities;
-using TelbeLia.Utilities.ApplicationTexts;
+using static TelbeLia.Utilities.ApplicationTexts;
 using TelbeLia.Objects.TemplateSetData;
 using TelbeLia.Files;
-using TelbeLia.Filters;
 using TelbeLia.Objects;
 using AlbumMaker.Utils;
 using System.IO;

@@ -9,8 +9,7 @@ using System.Drawing;
 using System.Globalization;
 
 using TelbeLia.Utilities;
-using TelbeLia.Tracing;
-using TelbeLia.Utilities.ApplicationTexts;
+using static TelbeLia.Utilities.ApplicationTexts;
 
 namespace AlbumMaker
 {

@@ -17,7 +17,7 @@ using System.Windows.Forms;
 using AlbumMaker.Utils;
 using TelbeLia.Database;
 using TelbeLia.Utilities;
-using TelbeLia.Utilities.ApplicationTexts;
+using static TelbeLia.Utilities.ApplicationTexts;
 
 namespace AlbumMaker
 {

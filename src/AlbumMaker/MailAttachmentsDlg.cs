@@ -12,7 +12,7 @@ using System.Windows.Forms;
 using System.IO;
 
 using TelbeLia.Utilities;
-using TelbeLia.Utilities.ApplicationTexts;
+using static TelbeLia.Utilities.ApplicationTexts;
 
 namespace AlbumMaker
 {

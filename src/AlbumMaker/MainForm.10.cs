@@ -17,9 +17,7 @@ using System.Security.AccessControl;
 using System.Windows.Forms;
 
 using CrossPlatform;
-using CrossPlatformUI;
 using TelbeLia;
-using TelbeLia.Backgrounds;
 using TelbeLia.Controls;
 using TelbeLia.Dialogs;
 using TelbeLia.Files;

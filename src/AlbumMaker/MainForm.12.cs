@@ -19,22 +19,13 @@ using TelbeLia;
 using TelbeLia.Controls;
 using TelbeLia.Utilities;
 using TelbeLia.Objects;
-using TelbeLia.Objects.CommonUtils;
-using TelbeLia.Tools.Clipart;
 using TelbeLia.Files;
-using TelbeLia.Tools;
-using TelbeLia.Tools.Mouse;
-using TelbeLia.Utilities.ApplicationTexts;
-using TelbeLia.Utilities.Win32Api;
-using TL.ClipArt;
-using TelbeLia.Tools.Element;
+using static TelbeLia.Utilities.ApplicationTexts;
+using static TelbeLia.Utilities.Win32Api;
 using AlbumMaker.Utils;
 
-using ELab.Utils;
 using System.Drawing.Imaging;
 using System.Web.Services.Protocols;
-using TelbeLia.Tools.Repository;
-using ELab.CommunicationObjects;
 using System.Web.Services;
 
 namespace AlbumMaker

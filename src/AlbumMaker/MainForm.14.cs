@@ -16,32 +16,14 @@ using System.Drawing.Drawing2D;
 using System.IO;
 using System.Windows.Forms;
 
-using AlbumMaker.AdobeXmpSdk;
 using AlbumMaker.Dialogs;
-using AlbumMaker.DuplicateFinder;
-using AlbumMaker.LayOutAdd;
 using AlbumMaker.Utils;
-using AlbumMaker.Utils.ApplicationTests;
-using AlbumMaker.Utils.ContentSupportClasses;
-using AlbumMaker.Utils.Digi;
-using AlbumMaker.Utils.TransOptimizer;
-using AlbumMaker.Utils.TreeAutoFill;
 using CrossPlatform;
 using TelbeLia;
 using TelbeLia.Database;
 using TelbeLia.Files;
-using TelbeLia.Files.AlbumOrders;
-using TelbeLia.Files.AlbumTemplates;
-using TelbeLia.Files.Layouts;
-using TelbeLia.Files.Paths;
-using TelbeLia.Files.Skins;
-using TelbeLia.GeoTagging;
 using TelbeLia.Objects;
-using TelbeLia.Objects.SpecialIssues;
 using TelbeLia.Utilities;
-using TelbeLia.Utilities.OrderUtilities;
-using TelbeLia.WebServices.Interface;
-using TelbeLia.WebServices.InterfaceHelper;
 
 namespace AlbumMaker
 {

@@ -18,16 +18,10 @@ using Microsoft.Win32;
 using TelbeLia.Objects;
 using TelbeLia.Files;
 using TelbeLia.Controls;
-using TelbeLia.Publishing;
 using TelbeLia.Utilities;
-using TelbeLia.Orders;
-using TelbeLia.Torvora;
 using System.Drawing.Imaging;
 
 using TelbeLia;
-using TelbeLia.Localization;
-using TelbeLia.Tasks;
-using TelbeLia.Tasks.Notifications;
 using AlbumMaker.Utils;
 using AlbumMaker.Controls;
 using AlbumMaker.Dialogs;

@@ -22,18 +22,11 @@ using System.Collections.Specialized;
 using System.Collections.Generic;
 using System.Drawing.Drawing2D;
 
-using Simitar;
-using Simitar.Data;
-using Simitar.IO;
-using Simitar.Security;
-using Simitar.Drawing;
 using AlbumMaker.Utils;
 
 using TelbeLia;
 using TelbeLia.Files;
-using TelbeLia.Edit;
 using TelbeLia.Dialogs;
-using TelbeLia.Dialogs.Photobooks;
 using TelbeLia.Utilities;
 using TelbeLia.Controls;
 using Path = System.IO.Path;
@@ -43,12 +36,8 @@ using Image = System.Drawing.Image;
 using CrossPlatform;
 using AlbumMaker.Dialogs;
 
-using Instrumentation;
 using BarcodeLib;
 
-using AMTools.Workflow;
-using ObdeVan.Builders;
-using AlbumMakerWorkFlow.Tools;
 
 namespace AlbumMaker
 {

@@ -10,20 +10,13 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.ComponentModel;
 using System.Windows.Forms;
-using ChilkatDotNet2;
 using edtFTPnet;
 using System.Web.Script.Serialization;
 using System.Collections.Generic;
 
 using TelbeLia;
-using TelbeLia.Properties;
-using TelbeLia.Buttons;
-using TelbeLia.Rotation;
 using TelbeLia.Controls;
-using TelbeLia.Scripting;
-using AlbumMaker.Order;
 using AlbumMaker.Controls;
-using AlbumMaker.Language;
 
 
 

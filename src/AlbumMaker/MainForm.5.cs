@@ -20,10 +20,7 @@ using TelbeLia.Utilities;
 using TelbeLia.Objects;
 using co=TelbeLia.Controls;
 using TelbeLia.Files;
-using TelbeLia.XPSUtils;
-using TelbeLia.BuilderUtils;
 using TelbeLia.Controls;
-using TelbeLia.Builder;
 using System.Drawing.Printing;
 using AlbumMaker.Utils;
 

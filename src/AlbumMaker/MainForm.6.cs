@@ -29,19 +29,7 @@ using TelbeLia.Controls;
 using AlbumMaker.Utils;
 using TelbeLia.Utilities;
 using TelbeLia;
-using TelbeLia.JSON;
 using TelbeLia.HaspUtil;
-using TelbeLia.Licence;
-using TelbeLia.Threads;
-using TelbeLia.WEB_OBJ;
-using TelbeLia.WEB_OBJ.FaceBook;
-using TelbeLia.WEB_OBJ.ShipmentProvider;
-using TelbeLia.GoogleCalendar;
-using TelbeLia.CalendarApi;
-using TelbeLia.Requests;
-using TelbeLia.Responses;
-using TelbeLia.Enums;
-using TelbeLia.Enums.Extensions;
 
 namespace AlbumMaker
 {

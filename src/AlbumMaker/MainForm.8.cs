@@ -19,7 +19,7 @@ using System.Drawing;
 
 using TelbeLia.Objects;
 using TelbeLia.Utilities;
-using TelbeLia.Utilities.ApplicationTexts;
+using static TelbeLia.Utilities.ApplicationTexts;
 using TelbeLia.Files;
 using TelbeLia.Controls;
 using AlbumMaker.Utils;

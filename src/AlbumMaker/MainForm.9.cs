@@ -27,16 +27,10 @@ namespace AlbumMaker
 	using TelbeLia.Files;
 	using TelbeLia.Objects;
 	using TelbeLia.Utilities;
-	using TelbeLia.Utilities.ApplicationTexts;
-	using TelbeLia.Utilities.Network;
-	using TelbeLia.Tools;
-	using TelbeLia.Tools.Album;
-	using TelbeLia.Tools.Config;
-	using TelbeLia.Menus;
+	using static TelbeLia.Utilities.ApplicationTexts;
 	using TelbeLia.Dialogs;
 	using AlbumMaker.Dialogs;
 	using AlbumMaker.Utils;
-	using AlbumMaker.Printing;
 
 	#endregion
 

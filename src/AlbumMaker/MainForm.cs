@@ -15,7 +15,6 @@ using System.Runtime.InteropServices;    // for Marshal
 using TelbeLia.Files;
 using TelbeLia.Controls;
 using TelbeLia.Utilities;
-using TelbeLia.Imaging;
 
 using AlbumMaker.Controls;
 using AlbumMaker.Utils;

@@ -9,7 +9,6 @@ using TelbeLia.Objects;
 using TelbeLia.FinishingLogics;
 using TelbeLia.Coupons;
 
-using AlbumMaker.UsbMassStorage;
 
 namespace AlbumMaker
 {

@@ -4,8 +4,6 @@ using System.ComponentModel;
 using System.Drawing;
 using TelbeLia.Utilities;
 using TelbeLia.Objects;
-using TelbeLia.UI.Controls;
-using TelbeLia.DataProcessor;
 
 
 namespace AlbumMaker

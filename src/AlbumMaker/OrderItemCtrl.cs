@@ -4,9 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using TelbeLia.Utilities;
 using TelbeLia.Objects;
-using TelbeLia.UI.Controls;
-using TelbeLia.DataProcessor;
-using VsRuntime1010;
 using System.Drawing;
 
 namespace AlbumMaker

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Drawing;
 
 using TelbeLia.Files;
-using TelbeLia.Editing;
 
 namespace AlbumMaker
 {

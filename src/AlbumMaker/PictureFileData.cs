@@ -4,7 +4,6 @@ namespace AlbumMaker
 	using System.IO;
 	using System.Collections;
 	using System.Threading;
-	using System.Persiasoft.AlbumMaker;
     using System.Runtime.InteropServices;
 	using System.Globalization;
 	using System.Collections.Generic;

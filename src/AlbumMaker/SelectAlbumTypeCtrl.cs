@@ -9,7 +9,7 @@ using System.ComponentModel;
 using System.Reflection;
 using Microsoft.Win32;
 using TelbeLia.Utilities;
-using TelbeLia.Utilities.Win32Api;
+using static TelbeLia.Utilities.Win32Api;
 using TelbeLia.Controls;
 using TelbeLia.Objects;
 using AlbumMaker.Utils;

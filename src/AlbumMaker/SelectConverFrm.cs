@@ -7,7 +7,7 @@ using TelbeLia.Files;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using System.Globalization;
-using TelbeLia.Utilities.ApplicationTexts;
+using static TelbeLia.Utilities.ApplicationTexts;
 
 namespace AlbumMaker
 {

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 
 using TelbeLia.Utilities;
 using TelbeLia.Shipment;
-using TelbeLia.Utilities.ApplicationTexts;
+using static TelbeLia.Utilities.ApplicationTexts;
 
 namespace AlbumMaker
 {

@@ -8,7 +8,7 @@ using System.Windows.Forms;
 using CrossPlatform;
 using TelbeLia.Utilities;
 using TelbeLia.Shipment;
-using TelbeLia.Utilities.ApplicationTexts;
+using static TelbeLia.Utilities.ApplicationTexts;
 
 namespace AlbumMaker
 {

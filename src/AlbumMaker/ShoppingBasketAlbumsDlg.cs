@@ -7,7 +7,6 @@ using TelbeLia.Utilities;
 using System.IO;
 using System.Xml.Serialization;
 using TelbeLia.Database;
-using TelbeLia.Sql;
 using AlbumMaker;
 using System.Management;
 using CrossPlatform;

@@ -3,7 +3,6 @@ using System;
 using System.Windows.Forms;
 
 using TelbeLia.Database;
-using TelbeLia.Localization;
 
 namespace AlbumMaker
 {

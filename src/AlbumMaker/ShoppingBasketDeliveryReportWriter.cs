@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using System.Drawing;
 
 using TelbeLia.Database;
-using TelbeLia.Localization;
 using TelbeLia.Objects;
 using TelbeLia.Shipment;
 

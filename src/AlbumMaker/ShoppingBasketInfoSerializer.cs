@@ -1,4 +1,3 @@
-using AlbumMaker.Configuration;
 using System;
 namespace AlbumMaker {
   /// <summary>

@@ -7,10 +7,8 @@ using System.Windows.Forms;
 using System.Security.Cryptography;
 using System.Globalization;
 
-using TelbeLia.Data;
 using TelbeLia.Objects;
 using TelbeLia.Files;
-using TelbeLia.Texts;
 using TelbeLia.Utilities;
 using TelbeLia.Coupons;
 using TelbeLia.Shipment;

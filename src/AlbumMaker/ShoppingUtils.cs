@@ -5,7 +5,6 @@ using System.Threading;
 using System.Windows.Forms;
 using System.Globalization;
 using TelbeLia.Objects;
-using TelbeLia.Widgets;
 
 namespace AlbumMaker
 {

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using TelbeLia.Controls;
-using TelbeLia.Utilities.ApplicationTexts;
-using TelbeLia.Utilities.Win32Api;
+using static TelbeLia.Utilities.ApplicationTexts;
+using static TelbeLia.Utilities.Win32Api;
 using AlbumMaker.Utils;
 
 namespace AlbumMaker

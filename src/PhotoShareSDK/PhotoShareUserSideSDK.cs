@@ -16,26 +16,26 @@ namespace PhotoShareSDK
     {
         #region Properties
 
-        private string m_ServicesUrl { get { return ObdeVan.Config.WebPhotoShareCtrl.ServicesUrl; } }
-        private string m_Token { get { return ObdeVan.Config.WebPhotoShareCtrl.Token; } }
+        private string m_ServicesUrl { get { return ObdeVan.ObdeVan.Config.WebPhotoShareCtrl.ServicesUrl; } }
+        private string m_Token { get { return ObdeVan.ObdeVan.Config.WebPhotoShareCtrl.Token; } }
         
         #endregion Properties
 
         #region Accessing Web Service
         public override bool PhotoShare_LogIn(ref string accountName)
         {
-            string log = string.Format("Logging to '{0}' with user '{1}'", ObdeVan.Config.WebPhotoShareCtrl.LoginUrl, ObdeVan.Config.WebPhotoShareCtrl.LoginUser);
+            string log = string.Format("Logging to '{0}' with user '{1}'", ObdeVan.ObdeVan.Config.WebPhotoShareCtrl.LoginUrl, ObdeVan.ObdeVan.Config.WebPhotoShareCtrl.LoginUser);
             bool result = false;
 
             try
             {
                 ElmeFen.ImagesInfo.ImagesInfo webServices = new ElmeFen.ImagesInfo.ImagesInfo();
                 ElmeFen.ImagesInfo.RespLoginResult webServiceResult = new ElmeFen.ImagesInfo.RespLoginResult();
-                webServices.Url = ObdeVan.Config.WebPhotoShareCtrl.LoginUrl;
-                webServiceResult = webServices.Login(ObdeVan.Config.WebPhotoShareCtrl.LoginUser, ObdeVan.Config.WebPhotoShareCtrl.LoginPassword);
-                ObdeVan.Config.WebPhotoShareCtrl.Token = webServiceResult.Token;
+                webServices.Url = ObdeVan.ObdeVan.Config.WebPhotoShareCtrl.LoginUrl;
+                webServiceResult = webServices.Login(ObdeVan.ObdeVan.Config.WebPhotoShareCtrl.LoginUser, ObdeVan.ObdeVan.Config.WebPhotoShareCtrl.LoginPassword);
+                ObdeVan.ObdeVan.Config.WebPhotoShareCtrl.Token = webServiceResult.Token;
                 result = (webServiceResult.LoginResult == "true");
-                ObdeVan.Config.WebPhotoShareCtrl.LoginResponce = webServiceResult.ServerMessage;
+                ObdeVan.ObdeVan.Config.WebPhotoShareCtrl.LoginResponce = webServiceResult.ServerMessage;
                 log += "\r\nResult:" + webServiceResult.LoginResult + ", message:" + webServiceResult.ServerMessage + ", HasToken:" + !string.IsNullOrEmpty(webServiceResult.Token);
             }
             catch (Exception ex)

@@ -7,13 +7,10 @@ using System.Windows.Forms;
 using System.Reflection;
 using TelbeLia;
 using TelbeLia.Objects;
-using TelbeLia.Data;
-using TelbeLia.Processors;
 using TelbeLia.Files;
 using System.IO;
 using TelbeLia.Utilities;
 using AlbumMaker.Utils;
-using AlbumMaker.Forms;
 using CrossPlatform;
 
 namespace AlbumMaker.Config

@@ -13,7 +13,6 @@ using AlbumMaker.Utils;
 using ElmeFen;
 using TelbeLia.Utilities;
 using TelbeLia.Objects;
-using TelbeLia.Localization;
 
 namespace AlbumMaker.Config
 {

@@ -11,7 +11,7 @@ using System.Windows.Forms;
 using TelbeLia.Controls.FileBrowser;
 using TelbeLia.Database;
 using TelbeLia.Utilities;
-using TelbeLia.Utilities.ApplicationTexts;
+using static TelbeLia.Utilities.ApplicationTexts;
 using TelbeLia.Utilities.AlbumOrderLoader;
 using AlbumMaker.Utils;
 

@@ -4,11 +4,7 @@
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using TelbeLia.Files;
-using TelbeLia.Generals;
-using TelbeLia.GlobalConstants;
 using TelbeLia;
-using TelbeLia.Dal;
-using TelbeLia.ViewModels;
 
 namespace AlbumMaker.Dialogs 
 {

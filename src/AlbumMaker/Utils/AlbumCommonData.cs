@@ -3,15 +3,12 @@ using System.Collections;
 using System.Collections.Generic;
 using TelbeLia.Objects;
 using TelbeLia.Files;
-using TelbeLia.Layouts;
-using TelbeLia.Enums;
 using System.Windows.Forms;
 using System.Drawing;
 using TelbeLia;
 using ObdeVan;
 using System.IO;
 using TelbeLia.Controls;
-using TelbeLia.Barcode33.Controls;
 
 namespace AlbumMaker.Utils
 {
@@ -58,8 +55,8 @@ namespace AlbumMaker.Utils
                     }
                     else
                     {
-                        string myexternalcoverpath = ObdeVan.Config.CommonData.ConfigData.AlbumFolder;
-                        myexternalcoverpath = Path.Combine(myexternalcoverpath, ObdeVan.Config.CommonData.AlbumData.AlbumTypeData.Name);
+                        string myexternalcoverpath = ObdeVan.ObdeVan.Config.CommonData.ConfigData.AlbumFolder;
+                        myexternalcoverpath = Path.Combine(myexternalcoverpath, ObdeVan.ObdeVan.Config.CommonData.AlbumData.AlbumTypeData.Name);
                         myexternalcoverpath = Path.Combine(myexternalcoverpath, coverdata.PictureFileName);
 
                         m_ExternalCoverPaths.Add(myexternalcoverpath);
@@ -125,9 +122,9 @@ namespace AlbumMaker.Utils
                 if (m_AlbumTypeData == null)
                 {
                     string s = m_albumOrderData.PhysicalAlbumName;
-                    for (int i = 0; i < ObdeVan.Config.CommonData.PhysAlbums.Count; i++)
+                    for (int i = 0; i < ObdeVan.ObdeVan.Config.CommonData.PhysAlbums.Count; i++)
                     {
-                        TemplateFileAlbumType tftemp = (TemplateFileAlbumType)ObdeVan.Config.CommonData.PhysAlbums[i];
+                        TemplateFileAlbumType tftemp = (TemplateFileAlbumType)ObdeVan.ObdeVan.Config.CommonData.PhysAlbums[i];
                         if (s == tftemp.AlbumTypeData.Name)
                         {
                             m_AlbumTypeData = tftemp.AlbumTypeData;

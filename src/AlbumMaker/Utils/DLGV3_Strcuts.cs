@@ -6,9 +6,6 @@ using System.Windows.Forms;
 using System.Security.Cryptography;
 using TelbeLia.Utilities;
 using TelbeLia.Files;
-using TelbeLia.GlobalConstants;
-using TelbeLia.Generals;
-using TelbeLia.Files.Cache;
 using TelbeLia.Forms.Utilities;
 
 namespace AlbumMaker.Utils

@@ -440,7 +440,7 @@ namespace AlbumMaker.Utils
         public static bool FindMatchingTemplates(int picsPerPage,
             ArrayList matchingTemplates, List<TemplateDataInfo> templateData, bool firstOnly, AlbumPageType albumPageType)
         {
-            if (ObdeVan.Config.CommonData.AlbumOrderData == null)
+            if (ObdeVan.ObdeVan.Config.CommonData.AlbumOrderData == null)
             {
                 Tracer.SetErrorLog("AlbumOrderData is NULL", 0);
                 return false;
@@ -452,7 +452,7 @@ namespace AlbumMaker.Utils
                 return false;
             }
 
-            if (ObdeVan.Config.CommonData.AlbumOrderData.Pages.Count == 0)
+            if (ObdeVan.ObdeVan.Config.CommonData.AlbumOrderData.Pages.Count == 0)
             {
                 Tracer.SetErrorLog("AlbumOrderData.Pages.Count is 0", 0);
                 return false;
@@ -461,11 +461,11 @@ namespace AlbumMaker.Utils
             matchingTemplates.Clear();
 
             // Check if page1 was picked
-            int page1 = ObdeVan.Config.CommonData.Page1;
+            int page1 = ObdeVan.ObdeVan.Config.CommonData.Page1;
             if (page1 == -1)
             {
                 // take the first in the album!
-                ArrayList albumOrderInfo =  ObdeVan.Config.CommonData.AlbumOrderData.Pages;
+                ArrayList albumOrderInfo =  ObdeVan.ObdeVan.Config.CommonData.AlbumOrderData.Pages;
                 for (int i = 0; i < albumOrderInfo.Count; i++)
                 {
                     AlbumOrderData.AlbumPage albumPage =  (AlbumOrderData.AlbumPage) albumOrderInfo[i];
@@ -483,7 +483,7 @@ namespace AlbumMaker.Utils
             }
             
             AlbumOrderData.AlbumPage albumOrderPage =
-                (AlbumOrderData.AlbumPage) ObdeVan.Config.CommonData.AlbumOrderData.Pages[page1];
+                (AlbumOrderData.AlbumPage) ObdeVan.ObdeVan.Config.CommonData.AlbumOrderData.Pages[page1];
             AlbumPageType currPageType = albumOrderPage.PageType;
 
             for (int i = 0; i < templateData.Count; i++)
@@ -2647,7 +2647,7 @@ namespace AlbumMaker.Utils
                 if (afd != null)
                 {
                     string fileName = Path.GetFileName(afd.HighResFileLocation);
-                    if (ObdeVan.Config.ImageInUseCtrl.IsImageInUse(fileName))
+                    if (ObdeVan.ObdeVan.Config.ImageInUseCtrl.IsImageInUse(fileName))
                     {
                         // collect the images that are used in the album
                         if (!papers.ContainsKey(fileName)) 
@@ -2852,7 +2852,7 @@ namespace AlbumMaker.Utils
                 FTPPort = commonData.ConfigData.FtpPort,
                 FTPUserName = commonData.ConfigData.FtpUser,
                 FTPPassword = commonData.ConfigData.FtpPwd,
-                FTPWorkDir = ObdeVan.Config.CommonData.LocalConfig.FtpPayDir,
+                FTPWorkDir = ObdeVan.ObdeVan.Config.CommonData.LocalConfig.FtpPayDir,
                 FTPUseRelativePath = commonData.ConfigData.FtpUseRelativePath
             });
             if (!string.IsNullOrEmpty(paymentFilePath))
@@ -2875,7 +2875,7 @@ namespace AlbumMaker.Utils
                 FTPPort = commonData.ConfigData.FtpPort,
                 FTPUserName = commonData.ConfigData.FtpUser,
                 FTPPassword = commonData.ConfigData.FtpPwd,
-                FTPWorkDir = ObdeVan.Config.CommonData.LocalConfig.FtpPayResultDir,
+                FTPWorkDir = ObdeVan.ObdeVan.Config.CommonData.LocalConfig.FtpPayResultDir,
                 FTPUseRelativePath = commonData.ConfigData.FtpUseRelativePath
             });
             if (!string.IsNullOrEmpty(paymentFilePath))
@@ -2921,7 +2921,7 @@ namespace AlbumMaker.Utils
             {
                 if (bret = TryToConnectToInternet())
                 {
-                    if (ObdeVan.Config.CommonData.LocalConfig.EncryptSDK)
+                    if (ObdeVan.ObdeVan.Config.CommonData.LocalConfig.EncryptSDK)
                     {
                         EncryptingDecryptingSDK.EncryptingDecryptingSDK IDCrypt = new EncryptingDecryptingSDK.EncryptingDecryptingSDK();
                         string tmpValue = paymentFilePath + "X";
@@ -2981,7 +2981,7 @@ namespace AlbumMaker.Utils
                     {
                         if (bret = (new FileInfo(tmpPaymentFilePath)).Length > 0)
                         {
-                            if (ObdeVan.Config.CommonData.LocalConfig.EncryptSDK)
+                            if (ObdeVan.ObdeVan.Config.CommonData.LocalConfig.EncryptSDK)
                             {
                                 EncryptingDecryptingSDK.EncryptingDecryptingSDK IDCrypt = new EncryptingDecryptingSDK.EncryptingDecryptingSDK();
                                 string tmpValue = paymentFilePath + "X";

@@ -7,11 +7,9 @@ using TelbeLia.Files;
 using TelbeLia.Objects;
 using TelbeLia.Utilities;
 using TelbeLia.Controls;
-using TelbeLia.Database.Connection;
 using System.Drawing.Imaging;
 using AlbumMaker.Properties;
 using AlbumMaker.Controls;
-using TelbeLia.ClipArts;
 using System.ComponentModel.Design;
 using AlbumMaker.Dialogs;
 

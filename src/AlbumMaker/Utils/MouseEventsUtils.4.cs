@@ -8,10 +8,9 @@ using System.ComponentModel;
 using TelbeLia;
 using TelbeLia.Database;
 using TelbeLia.Controls;
-using TelbeLia.Controls.Panels.Managers;
 using TelbeLia.Files;
 using TelbeLia.Objects;
-using TelbeLia.Utilities.ApplicationTexts;
+using static TelbeLia.Utilities.ApplicationTexts;
 using TelbeLia.Utilities;
 using System.Resources;
 

@@ -8,7 +8,6 @@ using System.Runtime;
 using TelbeLia.Objects;
 using TelbeLia.Files;
 using TelbeLia.Utilities;
-using TelbeLia.Contstants;
 
 
 namespace AlbumMaker.Utils

@@ -6,7 +6,7 @@ using TelbeLia.Files;
 using TelbeLia.Controls;
 using TelbeLia.Utilities;
 
-using TelbeLia.Utilities.ApplicationTexts;
+using static TelbeLia.Utilities.ApplicationTexts;
 
 using CrossPlatform;
 

@@ -6,15 +6,9 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
-using AlbumDotNetCtrl.Design;
 using AlbumMaker;
-using AlbumMaker.Commands;
-using AlbumMaker.Designer;
-using AlbumMaker.Objects;
-using AlbumMaker.Renderer;
 using AlbumMaker.Utils;
 
-using AlbumMaker.DesignerProject;
 using TelbeLia.Files;
 using TelbeLia.Objects;
 using TelbeLia.Utilities;

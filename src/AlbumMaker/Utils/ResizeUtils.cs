@@ -10,7 +10,6 @@ using TelbeLia.Utilities;
 using TelbeLia.Files;
 using TelbeLia.Objects;
 using TelbeLia.Controls;
-using TelbeLia.DialogBoxes;
 using ObdeVan;
 
 namespace AlbumMaker.Utils

@@ -1,5 +1,4 @@
 using System.Collections;
-using TelbeLia.Enums;
 using TelbeLia.Files;
 
 namespace AlbumMaker.Utils

@@ -6,14 +6,11 @@ using System.Drawing;
 using System.IO;
 
 
-using NorleLia.Utils;
 
 using TelbeLia.Database;
-using TelbeLia.Forms;
 using TelbeLia.Objects;
 using TelbeLia.Utilities;
 using TelbeLia.Files;
-using TelbeLia.Debug;
 
 using CrossPlatform;
 

@@ -1,4 +1,3 @@
-using TelbeLia.CrossPlatform;
 using TelbeLia.Utilities;
 using System;
 using System.Collections;

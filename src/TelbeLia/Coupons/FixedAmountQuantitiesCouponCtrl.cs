@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.ComponentModel;
 #region TelbeLia libraries linkage
-using TelbeLia.Common;
 using AT = TelbeLia.Utilities.ApplicationTexts.Global;
 #endregion
 

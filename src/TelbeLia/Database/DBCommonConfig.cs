@@ -1,7 +1,6 @@
 using System;
 using System.Data.Odbc;
 using TelbeLia.Utilities;
-using TelbeLia.Exceptions;
 using TelbeLia.Objects;
 
 namespace TelbeLia.Database

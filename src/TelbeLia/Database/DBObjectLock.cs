@@ -5,7 +5,6 @@ using System.IO;
 using System.Data.Odbc;
 using TelbeLia;
 using TelbeLia.Objects;
-using CrossPlatform.DB;
 
 namespace TelbeLia.Database
 {

@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using System.Threading;
 using System.Data.Odbc;
-using CrossPlatform.DB;
 
 using TelbeLia;
 using TelbeLia.Objects;

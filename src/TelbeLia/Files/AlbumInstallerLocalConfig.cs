@@ -5,7 +5,6 @@ using System.Text;
 using System.Drawing;
 
 using TelbeLia.Objects;
-using TelbeLia.Library.File;
 
 namespace TelbeLia.Files
 {

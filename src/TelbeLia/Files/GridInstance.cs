@@ -3,7 +3,6 @@ using System.Xml.Serialization;
 
 using System.Drawing.Imaging;
 
-using TelbeLia.Compose;
 using TelbeLia.Utilities;
 using TelbeLia.Objects;
 

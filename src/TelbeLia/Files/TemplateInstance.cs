@@ -1,10 +1,9 @@
 using System;
 using System.Xml.Serialization;
 using System.Drawing.Imaging;
-using TelbeLia.Compose;
 using TelbeLia.Utilities;
 using TelbeLia.Objects;
-using ObdeVan.XCode;
+using static ObdeVan.XCode;
 
 namespace TelbeLia.Files
 {

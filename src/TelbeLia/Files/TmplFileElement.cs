@@ -1,7 +1,7 @@
 using System;
 using System.Xml.Serialization;
 using TelbeLia.Objects;
-using ObdeVan.XCode;
+using static ObdeVan.XCode;
 
 namespace TelbeLia.Files
 {

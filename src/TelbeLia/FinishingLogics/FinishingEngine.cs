@@ -9,8 +9,6 @@ using TelbeLia.Objects;
 using System.Reflection;
 using System.Security.Cryptography;
 using System.IO;
-using TelbeLia.Localization;
-using TelbeLia.Tracing;
 using System.Windows.Forms;
 using CrossPlatform;
 

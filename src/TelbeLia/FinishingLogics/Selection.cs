@@ -3,22 +3,10 @@
  */
 using System;
 using System.Windows.Forms;
-using TelbeLia.Sound;
 using TelbeLia.Files;
 using TelbeLia.Objects;
-using TelbeLia.Graphics;
-using TelbeLia.Printgate;
-using TelbeLia.Jobs;
 using TelbeLia.Shipment;
-using TelbeLia.CD;
 using TelbeLia.Dialogs;
-using TelbeLia.Storage;
-using TelbeLia.Remote;
-using TelbeLia.Transfer;
-using TelbeLia.Calculations;
-using TelbeLia.Logics;
-using TelbeLia.Prints;
-using TelbeLia.Packages;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using TelbeLia.Coupons;

@@ -1,5 +1,4 @@
 using System;
-using Pabo.Cdn;
 
 namespace TelbeLia.HaspUtil
 {

@@ -8,11 +8,9 @@ using System.Web.Script.Serialization;
 using System.Linq;
 
 using CrossPlatform;
-using CrossPlatform.Network;
 using TelbeLia.Files;
 using TelbeLia.Objects;
-using TelbeLia.Utilities.ApplicationTexts;
-using TelbeLia.Orders;
+using static TelbeLia.Utilities.ApplicationTexts;
 using TelbeLia.FinishingLogics;
 using TelbeLia.Utilities;
 using TelbeLia.Coupons;

@@ -6,8 +6,6 @@ using System.IO;
 
 using System.Diagnostics;
 using TelbeLia.Utilities;
-using xmqXmlParser;
-using TelbeLia.XMLInfo;
 
 namespace TelbeLia.Objects
 {

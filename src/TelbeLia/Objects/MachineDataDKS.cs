@@ -3,7 +3,6 @@
  * set to DKS by Clean; the constructor from plain MachineData copies through the base Copy only,
  * leaving the hot folder empty.
  */
-using TelbeLia.Forms;
 
 namespace TelbeLia.Objects
 {

@@ -2,7 +2,6 @@
  * Printer settings for a Windows printer: MachineData plus a printer name, with DriverType set to
  * WIN by Clean. Copy and CloneConcreteMachine carry the printer name along with the base part.
  */
-using TelbeLia.Forms;
 
 namespace TelbeLia.Objects
 {

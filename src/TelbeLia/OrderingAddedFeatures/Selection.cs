@@ -4,23 +4,11 @@
 using System;
 using System.Windows.Forms;
 using System.Drawing.Imaging;
-using TelbeLia.Logics;
-using TelbeLia.Prints;
 using TelbeLia.Files;
 using TelbeLia.Objects;
-using TelbeLia.Graphics;
-using TelbeLia.Printgate;
-using TelbeLia.Jobs;
-using TelbeLia.Remote;
-using TelbeLia.Transfer;
-using TelbeLia.Calculations;
-using TelbeLia.Packages;
 using TelbeLia.Shipment;
 using TelbeLia.Coupons;
 using TelbeLia.Dialogs;
-using TelbeLia.Storage;
-using TelbeLia.Sound;
-using TelbeLia.CD;
 
 
 namespace TelbeLia.OrderingAddedFeatures

@@ -5,8 +5,6 @@ using System.Collections.Generic;
 
 using TelbeLia.Utilities;
 using TelbeLia.Resources;
-using TelbeLia.Resources.Controls;
-using TelbeLia.Resources.Controls.GraphicControls;
 using System.Globalization;
 
 namespace TelbeLia.Shipment

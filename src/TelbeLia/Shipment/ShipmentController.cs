@@ -2,7 +2,6 @@
  * Declares the handler raised when a shipment is chosen; it passes the shipment's group and the
  * shipment itself.
  */
-using TelbeLia.Logics;
 using TelbeLia.Objects;
 using TelbeLia.Coupons;
 

@@ -1,7 +1,6 @@
 using System;
 using TelbeLia.Database;
 using TelbeLia.Objects;
-using TelbeLia.Forms;
 using TelbeLia.Files;
 
 namespace TelbeLia.Support

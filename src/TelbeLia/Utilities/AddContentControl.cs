@@ -19,10 +19,10 @@ namespace TelbeLia.Utilities
             {
                 Thread t = new Thread(new ThreadStart(UpdateContentProc));
 
-                ObdeVan.ThreadProc.Init("UpdateContent");
-                ObdeVan.ThreadProc.SendThreadProcFinishedEvent = true;
-                ObdeVan.ThreadProc.CurrentState = 1;
-                ObdeVan.ThreadProc.ExtraParameter1 = path;
+                ObdeVan.ObdeVan.ThreadProc.Init("UpdateContent");
+                ObdeVan.ObdeVan.ThreadProc.SendThreadProcFinishedEvent = true;
+                ObdeVan.ObdeVan.ThreadProc.CurrentState = 1;
+                ObdeVan.ObdeVan.ThreadProc.ExtraParameter1 = path;
 
                 t.IsBackground = true;
                 t.Priority = ThreadPriority.Normal;
@@ -42,7 +42,7 @@ namespace TelbeLia.Utilities
             string errorDetailes;
             try
             {
-                path = (string)ObdeVan.ThreadProc.ExtraParameter1;
+                path = (string)ObdeVan.ObdeVan.ThreadProc.ExtraParameter1;
 
                 string destFolder = Path.Combine(OsUtils.GetTempPath(), "Add_Content");
                 if (Directory.Exists(destFolder))
@@ -59,7 +59,7 @@ namespace TelbeLia.Utilities
                     if (!string.IsNullOrEmpty(Tracer.GetLastError()))
                         errorDetailes = Tracer.GetLastError();
 
-                    ObdeVan.ThreadProc.SetResult(false, errorDetailes, 2, 10);
+                    ObdeVan.ObdeVan.ThreadProc.SetResult(false, errorDetailes, 2, 10);
                     return;
                 }
 
@@ -73,14 +73,14 @@ namespace TelbeLia.Utilities
                 }
 
                 // 3. Update main page
-                if (!ObdeVan.FirstTime.FirstTimeInit_Step5(false))
+                if (!ObdeVan.ObdeVan.FirstTime.FirstTimeInit_Step5(false))
                 {
-                    ObdeVan.ThreadProc.SetResult(false, "UpdateContentProc: error running FirstTimeInit_Step5", 2, 10);
+                    ObdeVan.ObdeVan.ThreadProc.SetResult(false, "UpdateContentProc: error running FirstTimeInit_Step5", 2, 10);
                 }
             }
             catch (Exception exp)
             {
-                ObdeVan.ThreadProc.SetResult(false, "UpdateContentProc: " + exp.ToString(), 2, 10);
+                ObdeVan.ObdeVan.ThreadProc.SetResult(false, "UpdateContentProc: " + exp.ToString(), 2, 10);
             }
         }
 
@@ -128,7 +128,7 @@ namespace TelbeLia.Utilities
 
                             // file name of the current loaded price 
                             fileNameEntries.Clear();
-                            fileNameEntries.AddRange(ObdeVan.Config.CommonData.LocalConfig.LastPricesName.Split(UpdateManagerAgent.FTP_SEPARATOR_B));
+                            fileNameEntries.AddRange(ObdeVan.ObdeVan.Config.CommonData.LocalConfig.LastPricesName.Split(UpdateManagerAgent.FTP_SEPARATOR_B));
                             fileNameEntries.InsertRange(1, fileNameEntries[0].Split(UpdateManagerAgent.FTP_SEPARATOR_A));
                             fileNameEntries.RemoveAt(0);
                             if (fileNameEntries.Count > 2)
@@ -160,12 +160,12 @@ namespace TelbeLia.Utilities
                             if (dateNew > dateOld)
                             {
                                 // load file
-                                if (ObdeVan.Config.CommonData.LoadPriceUpdate(priceFile))
+                                if (ObdeVan.ObdeVan.Config.CommonData.LoadPriceUpdate(priceFile))
                                 {
                                     // save file name as recent price
-                                    ObdeVan.Config.CommonData.LocalConfig.LastPricesName = fileName;
+                                    ObdeVan.ObdeVan.Config.CommonData.LocalConfig.LastPricesName = fileName;
 
-                                    ObdeVan.Config.CommonData.SaveLocalConfig();
+                                    ObdeVan.ObdeVan.Config.CommonData.SaveLocalConfig();
                                 }
                                 else
                                 {

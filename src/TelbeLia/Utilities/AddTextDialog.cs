@@ -12,10 +12,9 @@ using System.Drawing;
 using System.Windows.Forms;
 using TelbeLia;
 using TelbeLia.Files;
-using ApplicationTexts;
+using static TelbeLia.Utilities.ApplicationTexts;
 using TelbeLia.Database;
-using TelbeLia.Localization;
-using Win32Api;
+using static TelbeLia.Utilities.Win32Api;
 using System.Collections;
 
 namespace TelbeLia.Utilities

@@ -23,8 +23,8 @@ namespace TelbeLia.Utilities
 
         public void Init()
         {
-            FinishingEngine.CurrencySymbol = ObdeVan.Config.CommonData.ConfigData.Currency;
-            m_finishingFilePath = System.IO.Path.Combine(ObdeVan.Config.CommonData.ConfigData.CommonFolder, FinishingEngine.FinishingFileName);
+            FinishingEngine.CurrencySymbol = ObdeVan.ObdeVan.Config.CommonData.ConfigData.Currency;
+            m_finishingFilePath = System.IO.Path.Combine(ObdeVan.ObdeVan.Config.CommonData.ConfigData.CommonFolder, FinishingEngine.FinishingFileName);
             FinishingEngine.Load(m_finishingFilePath);
         }
     }

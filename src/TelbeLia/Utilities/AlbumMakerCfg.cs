@@ -13,7 +13,6 @@ using AlbumMaker.Utils;
 using System.Collections;
 using TelbeLia.Objects;
 using System.Drawing.Imaging;
-using Chilkat;
 using CrossPlatform;
 using ObdeVan;
 
@@ -288,7 +287,7 @@ namespace TelbeLia.Utilities
                 if (orderData == null)
                     return false;
 
-                AlbumMaker.AlbumMakerIO.UpdateAlbumDescription(ObdeVan.Config.CommonData, orderData, description);                
+                AlbumMaker.AlbumMakerIO.UpdateAlbumDescription(ObdeVan.ObdeVan.Config.CommonData, orderData, description);                
 
                 return Tracer.GetLastError() != string.Empty;
             }
@@ -310,7 +309,7 @@ namespace TelbeLia.Utilities
 
             templateDataList.Clear();
 
-            TemplateSetData data = ObdeVan.Config.CommonData.AlbumData.TemplateSetData;
+            TemplateSetData data = ObdeVan.ObdeVan.Config.CommonData.AlbumData.TemplateSetData;
 
             AlbumOrderData order = new AlbumOrderData();
             AlbumTypeData albumTypeData = new AlbumTypeData();
@@ -373,13 +372,13 @@ namespace TelbeLia.Utilities
 
         public void RefreshImageInUseList()
         {
-            ObdeVan.Config.ImageInUseCtrl.ResetImages();
+            ObdeVan.ObdeVan.Config.ImageInUseCtrl.ResetImages();
 
-            if (ObdeVan.Config.CommonData.AlbumData != null)
+            if (ObdeVan.ObdeVan.Config.CommonData.AlbumData != null)
             {
-                for (int i = 0; i < ObdeVan.Config.CommonData.PagesData.Count; i++)
+                for (int i = 0; i < ObdeVan.ObdeVan.Config.CommonData.PagesData.Count; i++)
                 {
-                    AlbumMaker.Utils.PageData pageData = (AlbumMaker.Utils.PageData)ObdeVan.Config.CommonData.PagesData[i];
+                    AlbumMaker.Utils.PageData pageData = (AlbumMaker.Utils.PageData)ObdeVan.ObdeVan.Config.CommonData.PagesData[i];
 
                     if (pageData.TemplateFileSingle != null && pageData.TemplateFileSingle.GL_PageMem != IntPtr.Zero)
                     {
@@ -391,7 +390,7 @@ namespace TelbeLia.Utilities
                             {
                                 if (!string.IsNullOrEmpty(imageNames[j]))
                                 {
-                                    ObdeVan.Config.ImageInUseCtrl.ImageAddedToPage(imageNames[j].Trim());
+                                    ObdeVan.ObdeVan.Config.ImageInUseCtrl.ImageAddedToPage(imageNames[j].Trim());
                                 }
                             }
                         }
@@ -539,7 +538,7 @@ namespace TelbeLia.Utilities
 
                 try
                 {
-                    ObdeVan.Config.CommonData.Page1 = 0;
+                    ObdeVan.ObdeVan.Config.CommonData.Page1 = 0;
                 }
                 catch (Exception eIgnore)
                 {
@@ -550,7 +549,7 @@ namespace TelbeLia.Utilities
                 AlbumTemplates.RefreshTemplateList();
                 AlbumCoverTemplates.RefreshTemplateList();
 
-                ObdeVan.Config.RefreshImageInUseList();
+                ObdeVan.ObdeVan.Config.RefreshImageInUseList();
             }
             catch (Exception e)
             {
@@ -567,10 +566,10 @@ namespace TelbeLia.Utilities
             int stage = 0;
             try
             {
-                if (ObdeVan.Config.CommonData.AlbumData != null)
+                if (ObdeVan.ObdeVan.Config.CommonData.AlbumData != null)
                 {
                     stage = 10;
-                    ObdeVan.Config.CommonData.AlbumData.ClosePages();
+                    ObdeVan.ObdeVan.Config.CommonData.AlbumData.ClosePages();
                 }
 
                 stage++;
@@ -584,11 +583,11 @@ namespace TelbeLia.Utilities
 
                 stage++;
 
-                if (ObdeVan.Config.ImageInUseCtrl != null)
+                if (ObdeVan.ObdeVan.Config.ImageInUseCtrl != null)
                 {
                     stage = 20;
 
-                    ObdeVan.Config.ImageInUseCtrl.ResetImages();
+                    ObdeVan.ObdeVan.Config.ImageInUseCtrl.ResetImages();
 
                     stage++;
                 }
@@ -601,9 +600,9 @@ namespace TelbeLia.Utilities
 
                 stage++;
 
-                if (ObdeVan.Config.CommonData.AlbumData != null)
+                if (ObdeVan.ObdeVan.Config.CommonData.AlbumData != null)
                 {
-                    ObdeVan.Config.CommonData.AlbumData = null;
+                    ObdeVan.ObdeVan.Config.CommonData.AlbumData = null;
                 }
 
                 stage++;
@@ -779,17 +778,17 @@ namespace TelbeLia.Utilities
 
         public bool NeedsToDrawDynamicSpine()
         {
-            if (ObdeVan.Config.CommonData.PagesData != null)
+            if (ObdeVan.ObdeVan.Config.CommonData.PagesData != null)
             {
-                if (ObdeVan.Config.CommonData.PagesData.Count > 0)
+                if (ObdeVan.ObdeVan.Config.CommonData.PagesData.Count > 0)
                 {
-                    if (ObdeVan.Config.CommonData.AlbumData != null)
+                    if (ObdeVan.ObdeVan.Config.CommonData.AlbumData != null)
                     {
-                        if (ObdeVan.Config.CommonData.AlbumData.AlbumOrderData.Pages != null)
+                        if (ObdeVan.ObdeVan.Config.CommonData.AlbumData.AlbumOrderData.Pages != null)
                         {
-                            if (ObdeVan.Config.CommonData.AlbumData.AlbumOrderData.Pages.Count > 0)
+                            if (ObdeVan.ObdeVan.Config.CommonData.AlbumData.AlbumOrderData.Pages.Count > 0)
                             {
-                                if (ObdeVan.Config.CommonData.AlbumData.AlbumTypeData != null)
+                                if (ObdeVan.ObdeVan.Config.CommonData.AlbumData.AlbumTypeData != null)
                                 {
                                     if (m_commonData.AlbumData.AlbumTypeData.EditableCoverType == EditableCoverTypes.DynamicWrapCover ||
                                         m_commonData.AlbumData.AlbumTypeData.EditableCoverType == EditableCoverTypes.MultiPartCover )
@@ -812,17 +811,17 @@ namespace TelbeLia.Utilities
 
         public void AdjustSpineText()
         {
-            if (ObdeVan.Config.CommonData.PagesData != null)
+            if (ObdeVan.ObdeVan.Config.CommonData.PagesData != null)
             {
-                if (ObdeVan.Config.CommonData.PagesData.Count > 0)
+                if (ObdeVan.ObdeVan.Config.CommonData.PagesData.Count > 0)
                 {
-                    if (ObdeVan.Config.CommonData.AlbumData != null)
+                    if (ObdeVan.ObdeVan.Config.CommonData.AlbumData != null)
                     {
-                        if (ObdeVan.Config.CommonData.AlbumData.AlbumOrderData.Pages != null)
+                        if (ObdeVan.ObdeVan.Config.CommonData.AlbumData.AlbumOrderData.Pages != null)
                         {
-                            if (ObdeVan.Config.CommonData.AlbumData.AlbumOrderData.Pages.Count > 0)
+                            if (ObdeVan.ObdeVan.Config.CommonData.AlbumData.AlbumOrderData.Pages.Count > 0)
                             {
-                                if (ObdeVan.Config.CommonData.AlbumData.AlbumTypeData != null)
+                                if (ObdeVan.ObdeVan.Config.CommonData.AlbumData.AlbumTypeData != null)
                                 {
                                     if (m_commonData.AlbumData.AlbumTypeData.EditableCoverType == EditableCoverTypes.DynamicWrapCover ||
                                         m_commonData.AlbumData.AlbumTypeData.EditableCoverType == EditableCoverTypes.MultiPartCover)
@@ -831,9 +830,9 @@ namespace TelbeLia.Utilities
                                             m_commonData.AlbumData.AlbumTypeData.PrintData.MinSplineWidth > 0.001)
                                         {
                                             int coverPageIndex = -1;
-                                            for (int i = 0; i < ObdeVan.Config.CommonData.AlbumData.AlbumOrderData.Pages.Count; i++)
+                                            for (int i = 0; i < ObdeVan.ObdeVan.Config.CommonData.AlbumData.AlbumOrderData.Pages.Count; i++)
                                             {
-                                                AlbumOrderData.AlbumPage pg = (AlbumOrderData.AlbumPage)ObdeVan.Config.CommonData.AlbumData.AlbumOrderData.Pages[i];
+                                                AlbumOrderData.AlbumPage pg = (AlbumOrderData.AlbumPage)ObdeVan.ObdeVan.Config.CommonData.AlbumData.AlbumOrderData.Pages[i];
                                                 if (pg.PageType == AlbumPageType.SpreadCover)
                                                 {
                                                     coverPageIndex = i;
@@ -843,7 +842,7 @@ namespace TelbeLia.Utilities
 
                                             if (coverPageIndex > -1)
                                             {
-                                                AlbumMaker.Utils.PageData pageData = (AlbumMaker.Utils.PageData)ObdeVan.Config.CommonData.PagesData[coverPageIndex];
+                                                AlbumMaker.Utils.PageData pageData = (AlbumMaker.Utils.PageData)ObdeVan.ObdeVan.Config.CommonData.PagesData[coverPageIndex];
                                                 if (pageData.TemplateFileSingle != null)
                                                 {
                                                     double pageX = m_commonData.AlbumData.AlbumTypeData.PrintedCoverSizeX;
@@ -892,8 +891,8 @@ namespace TelbeLia.Utilities
             }
             catch (Exception)
             {
-                string sError = ObdeVan.GetLangText(50005);
-                string sAt = ObdeVan.GetLangText(10186);
+                string sError = ObdeVan.ObdeVan.GetLangText(50005);
+                string sAt = ObdeVan.ObdeVan.GetLangText(10186);
                 string sFinishedErrorMsg = sError + " '" + finishedDestDir + "' " + sAt;
                 Tracer.SetLastError(sFinishedErrorMsg);
                 Tracer.Trace("bad exit 1 ( " + sFinishedErrorMsg + " ______________");
@@ -966,7 +965,7 @@ namespace TelbeLia.Utilities
         {
             get
             {
-                return ObdeVan.Config.CommonData.LocalConfig.PricesURL;                
+                return ObdeVan.ObdeVan.Config.CommonData.LocalConfig.PricesURL;                
             }
         }
 
@@ -975,7 +974,7 @@ namespace TelbeLia.Utilities
         {
             get 
             {
-                return ObdeVan.Config.CommonData.LocalConfig.ContentURL;
+                return ObdeVan.ObdeVan.Config.CommonData.LocalConfig.ContentURL;
             }
         }
 
@@ -984,7 +983,7 @@ namespace TelbeLia.Utilities
         {
             get 
             {
-                return ObdeVan.Config.CommonData.LocalConfig.ShipmentPricesURL;
+                return ObdeVan.ObdeVan.Config.CommonData.LocalConfig.ShipmentPricesURL;
             }
         }
 
@@ -1026,10 +1025,10 @@ namespace TelbeLia.Utilities
 
             try
             {
-                TemplateFileSingle tmpl = ((PageData)ObdeVan.Config.CommonData.PagesData[first]).TemplateFileSingle;
+                TemplateFileSingle tmpl = ((PageData)ObdeVan.ObdeVan.Config.CommonData.PagesData[first]).TemplateFileSingle;
 
                 if (tmpl == null)
-                    tmpl = ((PageData)ObdeVan.Config.CommonData.PagesData[second]).TemplateFileSingle;
+                    tmpl = ((PageData)ObdeVan.ObdeVan.Config.CommonData.PagesData[second]).TemplateFileSingle;
 
                 if (tmpl != null)
                 {
@@ -1070,7 +1069,7 @@ namespace TelbeLia.Utilities
             {
                 try
                 {
-                    TemplateFileSingle tmpl = ((PageData)ObdeVan.Config.CommonData.PagesData[first]).TemplateFileSingle;
+                    TemplateFileSingle tmpl = ((PageData)ObdeVan.ObdeVan.Config.CommonData.PagesData[first]).TemplateFileSingle;
 
                     if (tmpl != null)
                     {
@@ -1078,7 +1077,7 @@ namespace TelbeLia.Utilities
                         tmpl.SizeY = pageY;
                     }
 
-                    tmpl = ((PageData)ObdeVan.Config.CommonData.PagesData[second]).TemplateFileSingle;
+                    tmpl = ((PageData)ObdeVan.ObdeVan.Config.CommonData.PagesData[second]).TemplateFileSingle;
 
                     if (tmpl != null)
                     {
@@ -1390,7 +1389,7 @@ namespace TelbeLia.Utilities
                         List<string> imageNames = XCode.GetAllPicturesNamesInPage(m_commonData.PageData1.TemplateFileSingle.GL_PageMem);
                         for (int i = 0; i < imageNames.Count; i++)
                         {
-                            ObdeVan.Config.ImageInUseCtrl.ImageAddedToPage(imageNames[i]);
+                            ObdeVan.ObdeVan.Config.ImageInUseCtrl.ImageAddedToPage(imageNames[i]);
                         }
                     }
                 }
@@ -1535,7 +1534,7 @@ namespace TelbeLia.Utilities
                         List<string> imageNames = XCode.GetAllPicturesNamesInPage(pageData.TemplateFileSingle.GL_PageMem);
                         for (int j = 0; j < imageNames.Count; j++)
                         {
-                            ObdeVan.Config.ImageInUseCtrl.ImageRemovedFromPage(imageNames[j]);
+                            ObdeVan.ObdeVan.Config.ImageInUseCtrl.ImageRemovedFromPage(imageNames[j]);
                         }
                     }
                 }
@@ -1629,7 +1628,7 @@ namespace TelbeLia.Utilities
             string logSignature = "SaveAsTemplateTrace";
             LogWriter.WriteLog(logSignature, "****** Begin ClickedSaveAsTemplate(" + CommonData.Page1 + ") ******\r\n==============================================", 1);
 
-            CommonData comData = ObdeVan.Config.CommonData;
+            CommonData comData = ObdeVan.ObdeVan.Config.CommonData;
 
             bool ok = false;
             LogWriter.WriteLog(logSignature, "Selected page is " + comData.Page1, 1);
@@ -1906,8 +1905,8 @@ namespace TelbeLia.Utilities
             string showMe = string.Empty;
             string message = string.Empty;
 
-            bool canContinue = AlbumMakerUpdateManager.CheckAndUpdateLatestContent(ObdeVan.Config.CommonData.ConfigData,
-              ObdeVan.Config.CommonData.LocalConfig.DownloadedConfigName, ref message, ref showMe);
+            bool canContinue = AlbumMakerUpdateManager.CheckAndUpdateLatestContent(ObdeVan.ObdeVan.Config.CommonData.ConfigData,
+              ObdeVan.ObdeVan.Config.CommonData.LocalConfig.DownloadedConfigName, ref message, ref showMe);
 
             if (showMessage)
             {
@@ -2325,7 +2324,7 @@ namespace TelbeLia.Utilities
                 AlbumActionsManager albumActionsManager = new AlbumActionsManager(m_commonData);
                 albumActionsManager.RemoveImageFromAlbum(image, pageIndexes);
 
-                ObdeVan.Config.ImageInUseCtrl.ImageRemovedFromAlbum(image);
+                ObdeVan.ObdeVan.Config.ImageInUseCtrl.ImageRemovedFromAlbum(image);
 
                 // remove from file data array
                 int fileIndex = -1;
@@ -2781,10 +2780,10 @@ namespace TelbeLia.Utilities
 
             string remainedValueStr = remainedValue.ToString();
 
-            if (ObdeVan.Config.ThousandsSep != (char)0)
+            if (ObdeVan.ObdeVan.Config.ThousandsSep != (char)0)
             {
                 // put the thousands sep
-                int count = ObdeVan.Config.ThousandCount;
+                int count = ObdeVan.ObdeVan.Config.ThousandCount;
                 int divider;
 
                 Math.DivRem(remainedValueStr.Length, count, out divider);
@@ -2795,7 +2794,7 @@ namespace TelbeLia.Utilities
                 {
                     if (i == divider)
                     {
-                        res += string.Empty + ObdeVan.Config.ThousandsSep;
+                        res += string.Empty + ObdeVan.ObdeVan.Config.ThousandsSep;
                         divider += count;
                     }
                     
@@ -2813,9 +2812,9 @@ namespace TelbeLia.Utilities
 
             string modulatorStr = ((int)(modulator * 100)).ToString().PadLeft(2, '0');
 
-            res = res + ObdeVan.Config.DecimalSep + modulatorStr;
+            res = res + ObdeVan.ObdeVan.Config.DecimalSep + modulatorStr;
 
-            res = ObdeVan.Config.CommonData.ConfigData.Currency + res;
+            res = ObdeVan.ObdeVan.Config.CommonData.ConfigData.Currency + res;
 
             return res;
         }

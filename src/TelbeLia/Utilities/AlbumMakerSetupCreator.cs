@@ -8,7 +8,6 @@ using System.Globalization;
 using System.Reflection;
 using System.Text;
 
-using VariousUtils;
 
 using TelbeLia;
 using TelbeLia.Database;

@@ -139,11 +139,11 @@ namespace TelbeLia.Utilities
             {
                 try
                 {
-                    if (ObdeVan.Config.CommonData.LoadPriceUpdate(m_UpdateFileName))
+                    if (ObdeVan.ObdeVan.Config.CommonData.LoadPriceUpdate(m_UpdateFileName))
                     {
                         TelbeLia.Files.LogWriter.WriteLog("Tracer", "4", 1);
-                        ObdeVan.Config.CommonData.LocalConfig.LastPricesName = Path.GetFileName(m_UpdateFileName);
-                        ObdeVan.Config.CommonData.SaveLocalConfig();
+                        ObdeVan.ObdeVan.Config.CommonData.LocalConfig.LastPricesName = Path.GetFileName(m_UpdateFileName);
+                        ObdeVan.ObdeVan.Config.CommonData.SaveLocalConfig();
                         TelbeLia.Files.LogWriter.WriteLog("Tracer", "5", 1);
                         m_UpdateMessage = ApplicationTexts.Global.Text(958);
                         bRet = true;
@@ -183,20 +183,20 @@ namespace TelbeLia.Utilities
             string[] upd_id = { "cdata", "fdata", "sdata", "Prices" };
             string[] return_files_list =
 			{
-                ObdeVan.Config.CommonData.LocalConfig.LastCouponFile,
-                ObdeVan.Config.CommonData.LocalConfig.LastFinishingFile,
-                ObdeVan.Config.CommonData.LocalConfig.LastShipmentFile,
-                ObdeVan.Config.CommonData.LocalConfig.LastPricesName
+                ObdeVan.ObdeVan.Config.CommonData.LocalConfig.LastCouponFile,
+                ObdeVan.ObdeVan.Config.CommonData.LocalConfig.LastFinishingFile,
+                ObdeVan.ObdeVan.Config.CommonData.LocalConfig.LastShipmentFile,
+                ObdeVan.ObdeVan.Config.CommonData.LocalConfig.LastPricesName
 			};
 
             var ftpSettings = new FTPSettings()
             {
-                FTPHost = ObdeVan.Config.CommonData.ConfigData.FtpAddress,
-                FTPPort = ObdeVan.Config.CommonData.ConfigData.FtpPort,
-                FTPUserName = ObdeVan.Config.CommonData.ConfigData.FtpUser,
-                FTPPassword = ObdeVan.Config.CommonData.ConfigData.FtpPwd,
-                FTPWorkDir = ObdeVan.Config.CommonData.ConfigData.FtpConfigDir,
-                FTPUseRelativePath = ObdeVan.Config.CommonData.ConfigData.FtpUseRelativePath
+                FTPHost = ObdeVan.ObdeVan.Config.CommonData.ConfigData.FtpAddress,
+                FTPPort = ObdeVan.ObdeVan.Config.CommonData.ConfigData.FtpPort,
+                FTPUserName = ObdeVan.ObdeVan.Config.CommonData.ConfigData.FtpUser,
+                FTPPassword = ObdeVan.ObdeVan.Config.CommonData.ConfigData.FtpPwd,
+                FTPWorkDir = ObdeVan.ObdeVan.Config.CommonData.ConfigData.FtpConfigDir,
+                FTPUseRelativePath = ObdeVan.ObdeVan.Config.CommonData.ConfigData.FtpUseRelativePath
             };
             var ftpAgent = FTPAgent.CreateAlbumMakerFTPAgent(ftpSettings);
 
@@ -206,7 +206,7 @@ namespace TelbeLia.Utilities
                 m_UpdateMessage = String.Empty;
                 m_UpdateType = -1;
                 bSoftwareUpdate = false;
-                bSoftwareUpdate = bSoftwareUpdate || objAlbumMakerUpdateManager.m_UpdateAgent.CheckContentUpdate(ObdeVan.Config.CommonData.ConfigData, return_files_list[i], false,
+                bSoftwareUpdate = bSoftwareUpdate || objAlbumMakerUpdateManager.m_UpdateAgent.CheckContentUpdate(ObdeVan.ObdeVan.Config.CommonData.ConfigData, return_files_list[i], false,
                     upd_id[i], ".dat", false, string.Empty, ref m_UpdateMessage, ref m_UpdateFileName);
                 if (m_UpdateFileName != string.Empty)
                 {
@@ -246,17 +246,17 @@ namespace TelbeLia.Utilities
                                 string msg = "Sucessfully updated ";
                                 if (i == 0)
                                 {
-                                    ObdeVan.Config.CommonData.LocalConfig.LastCouponFile = UpdateFileName;
+                                    ObdeVan.ObdeVan.Config.CommonData.LocalConfig.LastCouponFile = UpdateFileName;
                                     msg += "Coupons";
                                 }
                                 else if (i == 1)
                                 {
-                                    ObdeVan.Config.CommonData.LocalConfig.LastFinishingFile = UpdateFileName;
+                                    ObdeVan.ObdeVan.Config.CommonData.LocalConfig.LastFinishingFile = UpdateFileName;
                                     msg += "Finishings";
                                 }
                                 else if (i == 2)
                                 {
-                                    ObdeVan.Config.CommonData.LocalConfig.LastShipmentFile = UpdateFileName;
+                                    ObdeVan.ObdeVan.Config.CommonData.LocalConfig.LastShipmentFile = UpdateFileName;
                                     msg += "Shipments";
                                 }
 
@@ -284,7 +284,7 @@ namespace TelbeLia.Utilities
             if (anyFileUpdated)
             {
                 CrossPlatform.Tracer.Trace("Update Engine: Updated data files. Saving...");
-                ObdeVan.Config.CommonData.SaveLocalConfig();
+                ObdeVan.ObdeVan.Config.CommonData.SaveLocalConfig();
             }
 
             return bSoftwareUpdate;
@@ -320,7 +320,7 @@ namespace TelbeLia.Utilities
                     return false;
                 }
 
-                var objCommonConfigData = ObdeVan.Config.CommonData.ConfigData;
+                var objCommonConfigData = ObdeVan.ObdeVan.Config.CommonData.ConfigData;
                 var ftpSettings = new FTPSettings()
                 {
                     FTPHost = objCommonConfigData.FtpAddress,
@@ -341,9 +341,9 @@ namespace TelbeLia.Utilities
             {
                 var msg = "DownloadAndUpdateContentStep1: " + exp.ToString();
                 CrossPlatform.Tracer.SetLastError(msg);
-                if (ObdeVan.ThreadProc.CurrentState < 10)
+                if (ObdeVan.ObdeVan.ThreadProc.CurrentState < 10)
                 {
-                    ObdeVan.ThreadProc.SetResult(null, msg, 2);
+                    ObdeVan.ObdeVan.ThreadProc.SetResult(null, msg, 2);
                 }
 
                 return false;
@@ -354,24 +354,24 @@ namespace TelbeLia.Utilities
             string strFile = String.Empty;
             if (!m_IsLocalFile)
             {
-                if (!(ObdeVan.ThreadProc.ExtraParameter1 is FTPAgent))
+                if (!(ObdeVan.ObdeVan.ThreadProc.ExtraParameter1 is FTPAgent))
                 {
                     CrossPlatform.Tracer.SetLastError("DownloadAndUpdateContentStep2: Error in running DownloadAndUpdateContentStep1 or no file is for download");
-                    ObdeVan.ThreadProc.SetResult(false, "DownloadAndUpdateContentStep2: Error in running DownloadAndUpdateContentStep1 or no file is for download");
+                    ObdeVan.ObdeVan.ThreadProc.SetResult(false, "DownloadAndUpdateContentStep2: Error in running DownloadAndUpdateContentStep1 or no file is for download");
                     return String.Empty;
                 }
-                FTPAgent ftpAgent = (FTPAgent)(ObdeVan.ThreadProc.ExtraParameter1);
-                strFile = (string)(ObdeVan.ThreadProc.ExtraParameter2); 
+                FTPAgent ftpAgent = (FTPAgent)(ObdeVan.ObdeVan.ThreadProc.ExtraParameter1);
+                strFile = (string)(ObdeVan.ObdeVan.ThreadProc.ExtraParameter2); 
 
                 string error = string.Empty;
                 if (string.IsNullOrEmpty(strFile))
                 {
                     CrossPlatform.Tracer.SetLastError("DownloadAndUpdateContentStep2: update download path is empty");
-                    ObdeVan.ThreadProc.SetResult(false, "DownloadAndUpdateContentStep2: update download path is empty");
+                    ObdeVan.ObdeVan.ThreadProc.SetResult(false, "DownloadAndUpdateContentStep2: update download path is empty");
                     return String.Empty;
                 }
 
-                if (!((bool)(ObdeVan.ThreadProc.GetResult())))
+                if (!((bool)(ObdeVan.ObdeVan.ThreadProc.GetResult())))
                 {
                     if (ftpAgent.ErrorType == FTPAgent.TransferErrors.Folder_Error)
                         error = ApplicationTexts.Global.Text(957);
@@ -381,7 +381,7 @@ namespace TelbeLia.Utilities
                         error = ApplicationTexts.Global.Text(956);
 
                     m_UpdateMessage = error;
-                    ObdeVan.ThreadProc.SetResult(false, CrossPlatform.Tracer.GetLastError());
+                    ObdeVan.ObdeVan.ThreadProc.SetResult(false, CrossPlatform.Tracer.GetLastError());
                     return String.Empty;
                 }
             }
@@ -396,14 +396,14 @@ namespace TelbeLia.Utilities
         {
             string strFile = DownloadAndUpdateContentStep2_Validation();
 
-            ObdeVan.ThreadProc.Init("DownloadAndUpdateContentStep2");
+            ObdeVan.ObdeVan.ThreadProc.Init("DownloadAndUpdateContentStep2");
             bool bDone = true;
             if (!string.IsNullOrEmpty(strFile) && File.Exists(strFile))
             {
                 try
                 {
                     bDone = false;
-                    config = new AlbumMaker.Utils.ConfigUtils(ObdeVan.Config.CommonData);
+                    config = new AlbumMaker.Utils.ConfigUtils(ObdeVan.ObdeVan.Config.CommonData);
                     bDone = config.ReplaceLabConfigWithCheckExistingOrders(strFile);
 
                     if (!bDone)
@@ -413,14 +413,14 @@ namespace TelbeLia.Utilities
                             m_UpdateType = 15;
                             m_UpdateMessage = CrossPlatform.Tracer.GetLastError();
                             CrossPlatform.Tracer.SetLastError(null);
-                            ObdeVan.ThreadProc.SetResult(false, CrossPlatform.Tracer.GetLastError());
+                            ObdeVan.ObdeVan.ThreadProc.SetResult(false, CrossPlatform.Tracer.GetLastError());
                             return false;
                         }
 
                         return false;
                     }
 
-                    AlbumMaker.Utils.CommonData commonData = ObdeVan.Config.CommonData;
+                    AlbumMaker.Utils.CommonData commonData = ObdeVan.ObdeVan.Config.CommonData;
 
                     commonData.ReadPrices();
                     commonData.LocalConfig.DownloadedConfigName = UpdateFileName;
@@ -453,25 +453,25 @@ namespace TelbeLia.Utilities
                     m_UpdateMessage = CrossPlatform.Tracer.GetLastError();
                 }
             }
-            ObdeVan.ThreadProc.SetResult(true, CrossPlatform.Tracer.GetLastError(), 0);
+            ObdeVan.ObdeVan.ThreadProc.SetResult(true, CrossPlatform.Tracer.GetLastError(), 0);
             return bDone;
         }
         public static bool UpdateContentAfterConfirm()
         {
-            ObdeVan.ThreadProc.Init("UpdateContentAfterConfirm");
+            ObdeVan.ObdeVan.ThreadProc.Init("UpdateContentAfterConfirm");
             m_UpdateMessage = string.Empty;
             if (UpdateFileName == String.Empty)
             {
                 CrossPlatform.Tracer.SetLastError("UpdateContentAfterConfirm: UpdateFileNAme is empty");
                 m_UpdateMessage = CrossPlatform.Tracer.GetLastError();
-                ObdeVan.ThreadProc.SetResult(false, CrossPlatform.Tracer.GetLastError(), 2);
+                ObdeVan.ObdeVan.ThreadProc.SetResult(false, CrossPlatform.Tracer.GetLastError(), 2);
                 return false;
             }
             if (m_UpdateType != 15)
             {
                 CrossPlatform.Tracer.SetLastError("UpdateContentAfterConfirm: No content update ufter existing orders type found");
                 m_UpdateMessage = CrossPlatform.Tracer.GetLastError();
-                ObdeVan.ThreadProc.SetResult(false, CrossPlatform.Tracer.GetLastError(), 2);
+                ObdeVan.ObdeVan.ThreadProc.SetResult(false, CrossPlatform.Tracer.GetLastError(), 2);
                 return false;
             }
             string strFile = string.Empty;
@@ -484,7 +484,7 @@ namespace TelbeLia.Utilities
                     bDone = config.ReplaceLabConfigWithoutCheckExistingOrders(strFileFullPath);
                     if (bDone)
                     {
-                        AlbumMaker.Utils.CommonData commonData = ObdeVan.Config.CommonData;
+                        AlbumMaker.Utils.CommonData commonData = ObdeVan.ObdeVan.Config.CommonData;
 
                         commonData.ReadPrices();
                         commonData.LocalConfig.DownloadedConfigName = UpdateFileName;
@@ -516,7 +516,7 @@ namespace TelbeLia.Utilities
             {
                 if (m_UpdateMessage == string.Empty) m_UpdateMessage = CrossPlatform.Tracer.GetLastError();
             }
-            ObdeVan.ThreadProc.SetResult(bDone, CrossPlatform.Tracer.GetLastError(), 0);
+            ObdeVan.ObdeVan.ThreadProc.SetResult(bDone, CrossPlatform.Tracer.GetLastError(), 0);
             return bDone;
         }
         public static bool UpdateSoftware()
@@ -524,9 +524,9 @@ namespace TelbeLia.Utilities
             try
             {
                 System.Threading.Thread t = new System.Threading.Thread(new System.Threading.ThreadStart(UpdateSoftwareProc));
-                ObdeVan.ThreadProc.Init("UpdateSoftware");
-                ObdeVan.ThreadProc.SendThreadProcFinishedEvent = true;
-                ObdeVan.ThreadProc.CurrentState = 1;
+                ObdeVan.ObdeVan.ThreadProc.Init("UpdateSoftware");
+                ObdeVan.ObdeVan.ThreadProc.SendThreadProcFinishedEvent = true;
+                ObdeVan.ObdeVan.ThreadProc.CurrentState = 1;
 
                 t.IsBackground = true;
                 t.Priority = System.Threading.ThreadPriority.Normal;
@@ -545,9 +545,9 @@ namespace TelbeLia.Utilities
             {
                 CrossPlatform.Tracer.Trace("Starting to run Software update - step 2. Bridge Version is : " + CrossPlatform.OsUtils.AssemblyName.Version.ToString());
                 System.Threading.Thread t = new System.Threading.Thread(new System.Threading.ThreadStart(UpdateSoftwareProc_MainStep2));
-                ObdeVan.ThreadProc.Init("UpdateSoftwareProc_MainStep2");
-                ObdeVan.ThreadProc.SendThreadProcFinishedEvent = true;
-                ObdeVan.ThreadProc.CurrentState = 1;
+                ObdeVan.ObdeVan.ThreadProc.Init("UpdateSoftwareProc_MainStep2");
+                ObdeVan.ObdeVan.ThreadProc.SendThreadProcFinishedEvent = true;
+                ObdeVan.ObdeVan.ThreadProc.CurrentState = 1;
 
                 t.IsBackground = true;
                 t.Priority = System.Threading.ThreadPriority.Normal;
@@ -663,7 +663,7 @@ namespace TelbeLia.Utilities
                                             File.Copy(configPath, configDest, true);
 
                                             m_SoftwareUpdateResultNewBridgePath = Path.Combine(bridgePath, "ElmeFen.exe");
-                                            ObdeVan.ThreadProc.SetResult(string.Empty, string.Empty, 0);
+                                            ObdeVan.ObdeVan.ThreadProc.SetResult(string.Empty, string.Empty, 0);
 
                                             CrossPlatform.Tracer.Trace("Software Update (Step 1): Finished successfully");
                                             return;
@@ -696,14 +696,14 @@ namespace TelbeLia.Utilities
                 RestoreUpdate(backupFilesList, filesList);
                 CleanUpdate_Step6(filePath, extractPath, backupPath);
                 XCode.EndProgressBar();
-                ObdeVan.ThreadProc.SetResult(string.Empty, "Error updating: " + exp.ToString(), 2);
+                ObdeVan.ObdeVan.ThreadProc.SetResult(string.Empty, "Error updating: " + exp.ToString(), 2);
                 return;
             }
 
             if (String.IsNullOrEmpty(CrossPlatform.Tracer.GetLastError())) CrossPlatform.Tracer.SetLastError(resultAlert);
 
             XCode.EndProgressBar();
-            ObdeVan.ThreadProc.SetResult(string.Empty, "Error updating: " + CrossPlatform.Tracer.GetLastError(), 2);
+            ObdeVan.ObdeVan.ThreadProc.SetResult(string.Empty, "Error updating: " + CrossPlatform.Tracer.GetLastError(), 2);
         }
         private static void UpdateSoftwareProc_MainStep2()
         {
@@ -747,12 +747,12 @@ namespace TelbeLia.Utilities
                         CrossPlatform.Tracer.Trace("Software Update (Step 2):needsToBinUpdate is " + needsToBinUpdate);
                         if (needsToBinUpdate)
                         {
-                            ObdeVan.ThreadProc.SetResult(strNewPath, string.Empty, 0);
-                            ObdeVan.UpdateNameToPlist(strNewPath);
+                            ObdeVan.ObdeVan.ThreadProc.SetResult(strNewPath, string.Empty, 0);
+                            ObdeVan.ObdeVan.UpdateNameToPlist(strNewPath);
                         }
                         else
                         {
-                            ObdeVan.ThreadProc.SetResult(string.Empty, string.Empty, 0);
+                            ObdeVan.ObdeVan.ThreadProc.SetResult(string.Empty, string.Empty, 0);
                         }
 
                         XCode.EndProgressBar();
@@ -771,14 +771,14 @@ namespace TelbeLia.Utilities
             catch (Exception exp)
             {
                 XCode.EndProgressBar();
-                ObdeVan.ThreadProc.SetResult(string.Empty, "Error updating: " + exp.ToString(), 2);
+                ObdeVan.ObdeVan.ThreadProc.SetResult(string.Empty, "Error updating: " + exp.ToString(), 2);
                 return;
             }
 
             if (String.IsNullOrEmpty(CrossPlatform.Tracer.GetLastError())) CrossPlatform.Tracer.SetLastError(resultAlert);
 
             XCode.EndProgressBar();
-            ObdeVan.ThreadProc.SetResult(string.Empty, "Error updating: " + CrossPlatform.Tracer.GetLastError(), 2);
+            ObdeVan.ObdeVan.ThreadProc.SetResult(string.Empty, "Error updating: " + CrossPlatform.Tracer.GetLastError(), 2);
 
         }
         private static string DownloadSoftwareUpdate_Step1()
@@ -790,7 +790,7 @@ namespace TelbeLia.Utilities
                 return string.Empty;
             }
 
-            var commonData = ObdeVan.Config.CommonData.ConfigData;
+            var commonData = ObdeVan.ObdeVan.Config.CommonData.ConfigData;
             var ftpSettings = new FTPSettings()
             {
                 FTPHost = commonData.FtpAddress,
@@ -855,7 +855,7 @@ namespace TelbeLia.Utilities
             {
                 string bundlePath = CrossPlatform.OsUtils.BundleDirectory;
                 string binFilePath = CrossPlatform.OsUtils.ApplicationStartup;
-                string localPath = ObdeVan.Config.CommonData.ConfigData.LangFolder;
+                string localPath = ObdeVan.ObdeVan.Config.CommonData.ConfigData.LangFolder;
                 string backupPath = Path.Combine(CrossPlatform.OsUtils.GetTempPath(), "SoftwareUpdateBackup");
 
                 int i = 0;
@@ -1006,10 +1006,10 @@ namespace TelbeLia.Utilities
 
                 string strUpdateMessage = string.Empty;
                 string strUpdateFileName = string.Empty;
-                var currentPriceFile = ObdeVan.Config.CommonData.LocalConfig.LastPricesName;
+                var currentPriceFile = ObdeVan.ObdeVan.Config.CommonData.LocalConfig.LastPricesName;
                 CrossPlatform.Tracer.Trace("Current Price version : " + currentPriceFile);
 
-                bool bIsPriceFileOutDated = updM.m_UpdateAgent.CheckContentUpdate(ObdeVan.Config.CommonData.ConfigData, currentPriceFile,
+                bool bIsPriceFileOutDated = updM.m_UpdateAgent.CheckContentUpdate(ObdeVan.ObdeVan.Config.CommonData.ConfigData, currentPriceFile,
                     false, "Prices", ".dat", false, string.Empty, ref strUpdateMessage, ref strUpdateFileName);
 
                 if (string.IsNullOrEmpty(strUpdateFileName))
@@ -1373,7 +1373,7 @@ namespace TelbeLia.Utilities
             return false;
 		}
 
-        static AlbumMaker.Utils.ConfigUtils config = new AlbumMaker.Utils.ConfigUtils(ObdeVan.Config.CommonData);
+        static AlbumMaker.Utils.ConfigUtils config = new AlbumMaker.Utils.ConfigUtils(ObdeVan.ObdeVan.Config.CommonData);
 
 		public static bool UpdateIniFile( string IniFilePath, CommonConfigData CommonConfig)
 		{

@@ -14,7 +14,6 @@ using TelbeLia.Database;
 using TelbeLia.Files;
 using TelbeLia.HaspUtil;
 using TelbeLia.Utilities;
-using TelbeLia.Packing.Cmn;
 using CrossPlatform;
 using ObdeVan;
 using TelbeLia.Utilities.JavaScript;

@@ -9,7 +9,7 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using ApplicationTexts;
+using static TelbeLia.Utilities.ApplicationTexts;
 
 namespace TelbeLia.Utilities
 {

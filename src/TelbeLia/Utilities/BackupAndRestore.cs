@@ -3,11 +3,8 @@ using System.IO;
 using System.Windows.Forms;
 using ObdeVan;
 using CrossPlatform;
-using Wizards;
-using TelbeLiaStudioCtrl;
-using ApplicationTexts;
+using static TelbeLia.Utilities.ApplicationTexts;
 
-using BaseControls;
 
 
 namespace TelbeLia.Utilities
@@ -18,7 +15,7 @@ namespace TelbeLia.Utilities
         {
             get
             {
-                string pwd = ObdeVan.Config.CommonData.PhotoLab.Company;
+                string pwd = ObdeVan.ObdeVan.Config.CommonData.PhotoLab.Company;
                 if (OsUtils.IsMac)
                     pwd += "_MAC";
                 return pwd;
@@ -27,17 +24,17 @@ namespace TelbeLia.Utilities
 
         public bool BackupOrder(string destination)
         {
-            if (ObdeVan.Config.CommonData.AlbumOrderData == null)
+            if (ObdeVan.ObdeVan.Config.CommonData.AlbumOrderData == null)
             {
                 CultureSupport.ShowMessageBox(Global.Text(1053));  // Please save order...
                 return false;
             }
-            ObdeVan.Config.AlbumIO.SaveAlbum(true);
+            ObdeVan.ObdeVan.Config.AlbumIO.SaveAlbum(true);
 
             try
             {
-                string sourceFolderPath = ObdeVan.Config.CommonData.LocalConfig.BaseFolder;
-                sourceFolderPath = Path.Combine(sourceFolderPath, ObdeVan.Config.CommonData.AlbumOrderData.OrderData.Number);
+                string sourceFolderPath = ObdeVan.ObdeVan.Config.CommonData.LocalConfig.BaseFolder;
+                sourceFolderPath = Path.Combine(sourceFolderPath, ObdeVan.ObdeVan.Config.CommonData.AlbumOrderData.OrderData.Number);
                 if (!Directory.Exists(sourceFolderPath))
                 {
                     CultureSupport.ShowMessageBox(Global.Text(907));
@@ -76,16 +73,16 @@ namespace TelbeLia.Utilities
                     return string.Empty;
                 }
                 // Flush album UI whenever the displayed type isn't None.
-                if (ObdeVan.Config.CommonData.DisplayType != AlbumMaker.Utils.DisplayTypes.None)
+                if (ObdeVan.ObdeVan.Config.CommonData.DisplayType != AlbumMaker.Utils.DisplayTypes.None)
                 {
-                    if (ObdeVan.Config.CommonData.Files.Count > 0)
+                    if (ObdeVan.ObdeVan.Config.CommonData.Files.Count > 0)
                     {
-                        ObdeVan.Config.AlbumIO.SaveAlbum(true);
+                        ObdeVan.ObdeVan.Config.AlbumIO.SaveAlbum(true);
                     }
-                    ObdeVan.Config.CommonData.AlbumOrderData = null;
-                    ObdeVan.Config.CommonData.AlbumData = null;
-                    ObdeVan.Config.CommonData.Files = null;
-                    ObdeVan.Config.CloseAlbum();
+                    ObdeVan.ObdeVan.Config.CommonData.AlbumOrderData = null;
+                    ObdeVan.ObdeVan.Config.CommonData.AlbumData = null;
+                    ObdeVan.ObdeVan.Config.CommonData.Files = null;
+                    ObdeVan.ObdeVan.Config.CloseAlbum();
                 }
 
                 progressDisplay = new ProgressDlg();
@@ -146,11 +143,11 @@ namespace TelbeLia.Utilities
 
                 // step 4
                 progressDisplay.UpdateProgress();
-                string destFolderPath = Path.Combine(ObdeVan.Config.CommonData.LocalConfig.BaseFolder, orderNumber);
+                string destFolderPath = Path.Combine(ObdeVan.ObdeVan.Config.CommonData.LocalConfig.BaseFolder, orderNumber);
                 string origFolderPath = string.Empty;
                 if (Directory.Exists(destFolderPath))
                 {
-                    origFolderPath = Path.Combine(ObdeVan.Config.CommonData.LocalConfig.BaseFolder, orderNumber + "_BEFORE_RESTORE");
+                    origFolderPath = Path.Combine(ObdeVan.ObdeVan.Config.CommonData.LocalConfig.BaseFolder, orderNumber + "_BEFORE_RESTORE");
                     try
                     {
                         Directory.Move(destFolderPath, origFolderPath);
@@ -177,8 +174,8 @@ namespace TelbeLia.Utilities
 
                 // step 6
                 progressDisplay.UpdateProgress();
-                ObdeVan.Config.RefreshAlbumOrderList();
-                isValid = ObdeVan.Config.OpenAlbum(orderNumber);
+                ObdeVan.ObdeVan.Config.RefreshAlbumOrderList();
+                isValid = ObdeVan.ObdeVan.Config.OpenAlbum(orderNumber);
                 if (!isValid)
                 {
                     Tracer.SetErrorLog("RestoreOrder: could not open album " + orderNumber, 2);
@@ -187,7 +184,7 @@ namespace TelbeLia.Utilities
                 progressDisplay.UpdateProgress();
 
                 // step 7
-                if (ObdeVan.Config.CommonData.DisplayType == AlbumMaker.Utils.DisplayTypes.None || ObdeVan.Config.CommonData.Files.Count == 0)
+                if (ObdeVan.ObdeVan.Config.CommonData.DisplayType == AlbumMaker.Utils.DisplayTypes.None || ObdeVan.ObdeVan.Config.CommonData.Files.Count == 0)
                 {
                     // Error opening order: revert to current one
                     progressDisplay.UpdateProgress();

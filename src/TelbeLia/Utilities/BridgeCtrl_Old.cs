@@ -15,8 +15,6 @@ using System.Web;
 using System.Security.Cryptography;
 
 using TelbeLia.Files;
-using TelbeLia.Generals;
-using TelbeLia.GlobalConstants;
 
 namespace TelbeLia.Utilities
 {

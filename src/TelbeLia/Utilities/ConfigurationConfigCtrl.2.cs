@@ -1,15 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using CBWellcome;
 using System.Drawing;
 using TelbeLia.Files;
 using System.IO;
-using DB;
 using System.Globalization;
 using Microsoft.Win32;
 using System.Web;
-using TelbeLia.Backgrounder;
 
 namespace TelbeLia.Utilities
 {

@@ -2,13 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using TelbeLia.Files;
-using TelbeLiaUtilities;
 using System.IO;
 using TelbeLia.Objects;
-using CommonInterfaces;
 using System.Xml.Serialization;
 using AlbumMaker;
-using StructureUpdate.Objects;
 
 namespace TelbeLia.Utilities
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Globalization;
 using TelbeLia.Files;
-using TelbeLia.Framework;
 using CrossPlatform;
 
 namespace TelbeLia.Utilities

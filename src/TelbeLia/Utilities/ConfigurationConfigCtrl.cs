@@ -2,10 +2,8 @@ using System;
 using System.ComponentModel;
 using System.Globalization;
 using System.Windows.Forms;
-using TelbeLia.Interfaces;
 using TelbeLia;
 using TelbeLia.Utilities;
-using TelbeLia.Data;
 using TelbeLia.Types;
 
 namespace TelbeLia.Utilities

@@ -6,7 +6,6 @@ using System.IO;
 using System.Windows.Forms;
 
 using TelbeLia;
-using TelbeLia.Messaging;
 using TelbeLia.Objects;
 
 namespace TelbeLia.Utilities

@@ -43,7 +43,7 @@ namespace TelbeLia.Utilities
 
             Tracer.Trace("Init Coupons");
 
-            List<Coupon> coupons = TelbeLia.Coupons.CouponsEngine.LoadCoupons(System.IO.Path.Combine(OsUtils.CurrentDirectory, TelbeLia.OrderingAddedFeatures.CouponsEngine.CouponFileName), ObdeVan.Config.CommonData.AlbumData.AlbumTypeData);
+            List<Coupon> coupons = TelbeLia.Coupons.CouponsEngine.LoadCoupons(System.IO.Path.Combine(OsUtils.CurrentDirectory, TelbeLia.OrderingAddedFeatures.CouponsEngine.CouponFileName), ObdeVan.ObdeVan.Config.CommonData.AlbumData.AlbumTypeData);
             
             if(coupons == null)
                 coupons = new List<Coupon>();

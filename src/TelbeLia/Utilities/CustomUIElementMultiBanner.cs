@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.IO;
 
 using TelbeLia.Files;
-using TelbeLia.CrossPlatform;
 
 namespace TelbeLia.Utilities
 {

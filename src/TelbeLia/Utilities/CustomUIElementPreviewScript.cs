@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.IO;
 
-using TelbeLia.CrossPlatform;
 using TelbeLia.Files;
 
 namespace TelbeLia.Utilities

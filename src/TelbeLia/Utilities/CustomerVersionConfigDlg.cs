@@ -7,9 +7,6 @@ using System.Windows.Forms;
 using TelbeLia;
 using TelbeLia.Database;
 using TelbeLia.Objects;
-using TelbeLiaUtils;
-using TelbeLia.Lab;
-using TelbeLia.Utilities.Config;
 
 namespace TelbeLia.Utilities
 	{

@@ -10,7 +10,6 @@ using System.Data.SqlClient;
 using System.Collections;
 using System.Drawing;
 using TelbeLia.Database;
-using TelbeLia.Database.Utils;
 using System.Diagnostics;
 using System.Globalization;
 

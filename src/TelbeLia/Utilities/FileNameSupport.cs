@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using TelbeLia.CrossPlatform;
 
 namespace TelbeLia.Utilities
 {

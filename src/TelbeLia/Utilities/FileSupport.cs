@@ -5,7 +5,6 @@ using System.Globalization;
 using System.Windows.Forms;
 using System.Threading;
 using CrossPlatform;
-using TelbeLia.Forms;
 using TelbeLia;
 
 namespace TelbeLia.Utilities

@@ -3,7 +3,7 @@ using System.IO;
 using System.Globalization;
 using System.Windows.Forms;
 using TelbeLia.Controls;
-using ApplicationTexts;
+using static TelbeLia.Utilities.ApplicationTexts;
 
 namespace TelbeLia.Utilities
 {

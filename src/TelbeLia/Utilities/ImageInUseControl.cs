@@ -51,7 +51,7 @@ namespace TelbeLia.Utilities
         public void ImageAddedToPage(string imageName)
         {
             // See if the image is in the album
-            ArrayList images = ObdeVan.Config.CommonData.Files;
+            ArrayList images = ObdeVan.ObdeVan.Config.CommonData.Files;
             int imageIndex = -1;
             string listAsString = string.Empty;
             for (int index = 0; index < images.Count; index++)

@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using System.Globalization;
 
 using System.IO;
-using Win32Api;
+using static TelbeLia.Utilities.Win32Api;
 
 using TelbeLia.Objects;
 

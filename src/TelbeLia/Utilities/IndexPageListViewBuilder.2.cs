@@ -1,4 +1,3 @@
-using TelbeLia.Tasks;
 
 using TelbeLia.Objects;
 

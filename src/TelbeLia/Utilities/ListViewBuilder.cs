@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.Threading;
 
 using TelbeLia.Objects;
-using TelbeLia.Properties;
 
 namespace TelbeLia.Utilities
 {

@@ -358,7 +358,7 @@ namespace TelbeLia.Utilities
         {
             m_isPreparingForNewAlbum = true;
 
-            if (ObdeVan.Config.AlbumIO == null)
+            if (ObdeVan.ObdeVan.Config.AlbumIO == null)
             {
                 Tracer.SetLastError("ObdeVan was not fully init");
                 return false;
@@ -368,8 +368,8 @@ namespace TelbeLia.Utilities
             m_currentProgress = 0;
 
             //Init album controls
-            ObdeVan.Config.AlbumIO.ReadOrdersFromDisk(m_existingOrders, true, true, false);
-            m_defaultAlbumImagePath = Path.Combine(ObdeVan.Config.CommonData.ResourcesFolder, "DefaultAlbum.jpg");
+            ObdeVan.ObdeVan.Config.AlbumIO.ReadOrdersFromDisk(m_existingOrders, true, true, false);
+            m_defaultAlbumImagePath = Path.Combine(ObdeVan.ObdeVan.Config.CommonData.ResourcesFolder, "DefaultAlbum.jpg");
 
             //Get the list of album types used by the sample albums, so we won't list unnecessary albums
             string[] SampleAlbumsTypes = null;
@@ -379,9 +379,9 @@ namespace TelbeLia.Utilities
             //Init album collections
             m_physAlbums.Clear();
             m_allAlbums.Clear();
-            foreach (TemplateFileAlbumType templateFileAlbumType in ObdeVan.Config.CommonData.PhysAlbums)
+            foreach (TemplateFileAlbumType templateFileAlbumType in ObdeVan.ObdeVan.Config.CommonData.PhysAlbums)
             {
-                if (AlbumMaker.Utils.GeneralUtils.ValidatePhysicalAlbum(templateFileAlbumType.AlbumTypeData,ObdeVan.Config.CommonData))
+                if (AlbumMaker.Utils.GeneralUtils.ValidatePhysicalAlbum(templateFileAlbumType.AlbumTypeData,ObdeVan.ObdeVan.Config.CommonData))
                 {
                     if ((templateFileAlbumType.AlbumTypeData.Features & AlbumTypeData.AlbumTypeFeatures.HideTemplateSetsFormEndUser) != 0)
                     {
@@ -518,7 +518,7 @@ namespace TelbeLia.Utilities
 
             m_currentPhysAlbum = m_physAlbums[index];
             m_fileTemplateSet = new FileTemplateSet();
-            if (!m_fileTemplateSet.ReadTemplateSet(ObdeVan.Config.CommonData.ConfigData.TemplateSetFolder, m_currentPhysAlbum.AlbumTypeData.TemplateSetName))
+            if (!m_fileTemplateSet.ReadTemplateSet(ObdeVan.ObdeVan.Config.CommonData.ConfigData.TemplateSetFolder, m_currentPhysAlbum.AlbumTypeData.TemplateSetName))
             {
                 Tracer.SetLastError("Could not ReadTemplateSet");
                 return false;
@@ -538,16 +538,16 @@ namespace TelbeLia.Utilities
 
             m_currentPhysAlbum = m_physAlbums[index];
             m_fileTemplateSet = new FileTemplateSet();
-            if (!m_fileTemplateSet.ReadTemplateSet(ObdeVan.Config.CommonData.ConfigData.TemplateSetFolder, m_currentPhysAlbum.AlbumTypeData.TemplateSetName))
+            if (!m_fileTemplateSet.ReadTemplateSet(ObdeVan.ObdeVan.Config.CommonData.ConfigData.TemplateSetFolder, m_currentPhysAlbum.AlbumTypeData.TemplateSetName))
             {
                 Tracer.SetLastError("Could not ReadTemplateSet");
                 return false;
             }
 
             TelbeLia.Objects.AlbumPriceData data = OrderPriceData.GetAlbumPriceData(
-                    ObdeVan.Config.CommonData.Prices,
+                    ObdeVan.ObdeVan.Config.CommonData.Prices,
                     m_currentPhysAlbum.AlbumTypeData.Name,
-                    ObdeVan.Config.CommonData.CustomerData.Number);
+                    ObdeVan.ObdeVan.Config.CommonData.CustomerData.Number);
 
             if (data == null)
             {
@@ -603,7 +603,7 @@ namespace TelbeLia.Utilities
 #region init default middle
             string sampleFileName = string.Empty;
             ArrayList defaultMiddleDirs = new ArrayList();
-            if (AlbumMaker.Utils.GeneralUtils.FindMatchingTemplates(m_fileTemplateSet.TemplateSet, ObdeVan.Config.CommonData.ConfigData.TemplateSetFolder, -1, AlbumPageType.Middle, defaultMiddleDirs, false))
+            if (AlbumMaker.Utils.GeneralUtils.FindMatchingTemplates(m_fileTemplateSet.TemplateSet, ObdeVan.ObdeVan.Config.CommonData.ConfigData.TemplateSetFolder, -1, AlbumPageType.Middle, defaultMiddleDirs, false))
             {
                 for (int index2 = 0; index2 < defaultMiddleDirs.Count; index2++)
                 {
@@ -784,7 +784,7 @@ namespace TelbeLia.Utilities
 
             if (m_existingOrders == null)
             {
-                new AlbumMaker.AlbumMakerIO(ObdeVan.Config.CommonData).ReadOrdersFromDisk(m_existingOrders = new ArrayList(), true, true, false);
+                new AlbumMaker.AlbumMakerIO(ObdeVan.ObdeVan.Config.CommonData).ReadOrdersFromDisk(m_existingOrders = new ArrayList(), true, true, false);
             }
 
             foreach (AlbumOrderData data in this.m_existingOrders)
@@ -828,23 +828,23 @@ namespace TelbeLia.Utilities
         {
             double albumWidth = (int)this.m_currentPhysAlbum.AlbumTypeData.BindingMethod == 0 ? (double)this.m_currentPhysAlbum.AlbumTypeData.Width / 2d : (double)this.m_currentPhysAlbum.AlbumTypeData.Width;
             double albumHeight = (double)this.m_currentPhysAlbum.AlbumTypeData.Height;
-            if (ObdeVan.Config.CommonData.ConfigData.Unit == UnitTypes.Inch)
+            if (ObdeVan.ObdeVan.Config.CommonData.ConfigData.Unit == UnitTypes.Inch)
             {
                 albumWidth /= 2.54;
                 albumHeight /= 2.54;
             }
-            string unitName = ApplicationTexts.Global.Text(ObdeVan.Config.CommonData.ConfigData.Unit == UnitTypes.Cm ? 80 : 81);
+            string unitName = ApplicationTexts.Global.Text(ObdeVan.ObdeVan.Config.CommonData.ConfigData.Unit == UnitTypes.Cm ? 80 : 81);
             this.m_AlbumSize = Math.Round(albumWidth, 2) + "x" + Math.Round(albumHeight, 2) + " " + unitName;
-            TelbeLia.Objects.AlbumPriceData priceData = OrderPriceData.GetAlbumPriceData(ObdeVan.Config.CommonData.Prices, m_currentPhysAlbum.AlbumTypeData.Name, ObdeVan.Config.CommonData.CustomerData.Number);
+            TelbeLia.Objects.AlbumPriceData priceData = OrderPriceData.GetAlbumPriceData(ObdeVan.ObdeVan.Config.CommonData.Prices, m_currentPhysAlbum.AlbumTypeData.Name, ObdeVan.ObdeVan.Config.CommonData.CustomerData.Number);
             if (priceData == null)
             {
-                if (ObdeVan.Config.CommonData.Prices != null)
+                if (ObdeVan.ObdeVan.Config.CommonData.Prices != null)
                 {
-                    if (ObdeVan.Config.CommonData.Prices.AlbumPrices != null)
+                    if (ObdeVan.ObdeVan.Config.CommonData.Prices.AlbumPrices != null)
                     {
-                        for (int index = 0; index < ObdeVan.Config.CommonData.Prices.AlbumPrices.Count; index++)
+                        for (int index = 0; index < ObdeVan.ObdeVan.Config.CommonData.Prices.AlbumPrices.Count; index++)
                         {
-                            TelbeLia.Objects.AlbumPriceData data = (TelbeLia.Objects.AlbumPriceData)ObdeVan.Config.CommonData.Prices.AlbumPrices[index];
+                            TelbeLia.Objects.AlbumPriceData data = (TelbeLia.Objects.AlbumPriceData)ObdeVan.ObdeVan.Config.CommonData.Prices.AlbumPrices[index];
                             if (data.Name == this.m_currentPhysAlbum.AlbumTypeData.Name)
                             {
                                 priceData = data;
@@ -855,7 +855,7 @@ namespace TelbeLia.Utilities
                 }
             }
 
-            bool isShowPrice = ObdeVan.Config.CommonData.LocalConfig.HidePrice ? false : priceData != null;
+            bool isShowPrice = ObdeVan.ObdeVan.Config.CommonData.LocalConfig.HidePrice ? false : priceData != null;
             this.m_albumPagesIncrement = 1;
             if (priceData != null)
             {
@@ -870,8 +870,8 @@ namespace TelbeLia.Utilities
             
             if (isShowPrice)
             {
-                this.m_BasicPrice = ObdeVan.Config.CommonData.GetPriceWithCurrency(priceData.BasicPrice) + " " + ApplicationTexts.Global.Text(10532);
-                this.m_AdditionalPrice = ObdeVan.Config.CommonData.GetPriceWithCurrency(priceData.AddPrice);
+                this.m_BasicPrice = ObdeVan.ObdeVan.Config.CommonData.GetPriceWithCurrency(priceData.BasicPrice) + " " + ApplicationTexts.Global.Text(10532);
+                this.m_AdditionalPrice = ObdeVan.ObdeVan.Config.CommonData.GetPriceWithCurrency(priceData.AddPrice);
                 if (priceData.AddPrice > 0.0)
                     this.m_AdditionalPrice = this.m_AdditionalPrice + " " + ApplicationTexts.Global.Text(10532);
 
@@ -886,33 +886,33 @@ namespace TelbeLia.Utilities
             if (this.m_currentPhysAlbum.AlbumTypeData.EditableCover)
             {
                 ArrayList selectedDirs = new ArrayList();
-                if (GeneralUtils.FindMatchingSpreadCovers(this.m_fileTemplateSet.TemplateSet, ObdeVan.Config.CommonData.ConfigData.TemplateSetFolder, -1, selectedDirs, false, this.m_currentPhysAlbum.AlbumTypeData))
+                if (GeneralUtils.FindMatchingSpreadCovers(this.m_fileTemplateSet.TemplateSet, ObdeVan.ObdeVan.Config.CommonData.ConfigData.TemplateSetFolder, -1, selectedDirs, false, this.m_currentPhysAlbum.AlbumTypeData))
                 {
                     if (selectedDirs.Count == 1)
                     {
-                        this.m_CurrentAlbumCovers.Add(new CmbAlbumCoversItem(this.m_currentPhysAlbum, ObdeVan.Config.CommonData, Path.GetFileName((string)selectedDirs[0]), (string)selectedDirs[0], -1));
+                        this.m_CurrentAlbumCovers.Add(new CmbAlbumCoversItem(this.m_currentPhysAlbum, ObdeVan.ObdeVan.Config.CommonData, Path.GetFileName((string)selectedDirs[0]), (string)selectedDirs[0], -1));
                     }
                     else
                     {
                         foreach (string dir in selectedDirs)
                         {
-                            this.m_CurrentAlbumCovers.Add(new CmbAlbumCoversItem(this.m_currentPhysAlbum, ObdeVan.Config.CommonData, Path.GetFileName(dir), dir, this.m_CurrentAlbumCovers.Count + 1));
+                            this.m_CurrentAlbumCovers.Add(new CmbAlbumCoversItem(this.m_currentPhysAlbum, ObdeVan.ObdeVan.Config.CommonData, Path.GetFileName(dir), dir, this.m_CurrentAlbumCovers.Count + 1));
                         }
                     }
                 }
 
                 ArrayList spiralCoversDir = new ArrayList();
-                if(GeneralUtils.FindMatchingTemplates(this.m_fileTemplateSet.TemplateSet, ObdeVan.Config.CommonData.ConfigData.TemplateSetFolder, -1, AlbumPageType.SpiralCover, spiralCoversDir, false, true))
+                if(GeneralUtils.FindMatchingTemplates(this.m_fileTemplateSet.TemplateSet, ObdeVan.ObdeVan.Config.CommonData.ConfigData.TemplateSetFolder, -1, AlbumPageType.SpiralCover, spiralCoversDir, false, true))
                 {
                     if (spiralCoversDir.Count == 1)
                     {
-                        this.m_CurrentAlbumCovers.Add(new CmbAlbumCoversItem(this.m_currentPhysAlbum, ObdeVan.Config.CommonData, Path.GetFileName((string)spiralCoversDir[0]), (string)spiralCoversDir[0], -1));
+                        this.m_CurrentAlbumCovers.Add(new CmbAlbumCoversItem(this.m_currentPhysAlbum, ObdeVan.ObdeVan.Config.CommonData, Path.GetFileName((string)spiralCoversDir[0]), (string)spiralCoversDir[0], -1));
                     }
                     else
                     {
                         foreach (string dir in spiralCoversDir)
                         {
-                            this.m_CurrentAlbumCovers.Add(new CmbAlbumCoversItem(this.m_currentPhysAlbum, ObdeVan.Config.CommonData, Path.GetFileName(dir), dir, this.m_CurrentAlbumCovers.Count + 1));
+                            this.m_CurrentAlbumCovers.Add(new CmbAlbumCoversItem(this.m_currentPhysAlbum, ObdeVan.ObdeVan.Config.CommonData, Path.GetFileName(dir), dir, this.m_CurrentAlbumCovers.Count + 1));
                         }
                     }
                 }
@@ -920,7 +920,7 @@ namespace TelbeLia.Utilities
 
             foreach (AlbumCoverData albumCoverData in this.m_currentPhysAlbum.AlbumTypeData.AlbumCovers)
             {
-                this.m_CurrentAlbumCovers.Add(new CmbAlbumCoversItem(this.m_currentPhysAlbum, ObdeVan.Config.CommonData, string.Format("{0}: {1}, {2}", ApplicationTexts.Global.Text(530), albumCoverData.Material, albumCoverData.Color), albumCoverData));
+                this.m_CurrentAlbumCovers.Add(new CmbAlbumCoversItem(this.m_currentPhysAlbum, ObdeVan.ObdeVan.Config.CommonData, string.Format("{0}: {1}, {2}", ApplicationTexts.Global.Text(530), albumCoverData.Material, albumCoverData.Color), albumCoverData));
             }
         }
 
@@ -958,7 +958,7 @@ namespace TelbeLia.Utilities
                 string samplePath = string.Empty;
                 for (int index = 0; index < albumOrderData.Pages.Count; index++)
                 {
-                    if (File.Exists(samplePath = GeneralUtils.GetSamplePath(albumOrderData, ObdeVan.Config.CommonData, index)))
+                    if (File.Exists(samplePath = GeneralUtils.GetSamplePath(albumOrderData, ObdeVan.ObdeVan.Config.CommonData, index)))
                     {
                         break;
                     }
@@ -1022,7 +1022,7 @@ namespace TelbeLia.Utilities
                         string samplePath = string.Empty;
                         for (int index2 = 0; index2 < albumOrderData.Pages.Count; index2++)
                         {
-                            if (File.Exists(samplePath = GeneralUtils.GetSamplePath(albumOrderData, ObdeVan.Config.CommonData, index2)))
+                            if (File.Exists(samplePath = GeneralUtils.GetSamplePath(albumOrderData, ObdeVan.ObdeVan.Config.CommonData, index2)))
                             {
                                 break;
                             }
@@ -1253,7 +1253,7 @@ namespace TelbeLia.Utilities
         #region Create album (step 1)
         private string GetTemaplatePath(AlbumOrderData albumOrderData, AlbumOrderData.AlbumPage albumPage)
         {
-            string baseOrderFolder = ObdeVan.Config.CommonData.LocalConfig.BaseFolder;
+            string baseOrderFolder = ObdeVan.ObdeVan.Config.CommonData.LocalConfig.BaseFolder;
 
             baseOrderFolder = Path.Combine(baseOrderFolder, albumOrderData.OrderData.Number);
             baseOrderFolder = Path.Combine(baseOrderFolder, albumPage.Name);
@@ -1349,7 +1349,7 @@ namespace TelbeLia.Utilities
                         case AlbumPageType.SpreadLast:
                             {
                                 ArrayList dirs = new ArrayList();
-                                GeneralUtils.FindMatchingTemplates(templateSetData, ObdeVan.Config.CommonData.ConfigData.TemplateSetFolder, -1, (AlbumPageType)albumStructure[index], dirs, true, true);
+                                GeneralUtils.FindMatchingTemplates(templateSetData, ObdeVan.ObdeVan.Config.CommonData.ConfigData.TemplateSetFolder, -1, (AlbumPageType)albumStructure[index], dirs, true, true);
                                 if (dirs.Count > 0)
                                 {
                                     dirRes = (string)dirs[0];
@@ -1456,15 +1456,15 @@ namespace TelbeLia.Utilities
             }
             if (lastOrderData != null)
             {
-                ObdeVan.Config.CommonData.AlbumData = lastOrderData;
+                ObdeVan.ObdeVan.Config.CommonData.AlbumData = lastOrderData;
                 lastOrderData = null;
             }
             if (m_lastFilesFromAlbum != null)
             {
-                if (ObdeVan.Config.CommonData.Files != null)
+                if (ObdeVan.ObdeVan.Config.CommonData.Files != null)
                 {
-                    ObdeVan.Config.CommonData.Files.Clear();
-                    ObdeVan.Config.CommonData.Files.AddRange(m_lastFilesFromAlbum);
+                    ObdeVan.ObdeVan.Config.CommonData.Files.Clear();
+                    ObdeVan.ObdeVan.Config.CommonData.Files.AddRange(m_lastFilesFromAlbum);
                 }
             }
 
@@ -1597,10 +1597,10 @@ namespace TelbeLia.Utilities
             }
 
             // Create a new erdered item
-            orderId = ObdeVan.Config.AlbumIO.GetNewOrderNumber();
+            orderId = ObdeVan.ObdeVan.Config.AlbumIO.GetNewOrderNumber();
 
             // Save current active album - to be restored on failure
-            lastOrderData = ObdeVan.Config.CommonData.AlbumData;
+            lastOrderData = ObdeVan.ObdeVan.Config.CommonData.AlbumData;
 
             // Create a new AlbumData object, that will be used throughout the process
             albumData = new AlbumCommonData();
@@ -1613,26 +1613,26 @@ namespace TelbeLia.Utilities
             albumData.AlbumOrderData.OrderData.CreatedTime = DateTime.Now;
             albumData.AlbumOrderData.OrderData.Description = this.m_albumUserDescription;
             albumData.AlbumOrderData.OrderData.CustomerId = 0;
-            albumData.AlbumOrderData.OrderData.CustomerNumber = ObdeVan.Config.CommonData.IsLabUser ? string.Empty : ObdeVan.Config.CommonData.CustomerData.Number;
+            albumData.AlbumOrderData.OrderData.CustomerNumber = ObdeVan.ObdeVan.Config.CommonData.IsLabUser ? string.Empty : ObdeVan.ObdeVan.Config.CommonData.CustomerData.Number;
 
             albumData.AlbumOrderData.CoverName = albumData.AlbumTypeData.Name;
             albumData.AlbumOrderData.PhysicalAlbumName = albumData.AlbumTypeData.Name;
             albumData.AlbumOrderData.TemplateSetName = m_fileTemplateSet.TemplateSet.Name;
-            albumData.AlbumOrderData.PhotoLabName = ObdeVan.Config.CommonData.PhotoLab.Company;
+            albumData.AlbumOrderData.PhotoLabName = ObdeVan.ObdeVan.Config.CommonData.PhotoLab.Company;
             albumData.AlbumOrderData.SampleAlbum = false;
 
             albumData.PagesData = new ArrayList();
 
-            ObdeVan.Config.CommonData.AlbumData = albumData;
+            ObdeVan.ObdeVan.Config.CommonData.AlbumData = albumData;
 
 
 
             // Save the album info, so subsequent functions will be able to find it
-            if (!ObdeVan.Config.AlbumIO.NewOrder(albumData))
+            if (!ObdeVan.ObdeVan.Config.AlbumIO.NewOrder(albumData))
             {
                 errMessage = ApplicationTexts.Global.Text(10004);
                 string path = null;
-                path = ObdeVan.Config.GetAlbumPath(albumData);
+                path = ObdeVan.ObdeVan.Config.GetAlbumPath(albumData);
                 try
                 {
                     if (!string.IsNullOrEmpty(path) && Directory.Exists(path))
@@ -1647,8 +1647,8 @@ namespace TelbeLia.Utilities
             List<PictureFileData> pictureSet = new List<PictureFileData>();
 
             m_lastFilesFromAlbum = new ArrayList();
-            m_lastFilesFromAlbum.AddRange(ObdeVan.Config.CommonData.Files);
-            ObdeVan.Config.CommonData.Files.Clear();
+            m_lastFilesFromAlbum.AddRange(ObdeVan.ObdeVan.Config.CommonData.Files);
+            ObdeVan.ObdeVan.Config.CommonData.Files.Clear();
             FileNameCollisionResolver nameResolver = new FileNameCollisionResolver();
 
             for (int index = 0; index < m_ImagesToAdd.Count; index++)
@@ -1674,7 +1674,7 @@ namespace TelbeLia.Utilities
             m_sourcePictures.Clear();
             m_destinationPictures.Clear();
             m_pictureWasCopied.Clear();
-            string picturesFolder = FileAlbumOrder.GetAlbumPicturesFolder(ObdeVan.Config.CommonData.LocalConfig.BaseFolder, orderId);
+            string picturesFolder = FileAlbumOrder.GetAlbumPicturesFolder(ObdeVan.ObdeVan.Config.CommonData.LocalConfig.BaseFolder, orderId);
             string lowResFolder = Path.Combine(picturesFolder, "LowRes");
             for (int index = 0; index < pictureSet.Count; index++)
             {
@@ -1686,8 +1686,8 @@ namespace TelbeLia.Utilities
                 m_pictureWasCopied.Add(true);
 
                 AlbumPicFileData albumPicFileData = new AlbumPicFileData(pictureSet[index].AdjustedFileName, lowResFolder, picturesFolder);
-                albumPicFileData.PhotoShareData = ObdeVan.Config.WebPhotoShareCtrl.GetPhotoShareDataBySourcePath(sourcePath);
-                ObdeVan.Config.CommonData.Files.Add(albumPicFileData);
+                albumPicFileData.PhotoShareData = ObdeVan.ObdeVan.Config.WebPhotoShareCtrl.GetPhotoShareDataBySourcePath(sourcePath);
+                ObdeVan.ObdeVan.Config.CommonData.Files.Add(albumPicFileData);
             }
 
             try
@@ -1862,18 +1862,18 @@ namespace TelbeLia.Utilities
 
                             if (selectedExternalCoverData == null)
                             {
-                                rc = ObdeVan.Config.AlbumIO.AddPage(albumStructure[prevAdd], albumData.PagesData.Count - 1, autoFill, prevAdd, m_automaticFillPages ? ObdeVan.Config.CommonData.Files : null, ref addedPages, showTemplateSample);
+                                rc = ObdeVan.ObdeVan.Config.AlbumIO.AddPage(albumStructure[prevAdd], albumData.PagesData.Count - 1, autoFill, prevAdd, m_automaticFillPages ? ObdeVan.ObdeVan.Config.CommonData.Files : null, ref addedPages, showTemplateSample);
                             }
                             else
                             {
                                 int dummy = 0;
-                                rc = ObdeVan.Config.AlbumIO.AddPage(albumStructure[prevAdd], albumData.PagesData.Count - 1, autoFill, prevAdd, null, ref dummy, false);
+                                rc = ObdeVan.ObdeVan.Config.AlbumIO.AddPage(albumStructure[prevAdd], albumData.PagesData.Count - 1, autoFill, prevAdd, null, ref dummy, false);
                             }
                             if (!rc)
                             {
                                 errMessage = ApplicationTexts.Global.Text(10004) + "(step " + step + ")";
                                 string path = null;
-                                path = ObdeVan.Config.GetAlbumPath(albumData);
+                                path = ObdeVan.ObdeVan.Config.GetAlbumPath(albumData);
                                 try
                                 {
                                     if (!string.IsNullOrEmpty(path) && Directory.Exists(path))
@@ -1881,7 +1881,7 @@ namespace TelbeLia.Utilities
                                 }
                                 catch { }
 
-                                ObdeVan.Config.CommonData.AlbumData = this.lastOrderData;
+                                ObdeVan.ObdeVan.Config.CommonData.AlbumData = this.lastOrderData;
                                 albumData = null;
                                 return false;
                             }
@@ -1892,11 +1892,11 @@ namespace TelbeLia.Utilities
                             PageData pd = new PageData(null, null);
                             pd.m_changed = false;
                             pd.m_sampleFileChanged = false;
-                            ObdeVan.Config.CommonData.PagesData.Insert(0, pd);
+                            ObdeVan.ObdeVan.Config.CommonData.PagesData.Insert(0, pd);
                             AlbumOrderData.AlbumPage albumPage = new AlbumOrderData.AlbumPage(albumData);
                             albumPage.Name = "covers";
                             albumPage.PageType = prevAdd;
-                            ObdeVan.Config.AlbumIO.AlbumData.AlbumOrderData.Pages.Insert(0, albumPage);
+                            ObdeVan.ObdeVan.Config.AlbumIO.AlbumData.AlbumOrderData.Pages.Insert(0, albumPage);
                         }
                     }
 
@@ -1911,11 +1911,11 @@ namespace TelbeLia.Utilities
                     step++;
                     if (prevAdd != AlbumPageType.None)
                     {
-                        if (!ObdeVan.Config.AlbumIO.AddPage(albumStructure[prevAdd], albumData.PagesData.Count - 1, autoFill, prevAdd, m_automaticFillPages ? ObdeVan.Config.CommonData.Files : null, ref addedPages, showTemplateSample))
+                        if (!ObdeVan.ObdeVan.Config.AlbumIO.AddPage(albumStructure[prevAdd], albumData.PagesData.Count - 1, autoFill, prevAdd, m_automaticFillPages ? ObdeVan.ObdeVan.Config.CommonData.Files : null, ref addedPages, showTemplateSample))
                         {
                             errMessage = ApplicationTexts.Global.Text(10004) + "(step " + step + ")";
                             string path = null;
-                            path = ObdeVan.Config.GetAlbumPath(albumData);
+                            path = ObdeVan.ObdeVan.Config.GetAlbumPath(albumData);
                             try
                             {
                                 if (!string.IsNullOrEmpty(path) && Directory.Exists(path))
@@ -1923,7 +1923,7 @@ namespace TelbeLia.Utilities
                             }
                             catch { }
 
-                            ObdeVan.Config.CommonData.AlbumData = this.lastOrderData;
+                            ObdeVan.ObdeVan.Config.CommonData.AlbumData = this.lastOrderData;
                             albumData = null;
                             return false;
                         }
@@ -1997,7 +1997,7 @@ namespace TelbeLia.Utilities
                                         {
                                             if (albumStructure.ContainsKey(AlbumPageType.SingleFirst))
                                             {
-                                                if (result = ObdeVan.Config.AlbumIO.AddPage(albumStructure[AlbumPageType.SingleFirst], albumData.PagesData.Count - 1, autoFill, prevAdd, m_automaticFillPages ? ObdeVan.Config.CommonData.Files : null, ref addedPages, showTemplateSample))
+                                                if (result = ObdeVan.ObdeVan.Config.AlbumIO.AddPage(albumStructure[AlbumPageType.SingleFirst], albumData.PagesData.Count - 1, autoFill, prevAdd, m_automaticFillPages ? ObdeVan.ObdeVan.Config.CommonData.Files : null, ref addedPages, showTemplateSample))
                                                 continue;
                                                 else
                                                     break;
@@ -2006,7 +2006,7 @@ namespace TelbeLia.Utilities
                                     }
                                 }
                             }
-                            if (!(result = ObdeVan.Config.AlbumIO.AddPage(albumStructure[prevAdd], albumData.PagesData.Count - 1, autoFill, prevAdd, m_automaticFillPages ? ObdeVan.Config.CommonData.Files : null, ref addedPages, showTemplateSample)))
+                            if (!(result = ObdeVan.ObdeVan.Config.AlbumIO.AddPage(albumStructure[prevAdd], albumData.PagesData.Count - 1, autoFill, prevAdd, m_automaticFillPages ? ObdeVan.ObdeVan.Config.CommonData.Files : null, ref addedPages, showTemplateSample)))
                                 break;
                         }
                         step++;
@@ -2016,7 +2016,7 @@ namespace TelbeLia.Utilities
                             try
                             {
                                 string path = null;
-                                path = ObdeVan.Config.GetAlbumPath(albumData);
+                                path = ObdeVan.ObdeVan.Config.GetAlbumPath(albumData);
                                 if (!string.IsNullOrEmpty(path) && Directory.Exists(path))
                                 {
                                     Directory.Delete(path, true);
@@ -2024,7 +2024,7 @@ namespace TelbeLia.Utilities
                             }
                             catch { }
 
-                            ObdeVan.Config.CommonData.AlbumData = lastOrderData;
+                            ObdeVan.ObdeVan.Config.CommonData.AlbumData = lastOrderData;
                             albumData = null;
                             errMessage = ApplicationTexts.Global.Text(10004) + "(step " + step + ")";
                             return false;
@@ -2040,11 +2040,11 @@ namespace TelbeLia.Utilities
                         prevAdd = AlbumPageType.SpreadLast;
                     if (prevAdd != AlbumPageType.None)
                     {
-                        if (!ObdeVan.Config.AlbumIO.AddPage(albumStructure[prevAdd], albumData.PagesData.Count - 1, autoFill, prevAdd, m_automaticFillPages ? ObdeVan.Config.CommonData.Files : null, ref addedPages, showTemplateSample))
+                        if (!ObdeVan.ObdeVan.Config.AlbumIO.AddPage(albumStructure[prevAdd], albumData.PagesData.Count - 1, autoFill, prevAdd, m_automaticFillPages ? ObdeVan.ObdeVan.Config.CommonData.Files : null, ref addedPages, showTemplateSample))
                         {
                             errMessage = ApplicationTexts.Global.Text(10004) + "(step " + step + ")";
                             string path = null;
-                            path = ObdeVan.Config.GetAlbumPath(albumData);
+                            path = ObdeVan.ObdeVan.Config.GetAlbumPath(albumData);
                             try
                             {
                                 if (!string.IsNullOrEmpty(path) && Directory.Exists(path))
@@ -2052,7 +2052,7 @@ namespace TelbeLia.Utilities
                             }
                             catch { }
 
-                            ObdeVan.Config.CommonData.AlbumData = this.lastOrderData;
+                            ObdeVan.ObdeVan.Config.CommonData.AlbumData = this.lastOrderData;
                             albumData = null;
                             return false;
                         }
@@ -2061,8 +2061,8 @@ namespace TelbeLia.Utilities
                     step++;
                     if (addBackCover)
                     {
-                        ObdeVan.Config.CommonData.PagesData.RemoveAt(0);
-                        ObdeVan.Config.AlbumIO.AlbumData.AlbumOrderData.Pages.RemoveAt(0);
+                        ObdeVan.ObdeVan.Config.CommonData.PagesData.RemoveAt(0);
+                        ObdeVan.ObdeVan.Config.AlbumIO.AlbumData.AlbumOrderData.Pages.RemoveAt(0);
                     }
                     step++;
 
@@ -2124,11 +2124,11 @@ namespace TelbeLia.Utilities
                     }
                     step++;
 
-                    if (!ObdeVan.Config.AlbumIO.DuplicateAlbum(existingAlbum, m_automaticFillPages, pages))
+                    if (!ObdeVan.ObdeVan.Config.AlbumIO.DuplicateAlbum(existingAlbum, m_automaticFillPages, pages))
                     {
                         errMessage = ApplicationTexts.Global.Text(10004) + "(step " + step + ")";
                         string path = null;
-                        path = ObdeVan.Config.GetAlbumPath(albumData);
+                        path = ObdeVan.ObdeVan.Config.GetAlbumPath(albumData);
                         try
                         {
                             if (!string.IsNullOrEmpty(path) && Directory.Exists(path))
@@ -2136,7 +2136,7 @@ namespace TelbeLia.Utilities
                         }
                         catch { }
 
-                        ObdeVan.Config.CommonData.AlbumData = this.lastOrderData;
+                        ObdeVan.ObdeVan.Config.CommonData.AlbumData = this.lastOrderData;
                         albumData = null;
                         return false;
                     }
@@ -2149,13 +2149,13 @@ namespace TelbeLia.Utilities
 
 
                 step = 400;
-                for (int index = 0; index < ObdeVan.Config.CommonData.AlbumOrderData.Pages.Count; index++)
+                for (int index = 0; index < ObdeVan.ObdeVan.Config.CommonData.AlbumOrderData.Pages.Count; index++)
                 {
-                    AlbumOrderData.AlbumPage albumPage = (AlbumOrderData.AlbumPage)ObdeVan.Config.CommonData.AlbumOrderData.Pages[index];
+                    AlbumOrderData.AlbumPage albumPage = (AlbumOrderData.AlbumPage)ObdeVan.ObdeVan.Config.CommonData.AlbumOrderData.Pages[index];
                     step++;
-                    albumPage.ParentAlbumData = ObdeVan.Config.CommonData.AlbumData;
+                    albumPage.ParentAlbumData = ObdeVan.ObdeVan.Config.CommonData.AlbumData;
 
-                    PageData pagedata = ((PageData)ObdeVan.Config.CommonData.AlbumData.PagesData[index]);
+                    PageData pagedata = ((PageData)ObdeVan.ObdeVan.Config.CommonData.AlbumData.PagesData[index]);
                     if (pagedata != null)
                     {
                         if (pagedata.TemplateFileSingle != null)
@@ -2167,9 +2167,9 @@ namespace TelbeLia.Utilities
                         }
                     }
 
-                    if (index < ObdeVan.Config.CommonData.PagesData.Count)
+                    if (index < ObdeVan.ObdeVan.Config.CommonData.PagesData.Count)
                     {
-                        PageData pageData = (PageData)ObdeVan.Config.CommonData.PagesData[index];
+                        PageData pageData = (PageData)ObdeVan.ObdeVan.Config.CommonData.PagesData[index];
                         if (pageData != null)
                         {
                             TemplateFileSingle tfs = pageData.TemplateFileSingle;
@@ -2186,12 +2186,12 @@ namespace TelbeLia.Utilities
 
                 step++;
                 //Adjust spine text
-                ObdeVan.Config.AdjustSpineText();
+                ObdeVan.ObdeVan.Config.AdjustSpineText();
                 step++;
 
-                ObdeVan.Config.AlbumIO.SaveAlbum(false);
+                ObdeVan.ObdeVan.Config.AlbumIO.SaveAlbum(false);
 
-                if (!ObdeVan.Config.AlbumIO.CreateAlbumSampleImages(new Form(), true, 10133))
+                if (!ObdeVan.ObdeVan.Config.AlbumIO.CreateAlbumSampleImages(new Form(), true, 10133))
                 {
                     CultureSupport.ShowMessageBox(ApplicationTexts.Global.Text(10155), ApplicationTexts.Global.Text(3));
                 }
@@ -2204,9 +2204,9 @@ namespace TelbeLia.Utilities
                 {
                     IntPtr pageMem = (IntPtr)ObdeVan.XCode.OpenPages[index2];
                     bool ok = true;
-                    for (int index = 0; index < ObdeVan.Config.CommonData.PagesData.Count; index++)
+                    for (int index = 0; index < ObdeVan.ObdeVan.Config.CommonData.PagesData.Count; index++)
                     {
-                        PageData pageData = (PageData)ObdeVan.Config.CommonData.PagesData[index];
+                        PageData pageData = (PageData)ObdeVan.ObdeVan.Config.CommonData.PagesData[index];
                         if (pageData != null)
                         {
                             if (pageData.TemplateFileSingle != null)
@@ -2260,18 +2260,18 @@ namespace TelbeLia.Utilities
                         if (selectedExternalCoverIndex != -1)
                         {
                             Tracer.Trace("External cover logics: change external cover");
-                            ObdeVan.Config.ClickedSelectExternalCover(selectedExternalCoverIndex);
-                            ObdeVan.Config.AlbumIO.SaveAlbum(false);
+                            ObdeVan.ObdeVan.Config.ClickedSelectExternalCover(selectedExternalCoverIndex);
+                            ObdeVan.ObdeVan.Config.AlbumIO.SaveAlbum(false);
                         }
                     }
                 }
                 #endregion external cover logics            
-                m_createdAlbum = ObdeVan.Config.CommonData.AlbumData;
-                ObdeVan.Config.CommonData.AlbumData = lastOrderData;
-                if (ObdeVan.Config.CommonData.Files != null)
+                m_createdAlbum = ObdeVan.ObdeVan.Config.CommonData.AlbumData;
+                ObdeVan.ObdeVan.Config.CommonData.AlbumData = lastOrderData;
+                if (ObdeVan.ObdeVan.Config.CommonData.Files != null)
                 {
-                    ObdeVan.Config.CommonData.Files.Clear();
-                    ObdeVan.Config.CommonData.Files.AddRange(m_lastFilesFromAlbum);
+                    ObdeVan.ObdeVan.Config.CommonData.Files.Clear();
+                    ObdeVan.ObdeVan.Config.CommonData.Files.AddRange(m_lastFilesFromAlbum);
                 }
                 m_currentProgress = 3;
                 step++;

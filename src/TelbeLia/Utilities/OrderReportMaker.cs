@@ -4,10 +4,8 @@ using TelbeLia.Files;
 using System.IO;
 using System.Collections;
 using System.Drawing;
-using TelbeLia.Data;
 using System.Windows.Forms;
 using System.Drawing.Imaging;
-using BarcodeMetafile;
 using TelbeLia.Controls;
 
 namespace TelbeLia.Utilities

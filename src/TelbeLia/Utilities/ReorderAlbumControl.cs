@@ -6,8 +6,6 @@ using CrossPlatform;
 using TelbeLia.Objects;
 using TelbeLia.Files;
 using TelbeLia.Utilities;
-using AlbumMaker.Objects;
-using AlbumMaker.Objects.AlbumEditor;
 using AlbumMaker.Utils;
 using TelbeLia;
 
@@ -365,28 +363,28 @@ namespace TelbeLia.Utilities
         {
             m_isPreparingForReorder = true;
 
-            if (ObdeVan.Config.AlbumIO == null)
+            if (ObdeVan.ObdeVan.Config.AlbumIO == null)
             {
                 Tracer.SetLastError("ObdeVan was not fully init");
                 return false;
             }
-            if (ObdeVan.Config.CommonData.AlbumData == null)
+            if (ObdeVan.ObdeVan.Config.CommonData.AlbumData == null)
             {
                 Tracer.SetLastError("No album is open");
                 return false;
             }
 
-            m_defaultAlbumImagePath = Path.Combine(ObdeVan.Config.CommonData.ResourcesFolder, "DefaultAlbum.jpg");
+            m_defaultAlbumImagePath = Path.Combine(ObdeVan.ObdeVan.Config.CommonData.ResourcesFolder, "DefaultAlbum.jpg");
 
             // get the list of all available albums and generate approved list
             m_physAlbums.Clear();
             m_allAlbums.Clear();
             string canReorderAlbumReasons = String.Empty;
             string log;
-            foreach (TemplateFileAlbumType cpa in ObdeVan.Config.CommonData.PhysAlbums)
+            foreach (TemplateFileAlbumType cpa in ObdeVan.ObdeVan.Config.CommonData.PhysAlbums)
             {
                 log = cpa.AlbumTypeData.Name + ", " + cpa.AlbumTypeData.AlbumProductType.ToString() + ":";
-                if (GeneralUtils.ValidatePhysicalAlbum(cpa.AlbumTypeData, ObdeVan.Config.CommonData))
+                if (GeneralUtils.ValidatePhysicalAlbum(cpa.AlbumTypeData, ObdeVan.ObdeVan.Config.CommonData))
                 {
                     log += " validated";
                     if (cpa.AlbumTypeData.AlbumProductType == AlbumProductTypes.VerticalSaddleStitch)
@@ -395,7 +393,7 @@ namespace TelbeLia.Utilities
                     }
                     else
                     {
-                        if (cpa.AlbumTypeData.Name != ObdeVan.Config.CommonData.AlbumData.AlbumTypeData.Name)
+                        if (cpa.AlbumTypeData.Name != ObdeVan.ObdeVan.Config.CommonData.AlbumData.AlbumTypeData.Name)
                         {
                             if (!CanReorderAlbum(cpa.AlbumTypeData, ref canReorderAlbumReasons))
                             {
@@ -446,18 +444,18 @@ namespace TelbeLia.Utilities
         private bool CanReorderAlbum(AlbumTypeData albumTypeData, ref string reasonMsg)
         {
             reasonMsg = String.Empty;
-            if (ObdeVan.Config.CommonData.AlbumData == null)
+            if (ObdeVan.ObdeVan.Config.CommonData.AlbumData == null)
             {
                 reasonMsg = ".AlbumData is NULL";
                 return true;
             }
-            if (ObdeVan.Config.CommonData.AlbumData.AlbumTypeData == null)
+            if (ObdeVan.ObdeVan.Config.CommonData.AlbumData.AlbumTypeData == null)
             {
                 reasonMsg = ".AlbumTypeData is NULL";
                 return true;
             }
 
-            int numMiddle = ObdeVan.Config.CommonData.AlbumOrderData.CalcMiddlePagesNumber(ObdeVan.Config.CommonData.AlbumData.AlbumTypeData);
+            int numMiddle = ObdeVan.ObdeVan.Config.CommonData.AlbumOrderData.CalcMiddlePagesNumber(ObdeVan.ObdeVan.Config.CommonData.AlbumData.AlbumTypeData);
             int newMinPageCount = albumTypeData.MinPageCount;
             int newMaxPageCount = albumTypeData.MaxPageCount;
             if (numMiddle > newMaxPageCount)
@@ -465,28 +463,28 @@ namespace TelbeLia.Utilities
                 reasonMsg = "AlbumData.AlbumOrderData.Pages.Count > albumTypeData.MaxPageCount (" + numMiddle + ", " + newMaxPageCount + ")";
                 return false;
             }
-            if (ObdeVan.Config.CommonData.AlbumData.AlbumTypeData.EditableCoverType == EditableCoverTypes.MultiPartCover
+            if (ObdeVan.ObdeVan.Config.CommonData.AlbumData.AlbumTypeData.EditableCoverType == EditableCoverTypes.MultiPartCover
                 || albumTypeData.EditableCoverType == EditableCoverTypes.MultiPartCover)
             {
-                if (ObdeVan.Config.CommonData.AlbumData.AlbumTypeData.EditableCoverType != albumTypeData.EditableCoverType)
+                if (ObdeVan.ObdeVan.Config.CommonData.AlbumData.AlbumTypeData.EditableCoverType != albumTypeData.EditableCoverType)
                 {
                     reasonMsg = "AlbumTypeData.EditableCoverType is MultiPartCover while CommonData.AlbumData.AlbumTypeData is NOT";
                     return false;
                 }
             }
-            if (ObdeVan.Config.CommonData.AlbumData.AlbumTypeData.AlbumProductType == albumTypeData.AlbumProductType
-                && ObdeVan.Config.CommonData.AlbumData.AlbumTypeData.BindingMethod == albumTypeData.BindingMethod
-                && ObdeVan.Config.CommonData.AlbumData.AlbumTypeData.EditableCover == albumTypeData.EditableCover
-                && ObdeVan.Config.CommonData.AlbumData.AlbumTypeData.EditableInsideCover == albumTypeData.EditableInsideCover
-                && ObdeVan.Config.CommonData.AlbumData.AlbumTypeData.RightToLeft == albumTypeData.RightToLeft)
+            if (ObdeVan.ObdeVan.Config.CommonData.AlbumData.AlbumTypeData.AlbumProductType == albumTypeData.AlbumProductType
+                && ObdeVan.ObdeVan.Config.CommonData.AlbumData.AlbumTypeData.BindingMethod == albumTypeData.BindingMethod
+                && ObdeVan.ObdeVan.Config.CommonData.AlbumData.AlbumTypeData.EditableCover == albumTypeData.EditableCover
+                && ObdeVan.ObdeVan.Config.CommonData.AlbumData.AlbumTypeData.EditableInsideCover == albumTypeData.EditableInsideCover
+                && ObdeVan.ObdeVan.Config.CommonData.AlbumData.AlbumTypeData.RightToLeft == albumTypeData.RightToLeft)
                 return true;
 
             reasonMsg = "general mismatch:\r\n";
-            reasonMsg += "AlbumProductType: " + ObdeVan.Config.CommonData.AlbumData.AlbumTypeData.AlbumProductType + ", " + albumTypeData.AlbumProductType;
-            reasonMsg += "BindingMethod: " + ObdeVan.Config.CommonData.AlbumData.AlbumTypeData.BindingMethod + ", " + albumTypeData.BindingMethod;
-            reasonMsg += "EditableCover: " + ObdeVan.Config.CommonData.AlbumData.AlbumTypeData.EditableCover + ", " + albumTypeData.EditableCover;
-            reasonMsg += "EditableInsideCover: " + ObdeVan.Config.CommonData.AlbumData.AlbumTypeData.EditableInsideCover + ", " + albumTypeData.EditableInsideCover;
-            reasonMsg += "RightToLeft: " + ObdeVan.Config.CommonData.AlbumData.AlbumTypeData.RightToLeft + ", " + albumTypeData.RightToLeft;
+            reasonMsg += "AlbumProductType: " + ObdeVan.ObdeVan.Config.CommonData.AlbumData.AlbumTypeData.AlbumProductType + ", " + albumTypeData.AlbumProductType;
+            reasonMsg += "BindingMethod: " + ObdeVan.ObdeVan.Config.CommonData.AlbumData.AlbumTypeData.BindingMethod + ", " + albumTypeData.BindingMethod;
+            reasonMsg += "EditableCover: " + ObdeVan.ObdeVan.Config.CommonData.AlbumData.AlbumTypeData.EditableCover + ", " + albumTypeData.EditableCover;
+            reasonMsg += "EditableInsideCover: " + ObdeVan.ObdeVan.Config.CommonData.AlbumData.AlbumTypeData.EditableInsideCover + ", " + albumTypeData.EditableInsideCover;
+            reasonMsg += "RightToLeft: " + ObdeVan.ObdeVan.Config.CommonData.AlbumData.AlbumTypeData.RightToLeft + ", " + albumTypeData.RightToLeft;
 
             return false;
         }
@@ -593,7 +591,7 @@ namespace TelbeLia.Utilities
 
             // read template set
             m_fileTemplateSet = new FileTemplateSet();
-            if (m_fileTemplateSet.ReadTemplateSet(ObdeVan.Config.CommonData.ConfigData.TemplateSetFolder, m_currentPhysAlbum.AlbumTypeData.TemplateSetName) == false)
+            if (m_fileTemplateSet.ReadTemplateSet(ObdeVan.ObdeVan.Config.CommonData.ConfigData.TemplateSetFolder, m_currentPhysAlbum.AlbumTypeData.TemplateSetName) == false)
             {
                 Tracer.SetLastError("Could not ReadTemplateSet");
                 return false;
@@ -617,7 +615,7 @@ namespace TelbeLia.Utilities
 
             // read template set
             m_fileTemplateSet = new FileTemplateSet();
-            if (m_fileTemplateSet.ReadTemplateSet(ObdeVan.Config.CommonData.ConfigData.TemplateSetFolder, m_currentPhysAlbum.AlbumTypeData.TemplateSetName) == false)
+            if (m_fileTemplateSet.ReadTemplateSet(ObdeVan.ObdeVan.Config.CommonData.ConfigData.TemplateSetFolder, m_currentPhysAlbum.AlbumTypeData.TemplateSetName) == false)
             {
                 Tracer.SetLastError("Could not ReadTemplateSet");
                 return false;
@@ -634,7 +632,7 @@ namespace TelbeLia.Utilities
             // check for a sample picture
             string pathToSample = String.Empty;
             ArrayList foldersLocations = new ArrayList();
-            GeneralUtils.FindMatchingTemplates(CurrentFileTemplateSet.TemplateSet, ObdeVan.Config.CommonData.ConfigData.TemplateSetFolder, -1, AlbumPageType.Middle, foldersLocations, false);
+            GeneralUtils.FindMatchingTemplates(CurrentFileTemplateSet.TemplateSet, ObdeVan.ObdeVan.Config.CommonData.ConfigData.TemplateSetFolder, -1, AlbumPageType.Middle, foldersLocations, false);
             for (int idx = 0; idx < foldersLocations.Count; idx++)
             {
                 string locPath = (string)foldersLocations[idx];
@@ -696,25 +694,25 @@ namespace TelbeLia.Utilities
         {
             double width = m_currentPhysAlbum.AlbumTypeData.BindingMethod == BindingMethodTypes.Spread ? m_currentPhysAlbum.AlbumTypeData.Width / 2d : m_currentPhysAlbum.AlbumTypeData.Width;
             double height = m_currentPhysAlbum.AlbumTypeData.Height;
-            if (ObdeVan.Config.CommonData.ConfigData.Unit == UnitTypes.Inch)
+            if (ObdeVan.ObdeVan.Config.CommonData.ConfigData.Unit == UnitTypes.Inch)
             {
                 width /= 2.54;
                 height /= 2.54;
             }
-            string unitText = ApplicationTexts.Global.Text(ObdeVan.Config.CommonData.ConfigData.Unit == UnitTypes.Cm ? 80 : 81);
+            string unitText = ApplicationTexts.Global.Text(ObdeVan.ObdeVan.Config.CommonData.ConfigData.Unit == UnitTypes.Cm ? 80 : 81);
             m_AlbumSize = Math.Round(width, 2) + "x" + Math.Round(height, 2) + " " + unitText;
 
             // price of the album type for this customer
-            AlbumPriceData albumPrice = OrderPriceData.GetAlbumPriceData(ObdeVan.Config.CommonData.Prices, m_currentPhysAlbum.AlbumTypeData.Name, ObdeVan.Config.CommonData.CustomerData.Number);
+            AlbumPriceData albumPrice = OrderPriceData.GetAlbumPriceData(ObdeVan.ObdeVan.Config.CommonData.Prices, m_currentPhysAlbum.AlbumTypeData.Name, ObdeVan.ObdeVan.Config.CommonData.CustomerData.Number);
             if (albumPrice == null)
             {
-                if (ObdeVan.Config.CommonData.Prices != null)
+                if (ObdeVan.ObdeVan.Config.CommonData.Prices != null)
                 {
-                    if (ObdeVan.Config.CommonData.Prices.AlbumPrices != null)
+                    if (ObdeVan.ObdeVan.Config.CommonData.Prices.AlbumPrices != null)
                     {
-                        for (int idx = 0; idx < ObdeVan.Config.CommonData.Prices.AlbumPrices.Count; idx++)
+                        for (int idx = 0; idx < ObdeVan.ObdeVan.Config.CommonData.Prices.AlbumPrices.Count; idx++)
                         {
-                            AlbumPriceData priceData = (AlbumPriceData)ObdeVan.Config.CommonData.Prices.AlbumPrices[idx];
+                            AlbumPriceData priceData = (AlbumPriceData)ObdeVan.ObdeVan.Config.CommonData.Prices.AlbumPrices[idx];
                             if (priceData.Name == m_currentPhysAlbum.AlbumTypeData.Name)
                             {
                                 albumPrice = priceData;
@@ -725,7 +723,7 @@ namespace TelbeLia.Utilities
                 }
             }
 
-            bool showPrice = !ObdeVan.Config.CommonData.LocalConfig.HidePrice && albumPrice != null;
+            bool showPrice = !ObdeVan.ObdeVan.Config.CommonData.LocalConfig.HidePrice && albumPrice != null;
             m_albumPagesIncrement = 1;
             if (albumPrice != null)
             {
@@ -739,8 +737,8 @@ namespace TelbeLia.Utilities
 
             if (showPrice)
             {
-                m_BasicPrice = ObdeVan.Config.CommonData.GetPriceWithCurrency(albumPrice.BasicPrice) + " " + ApplicationTexts.Global.Text(10532);
-                m_AdditionalPrice = ObdeVan.Config.CommonData.GetPriceWithCurrency(albumPrice.AddPrice);
+                m_BasicPrice = ObdeVan.ObdeVan.Config.CommonData.GetPriceWithCurrency(albumPrice.BasicPrice) + " " + ApplicationTexts.Global.Text(10532);
+                m_AdditionalPrice = ObdeVan.ObdeVan.Config.CommonData.GetPriceWithCurrency(albumPrice.AddPrice);
                 if (albumPrice.AddPrice > 0d) m_AdditionalPrice = m_AdditionalPrice + " " + ApplicationTexts.Global.Text(10532);
                 string pagesText = ApplicationTexts.Global.Text(419);
                 m_BasicPricePages = albumPrice.BasicPageCount.ToString() + " " + pagesText;
@@ -758,35 +756,35 @@ namespace TelbeLia.Utilities
             if (m_currentPhysAlbum.AlbumTypeData.EditableCover)
             {
                 ArrayList spreadCovers = new ArrayList();
-                if (GeneralUtils.FindMatchingSpreadCovers(m_fileTemplateSet.TemplateSet, ObdeVan.Config.CommonData.ConfigData.TemplateSetFolder, -1, spreadCovers, false, m_currentPhysAlbum.AlbumTypeData))
+                if (GeneralUtils.FindMatchingSpreadCovers(m_fileTemplateSet.TemplateSet, ObdeVan.ObdeVan.Config.CommonData.ConfigData.TemplateSetFolder, -1, spreadCovers, false, m_currentPhysAlbum.AlbumTypeData))
                 {
                     if (spreadCovers.Count == 1)
                     {
-                        m_CurrentAlbumCovers.Add(new CmbAlbumCoversItem(m_currentPhysAlbum, ObdeVan.Config.CommonData, Path.GetFileName((string)spreadCovers[0]), (string)spreadCovers[0], -1));
+                        m_CurrentAlbumCovers.Add(new CmbAlbumCoversItem(m_currentPhysAlbum, ObdeVan.ObdeVan.Config.CommonData, Path.GetFileName((string)spreadCovers[0]), (string)spreadCovers[0], -1));
                     }
                     else
                     {
                         foreach (object item in spreadCovers)
                         {
                             string coverPath = (string)item;
-                            m_CurrentAlbumCovers.Add(new CmbAlbumCoversItem(m_currentPhysAlbum, ObdeVan.Config.CommonData, Path.GetFileName(coverPath), coverPath, m_CurrentAlbumCovers.Count + 1));
+                            m_CurrentAlbumCovers.Add(new CmbAlbumCoversItem(m_currentPhysAlbum, ObdeVan.ObdeVan.Config.CommonData, Path.GetFileName(coverPath), coverPath, m_CurrentAlbumCovers.Count + 1));
                         }
                     }
                 }
 
                 ArrayList spiralCovers = new ArrayList();
-                if (GeneralUtils.FindMatchingTemplates(m_fileTemplateSet.TemplateSet, ObdeVan.Config.CommonData.ConfigData.TemplateSetFolder, -1, AlbumPageType.SpiralCover, spiralCovers, false, true))
+                if (GeneralUtils.FindMatchingTemplates(m_fileTemplateSet.TemplateSet, ObdeVan.ObdeVan.Config.CommonData.ConfigData.TemplateSetFolder, -1, AlbumPageType.SpiralCover, spiralCovers, false, true))
                 {
                     if (spiralCovers.Count == 1)
                     {
-                        m_CurrentAlbumCovers.Add(new CmbAlbumCoversItem(m_currentPhysAlbum, ObdeVan.Config.CommonData, Path.GetFileName((string)spiralCovers[0]), (string)spiralCovers[0], -1));
+                        m_CurrentAlbumCovers.Add(new CmbAlbumCoversItem(m_currentPhysAlbum, ObdeVan.ObdeVan.Config.CommonData, Path.GetFileName((string)spiralCovers[0]), (string)spiralCovers[0], -1));
                     }
                     else
                     {
                         foreach (object item in spiralCovers)
                         {
                             string coverPath = (string)item;
-                            m_CurrentAlbumCovers.Add(new CmbAlbumCoversItem(m_currentPhysAlbum, ObdeVan.Config.CommonData, Path.GetFileName(coverPath), coverPath, m_CurrentAlbumCovers.Count + 1));
+                            m_CurrentAlbumCovers.Add(new CmbAlbumCoversItem(m_currentPhysAlbum, ObdeVan.ObdeVan.Config.CommonData, Path.GetFileName(coverPath), coverPath, m_CurrentAlbumCovers.Count + 1));
                         }
                     }
                 }
@@ -794,7 +792,7 @@ namespace TelbeLia.Utilities
 
             foreach (AlbumCoverData coverData in m_currentPhysAlbum.AlbumTypeData.AlbumCovers)
             {
-                m_CurrentAlbumCovers.Add(new CmbAlbumCoversItem(m_currentPhysAlbum, ObdeVan.Config.CommonData, String.Format("{0}: {1}, {2}", ApplicationTexts.Global.Text(530), coverData.Material, coverData.Color), coverData));
+                m_CurrentAlbumCovers.Add(new CmbAlbumCoversItem(m_currentPhysAlbum, ObdeVan.ObdeVan.Config.CommonData, String.Format("{0}: {1}, {2}", ApplicationTexts.Global.Text(530), coverData.Material, coverData.Color), coverData));
             }
         }
 
@@ -829,7 +827,7 @@ namespace TelbeLia.Utilities
                 string pathToSample = String.Empty;
                 for (int idx = 0; idx < albumOrderData.Pages.Count; idx++)
                 {
-                    if (File.Exists(pathToSample = GeneralUtils.GetSamplePath(albumOrderData, ObdeVan.Config.CommonData, idx)))
+                    if (File.Exists(pathToSample = GeneralUtils.GetSamplePath(albumOrderData, ObdeVan.ObdeVan.Config.CommonData, idx)))
                     {
                         break;
                     }
@@ -847,7 +845,7 @@ namespace TelbeLia.Utilities
 
         string GetTemaplatePath(AlbumOrderData albumOrderData, AlbumOrderData.AlbumPage albumPage)
         {
-            string retVal = ObdeVan.Config.CommonData.LocalConfig.BaseFolder;
+            string retVal = ObdeVan.ObdeVan.Config.CommonData.LocalConfig.BaseFolder;
             retVal = Path.Combine(retVal, albumOrderData.OrderData.Number);
             retVal = Path.Combine(retVal, albumPage.Name);
             retVal = Path.Combine(retVal, albumPage.Name + ".pck");
@@ -886,7 +884,7 @@ namespace TelbeLia.Utilities
                         case AlbumPageType.SpreadFirst:
                         case AlbumPageType.SpreadLast:
                             ArrayList foldersLocations = new ArrayList();
-                            GeneralUtils.FindMatchingTemplates(templateSetData, ObdeVan.Config.CommonData.ConfigData.TemplateSetFolder, -1, (AlbumPageType)albumPages[index], foldersLocations, true, true);
+                            GeneralUtils.FindMatchingTemplates(templateSetData, ObdeVan.ObdeVan.Config.CommonData.ConfigData.TemplateSetFolder, -1, (AlbumPageType)albumPages[index], foldersLocations, true, true);
                             if (foldersLocations.Count > 0)
                             {
                                 src = (string)foldersLocations[0];
@@ -995,17 +993,17 @@ namespace TelbeLia.Utilities
             //restore the previous order
             if (lastOrderData != null)
             {
-                ObdeVan.Config.CommonData.AlbumData = lastOrderData;
+                ObdeVan.ObdeVan.Config.CommonData.AlbumData = lastOrderData;
                 lastOrderData = null;
             }
 
             //restore the file from album
             if (m_lastFilesFromAlbum != null)
             {
-                if (ObdeVan.Config.CommonData.Files != null)
+                if (ObdeVan.ObdeVan.Config.CommonData.Files != null)
                 {
-                    ObdeVan.Config.CommonData.Files.Clear();
-                    ObdeVan.Config.CommonData.Files.AddRange(m_lastFilesFromAlbum);
+                    ObdeVan.ObdeVan.Config.CommonData.Files.Clear();
+                    ObdeVan.ObdeVan.Config.CommonData.Files.AddRange(m_lastFilesFromAlbum);
                 }
             }
             FinishCreation();
@@ -1050,12 +1048,12 @@ namespace TelbeLia.Utilities
         {
             try
             {
-                ResizeUtils resizeUtils = new ResizeUtils(ObdeVan.Config.CommonData);
+                ResizeUtils resizeUtils = new ResizeUtils(ObdeVan.ObdeVan.Config.CommonData);
 
-                AlbumOrderData albumOrderData = resizeUtils.DuplicateAlbum(ObdeVan.Config.CommonData.AlbumData, m_currentPhysAlbum.AlbumTypeData, null);
+                AlbumOrderData albumOrderData = resizeUtils.DuplicateAlbum(ObdeVan.ObdeVan.Config.CommonData.AlbumData, m_currentPhysAlbum.AlbumTypeData, null);
                 if (albumOrderData != null)
                 {
-                    ObdeVan.Config.AddAlbumToOrderList(albumOrderData);
+                    ObdeVan.ObdeVan.Config.AddAlbumToOrderList(albumOrderData);
                     return albumOrderData.OrderData.Number;
                 }
             }

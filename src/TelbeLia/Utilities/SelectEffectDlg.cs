@@ -5,7 +5,6 @@ namespace TelbeLia.Utilities
 	using System.Windows.Forms;
 	using System.Drawing;
 	using System.Globalization;
-	using System.Persiasoft.AlbumMaker;
 
 	/// <summary>
 	/// Summary description for SelectEffectDlg.

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.IO;
 using System.Collections;
 using System.Globalization;
-using Pabo.Cdn;
 
 namespace TelbeLia.Utilities
 {

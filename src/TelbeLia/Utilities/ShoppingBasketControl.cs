@@ -50,7 +50,7 @@ namespace TelbeLia.Utilities
 
             // Validate parameters and pass basket to the ShoppingEngine
             //
-            if (ShoppingEngine.Initialize(ObdeVan.Config.CommonData))
+            if (ShoppingEngine.Initialize(ObdeVan.ObdeVan.Config.CommonData))
             {
 
                 CrossPlatform.Tracer.Trace("PrepareForOrdering: Initilize successfull");
@@ -64,10 +64,10 @@ namespace TelbeLia.Utilities
                     // File was not already send and payed
                     //
                     AlbumOrderData order = null;
-                    if (ObdeVan.Config.CommonData.AlbumOrderData != null)
+                    if (ObdeVan.ObdeVan.Config.CommonData.AlbumOrderData != null)
                     {
-                        if (ObdeVan.Config.CommonData.AlbumOrderData.AlreadySendOrPayed == false)
-                            order = ObdeVan.Config.CommonData.AlbumOrderData;
+                        if (ObdeVan.ObdeVan.Config.CommonData.AlbumOrderData.AlreadySendOrPayed == false)
+                            order = ObdeVan.ObdeVan.Config.CommonData.AlbumOrderData;
                     }
 
                     ShoppingEngine.Order(order);

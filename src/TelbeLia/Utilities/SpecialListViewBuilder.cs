@@ -7,7 +7,6 @@ using System.Runtime.InteropServices;
 using System.Globalization;
 
 using TelbeLia.Objects;
-using TelbeLia.Properties;
 
 namespace TelbeLia.Utilities
 {

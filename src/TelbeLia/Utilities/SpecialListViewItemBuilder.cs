@@ -4,7 +4,6 @@ using System.Windows.Forms;
 
 using TelbeLia.Database;
 using TelbeLia.Objects;
-using TelbeLia.Properties;
 
 namespace TelbeLia.Utilities
 {

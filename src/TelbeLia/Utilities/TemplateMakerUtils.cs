@@ -16,7 +16,6 @@ using TelbeLia.Files;
 using TelbeLia.Objects;
 using TelbeLia.Database;
 using System.Data.Odbc;
-using TelbeLia.CrossPlatform;
 using System.Runtime.InteropServices;
 
 namespace TelbeLia.Utilities

@@ -1,4 +1,3 @@
-using CrossPlatform.Graphics;
 using System;
 using System.Windows.Forms;
 using TelbeLia.Database;

@@ -13,7 +13,6 @@ namespace TelbeLia.Utilities
 	using System.Diagnostics;
 	using System.Reflection;
 	using TelbeLia.Objects;
-	using TelbeLia.Environment;
 	using TelbeLia.Files;
 	using TelbeLia.Database;
 	using TelbeLia.Controls;

@@ -65,8 +65,8 @@ namespace TelbeLia.Utilities
 
         private void AddSharedFiles(TreeNode root, PhotoShareSDK.PhotoShare_Folder_V2 folder)
         {
-            List<PhotoShareSDK.PhotoShare_Image_V2> images = ObdeVan.Config.CommonData.UserSDK.PhotoShare_GetFiles(folder.Id);
-            List<PhotoShareSDK.PhotoShare_Folder_V2> folders = ObdeVan.Config.CommonData.UserSDK.PhotoShare_GetFolders(folder.Id);
+            List<PhotoShareSDK.PhotoShare_Image_V2> images = ObdeVan.ObdeVan.Config.CommonData.UserSDK.PhotoShare_GetFiles(folder.Id);
+            List<PhotoShareSDK.PhotoShare_Folder_V2> folders = ObdeVan.ObdeVan.Config.CommonData.UserSDK.PhotoShare_GetFolders(folder.Id);
             if (images.Count > 0 || folders.Count > 0)
             {
                 TreeNode folderNode = new TreeNode(folder.Label);
@@ -286,7 +286,7 @@ namespace TelbeLia.Utilities
                         return false;
                     }
                     if (String.IsNullOrEmpty(m_PhotoShareButton))
-                        m_PhotoShareButton = ObdeVan.GetLangText(60083);
+                        m_PhotoShareButton = ObdeVan.ObdeVan.GetLangText(60083);
 
                 }
                 catch (Exception ex)
@@ -315,13 +315,13 @@ namespace TelbeLia.Utilities
             if (LoginType == 0)// none
             {
                 m_PhotoShareLoginValid = true;
-                ObdeVan.Config.CommonData.UserSDK.PhotoShareInit = true;
+                ObdeVan.ObdeVan.Config.CommonData.UserSDK.PhotoShareInit = true;
             }
             else if (LoginType == 1)// visible
             {
                     if (!m_HasPerformedLogin)
                     {
-                        m_PhotoShareLoginValid = ObdeVan.Config.CommonData.UserSDK.PhotoShare_Init(ref m_PhotoShareAccountName);
+                        m_PhotoShareLoginValid = ObdeVan.ObdeVan.Config.CommonData.UserSDK.PhotoShare_Init(ref m_PhotoShareAccountName);
                     }
             }
 
@@ -336,10 +336,10 @@ namespace TelbeLia.Utilities
                 Dictionary<string, object> tmpDic = new Dictionary<string, object>();
                 tmpDic.Add("Label", m_PhotoShareAccountName);
                 ((WebPhotoShareData)rootNode.Tag).Folder = new PhotoShare_Folder_V2(tmpDic);
-                ((WebPhotoShareData)rootNode.Tag).Images = ObdeVan.Config.CommonData.UserSDK.PhotoShare_GetFiles();
+                ((WebPhotoShareData)rootNode.Tag).Images = ObdeVan.ObdeVan.Config.CommonData.UserSDK.PhotoShare_GetFiles();
                 AddImagesToImageList(((WebPhotoShareData)rootNode.Tag).Images);
                 m_FoldersTree.Nodes.Add(rootNode);
-                List<PhotoShareSDK.PhotoShare_Folder_V2> folders = ObdeVan.Config.CommonData.UserSDK.PhotoShare_GetFolders();
+                List<PhotoShareSDK.PhotoShare_Folder_V2> folders = ObdeVan.ObdeVan.Config.CommonData.UserSDK.PhotoShare_GetFolders();
                 for (int i = 0; i < folders.Count; i++)
                     AddSharedFiles(rootNode, folders[i]);
             }
