@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 
 using TelbeLia;
+using Files = TelbeLia.Files;
+using Objects = TelbeLia.Objects;
 
 namespace AlbumMaker
 {

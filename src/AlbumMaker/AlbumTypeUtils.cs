@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Collections;
 using TelbeLia.Utilities;
 using static TelbeLia.Utilities.ApplicationTexts;
-using TelbeLia.Objects.TemplateSetData;
+using static TelbeLia.Objects.TemplateSetData;
 using TelbeLia.Files;
 using TelbeLia.Objects;
 using AlbumMaker.Utils;

@@ -15,6 +15,7 @@ using System.Xml.Serialization;
 using System.ComponentModel.Design;
 using System.ComponentModel.Design.Serialization;
 using System.Windows.Forms.Design;
+using AlbumMaker;
 
 
 #region Delivery Item types

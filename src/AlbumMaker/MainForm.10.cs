@@ -19,7 +19,6 @@ using System.Windows.Forms;
 using CrossPlatform;
 using TelbeLia;
 using TelbeLia.Controls;
-using TelbeLia.Dialogs;
 using TelbeLia.Files;
 using TelbeLia.Objects;
 using TelbeLia.Utilities;
@@ -27,7 +26,6 @@ using System.Web;
 using System.Collections.Generic;
 using AlbumMaker.Controls;
 using AlbumMaker.Utils;
-using TelbeLiaBigMessageBox = AlbumMaker.Controls.TelbeLiaBigMessageBox;
 
 namespace AlbumMaker
 {

@@ -45,7 +45,7 @@ namespace AlbumMaker
 			// succeeded or is running, skip all checks; the nested branches only report, and any
 			// other upload status returns silently.
 			if( 
-				m_commonData.AlbumOrderData.WasPaid ||
+				m_commonData.AlbumOrderData.WasPaid != PaymentStatusTypes.NotPayed ||
 				m_commonData.AlbumOrderData.PaymentType == PaymentTypes.Phone || 
 				m_commonData.AlbumOrderData.PaymentType == PaymentTypes.Ftp||
 				m_commonData.AlbumOrderData.UploadStatus == UploadStatusTypes.Succeeded ||

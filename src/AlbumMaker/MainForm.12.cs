@@ -734,7 +734,7 @@ namespace AlbumMaker
                 {
                     e.Cancel = true;
 
-                    CultureSupport.ShowMessageBox(GeneralUtils.GetFileName((sender as OpenFileDialog).FileName) + " " + ApplicationTexts.Global.Text(187), ApplicationTexts.Global.Text(2), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, MessageBoxOptions.ServiceNotification);
+                    CultureSupport.ShowMessageBox(GeneralUtils.GetFileName((sender as OpenFileDialog).FileName) + " " + ApplicationTexts.Global.Text(187), ApplicationTexts.Global.Text(2), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                 }
             };
 
@@ -884,10 +884,8 @@ namespace AlbumMaker
                                 if (item.Checked == false)
                                 {
                                     m_commonData.Lang = (string)item.Tag;
-                                    if (CultureSupport.ShowMessageBox(TelbeLia.Utilities.Texts.Texts.ElmeFen.Change_Language, Text, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+                                    if (CultureSupport.ShowMessageBox(ApplicationTexts.Global.Text(56024), Text, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                                     {
-                                        // try to update configFiles by default language
-                                        TelbeLia.Global.TryToUpdateVocabularies(m_commonData.Lang);
                                         // Any open album or template set is offered for saving and
                                         // closed before the restart, so unsaved work is not lost
                                         // silently.
@@ -989,7 +987,7 @@ namespace AlbumMaker
         /// </summary>
         private bool CustomizeCustomerVersion(CustomerVersionConfig versionConfig)
         {
-            return new CustomerVersionConfigDlg(m_commonData.DataBase, m_commonData.ConfigData, versionConfig, m_commonData.Hasp.HasModule(HaspUtil.ProgramModule.Customization)
+            return new CustomerVersionConfigDlg(m_commonData.DataBase, m_commonData.ConfigData, versionConfig, m_commonData.Hasp.HasModule(TelbeLia.HaspUtil.ProgramModule.Customization)
                 ).ShowDialog() == DialogResult.OK;
         }
 

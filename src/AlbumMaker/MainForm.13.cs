@@ -31,31 +31,6 @@ namespace AlbumMaker {
 	/// </summary>
 	public partial class MainForm : System.Windows.Forms.Form {
 
-		private System.Windows.Forms.MenuItem miDisplayCreateExplanationScreen;
-		private System.Windows.Forms.MenuItem miDisplayOrderExplanationScreen;
-        
-		#region Class Memebrs
-
-		/// <summary>
-		/// Shared application state that every method here reads or changes: album and order data,
-		/// the Hasp key, language, configuration, database and data folder.
-		/// </summary>
-		protected CommonData m_commonData;
-		#endregion
-
-		#region Profile Properties
-
-		/// <summary>
-		/// Path of the ini profile file used by the explanation-screen toggles. It is a plain
-		/// string concatenation, so no separator is inserted between the folder and
-		/// Profiles.UserForm.
-		/// </summary>
-		public string Profile {
-			get {
-				return (m_commonData.ApplicationDataFolder + Profiles.UserForm);
-			}
-		}
-		#endregion
 
 		#region Show Custom Version Setups
 
@@ -269,7 +244,7 @@ namespace AlbumMaker {
         {
             // The caption is the version's name in the current language. The item gets no Tag and
             // no click handler.
-            MenuItem menu = new MenuItem(vesionConfig.GetLangName(m_commonData.Lang));
+            MenuItem menu = new MenuItem(ConfigUtil.GetLangName(vesionConfig, m_commonData.Lang));
             return menu;
         }
 

@@ -85,7 +85,7 @@ namespace AlbumMaker
                                         {
                                             // The customization flag given to the dialog is
                                             // whether the Hasp key has the Customization module.
-                                            SkinConfigDlg dlg = new SkinConfigDlg(m_commonData.ConfigData, menuItem2.Tag as SkinConfig, m_commonData.Hasp.HasModule(HaspUtil.ProgramModule.Customization));
+                                            SkinConfigDlg dlg = new SkinConfigDlg(m_commonData.ConfigData, menuItem2.Tag as SkinConfig, m_commonData.Hasp.HasModule(TelbeLia.HaspUtil.ProgramModule.Customization));
                                             dlg.ShowDialog();
                                         }
                                     }
@@ -121,7 +121,7 @@ namespace AlbumMaker
                                         {
                                             if (MessageBox.Show(ApplicationTexts.Global.Text(56040), ApplicationTexts.Global.Text(56041), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                                             {
-                                                SkinConfigDlg dlgNew = new SkinConfigDlg(m_commonData.ConfigData, config, m_commonData.Hasp.HasModule(HaspUtil.ProgramModule.Customization));
+                                                SkinConfigDlg dlgNew = new SkinConfigDlg(m_commonData.ConfigData, config, m_commonData.Hasp.HasModule(TelbeLia.HaspUtil.ProgramModule.Customization));
                                                 dlgNew.ShowDialog();
                                             }
                                         }
@@ -296,7 +296,7 @@ namespace AlbumMaker
                 // other. The submenu is built only when neither the server nor the client module
                 // is present, and the dialog only when one of them is. versions is never null here
                 // because this condition also requires IsLabUser.
-                if (m_commonData.IsLabUser && !m_commonData.Hasp.HasModule(HaspUtil.ProgramModule.ServerModule) && !m_commonData.Hasp.HasModule(HaspUtil.ProgramModule.ClientModule))
+                if (m_commonData.IsLabUser && !m_commonData.Hasp.HasModule(TelbeLia.HaspUtil.ProgramModule.ServerModule) && !m_commonData.Hasp.HasModule(TelbeLia.HaspUtil.ProgramModule.ClientModule))
                 {
                     for (int i = 0; i < versions.Count; i++)
                     {
@@ -349,7 +349,7 @@ namespace AlbumMaker
                 Dictionary<long, string> photoLabUserGroups = null;
                 List<CustomerData> customers = null;
 
-                if (m_commonData.IsLabUser && (m_commonData.Hasp.HasModule(HaspUtil.ProgramModule.ServerModule) || m_commonData.Hasp.HasModule(HaspUtil.ProgramModule.ClientModule)))
+                if (m_commonData.IsLabUser && (m_commonData.Hasp.HasModule(TelbeLia.HaspUtil.ProgramModule.ServerModule) || m_commonData.Hasp.HasModule(TelbeLia.HaspUtil.ProgramModule.ClientModule)))
                 {
                     // A new dialog replaces any earlier one on each popup, so it always carries
                     // the lists just scanned. miConfigCustomers_Click can show it only after this
@@ -371,7 +371,7 @@ namespace AlbumMaker
                     m_affiliateManagementDlg.SaveHistory = true;
                     // Always true here, since the enclosing condition already requires one of the
                     // two modules.
-                    m_affiliateManagementDlg.CheckFolderSharing = m_commonData.Hasp.HasModule(HaspUtil.ProgramModule.ServerModule) || m_commonData.Hasp.HasModule(HaspUtil.ProgramModule.ClientModule);
+                    m_affiliateManagementDlg.CheckFolderSharing = m_commonData.Hasp.HasModule(TelbeLia.HaspUtil.ProgramModule.ServerModule) || m_commonData.Hasp.HasModule(TelbeLia.HaspUtil.ProgramModule.ClientModule);
                     m_affiliateManagementDlg.CreateCustomerVersionSetup = new AffiliateManagementDlg.CreateCustomerVersionSetupDelegate(CreateCustomerVersionSetup);
                     m_affiliateManagementDlg.CreateCustomerVersionSoftwareUpdate = new AffiliateManagementDlg.CreateCustomerVersionSoftwareUpdateDelegate(CreateCustomerVersionSoftwareUpdate);
                     m_affiliateManagementDlg.PublishCustomerVersionFullUpdate = new AffiliateManagementDlg.PublishCustomerVersionFullUpdateDelegate(PublishCustomerVersionFullUpdate);

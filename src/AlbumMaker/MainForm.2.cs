@@ -26,7 +26,6 @@ using AlbumMaker.Utils;
 
 using TelbeLia;
 using TelbeLia.Files;
-using TelbeLia.Dialogs;
 using TelbeLia.Utilities;
 using TelbeLia.Controls;
 using Path = System.IO.Path;

@@ -147,7 +147,7 @@ namespace AlbumMaker
         /// is killed at the end on every path, including a rejected dongle.
         /// </summary>
         [STAThread]
-        private static void Main_Old()
+        private static void Main()
         {
             bool isLabUser = false;
             

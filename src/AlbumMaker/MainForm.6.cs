@@ -21,7 +21,6 @@ using System.Drawing.Drawing2D;
 
 using Ionic.Zip;
 using Facebook;
-using Ionic.Utils;
 using CrossPlatform;
 using TelbeLia.Objects;
 using TelbeLia.Files;

@@ -20,7 +20,6 @@ using TelbeLia.Objects;
 using TelbeLia.Utilities;
 using TelbeLia.Files;
 using TelbeLia.Controls;
-using TelbeLia.Dialogs;
 using AlbumMaker.Dialogs;
 using AlbumMaker.Utils;
 using AlbumMaker.Controls;

@@ -22,6 +22,7 @@ using TelbeLia.Utilities;
 using static TelbeLia.Utilities.ApplicationTexts;
 using TelbeLia.Files;
 using TelbeLia.Controls;
+using TelbeLia.Imaging;
 using AlbumMaker.Utils;
 using System.Web.UI;
 using System.Globalization;
@@ -285,7 +286,7 @@ namespace AlbumMaker
             {
                 // Every entry in PagesData is cleared, not only the displayed pages, before
                 // DisplayPagesListView rebuilds the list.
-                Utils.PageData pd = (Utils.PageData)m_commonData.PagesData[i];
+                PageData pd = (PageData)m_commonData.PagesData[i];
                 pd.m_image = null;
             }
 

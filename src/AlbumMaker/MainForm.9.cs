@@ -28,7 +28,6 @@ namespace AlbumMaker
 	using TelbeLia.Objects;
 	using TelbeLia.Utilities;
 	using static TelbeLia.Utilities.ApplicationTexts;
-	using TelbeLia.Dialogs;
 	using AlbumMaker.Dialogs;
 	using AlbumMaker.Utils;
 
@@ -546,15 +545,15 @@ namespace AlbumMaker
                             };
                             miDesignBG.MenuItems.Add(miBg);
                         }
-                        // Without multi-part layouts an extra whole-page entry is offered; it runs
-                        // BackgroundPage when it pops up, not on a click.
+                        // Without multi-part layouts an extra whole-page entry is offered; when it
+                        // pops up (not on a click) it targets the whole page (CenterLayoutHandler).
                         if (!GeneralUtils.AllowMultiPartLayout(m_commonData))
                         {
                             var miWhole = m_miDesignBackground.CloneMenu();
                             miWhole.Text = ApplicationTexts.Global.Text(10755);
                             miWhole.Popup += (object sender, System.EventArgs e) =>
                             {
-                                BackgroundPage();
+                                new CenterLayoutHandler { miWhole = miWhole, form = this }.OnCenterLayoutClick(sender, e);
                             };
                             miDesignBG.MenuItems.Add("-");
                             miDesignBG.MenuItems.Add(miWhole);

@@ -5,7 +5,7 @@ using System.Drawing;
 
 using TelbeLia.Files;
 
-namespace AlbumMaker
+namespace AlbumMaker.Utils
 {
     /// <summary>
     /// Summary description for PageData.

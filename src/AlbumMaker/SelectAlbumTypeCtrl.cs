@@ -408,7 +408,7 @@ namespace AlbumMaker
       private void BuildAlbumTypePropertiesText(TemplateFileAlbumType templateFileAlbumType)
       {
          // Size
-         double width = templateFileAlbumType.AlbumTypeData.BindingMethod == BindingMethodEnum.Book ? templateFileAlbumType.AlbumTypeData.Width / 2.0 : templateFileAlbumType.AlbumTypeData.Width;
+         double width = templateFileAlbumType.AlbumTypeData.BindingMethod == BindingMethodTypes.Spread ? templateFileAlbumType.AlbumTypeData.Width / 2.0 : templateFileAlbumType.AlbumTypeData.Width;
          double height = templateFileAlbumType.AlbumTypeData.Height;
          if (m_commonData.ConfigData.Unit == UnitTypes.Inch)
          {

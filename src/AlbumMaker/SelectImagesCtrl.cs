@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using System.IO;
 using Microsoft.Win32;
 using TelbeLia.Utilities;
-using TelbeLia.Collages.Utilities;
 using TelbeLia.Controls;
 using TelbeLia.Controls.FileBrowser;
 using System.Runtime.InteropServices;

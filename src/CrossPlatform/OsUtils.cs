@@ -62,10 +62,12 @@ namespace CrossPlatform
             if (m_currentOs == null)
                 return;
 
-            if (m_currentOs.Platform == PlatformID.Win32NT)
+            // Mono reports Unix on a Mac and on Linux alike; Linux runs the Windows branches
+            bool isOsx = System.Runtime.InteropServices.RuntimeInformation.IsOSPlatform(System.Runtime.InteropServices.OSPlatform.OSX);
+            if (m_currentOs.Platform == PlatformID.Win32NT || (m_currentOs.Platform == PlatformID.Unix && !isOsx))
                 m_isWin = true;
 
-            if (m_currentOs.Platform == PlatformID.MacOSX || m_currentOs.Platform == PlatformID.Unix)
+            if (m_currentOs.Platform == PlatformID.MacOSX || (m_currentOs.Platform == PlatformID.Unix && isOsx))
                 m_isMac = true;
         }
 

@@ -12,6 +12,19 @@ namespace CrossPlatform
         public bool SendThreadProcFinishedEvent { get { return m_sendThreadProcFinishedEvent; } set { m_sendThreadProcFinishedEvent = value; } }
         public string CurrentMethod { get { return m_CurrentMethod; } }
 
+        /// <summary>
+        /// The values of CurrentState: started, running, and finished with its result set (10).
+        /// </summary>
+        public class ThreadStates
+        {
+            public readonly int STARTED = 1;
+            public readonly int RUNNING = 2;
+            public readonly int RESERVED = 10;
+        }
+
+        private static readonly ThreadStates m_status = new ThreadStates();
+        public ThreadStates Status { get { return m_status; } }
+
         public int CurrentState
         {
             get
@@ -84,6 +97,19 @@ namespace CrossPlatform
 
         #region Class Methods
         /// <summary>
+        /// Sets the result of a finished method (state 10); without a code the message counts as an error.
+        /// </summary>
+        public void SetResult(object result, string resultMessage)
+        {
+            SetResult(result, resultMessage, 2);
+        }
+
+        public void SetResult(object result, string resultMessage, int resultCode)
+        {
+            SetResult(result, resultMessage, resultCode, m_status.RESERVED);
+        }
+
+        /// <summary>
         /// Usually this method will be called after the methos.
         /// Allow the Talronor to get the results.
         /// </summary>
@@ -104,7 +130,7 @@ namespace CrossPlatform
                     string okMessage = string.Empty;
                     string errorMessage = string.Empty;
                     int errorCode = 0;
-                    ElmeFen.RunStringMethod("ObdeVan.XCode:ThreadProcFinished", new object[] { }, ref okMessage, ref errorMessage, ref errorCode);
+                    ObdeVan.ElmeFen.RunStringMethod("ObdeVan.XCode:ThreadProcFinished", new object[] { }, ref okMessage, ref errorMessage, ref errorCode);
                 }
             }
         }

@@ -11,6 +11,20 @@ namespace CrossPlatform
 
         public static bool EnableTrace { get { return m_enableTrace; } set { m_enableTrace = value; } }
 
+        /// <summary>
+        /// Error codes given with a message: 0 tells something that is no failure, above 0 the call failed.
+        /// MessageSeverities and ExceptionLevel are other names the callers use for the same codes.
+        /// </summary>
+        public class ErrorSeverity
+        {
+            public const int Warning = 1;
+            public const int Error = 2;
+        }
+
+        public class MessageSeverities : ErrorSeverity { }
+
+        public class ExceptionLevel : ErrorSeverity { }
+
         public static void Trace(string str)
         {
             if (!m_enableTrace)
@@ -36,7 +50,16 @@ namespace CrossPlatform
 
         public static void InsertToLastError(string errorMsg, bool insertToEnd)
         {
-            SetLastError(errorMsg + m_LastError, m_LastCode);
+            SetLastError(insertToEnd ? m_LastError + errorMsg : errorMsg + m_LastError, m_LastCode);
+        }
+
+        /// <summary>
+        /// Sets the last error only when no error is set yet, so the first cause is kept
+        /// </summary>
+        public static void SetLastErrorIfNoError(string errorMsg)
+        {
+            if (string.IsNullOrEmpty(m_LastError))
+                SetLastError(errorMsg);
         }
 
         public static void SetLastError(string errorMsg, int errorCode)
@@ -52,6 +75,11 @@ namespace CrossPlatform
                 m_LastCode = errorCode;
                 SetErrorLog(m_LastError, m_LastCode);
             }
+        }
+
+        public static void SetErrorLog(string errorMsg)
+        {
+            SetErrorLog(errorMsg, ErrorSeverity.Error);
         }
 
         public static void SetErrorLog(string errorMsg, int errorCode)

@@ -5,7 +5,7 @@ using System.Runtime.InteropServices;
 using System.IO;
 using System.Threading;
 using System.Windows.Forms;
-using TelbeLia.Utilities; using TelbeLia.Utilities.Collections;
+using TelbeLia.Utilities;
 
 namespace ObdeVan
 {

@@ -574,6 +574,18 @@ namespace AlbumMaker.Config
 			}
 		}
 
+		// Keeps the dialog open on a file that is not a .jpg or .jpeg picture.
+		private void albumImageFileDialog_FileOk(object sender, CancelEventArgs e)
+		{
+			string extension = Path.GetExtension(((OpenFileDialog)sender).FileName);
+			if (e.Cancel = (string.Compare(extension, ".jpg", true, CultureInfo.InvariantCulture) != 0 &&
+				string.Compare(extension, ".jpeg", true, CultureInfo.InvariantCulture) != 0))
+			{
+				CultureSupport.ShowMessageBox(ApplicationTexts.Global.Text(TextConstants.InvalidFileExtension),
+					ApplicationTexts.Global.Text(TextConstants.ErrorCaption));
+			}
+		}
+
         private void AddPreviewPictures(string fileName)
         {
             m_albumData.PreviewPictures.Clear();

@@ -12,7 +12,7 @@ using TelbeLia.Controls.FileBrowser;
 using TelbeLia.Database;
 using TelbeLia.Utilities;
 using static TelbeLia.Utilities.ApplicationTexts;
-using TelbeLia.Utilities.AlbumOrderLoader;
+using static TelbeLia.Utilities.AlbumOrderLoader;
 using AlbumMaker.Utils;
 
 

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.Security.Cryptography;
 using TelbeLia.Utilities;
 using TelbeLia.Files;
-using TelbeLia.Forms.Utilities;
 
 namespace AlbumMaker.Utils
 {

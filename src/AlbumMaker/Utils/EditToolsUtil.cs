@@ -964,7 +964,7 @@ namespace AlbumMaker.Utils
 			}
 			else if (string.Compare( item.Text, m_commonData.MainForm.miFormatCenterHDoublePage.Text, true, CultureInfo.InvariantCulture) == 0)
 			{
-				return ((!SelectedHasLocked() && (m_commonData.AlbumData.AlbumTypeData.BindingMethod == BindingTypes.Wire))) && editable;
+				return ((!SelectedHasLocked() && (m_commonData.AlbumData.AlbumTypeData.BindingMethod == BindingMethodTypes.Spread))) && editable;
 			}
 			else if (string.Compare( item.Text, m_commonData.MainForm.miFormatSpacing.Text, true, CultureInfo.InvariantCulture) == 0)
 			{

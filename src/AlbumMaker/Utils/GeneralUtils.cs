@@ -3229,5 +3229,30 @@ namespace AlbumMaker.Utils
                 SetRightToLeft(form, ApplicationTexts.Global.RightToLeft ? RightToLeft.Yes : RightToLeft.No);
             }
         }
+
+        /// <summary>
+        /// The file name of a path, as shown to the user in messages.
+        /// </summary>
+        public static string GetFileName(string path)
+        {
+            return string.IsNullOrEmpty(path) ? string.Empty : Path.GetFileName(path);
+        }
+
+        /// <summary>
+        /// Message for a picture refused because it is a CMYK picture: the picture, the reason and
+        /// the given text.
+        /// </summary>
+        public static string GetCMYKMsg(string fileName, string message, bool fullPath)
+        {
+            return string.Format("{0}{1}(CMYK){1}{2}", fullPath ? fileName : GetFileName(fileName), Environment.NewLine, message);
+        }
+
+        /// <summary>
+        /// Message for a picture refused because it uses an indexed colour palette.
+        /// </summary>
+        public static string GetIndexedPaletteMsg(string fileName, string message)
+        {
+            return string.Format("{0}{1}(indexed palette){1}{2}", GetFileName(fileName), Environment.NewLine, message);
+        }
     }
 }

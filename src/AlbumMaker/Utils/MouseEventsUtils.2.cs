@@ -10,6 +10,7 @@ using TelbeLia.Controls;
 using System.Drawing.Imaging;
 using AlbumMaker.Properties;
 using AlbumMaker.Controls;
+using BitmapCursor = AlbumMaker.Controls.BitmapCursor;
 using System.ComponentModel.Design;
 using AlbumMaker.Dialogs;
 

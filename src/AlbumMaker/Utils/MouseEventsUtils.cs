@@ -13,6 +13,7 @@ using TelbeLia.Controls;
 using MControls = TelbeLia.Controls;
 
 using AlbumMaker.Controls;
+using BitmapCursor = AlbumMaker.Controls.BitmapCursor;
 using AlbumMaker.Dialogs;
 using AlbumMaker.Utils;
 

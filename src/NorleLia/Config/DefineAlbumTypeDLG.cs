@@ -14,7 +14,7 @@ using TelbeLia.Files;
 
 using CrossPlatform;
 
-namespace NorleLia.Config
+namespace AlbumMaker.Config
 {
 	public partial class DefineAlbumTypeDLG : System.Windows.Forms.Form
 	{
@@ -34,9 +34,9 @@ namespace NorleLia.Config
             {
                 TxtInstance txt = new TxtInstance();
                 txt.LeftReal = pckFile.SizeX / 8.0 * 5.0;
-                txt.TopReal = NorleLia.Config.DefineAlbumTypeDLG.DefaultTextTop;
+                txt.TopReal = DefineAlbumTypeDLG.DefaultTextTop;
                 txt.WidthReal = pckFile.SizeX / 4.0;
-                txt.HeightReal = NorleLia.Config.DefineAlbumTypeDLG.DefaultTextHeight;
+                txt.HeightReal = DefineAlbumTypeDLG.DefaultTextHeight;
                 txt.RightToLeft = false;
                 txt.Alignment = TelbeLia.Objects.TextAlignTypes.Center;
                 txt.Order = 0;
@@ -60,7 +60,7 @@ namespace NorleLia.Config
                 txt.LeftReal = pckFile.SizeX / 4;
                 txt.TopReal = pckFile.SizeY - 4;
                 txt.WidthReal = pckFile.SizeX / 2;
-                txt.HeightReal = NorleLia.Config.DefineAlbumTypeDLG.DefaultTextHeight;
+                txt.HeightReal = DefineAlbumTypeDLG.DefaultTextHeight;
                 txt.RightToLeft = false;
                 txt.Alignment = TelbeLia.Objects.TextAlignTypes.Center;
                 txt.Order = 0;
@@ -86,9 +86,9 @@ namespace NorleLia.Config
             {
                 TxtInstance txt = new TxtInstance();
                 txt.LeftReal = pckFile.SizeX / 8.0 * 5.0;
-                txt.TopReal = NorleLia.Config.DefineAlbumTypeDLG.DefaultTextTop;
+                txt.TopReal = DefineAlbumTypeDLG.DefaultTextTop;
                 txt.WidthReal = pckFile.SizeX / 4.0;
-                txt.HeightReal = NorleLia.Config.DefineAlbumTypeDLG.DefaultTextHeight;
+                txt.HeightReal = DefineAlbumTypeDLG.DefaultTextHeight;
                 txt.RightToLeft = false;
                 txt.Alignment = TelbeLia.Objects.TextAlignTypes.Center;
                 txt.Order = 0;
@@ -162,10 +162,10 @@ namespace NorleLia.Config
 
             // calc general layout:
             double margin = Math.Round(Math.Min(1.0, 0.1 * Math.Min(availWidth, availHeight)), 4);
-            int horizPix = (int)((availHeight - 2 * margin) / NorleLia.Config.DefineAlbumTypeDLG.DefaultMiddleWidth + 0.5);
+            int horizPix = (int)((availHeight - 2 * margin) / DefineAlbumTypeDLG.DefaultMiddleWidth + 0.5);
             double spacing = Math.Round(Math.Min(0.5, margin/2.0), 4);
             double width = Math.Round((availWidth - 2 * margin - (horizPix - 1) * spacing) / horizPix, 4);
-            double height = Math.Round(Math.Min(width * (NorleLia.Config.DefineAlbumTypeDLG.DefaultMiddleHeight / NorleLia.Config.DefineAlbumTypeDLG.DefaultMiddleWidth), availHeight - 2 * margin), 4);
+            double height = Math.Round(Math.Min(width * (DefineAlbumTypeDLG.DefaultMiddleHeight / DefineAlbumTypeDLG.DefaultMiddleWidth), availHeight - 2 * margin), 4);
             int vertPix = (int)((availWidth - 2 * margin + spacing) / (height + spacing) + 0.5);
 
             // calc starting right side location:

@@ -106,7 +106,7 @@ namespace TelbeLia.Controls
         public SizeF PlatformVsPanelSizeRatio
         {
             get { return m_PlatformVsPanelSizeRatio; }
-            set { m_PlatformVsPanelSizeRatio = value.ValidateValue(); }
+            set { m_PlatformVsPanelSizeRatio = CalcUtil.ValidateValue(value); }
 
         }
 
@@ -239,7 +239,7 @@ namespace TelbeLia.Controls
             }
             set
             {
-                m_AlbumVsPanelRatio = value.ValidateValue();
+                m_AlbumVsPanelRatio = CalcUtil.ValidateValue(value);
             }
         }
         public Point AlbumLocationRatio
@@ -250,7 +250,7 @@ namespace TelbeLia.Controls
             }
             set
             {
-                m_AlbumLocationRatio = value.ValidateValue();
+                m_AlbumLocationRatio = CalcUtil.ValidateValue(value);
             }
         }
         public Point AlbumLocation { get { return m_AlbumLocation; } }
@@ -282,7 +282,7 @@ namespace TelbeLia.Controls
             }
             set
             {
-                m_AlbumFrameWidth = value.ValidateValue();
+                m_AlbumFrameWidth = CalcUtil.ValidateValue(value);
             }
         }
         public Color AlbumFrameColor
@@ -416,7 +416,7 @@ namespace TelbeLia.Controls
             }
             set
             {
-                m_PageVsCoverSizeRatio = value.ValidateValue();
+                m_PageVsCoverSizeRatio = CalcUtil.ValidateValue(value);
             }
         }
         public PageSpec PageSpec { get { return m_PageSpec; } }
@@ -487,7 +487,7 @@ namespace TelbeLia.Controls
             }
             set
             {
-                m_PageHolderWidthRatio = value.ValidateValue();
+                m_PageHolderWidthRatio = CalcUtil.ValidateValue(value);
             }
         }
         public float PageHolderSpaceRatio
@@ -498,7 +498,7 @@ namespace TelbeLia.Controls
             }
             set
             {
-                m_PageHolderSpaceRatio = value.ValidateValue();
+                m_PageHolderSpaceRatio = CalcUtil.ValidateValue(value);
             }
         }
         public bool KeepPageHolderSize
@@ -543,10 +543,10 @@ namespace TelbeLia.Controls
             }
             set
             {
-                m_FlipHintSizeRatio = value.ValidateValue();
+                m_FlipHintSizeRatio = CalcUtil.ValidateValue(value);
             }
         }
-        public int FlipHintSpeed { get { return m_FlipHintFrames; } set { m_FlipHintFrames = value.ValidateValue(); } }
+        public int FlipHintSpeed { get { return m_FlipHintFrames; } set { m_FlipHintFrames = CalcUtil.ValidateValue(value); } }
         #endregion
 
         #region Readonly or Hidden
@@ -624,7 +624,7 @@ namespace TelbeLia.Controls
         public int AnimationSpeed { get { return m_AnimationSpeed; } set { m_AnimationSpeed = (int)CalcUtil.ValidateValue((float)value, 2000f);if (m_AnimationSpeed == 0) m_AnimationSpeed = 1; } }
 
         static public float MaxAlbumAngle { get { return 45; } }
-        public float AlbumAngle { get { return m_AlbumAngle; } set { m_AlbumAngle = value.ValidateValue(AlbumSpec.MaxAlbumAngle); } }
+        public float AlbumAngle { get { return m_AlbumAngle; } set { m_AlbumAngle = CalcUtil.ValidateValue(value, AlbumSpec.MaxAlbumAngle); } }
         #endregion
 
         #region Internal Functions

@@ -1,4 +1,5 @@
 using TelbeLia.Utilities;
+using CrossPlatform;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -43,7 +43,7 @@ namespace TelbeLia.Coupons
 
             Coupon = coupon;
 
-            if ( !editor.IsSubclassOf( typeof( Controls.CouponCtrl ) ) )
+            if ( !editor.IsSubclassOf( typeof( CouponCtrl ) ) )
             {
                 throw new ArgumentException( "Wrong type of coupon ediotr\r\n" + editor.ToString() );
             }
@@ -83,9 +83,9 @@ namespace TelbeLia.Coupons
         {
             return (Coupon) Activator.CreateInstance( Coupon );
         }
-        public Controls.CouponCtrl CreateCouponCtrl()
+        public CouponCtrl CreateCouponCtrl()
         {
-            return (Controls.CouponCtrl) Activator.CreateInstance( Editor );
+            return (CouponCtrl) Activator.CreateInstance( Editor );
         }
 
         public CouponFactoryItem( Type coupon, Type editor, String text )

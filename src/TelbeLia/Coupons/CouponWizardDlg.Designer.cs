@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
 using TelbeLia.Utilities;
+using TelbeLia.OrderingAddedFeatures;
 namespace TelbeLia.Coupons
 {
   public partial class CouponWizardDlg : Form

@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using TelbeLia.Utilities;
+using TelbeLia.OrderingAddedFeatures;
 
 namespace TelbeLia.Coupons
 {

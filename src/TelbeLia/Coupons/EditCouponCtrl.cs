@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using ObdeVan;
 using TelbeLia.Utilities;
+using TelbeLia.OrderingAddedFeatures;
 
 namespace TelbeLia.Coupons
 {

@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.ComponentModel;
 #region TelbeLia libraries linkage
-using AT = TelbeLia.Utilities.ApplicationTexts.Global;
+using TelbeLia.OrderingAddedFeatures;
 #endregion
 
 namespace TelbeLia.Coupons

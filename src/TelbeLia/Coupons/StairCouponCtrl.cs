@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using TelbeLia.Utilities;
+using TelbeLia.OrderingAddedFeatures;
 using static TelbeLia.Utilities.ApplicationTexts;
 
 namespace TelbeLia.Coupons

@@ -341,7 +341,7 @@ namespace TelbeLia.Database
 			string sqlString = "";
 
 			sqlString = string.Format ("DELETE FROM Object_Lock WHERE Object_Type = {0} and Object_Id = {1}", 
-				(int) OBJECT_LOCK_TYPES.TYPE_ORDER, orderId);
+				(int) DBObjectLock.ObjectTypes.Order, orderId);
 			RunCommand (sqlString);
 
 			sqlString = string.Format ("DELETE FROM Customer_Order WHERE Order_Id = {0}", 

@@ -85,7 +85,7 @@ namespace TelbeLia.Database
 		/// <param name="methodName">Name of the method to use, must be protected.</param>
 		/// <returns>Coerced value of the Boolean type. Throws <code>NullReferenceException</code> if execution fails.</returns>
 		/// <param name="args">List of the input arguments to be passed to the specified insert/update method.</param>
-		protected bool SafeInvokeBoolCommand(Type type, string methodName, object [] args)
+		protected bool SafeInvokeBoolCommand(Type type, string methodName, params object [] args)
 		{
 			//When result is false, retry
 			return SafeInvokeBoolCommand(type, methodName, args, true);
@@ -118,7 +118,7 @@ namespace TelbeLia.Database
 		/// <param name="args">List of the input arguments to be passed to the specified method.</param>
 		/// <remarks>Coerced value of the 'long' type. Throws <code>NullReferenceException</code> if execution fails. Do not use
 		/// the single long parameter to this method if you want to use the single long parameter in the method itself as input.</remarks>
-		protected long SafeInvokeLongCommand(Type type, string methodName, object [] args)
+		protected long SafeInvokeLongCommand(Type type, string methodName, params object [] args)
 		{
 			object result = SafeInvokeCommand(type, methodName, args);
 			if(result == null) return Int64.MinValue;

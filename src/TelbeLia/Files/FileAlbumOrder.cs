@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using TelbeLia.Objects;
-using TelbeLia.Coupons;
+using TelbeLia.OrderingAddedFeatures;
 using TelbeLia.Shipment;
 using TelbeLia.FinishingLogics;
 using TelbeLia.Utilities;

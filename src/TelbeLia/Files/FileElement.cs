@@ -202,7 +202,7 @@ namespace TelbeLia.Files
 
         public enum MultipleBgItemType { LeftLeft, Left, Center, Right, RightRight }
 
-        public enum MultipleBgLayout { Center, LeftRight, LeftCenterRight, LeftLeftCenterRightRight }
+        public enum MultipleBgLayout { Center, LeftRight, LeftCenterRight, LeftLeftCenterRightRight, None = Center }
 
 
         public class MultipleBgItem

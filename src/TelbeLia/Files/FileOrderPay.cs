@@ -7,7 +7,7 @@ using System.Globalization;
 using TelbeLia.Utilities;
 using TelbeLia.Objects;
 using TelbeLia.FinishingLogics;
-using TelbeLia.Coupons;
+using TelbeLia.OrderingAddedFeatures;
 
 
 namespace TelbeLia.Files

@@ -16,7 +16,7 @@ namespace TelbeLia.Files
                 }
                 set
                 {
-                    NumOfThreads = value;
+                    m_FTPSettings.NumOfThreads = value;
                 }
             }
 

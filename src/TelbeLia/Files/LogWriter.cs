@@ -239,6 +239,27 @@ namespace TelbeLia.Files
 
         private LogWriter() {}
 
+        /// <summary>
+        /// Named debug levels of WriteLog; the errors are written at level 1.
+        /// </summary>
+        public enum ErrorLevel
+        {
+            WARNING = 2
+        }
+
+        public static bool WriteLog(string LogType, string Log, ErrorLevel Level)
+        {
+            return WriteLog(LogType, Log, (int)Level);
+        }
+
+        /// <summary>
+        /// Writes at level 1, the level of errors, which the default debug level always writes.
+        /// </summary>
+        public static bool WriteLog(string LogType, string Log)
+        {
+            return WriteLog(LogType, Log, 1);
+        }
+
         public static bool WriteLog(string LogType, string Log, int DebugLevel)
         {
             if (DebugLevel > DefaultDebugLevel) return false;

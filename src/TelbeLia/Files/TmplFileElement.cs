@@ -30,6 +30,11 @@ namespace TelbeLia.Files
         protected double m_heightReal;
         protected double m_topReal;
         protected double m_leftReal;
+        // the element's place on the screen, in pixels; starts at the page's own values
+        protected int m_width;
+        protected int m_height;
+        protected int m_top;
+        protected int m_left;
         protected int m_rotate = 0;
         protected LocationTypes m_autoX;
         protected LocationTypes m_autoY;
@@ -69,6 +74,10 @@ namespace TelbeLia.Files
             this.m_leftReal = m_baseElement.PosX;
             this.m_widthReal = m_baseElement.Width;
             this.m_heightReal = m_baseElement.Height;
+            this.m_top = (int)m_baseElement.PosY;
+            this.m_left = (int)m_baseElement.PosX;
+            this.m_width = (int)m_baseElement.Width;
+            this.m_height = (int)m_baseElement.Height;
 
             this.m_editType = EditTypes.Write;
             this.m_mask = string.Empty;
@@ -125,23 +134,23 @@ namespace TelbeLia.Files
         }
 
         public int Width {
-            get { return (int)m_baseElement.Width; }
-            set {}
+            get { return this.m_width; }
+            set { this.m_width = value; }
         }
 
         public int Height {
-            get { return (int)m_baseElement.Height; }
-            set { }
+            get { return this.m_height; }
+            set { this.m_height = value; }
         }
 
         public int Top {
-            get { return (int)m_baseElement.PosY; }
-            set { }
+            get { return this.m_top; }
+            set { this.m_top = value; }
         }
 
         public int Left {
-            get { return (int)m_baseElement.PosX; }
-            set { }
+            get { return this.m_left; }
+            set { this.m_left = value; }
         }
 
         public double WidthReal {

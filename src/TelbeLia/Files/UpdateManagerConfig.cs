@@ -67,7 +67,7 @@ namespace TelbeLia.Files
                 UMSettings.m_FTPSettings.FTPPort = (ushort)(commonData.FtpPort);
                 UMSettings.m_FTPSettings.FTPPassword = commonData.FtpPwd;
                 UMSettings.m_FTPSettings.FTPHost = commonData.FtpAddress;
-                UMSettings.m_FTPSettings.FTPConnectionMode = commonData.FtpActiveMode ? FTPSettings.ConnectionMode.ActiveMode : FTPSettings.ConnectionMode.PassiveMode;
+                UMSettings.m_FTPSettings.FTPConnectionMode = commonData.FtpActiveMode ? FTPSettings.ConnectionMode.Active : FTPSettings.ConnectionMode.Passive;
                 UMSettings.m_FTPSettings.FTPActiveConnectionLowPort = (ushort)(commonData.FtpActiveLowPort);
                 UMSettings.m_FTPSettings.FTPActiveConnectionHighPort = (ushort)(commonData.FtpActiveHighPort);
                 UMSettings.m_FTPSettings.FTPUseRelativePath = commonData.FtpUseRelativePath;

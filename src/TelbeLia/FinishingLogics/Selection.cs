@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using TelbeLia.Files;
 using TelbeLia.Objects;
 using TelbeLia.Shipment;
-using TelbeLia.Dialogs;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using TelbeLia.Coupons;

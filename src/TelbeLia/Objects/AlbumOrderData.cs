@@ -13,7 +13,7 @@ using TelbeLia.Objects;
 using static TelbeLia.Utilities.ApplicationTexts;
 using TelbeLia.FinishingLogics;
 using TelbeLia.Utilities;
-using TelbeLia.Coupons;
+using TelbeLia.OrderingAddedFeatures;
 
 using AlbumMaker.Utils;
 
@@ -40,7 +40,7 @@ namespace TelbeLia.Objects
 		protected int				m_middlePageCount = 0;
 
 
-		protected TelbeLia.Coupons.CouponEx m_coupon = null;
+		protected TelbeLia.OrderingAddedFeatures.CouponEx m_coupon = null;
         
 		protected bool				m_sampleAlbum = false;
 		protected bool				m_lockAlbumPages = false;
@@ -474,7 +474,7 @@ namespace TelbeLia.Objects
 
 		#region Public Properties
 
-		public TelbeLia.Coupons.CouponEx Coupon {
+		public TelbeLia.OrderingAddedFeatures.CouponEx Coupon {
 			get {
 				return m_coupon;
 			}

@@ -297,5 +297,14 @@ namespace TelbeLia.Objects
 			
 			return nPage;
 		}
+
+		/// <summary>
+		/// The product key of this album type, as coupons and finishings name their products:
+		/// the same key as TelbeLia.Utilities.Utilities.GetProcuctKey gives.
+		/// </summary>
+		public string GetProcuctKey()
+		{
+			return Name.Trim().ToLower();
+		}
 	}
 }

@@ -6,6 +6,7 @@ namespace TelbeLia.Objects
     public enum BindingMethodTypes
     {
         Spread = 0,
-        SinglePage = 1
+        SinglePage = 1,
+        Sewn = Spread //the spread binding is the sewn book
     }
 }

@@ -1,5 +1,6 @@
 /*
- * Lists ways to fit an image into a frame area, numbered 0 to 4, with Default as 0.
+ * Lists ways to fit an image into a frame area, numbered 0 to 4, with Default as 0; the last names
+ * are other names of FitInside and FitOutside.
  */
 namespace TelbeLia.Objects
 {
@@ -10,5 +11,10 @@ namespace TelbeLia.Objects
         FitOutside = 2,
         FitStretch = 3, //Stretch the image over the area
         Fill = 4, //Fill the area with the images according to it's ratio
+        // Names the editor uses when it derives the method from the auto-trim type
+        SplitWithPadding = FitInside, //Pad: the whole image inside the area, the rest padded
+        ByMaxOfSides = FitInside, //Pad: the longer side of the image fits the area
+        CutCenterRectangle = FitOutside, //Cut: the image covers the area, centred, the rest cut
+        FitAndCenter = FitOutside, //Cut: the image covers the area, centred, the rest cut
     }
 }

@@ -10,6 +10,7 @@ namespace TelbeLia.Objects
         Ready = 2,
         Running = 3,
         Finished = 4,
-        Cancelled = 5
+        Cancelled = 5,
+        Done = Finished
     }
 }

@@ -10,5 +10,7 @@ namespace TelbeLia.Objects
         Online = 2,
         Ftp = 3,
         OrderSdk = 4,
+        UsedCredit = Online, //paid by credit card on the payment site
+        NotPayed = None,
     }
 }

@@ -150,6 +150,62 @@ namespace TelbeLia.Objects
         }
     }
 
+    public class AlbumFinishingPriceData
+    {
+        protected string m_name = "";
+        protected double m_price = 0;
+        public AlbumFinishingPriceData()
+        {
+        }
+
+        public string Name
+        {
+            get { return m_name; }
+            set { m_name = value; }
+        }
+        public double Price
+        {
+            get { return m_price; }
+            set { m_price = value; }
+        }
+    }
+
+    public class NonPrintablePriceData
+    {
+        /// <summary>
+        /// Kinds of priced items that are not printed; the value is stored as an int in Prices.dat.
+        /// </summary>
+        public enum NonPrintableTypes
+        {
+            AutoColorCorrect = 0,
+            ProColorCorrect = 1,
+            CDOutput = 2
+        }
+
+        protected NonPrintableTypes m_itemType = NonPrintableTypes.AutoColorCorrect;
+        protected string m_name = "";
+        protected double m_price = 0;
+        public NonPrintablePriceData()
+        {
+        }
+
+        public NonPrintableTypes ItemType
+        {
+            get { return m_itemType; }
+            set { m_itemType = value; }
+        }
+        public string Name
+        {
+            get { return m_name; }
+            set { m_name = value; }
+        }
+        public double Price
+        {
+            get { return m_price; }
+            set { m_price = value; }
+        }
+    }
+
     public class ShipmentPriceData
     {
         protected string m_method = "";

@@ -6,6 +6,8 @@ namespace TelbeLia.Objects
     public enum PrintMethodTypes
     {
         AsIs = 0,
-        CutToMiddle = 1
+        CutToMiddle = 1,
+        TiledPDF = AsIs,
+        CutPDF = CutToMiddle
     }
 }

@@ -9,6 +9,7 @@ namespace TelbeLia.Objects
         InProcess = 1,
         Failed = 2,
         Succeeded = 3,
-        BurnCD = 4
+        BurnCD = 4,
+        Idle = Init //nothing sent yet
     }
 }

@@ -34,7 +34,7 @@ namespace TelbeLia.OrderingAddedFeatures
 				throw new ArgumentException("Wrong type of coupon\r\n" + coupon.ToString());
 			}
 			Coupon = coupon;
-			if (!editor.IsSubclassOf(typeof(CouponCtrl)))
+			if (!editor.IsSubclassOf(typeof(TelbeLia.Coupons.CouponCtrl)))
 			{
 				throw new ArgumentException("Wrong type of coupon ediotr\r\n" + editor.ToString());
 			}
@@ -64,6 +64,10 @@ namespace TelbeLia.OrderingAddedFeatures
 		public Coupon CreateCoupon()
 		{
 			return (Coupon)Activator.CreateInstance(Coupon);
+		}
+		public TelbeLia.Coupons.CouponCtrl CreateCouponCtrl()
+		{
+			return (TelbeLia.Coupons.CouponCtrl)Activator.CreateInstance(Editor);
 		}
 		public CouponFactoryItem(Type coupon, Type editor, string text)
 			: base()

@@ -221,12 +221,12 @@ namespace TelbeLia.OrderingAddedFeatures
 
     public static List<Coupon> LoadCoupons(string path, TelbeLia.Objects.AlbumTypeData albumTypeData)
     {
-      return LoadCoupons(path, Utilities.GetProcuctKey(albumTypeData));
+      return LoadCoupons(path, TelbeLia.Utilities.Utilities.GetProcuctKey(albumTypeData));
     }
 
     public static List<Coupon> LoadCoupons(string path, TelbeLia.Files.TemplateFileAlbumType templateFileAlbumType)
     {
-      return LoadCoupons(path, Utilities.GetProcuctKey(templateFileAlbumType));
+      return LoadCoupons(path, TelbeLia.Utilities.Utilities.GetProcuctKey(templateFileAlbumType));
     }
     #endregion
 

@@ -51,7 +51,7 @@ namespace TelbeLia.OrderingAddedFeatures
       for (int i = 0; i < coupons.Count; i++)
       {
         Coupon item = coupons[i];
-        if (Utilities.HasCode(item.Codes, code))
+        if (TelbeLia.Utilities.Utilities.HasCode(item.Codes, code))
         {
           if(item.SingleUseCode)
             if (history != null)

@@ -5,6 +5,7 @@ using System.Xml.Serialization;
 using System.ComponentModel;
 using TelbeLia.Objects;
 using TelbeLia.Utilities;
+using TelbeLia.FinishingLogics;
 
 namespace TelbeLia.OrderingAddedFeatures
 {

@@ -4,7 +4,7 @@ using System.Xml.Serialization;
 namespace TelbeLia.OrderingAddedFeatures
 {
 	[
-		CouponFactoryAttribute(typeof(FixedAmountCoupon), typeof(FixedAmountCouponCtrl), 61365, "Fixed amount discount"),
+		CouponFactoryAttribute(typeof(FixedAmountCoupon), typeof(TelbeLia.Coupons.FixedAmountCouponCtrl), 61365, "Fixed amount discount"),
 		XmlInclude(typeof(FixedAmountQuantitiesCoupon))]
 	public class FixedAmountCoupon : Coupon
 	{
@@ -38,7 +38,7 @@ namespace TelbeLia.OrderingAddedFeatures
 	}
 
 	[
-	   CouponFactoryAttribute(typeof(FixedAmountQuantitiesCoupon), typeof(FixedAmountQuantitiesCouponCtrl), 61366, "Fixed amount discount for quantities (like 3+1)")]
+	   CouponFactoryAttribute(typeof(FixedAmountQuantitiesCoupon), typeof(TelbeLia.Coupons.FixedAmountQuantitiesCouponCtrl), 61366, "Fixed amount discount for quantities (like 3+1)")]
 	public class FixedAmountQuantitiesCoupon : FixedAmountCoupon
 	{
 		[XmlElement]

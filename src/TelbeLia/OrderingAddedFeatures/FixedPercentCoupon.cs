@@ -4,7 +4,7 @@ using System.Xml.Serialization;
 namespace TelbeLia.OrderingAddedFeatures
 {
 	[XmlInclude(typeof(FixedPercentQuantitiesCoupon)),
-	CouponFactoryAttribute(typeof(FixedPercentCoupon), typeof(FixedPercentCouponCtrl), 61368, "Fixed percentage discount")]
+	CouponFactoryAttribute(typeof(FixedPercentCoupon), typeof(TelbeLia.Coupons.FixedPercentCouponCtrl), 61368, "Fixed percentage discount")]
 	public class FixedPercentCoupon : Coupon
 	{
 		[XmlElement]
@@ -35,7 +35,7 @@ namespace TelbeLia.OrderingAddedFeatures
 
 		}
 	}
-	[CouponFactoryAttribute(typeof(FixedPercentQuantitiesCoupon), typeof(FixedPercentQuantitiesCouponCtrl), 61369, "Fixed percentage discount for quantities (like 3+1)")]
+	[CouponFactoryAttribute(typeof(FixedPercentQuantitiesCoupon), typeof(TelbeLia.Coupons.FixedPercentQuantitiesCouponCtrl), 61369, "Fixed percentage discount for quantities (like 3+1)")]
 	public class FixedPercentQuantitiesCoupon : FixedPercentCoupon
 	{
 		[XmlElement]

@@ -8,7 +8,6 @@ using TelbeLia.Files;
 using TelbeLia.Objects;
 using TelbeLia.Shipment;
 using TelbeLia.Coupons;
-using TelbeLia.Dialogs;
 
 
 namespace TelbeLia.OrderingAddedFeatures

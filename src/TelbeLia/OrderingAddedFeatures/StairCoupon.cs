@@ -75,7 +75,7 @@ namespace TelbeLia.OrderingAddedFeatures
 	
 	}
 	[
-	  CouponFactoryAttribute(typeof(FixedAmountStairCoupon), typeof(AmountStairCouponCtrl), 61367, "Quantities discount amount")]
+	  CouponFactoryAttribute(typeof(FixedAmountStairCoupon), typeof(TelbeLia.Coupons.AmountStairCouponCtrl), 61367, "Quantities discount amount")]
 	public class FixedAmountStairCoupon : StairCoupon
 	{
 		public override float CalculateOrderDiscount(float orderPriceWithoutDiscount, int quantity)
@@ -111,7 +111,7 @@ namespace TelbeLia.OrderingAddedFeatures
 
 
 	[
-	   CouponFactoryAttribute(typeof(FixedPercentStairCoupon), typeof(PercentStairCouponCtrl), 61370, "Quantities discount percent")]
+	   CouponFactoryAttribute(typeof(FixedPercentStairCoupon), typeof(TelbeLia.Coupons.PercentStairCouponCtrl), 61370, "Quantities discount percent")]
 	public class FixedPercentStairCoupon : StairCoupon
 	{
 		public override float CalculateOrderDiscount(float orderPriceWithoutDiscount, int quantity)
@@ -126,7 +126,7 @@ namespace TelbeLia.OrderingAddedFeatures
 		{ }
 	}
 	[
-	   CouponFactoryAttribute(typeof(PercentStairCoupon), typeof(PercentStairCouponCtrl), 61371, "Discount per quantities percent")]
+	   CouponFactoryAttribute(typeof(PercentStairCoupon), typeof(TelbeLia.Coupons.PercentStairCouponCtrl), 61371, "Discount per quantities percent")]
 	public class PercentStairCoupon : StairCoupon
 	{
 		public override float CalculateOrderDiscount(float orderPriceWithoutDiscount, int quantity)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using TelbeLia.Files;
+using TelbeLia.Utilities;
 
 namespace TelbeLia.OrderingAddedFeatures
 {

@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.Collections.Generic;
 
 using TelbeLia.Utilities;
-using TelbeLia.Resources;
 using System.Globalization;
 
 namespace TelbeLia.Shipment

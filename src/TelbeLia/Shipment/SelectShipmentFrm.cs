@@ -60,7 +60,7 @@ namespace TelbeLia.Shipment
 
         protected override void OnLoad(EventArgs e)
         {
-            if (TelbeLia.CrossPlatform.OsUtils.IsMac) return;
+            if (CrossPlatform.OsUtils.IsMac) return;
 
             base.OnLoad(e);
 

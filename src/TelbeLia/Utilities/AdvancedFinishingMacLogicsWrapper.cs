@@ -7,6 +7,7 @@ namespace TelbeLia.Utilities
     using ObdeVan;
     using TelbeLia.OrderingAddedFeatures;
     using TelbeLia.Objects;
+    using Finishing = TelbeLia.FinishingLogics.Finishing;
 
     public class AdvancedFinishingMacLogicsWrapper
     {
@@ -23,8 +24,8 @@ namespace TelbeLia.Utilities
 
         public void Init()
         {
-            FinishingEngine.CurrencySymbol = ObdeVan.ObdeVan.Config.CommonData.ConfigData.Currency;
-            m_finishingFilePath = System.IO.Path.Combine(ObdeVan.ObdeVan.Config.CommonData.ConfigData.CommonFolder, FinishingEngine.FinishingFileName);
+            FinishingEngine.CurrencySymbol = global::ObdeVan.ObdeVan.Config.CommonData.ConfigData.Currency;
+            m_finishingFilePath = System.IO.Path.Combine(global::ObdeVan.ObdeVan.Config.CommonData.ConfigData.CommonFolder, FinishingEngine.FinishingFileName);
             FinishingEngine.Load(m_finishingFilePath);
         }
     }

@@ -7,6 +7,7 @@ namespace TelbeLia.Utilities
     using System;
     using System.Diagnostics;
     using ObdeVan;
+    using Coupon = TelbeLia.Coupons.Coupon;
 
     public class CouponMacLogicsWrapper
     {
@@ -43,7 +44,7 @@ namespace TelbeLia.Utilities
 
             Tracer.Trace("Init Coupons");
 
-            List<Coupon> coupons = TelbeLia.Coupons.CouponsEngine.LoadCoupons(System.IO.Path.Combine(OsUtils.CurrentDirectory, TelbeLia.OrderingAddedFeatures.CouponsEngine.CouponFileName), ObdeVan.ObdeVan.Config.CommonData.AlbumData.AlbumTypeData);
+            List<Coupon> coupons = TelbeLia.Coupons.CouponsEngine.LoadCoupons(System.IO.Path.Combine(OsUtils.CurrentDirectory, TelbeLia.OrderingAddedFeatures.CouponsEngine.CouponFileName), global::ObdeVan.ObdeVan.Config.CommonData.AlbumData.AlbumTypeData);
             
             if(coupons == null)
                 coupons = new List<Coupon>();

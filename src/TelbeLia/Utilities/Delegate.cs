@@ -20,4 +20,11 @@ namespace TelbeLia.Utilities
     public delegate void UploadCompleteEventHandler(object server, TransferCompleteEventArgs e);
     public delegate void DownloadCompleteEventHandler(object server, TransferCompleteEventArgs e);
     public delegate void ProgressBarCancelEventHandler(object server, EventArgs e);
+
+    /// <summary>
+    /// The arguments of the upload and download complete events.
+    /// </summary>
+    public class TransferCompleteEventArgs : EventArgs
+    {
+    }
 }

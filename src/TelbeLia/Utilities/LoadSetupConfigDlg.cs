@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using TelbeLia.Dialogs;
 using TelbeLia.Objects;
 using System.IO;
 using System.Text;

@@ -12,7 +12,6 @@ namespace TelbeLia.Utilities
     using CrossPlatform;
     using TelbeLia.Files;
     using TelbeLia.Objects;
-    using ObdeVan;    
 
     public class NewAlbumControl
     {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using AlbumMaker.LocalCommonData;
+using static AlbumMaker.LocalCommonData;
 
 namespace TelbeLia.Utilities
 {

@@ -8,7 +8,7 @@ namespace TelbeLia.Utilities
     using System.Drawing;
     using System.Data.SqlClient;
     using System.Windows.Forms;
-    using AlbumMaker.LocalCommonData;
+    using static AlbumMaker.LocalCommonData;
 
     #endregion Uses
 

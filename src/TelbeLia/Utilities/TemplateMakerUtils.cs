@@ -16,6 +16,7 @@ using TelbeLia.Files;
 using TelbeLia.Objects;
 using TelbeLia.Database;
 using System.Data.Odbc;
+using CrossPlatform;
 using System.Runtime.InteropServices;
 
 namespace TelbeLia.Utilities

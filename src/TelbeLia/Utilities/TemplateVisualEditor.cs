@@ -4241,4 +4241,11 @@ namespace TelbeLia.Utilities
 				MessageBoxIcon.Error);
 		}
 	}
+
+	/// <summary>
+	/// A menu item of the editor's element menus (frame, special and package items).
+	/// </summary>
+	public class MenuItemEx : System.Windows.Forms.MenuItem
+	{
+	}
 }

@@ -952,14 +952,14 @@ namespace TelbeLia.Utilities
 			_sample_text_element.ShadowOffsetY = ShadowOffsetY;
 			_sample_text_element.Shadow = chkShadow.Checked;
 			
-			Size size = Utilities.ElementPaint.CalcultateNewTexElementSize(e.Graphics,
+			Size size = ElementPaint.CalcultateNewTexElementSize(e.Graphics,
 				(int)e.Graphics.DpiX, _sample_text_element);
 			_sample_text_element.Width = size.Width;
 			_sample_text_element.Height = size.Height;
 			_sample_text_element.Left = (panelSampe.Width - _sample_text_element.Width) / 2;
 			_sample_text_element.Top = (panelSampe.Height - _sample_text_element.Height) / 2;
 
-			Utilities.ElementPaint.DrawTextElement(e.Graphics, panelSampe, (int)e.Graphics.DpiX, _sample_text_element);
+			ElementPaint.DrawTextElement(e.Graphics, panelSampe, (int)e.Graphics.DpiX, _sample_text_element);
 		}
 		#endregion OnPaint
 
@@ -1047,7 +1047,7 @@ namespace TelbeLia.Utilities
 			}
 			else lblBackColor.BackColor = lblShadawColorCtl.BackColor = lblTextColorCtl.BackColor = Color.Transparent;
 			panelSampe.BackColor = panelShadow.Enabled ? Color.White 
-				: System.Windows.Forms.SystemColors.Control;
+				: System.Drawing.SystemColors.Control;
 			panelSampe.Refresh();
 		}
 

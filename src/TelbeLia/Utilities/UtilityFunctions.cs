@@ -385,8 +385,8 @@ namespace TelbeLia.Utilities
                     }
                     catch 
                     { 
-                        System.Windows.Forms.MessageBox.Show(TelbeLia.ApplicationTexts.Global.Text(5013) + txt,
-                            TelbeLia.ApplicationTexts.Global.Text(2));
+                        System.Windows.Forms.MessageBox.Show(TelbeLia.Utilities.ApplicationTexts.Global.Text(5013) + txt,
+                            TelbeLia.Utilities.ApplicationTexts.Global.Text(2));
                         return false; 
                     }
                 }
@@ -399,8 +399,8 @@ namespace TelbeLia.Utilities
                     }
                     catch 
                     { 
-                        System.Windows.Forms.MessageBox.Show(TelbeLia.ApplicationTexts.Global.Text(5014) + txt,
-                            TelbeLia.ApplicationTexts.Global.Text(2));
+                        System.Windows.Forms.MessageBox.Show(TelbeLia.Utilities.ApplicationTexts.Global.Text(5014) + txt,
+                            TelbeLia.Utilities.ApplicationTexts.Global.Text(2));
                         return false;
                     }
                 }
@@ -414,8 +414,8 @@ namespace TelbeLia.Utilities
                     }
                     catch 
                     { 
-                        System.Windows.Forms.MessageBox.Show(TelbeLia.ApplicationTexts.Global.Text(5015) + txt,
-                            TelbeLia.ApplicationTexts.Global.Text(2));
+                        System.Windows.Forms.MessageBox.Show(TelbeLia.Utilities.ApplicationTexts.Global.Text(5015) + txt,
+                            TelbeLia.Utilities.ApplicationTexts.Global.Text(2));
                         return false; 
                     }
                 }
@@ -430,8 +430,8 @@ namespace TelbeLia.Utilities
                         }
                         catch 
                         { 
-                            System.Windows.Forms.MessageBox.Show(TelbeLia.ApplicationTexts.Global.Text(5016) + txt,
-                                TelbeLia.ApplicationTexts.Global.Text(2));
+                            System.Windows.Forms.MessageBox.Show(TelbeLia.Utilities.ApplicationTexts.Global.Text(5016) + txt,
+                                TelbeLia.Utilities.ApplicationTexts.Global.Text(2));
                             return false; 
                         }
                     }
@@ -444,8 +444,8 @@ namespace TelbeLia.Utilities
                     }
                     catch 
                     { 
-                        System.Windows.Forms.MessageBox.Show(TelbeLia.ApplicationTexts.Global.Text(5017) + txt,
-                            TelbeLia.ApplicationTexts.Global.Text(2));
+                        System.Windows.Forms.MessageBox.Show(TelbeLia.Utilities.ApplicationTexts.Global.Text(5017) + txt,
+                            TelbeLia.Utilities.ApplicationTexts.Global.Text(2));
                         return false; 
                     }
                 }
@@ -463,8 +463,8 @@ namespace TelbeLia.Utilities
                         photo.Border = tmpDouble / 10.0;
                     }
                     catch { 
-                        System.Windows.Forms.MessageBox.Show(TelbeLia.ApplicationTexts.Global.Text(5018) + txt,
-                            TelbeLia.ApplicationTexts.Global.Text(2));
+                        System.Windows.Forms.MessageBox.Show(TelbeLia.Utilities.ApplicationTexts.Global.Text(5018) + txt,
+                            TelbeLia.Utilities.ApplicationTexts.Global.Text(2));
                         return false;
                     }
                 }
@@ -478,8 +478,8 @@ namespace TelbeLia.Utilities
                     }
                     catch 
                     { 
-                        System.Windows.Forms.MessageBox.Show(TelbeLia.ApplicationTexts.Global.Text(5019) + txt,
-                            TelbeLia.ApplicationTexts.Global.Text(2));
+                        System.Windows.Forms.MessageBox.Show(TelbeLia.Utilities.ApplicationTexts.Global.Text(5019) + txt,
+                            TelbeLia.Utilities.ApplicationTexts.Global.Text(2));
                         return false; 
                     }
                 }

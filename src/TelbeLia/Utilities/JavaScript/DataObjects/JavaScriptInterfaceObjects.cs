@@ -66,7 +66,8 @@ namespace TelbeLia.Utilities.JavaScript.DataObjects
             NO_ERROR,
             PARAMETER_ERROR,
             INDEX_ERROR,
-            MISMATCH_ERROR
+            MISMATCH_ERROR,
+            VALIDATION_ERROR
         }
         public enum ErrorType
         {

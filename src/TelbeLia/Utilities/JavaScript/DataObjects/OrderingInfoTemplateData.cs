@@ -518,6 +518,76 @@ namespace TelbeLia.Utilities.JavaScript.DataObjects
         #endregion
     }
 
+    /// <summary>
+    /// The formatted data of the current album order.
+    /// </summary>
+    public class JSOrderData
+    {
+        #region Properties
+
+            public String OrderID { get { return m_OrderID; } set { m_OrderID = value; } }
+            public String Description { get { return m_Description; } set { m_Description = value; } }
+            public DateTime CreatedTime { get { return m_CreatedTime; } set { m_CreatedTime = value; } }
+            public String AlbumType { get { return m_AlbumType; } set { m_AlbumType = value; } }
+            public String PhotoLabName { get { return m_PhotoLabName; } set { m_PhotoLabName = value; } }
+            public Int64 Copies { get { return m_Copies; } set { m_Copies = value; } }
+            public Int32 PageCount { get { return m_PageCount; } set { m_PageCount = value; } }
+            public Int32 MiddlePageCount { get { return m_MiddlePageCount; } set { m_MiddlePageCount = value; } }
+            public float TotalPrice { get { return m_TotalPrice; } set { m_TotalPrice = value; } }
+            public double PaidAmount { get { return m_PaidAmount; } set { m_PaidAmount = value; } }
+            public PaymentStatusTypes WasPaid { get { return m_WasPaid; } set { m_WasPaid = value; } }
+            public PaymentTypes PaymentType { get { return m_PaymentType; } set { m_PaymentType = value; } }
+            public String PayConfirmNumber { get { return m_PayConfirmNumber; } set { m_PayConfirmNumber = value; } }
+            public Boolean AlreadySentOrPaid { get { return m_AlreadySentOrPaid; } set { m_AlreadySentOrPaid = value; } }
+
+        #endregion
+
+        #region Public Methods
+
+        /// <summary>
+        /// Copies the data of the provided album order.
+        /// </summary>
+        /// <param name="order">The album order whose data is to be copied</param>
+        public void CopyFrom(AlbumOrderData order)
+        {
+            this.OrderID = order.OrderData.Number;
+            this.Description = order.OrderData.Description;
+            this.CreatedTime = order.OrderData.CreatedTime;
+            this.AlbumType = order.PhysicalAlbumName;
+            this.PhotoLabName = order.PhotoLabName;
+            this.Copies = order.OrderData.Copies;
+            this.PageCount = order.Pages.Count;
+            this.MiddlePageCount = order.MiddlePageCount;
+            this.TotalPrice = order.PriceData.TotalPrice;
+            this.PaidAmount = order.PayedAmmount;
+            this.WasPaid = order.WasPaid;
+            this.PaymentType = order.PaymentType;
+            this.PayConfirmNumber = order.PayConfirmNumber;
+            this.AlreadySentOrPaid = order.AlreadySendOrPayed;
+        }
+
+        #endregion
+
+        #region Private Members
+
+            private String m_OrderID = String.Empty;
+            private String m_Description = String.Empty;
+            private DateTime m_CreatedTime = DateTime.MinValue;
+            private String m_AlbumType = String.Empty;
+            private String m_PhotoLabName = String.Empty;
+            private Int64 m_Copies = 0;
+            private Int32 m_PageCount = 0;
+            private Int32 m_MiddlePageCount = 0;
+            private float m_TotalPrice = 0;
+            private double m_PaidAmount = 0.00;
+            private PaymentStatusTypes m_WasPaid = PaymentStatusTypes.NotPayed;
+            private PaymentTypes m_PaymentType = PaymentTypes.None;
+            private String m_PayConfirmNumber = String.Empty;
+            private Boolean m_AlreadySentOrPaid = false;
+
+        #endregion
+    }
+
     public class JSDataSetTableData
     {
         #region Properties
