@@ -288,12 +288,13 @@ namespace TelbeLia.Controls
 
                 Image image;
                 Color color;
+                bool pushed = false;
                 if (!this.Enabled || !m_panels[i].Enabled)
                 {
                     image = m_imageInactive;
                     color = m_colorInactive;
                 }
-                else if (i == m_pushedIndex || (m_pushedIndex < 0 && i == m_activeIndex))
+                else if (pushed = (i == m_pushedIndex || (m_pushedIndex < 0 && i == m_activeIndex)))
                 {
                     image = m_imagePushed;
                     color = m_colorPushed;
@@ -312,7 +313,7 @@ namespace TelbeLia.Controls
                 if (image != null)
                     DrawHeaderImage(e.Graphics, image, rect);
                 else
-                    ControlPaint.DrawButton(e.Graphics, rect, (i == m_pushedIndex) ? ButtonState.Pushed : ButtonState.Normal);
+                    ControlPaint.DrawButton(e.Graphics, rect, pushed ? ButtonState.Pushed : ButtonState.Normal);
 
                 TextFormatFlags flags = TextFormatFlags.VerticalCenter | TextFormatFlags.HorizontalCenter |
                     TextFormatFlags.EndEllipsis | TextFormatFlags.SingleLine;

@@ -192,7 +192,7 @@ namespace TelbeLia.Utilities
                  "\r\nFoldingSpace: " + m_commonData.AlbumData.AlbumTypeData.CoverMarks.FoldingSpace +
                  "\r\nCoverPhisicalWidth: " + m_commonData.AlbumData.AlbumTypeData.CoverMarks.CoverPhisicalWidth;
 
-            MultiPratBgLayout BgLayout = layout.IntToEnum<MultiPratBgLayout>();
+            MultiPratBgLayout BgLayout = EnumEx.IntToEnum<MultiPratBgLayout>(layout);
 
             double[] layoutList = null;
             double foldingSpace = Math.Round( m_commonData.AlbumData.AlbumTypeData.CoverMarks.FoldingSpace / m_commonData.PageTemplate1.SizeX, 4);

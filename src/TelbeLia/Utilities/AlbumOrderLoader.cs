@@ -2836,6 +2836,31 @@ namespace TelbeLia.Utilities
 			return txtInvalid;
 		}
 
+		private static System.Collections.Generic.HashSet<string> s_installedFonts = null;
+
+		/// <summary>
+		/// An error line for a text element whose font (fontName) is not installed here, or an
+		/// empty string when the font is installed or the element has no text.
+		/// </summary>
+		private static string CheckIfValidFont(string pageName, string fontName, string text, string element)
+		{
+			if (string.IsNullOrEmpty(fontName) || string.IsNullOrEmpty(text))
+				return string.Empty;
+			if (s_installedFonts == null)
+			{
+				System.Collections.Generic.HashSet<string> fonts = new System.Collections.Generic.HashSet<string>(StringComparer.OrdinalIgnoreCase);
+				using (System.Drawing.Text.InstalledFontCollection installed = new System.Drawing.Text.InstalledFontCollection())
+				{
+					foreach (System.Drawing.FontFamily family in installed.Families)
+						fonts.Add(family.Name);
+				}
+				s_installedFonts = fonts;
+			}
+			if (s_installedFonts.Contains(fontName))
+				return string.Empty;
+			return pageName + " - " + fontName + ": " + text + "\r\n";
+		}
+
 		private void OpenNotePadFile(string content)
 		{
 			string dir = OsUtils.GetTempPath();

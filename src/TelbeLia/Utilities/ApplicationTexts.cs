@@ -275,6 +275,36 @@ namespace TelbeLia.Utilities
                 return 1252;
         }
 
+        #region Text ids named in the code
+        // Ids of texts that the code names; their block, 91000..91099, is one that no text id
+        // given as a number in the code takes.
+        public const int OS_ERROR_DeleteProductConfigurations = 91000;
+
+        /// <summary>
+        /// Texts of the message boxes the page library asks for.
+        /// </summary>
+        public enum TextCode
+        {
+            OK = 91010,
+            XCoreMessageBoxButton_YES = 91011,
+            XCoreMessageBoxButton_NO = 91012
+        }
+
+        /// <summary>
+        /// Texts of the UI customisation editor.
+        /// </summary>
+        public sealed class ApplicationText
+        {
+            public const int ErrorCaption = 91020;
+            public const int QuitCSInformation = 91021;
+            public const int QuitConfigUtilityCaption = 91022;
+            public const int ScriptFileError = 91023;
+            public const int ScriptInvalid = 91024;
+            public const int ErrorBN_CSSaving = 91025;
+            public const int CSBinarySuccessfully = 91026;
+        }
+        #endregion
+
         protected static ApplicationTexts m_instance = null;
         protected static string LANG_FOLDER = "Lang";
     }

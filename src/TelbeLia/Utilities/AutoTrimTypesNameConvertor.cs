@@ -1,6 +1,5 @@
 using System;
 using TelbeLia.Objects;
-using TelbeLia.Dialogs;
 
 namespace TelbeLia.Utilities
 {

@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Windows.Forms;
 using TelbeLia;
 using TelbeLia.Utilities;
-using TelbeLia.Types;
 
 namespace TelbeLia.Utilities
 {

@@ -12,6 +12,7 @@ using System.Drawing;
 using TelbeLia.Database;
 using System.Diagnostics;
 using System.Globalization;
+using System.Windows.Forms;
 
 namespace TelbeLia.Utilities
 {

@@ -942,7 +942,7 @@ GetCompositeSizesAsString(el), k );
             barInfo.pMessageFontDesc    = IntPtr.Zero;             // optional
             barInfo.iBorderStyle        = element.DrawBarcodeBorder ?
                 BarcodeBorder : 
-                Barcode.ENUMBARBORDERSTYLE.SNOLINES;     // optional
+                Barcode.ENUMBARBORDERSTYLE.NOBORDER;     // optional
 
             handle = Barcode.CreateBarCode(ref barInfo);
             return handle;

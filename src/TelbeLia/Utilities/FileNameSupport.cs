@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using CrossPlatform;
 
 namespace TelbeLia.Utilities
 {

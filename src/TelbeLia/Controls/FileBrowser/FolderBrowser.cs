@@ -103,9 +103,10 @@ namespace TelbeLia.Controls.FileBrowser
 
         #region Selecting
         /// <summary>
-        /// Selects the folder at path, opening the tree down to it. When the folder is gone, the
-        /// nearest folder above it that the tree holds is selected instead. With expand the
-        /// selected folder is opened too. Returns whether the folder itself was found.
+        /// Selects the folder at path, opening the tree down to it. The folders along the way are
+        /// read again, so folders made since they were first shown appear. When the folder is
+        /// gone, the nearest folder above it that the tree holds is selected instead. With expand
+        /// the selected folder is opened too. Returns whether the folder itself was found.
         /// </summary>
         public bool SelectPath(string path, bool expand)
         {
@@ -116,7 +117,7 @@ namespace TelbeLia.Controls.FileBrowser
             TreeNode node = m_tree.Nodes[0];
             while (!ShellItem.IsSamePath(((ShellItem)node.Tag).Path, target))
             {
-                FillNode(node);
+                RefreshNode(node);
 
                 // The child holding the target with the longest path leads on: the pictures
                 // folder wins over the drive that also holds it.
@@ -136,7 +137,10 @@ namespace TelbeLia.Controls.FileBrowser
 
             m_tree.SelectedNode = node;
             if (expand)
+            {
+                RefreshNode(node);
                 node.Expand();
+            }
             node.EnsureVisible();
             return ShellItem.IsSamePath(((ShellItem)node.Tag).Path, target);
         }
@@ -186,6 +190,39 @@ namespace TelbeLia.Controls.FileBrowser
             ShellItem item = (ShellItem)node.Tag;
             foreach (ShellItem child in item.SubFolders)
                 node.Nodes.Add(CreateNode(child));
+        }
+
+        /// <summary>
+        /// Reads the item's subfolders again: nodes of folders that are gone are removed and new
+        /// folders get nodes in their sorted places; the other nodes stay as they are.
+        /// </summary>
+        private void RefreshNode(TreeNode node)
+        {
+            ShellItem item = (ShellItem)node.Tag;
+            item.RefreshSubFolders();
+            if (node.Nodes.Count == 1 && node.Nodes[0].Tag == null)
+            {
+                FillNode(node);
+                return;
+            }
+
+            ShellItemCollection folders = item.SubFolders;
+            for (int i = node.Nodes.Count - 1; i >= 0; i--)
+                if (!folders.Contains((ShellItem)node.Nodes[i].Tag))
+                    node.Nodes.RemoveAt(i);
+
+            for (int i = 0; i < folders.Count; i++)
+            {
+                bool found = false;
+                foreach (TreeNode child in node.Nodes)
+                    if (child.Tag.Equals(folders[i]))
+                    {
+                        found = true;
+                        break;
+                    }
+                if (!found)
+                    node.Nodes.Insert(Math.Min(i, node.Nodes.Count), CreateNode(folders[i]));
+            }
         }
 
         private void OnTreeBeforeExpand(object sender, TreeViewCancelEventArgs e)
