@@ -13,8 +13,7 @@ using TelbeLia.Coupons;
 namespace TelbeLia.FinishingLogics
 {
     /// <summary>
-    /// The Selection enum in OrderingAddedFeatures has the same members but is a distinct type, so
-    /// values must be cast between the two, not assigned.
+    /// How the methods of a finishing are chosen at order time: one of them, or any of them.
     /// </summary>
     public enum Selection
     {

@@ -512,6 +512,7 @@ namespace TelbeLia.Shipment
 
             m_toolTip.Popup += new PopupEventHandler(toolTip_Popup);
             m_toolTip.Draw += new DrawToolTipEventHandler(toolTip_Draw);
+            listView.Tag = m_toolTip;
 
             listView.ItemMouseHover += new ListViewItemMouseHoverEventHandler(listView_ItemMouseHover);
 

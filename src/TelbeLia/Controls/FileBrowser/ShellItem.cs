@@ -153,8 +153,12 @@ namespace TelbeLia.Controls.FileBrowser
             {
                 foreach (string dir in Directory.GetDirectories(m_path))
                 {
-                    if (IsShown(dir))
-                        items.Add(new ShellItem(this, NormalizePath(dir), System.IO.Path.GetFileName(dir), IMAGE_FOLDER, GROUP_FOLDER));
+                    if (!IsShown(dir))
+                        continue;
+                    // A special folder already listed at the top is not listed twice.
+                    ShellItem item = new ShellItem(this, NormalizePath(dir), System.IO.Path.GetFileName(dir), IMAGE_FOLDER, GROUP_FOLDER);
+                    if (!items.Contains(item))
+                        items.Add(item);
                 }
             }
             catch (Exception)
@@ -173,9 +177,10 @@ namespace TelbeLia.Controls.FileBrowser
                 return;
 
             path = NormalizePath(path);
-            if (IsSamePath(path, m_path) || items.Contains(System.IO.Path.GetFileName(path)))
-                return;
-            items.Add(new ShellItem(this, path, System.IO.Path.GetFileName(path), IMAGE_FOLDER, GROUP_SPECIAL));
+            ShellItem item = new ShellItem(this, path, System.IO.Path.GetFileName(path), IMAGE_FOLDER, GROUP_SPECIAL);
+            // The start folder itself, or a folder already listed, is not listed again.
+            if (!IsSamePath(path, m_path) && !items.Contains(item))
+                items.Add(item);
         }
 
         private void AddDrives(ShellItemCollection items)
