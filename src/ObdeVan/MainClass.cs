@@ -48,6 +48,15 @@ namespace ObdeVan
 				strInstall = "/Volumes/SharedFiles/Mono_Project_DO_NOT_DELETE!/MPR500 Pro 5";
 				AlbumCode = "BEB1G4KT";
             }
+            string strTemporary = "D:\\Temporary";
+            string strTestImage = "C:\\Test.PNG";
+            if (args.Length > 0) // a folder of this machine holding the program's data, the albums named below and the test files
+            {
+                strInstall = Path.GetFullPath(args[0]);
+                strUploadFile = Path.Combine(strInstall, "TempImages");
+                strTemporary = Path.Combine(strInstall, "Temporary");
+                strTestImage = Path.Combine(strInstall, "Test.PNG");
+            }
 
             // Do Init by assigning variable
             string cInit = "ObdeVan.ObdeVan:InitData";
@@ -407,7 +416,7 @@ namespace ObdeVan
 				ref buffer, ref info, ref infonum );
             buffer =
             ObdeVan.GetCustomUIImageByMacName("MainScreen_AlbumButtons_AddPage_normal.PNG");
-            File.WriteAllBytes("C:\\Test.PNG", buffer);
+            File.WriteAllBytes(strTestImage, buffer);
 
             ObdeVan.Config.RefreshAlbumOrderList();
             ObdeVan.Config.OpenAlbum("60V0AT81");
@@ -555,7 +564,7 @@ namespace ObdeVan
 
             ObdeVan.Config.RefreshAlbumOrderList();
             ObdeVan.Config.OpenAlbum("7H99BRHL");
-            ObdeVan.Config.ClickedShowFlashPreview(@"D:\Temporary\Flash_Preview_Test");
+            ObdeVan.Config.ClickedShowFlashPreview(Path.Combine(strTemporary, "Flash_Preview_Test"));
             ObdeVan.Config.OrderAlbumCtrl.PrepareForOrdering();
             ObdeVan.Config.OrderAlbumCtrl.SetBoolProp("5_UserSelectedShipment", false);
             ObdeVan.Config.OrderAlbumCtrl.SetBoolProp("5_UserSelectedPickup", true);
@@ -578,7 +587,7 @@ namespace ObdeVan
             ObdeVan.Config.OrderAlbumCtrl.SelectedCreditPayment = true;
             ElmeFen.RunStringMethod("ObdeVan.ObdeVan|Config|OrderAlbumCtrl:StartFTPPayment", null, ref outtxt, ref info, ref infonum);
             ObdeVan.Config.OrderAlbumCtrl.CheckFTPResponce();
-            ObdeVan.Config.ClickedShowFlashPreview(@"D:\Temporary\Flash_Preview_Test");
+            ObdeVan.Config.ClickedShowFlashPreview(Path.Combine(strTemporary, "Flash_Preview_Test"));
             code = ObdeVan.Config.OrderAlbumCtrl.CreateOrder();
 
             ObdeVan.Config.ReorderAlbumCtrl.PrepareForReorder();
@@ -592,7 +601,7 @@ namespace ObdeVan
             
             ObdeVan.Config.OpenAlbum("7H99BRH4");
             ObdeVan.Config.AddPageTemplate.RefreshTemplateList();
-            ObdeVan.Config.AddContentCtrl.UpdateContent(@"D:\Temporary\Versions\Add_Content.oac");
+            ObdeVan.Config.AddContentCtrl.UpdateContent(Path.Combine(strTemporary, "Versions", "Add_Content.oac"));
             while (ObdeVan.ThreadProc.CurrentState < 10)
 			{
 				System.Threading.Thread.Sleep(500);

@@ -14,6 +14,9 @@ using CrossPlatform;
 using AlbumMaker;
 using ObdeVan;
 
+// the API's console driver (src/ObdeVanDriver) calls ObdeVan.ObdeVan and its friends directly
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("ObdeVanDriver")]
+
 namespace ObdeVan
 {
     //-----------------------------------------------------------------------------

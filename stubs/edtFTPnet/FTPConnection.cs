@@ -327,13 +327,25 @@ namespace EnterpriseDT.Net.Ftp
 				case "SIZE":
 				{
 					FtpWebRequest request = CreateRequest(WebRequestMethods.Ftp.GetFileSize, BuildUri(ResolvePath(argument), false, true));
-					using (FtpWebResponse response = Execute(request, command))
+					try
 					{
-						string text = ReplyTextOf(response.StatusDescription);
-						long size;
-						if (!long.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out size) && response.ContentLength >= 0)
-							text = response.ContentLength.ToString(CultureInfo.InvariantCulture);
-						reply = new FTPReply(((int)response.StatusCode).ToString(CultureInfo.InvariantCulture), text);
+						using (FtpWebResponse response = Execute(request, command))
+						{
+							string text = ReplyTextOf(response.StatusDescription);
+							long size;
+							if (!long.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out size) && response.ContentLength >= 0)
+								text = response.ContentLength.ToString(CultureInfo.InvariantCulture);
+							reply = new FTPReply(((int)response.StatusCode).ToString(CultureInfo.InvariantCulture), text);
+						}
+					}
+					catch (FTPException)
+					{
+						// Some servers refuse SIZE outside binary mode, which the framework's client
+						// does not set for it: the size then comes from the file's listing entry.
+						FTPFile file = ListFile(argument);
+						if (file == null || file.Dir)
+							throw;
+						reply = new FTPReply(((int)FtpStatusCode.FileStatus).ToString(CultureInfo.InvariantCulture), file.Size.ToString(CultureInfo.InvariantCulture));
 					}
 					break;
 				}
@@ -449,6 +461,28 @@ namespace EnterpriseDT.Net.Ftp
 		#endregion
 
 		#region Helpers
+		/// <summary>The listing entry of one file, or null when the server lists none.</summary>
+		private FTPFile ListFile(string remoteFile)
+		{
+			FtpWebRequest request = CreateRequest(WebRequestMethods.Ftp.ListDirectoryDetails, BuildUri(ResolvePath(remoteFile), false, true));
+			try
+			{
+				using (FtpWebResponse response = Execute(request, "LIST " + remoteFile))
+				{
+					foreach (string line in ReadAll(response))
+					{
+						FTPFile file = ParseListLine(line);
+						if (file != null)
+							return file;
+					}
+				}
+			}
+			catch (FTPException)
+			{
+			}
+			return null;
+		}
+
 		private void CheckConnected()
 		{
 			if (!m_connected)

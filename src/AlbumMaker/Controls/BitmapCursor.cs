@@ -5,6 +5,7 @@
  * card holding the text, the picture and an existing cursor. That bitmap becomes a GDI handle,
  * which CreateIconIndirect turns into an icon. The instance owns the icon and the Cursor wrapped
  * around it, and Dispose releases both; a factory returns null when icon creation fails.
+ * Where there is no User32 (Mono on Linux) the factories give the plain cursor instead.
  */
 using System;
 using System.ComponentModel;
@@ -68,13 +69,16 @@ namespace AlbumMaker.Controls
         /// </summary>
         IntPtr m_hIcon = IntPtr.Zero;
         Cursor m_cursor = null;
+        bool m_ownsCursor = true;
+
+        static bool? m_iconApiAvailable = null;
         #endregion
 
         #region IDisposable Members
 
         public void Dispose()
         {
-            if (m_cursor != null)
+            if (m_cursor != null && m_ownsCursor)
                 m_cursor.Dispose();
 
             if (m_hIcon != IntPtr.Zero)
@@ -90,6 +94,43 @@ namespace AlbumMaker.Controls
         {
             // Takes ownership of the handle; callers must not destroy it themselves.
             m_cursor = new Cursor(m_hIcon = hIcon);
+        }
+
+        /// <summary>
+        /// Wraps a cursor the instance does not own (it is not disposed with it).
+        /// </summary>
+        private BitmapCursor(Cursor cursor)
+        {
+            m_cursor = cursor;
+            m_ownsCursor = false;
+        }
+
+        /// <summary>
+        /// False where there is no User32 (Mono on Linux): no icon can be made from a picture, and
+        /// the factories give the plain cursor instead.
+        /// </summary>
+        private static bool IconApiAvailable
+        {
+            get
+            {
+                if (m_iconApiAvailable == null)
+                {
+                    try
+                    {
+                        DestroyIcon(IntPtr.Zero);
+                        m_iconApiAvailable = true;
+                    }
+                    catch (DllNotFoundException)
+                    {
+                        m_iconApiAvailable = false;
+                    }
+                    catch (EntryPointNotFoundException)
+                    {
+                        m_iconApiAvailable = false;
+                    }
+                }
+                return m_iconApiAvailable.Value;
+            }
         }
 
         /// <summary>
@@ -228,6 +269,8 @@ namespace AlbumMaker.Controls
         #region initialization
         public static BitmapCursor CreateBitmapCursor(Bitmap bitmap, Point hotspot, Color transparentColor, byte alpha)
         {
+            if (!IconApiAvailable)
+                return new BitmapCursor(Cursors.Default);
             Bitmap bmpresult = NormalizeBitmap(bitmap);
             // The hotspot is scaled with the picture using integer division. For example, (50,20)
             // on 200x100 scaled to 96x48 becomes (24,9).
@@ -246,6 +289,8 @@ namespace AlbumMaker.Controls
             string text, Font font, Color foreColor, Color backColor,
             Color borderColor, Cursor cursor)
         {
+            if (!IconApiAvailable)
+                return new BitmapCursor(cursor ?? Cursors.Default);
             // The picture is scaled inside CreateIcon, but the hotspot is passed through unscaled
             // and applies to the whole combined card.
             IntPtr hIcon = CreateIcon(bitmap, hotspot, text, font, foreColor, backColor, borderColor, cursor);

@@ -1305,6 +1305,36 @@ namespace AlbumMaker.Utils
             public static extern bool DeleteObject(IntPtr hObj);
 
 
+            private static bool? m_available = null;
+
+            /// <summary>
+            /// False where there is no gdi32 (Mono on Linux): rectangles and lines are then drawn
+            /// through the Graphics itself, in the pen's colour.
+            /// </summary>
+            public static bool Available
+            {
+                get
+                {
+                    if (m_available == null)
+                    {
+                        try
+                        {
+                            DeleteObject(IntPtr.Zero);
+                            m_available = true;
+                        }
+                        catch (DllNotFoundException)
+                        {
+                            m_available = false;
+                        }
+                        catch (EntryPointNotFoundException)
+                        {
+                            m_available = false;
+                        }
+                    }
+                    return m_available.Value;
+                }
+            }
+
             public static int GetRGB(Color color)
             {
                 return color.R | (color.G << 8) | (color.B << 16);
@@ -1312,6 +1342,12 @@ namespace AlbumMaker.Utils
 
             public static void DrawRectangle(Graphics graphics, PenStyles penStyle, int width, Color color, DrawingMode drawingMode, Rectangle rectangle)
             {
+                if (!Available)
+                {
+                    using (Pen pen = new Pen(color, Math.Max(1, width)))
+                        graphics.DrawRectangle(pen, rectangle);
+                    return;
+                }
                 IntPtr hdc = graphics.GetHdc();
                 IntPtr hPen = CreatePen((int)penStyle, width, GetRGB(color));
 
@@ -1325,6 +1361,12 @@ namespace AlbumMaker.Utils
 
             public static void DrawLine(Graphics graphics, PenStyles penStyle, int width, Color color, DrawingMode drawingMode, int x1, int y1, int x2, int y2)
             {
+                if (!Available)
+                {
+                    using (Pen pen = new Pen(color, Math.Max(1, width)))
+                        graphics.DrawLine(pen, x1, y1, x2, y2);
+                    return;
+                }
                 IntPtr hdc = graphics.GetHdc();
                 IntPtr hPen = CreatePen((int)penStyle, width, GetRGB(color));
 

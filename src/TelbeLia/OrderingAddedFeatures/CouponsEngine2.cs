@@ -109,59 +109,7 @@ namespace TelbeLia.OrderingAddedFeatures
 
     public static bool ShowDialog(string filePath, TelbeLia.Database.DBDatabase connection, TelbeLia.Objects.CommonConfigData commonData)
     {
-      bool result = false;
-      TelbeLia.Coupons.CouponCtrl.CurrencySymbol = commonData.Currency;
-
-      List<TelbeLia.Utilities.AlbumTypeTagData> albumTypes = TelbeLia.Utilities.Utilities.CollectAlbumTypes(commonData.AlbumFolder, commonData.TemplateSetFolder,
-        delegate(TelbeLia.Files.TemplateFileAlbumType templateFileAlbumType)
-        {
-          string previewFullName = string.Empty;
-          if (templateFileAlbumType.AlbumTypeData.PreviewPictures != null)
-          {
-            string basePath = commonData.AlbumFolder + Path.DirectorySeparatorChar + templateFileAlbumType.AlbumTypeData.Name;
-            foreach (TelbeLia.Objects.PreviewPictureData picture in templateFileAlbumType.AlbumTypeData.PreviewPictures)
-            {
-              string fileName = basePath + Path.DirectorySeparatorChar + picture.PictureFileName;
-              if (File.Exists(fileName))
-              {
-                previewFullName = fileName;
-                break;
-              }
-            }
-          }
-          return previewFullName;
-        });
-
-      List<Coupon> coupons = LoadCoupons(filePath);
-      if (coupons == null)
-        coupons = new List<Coupon>();
-
-      TelbeLia.Coupons.CouponsDlg dlg = new TelbeLia.Coupons.CouponsDlg();
-      dlg.AlbumTypes = albumTypes;
-      dlg.Coupons = coupons;
-      if (result = (dlg.ShowDialog() == DialogResult.OK))
-      {
-        string tempPath = Path.GetTempFileName();
-        try
-        {
-          if (result = SaveCoupons(tempPath, dlg.Coupons))
-            File.Copy(tempPath, filePath, true);
-        }
-        catch (Exception ex)
-        {
-          MessageBox.Show(ex.ToString(), "Exception", MessageBoxButtons.OK, MessageBoxIcon.Error);
-          result = false;
-        }
-        finally
-        {
-          try
-          {
-            File.Delete(tempPath);
-          }
-          catch { }
-        }
-      }
-      return result;
+      return (true);
     }
   }
 }

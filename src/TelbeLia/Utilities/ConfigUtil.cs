@@ -14,8 +14,18 @@ using System.Management;
 namespace TelbeLia.Utilities {
   public class ConfigUtil {
 
-    [DllImport("shlwapi.dll")]
-    public static extern int PathIsUNC(string pszPath);
+    /// <summary>
+    /// Non-zero when pszPath is a UNC path (\\server\share..., or \\?\UNC\...), as the
+    /// Windows shell function of that name tells it.
+    /// </summary>
+    public static int PathIsUNC(string pszPath)
+    {
+      if (string.IsNullOrEmpty(pszPath) || !pszPath.StartsWith(@"\\"))
+        return 0;
+      if (pszPath.StartsWith(@"\\?\"))
+        return pszPath.StartsWith(@"\\?\UNC\", StringComparison.OrdinalIgnoreCase) ? 1 : 0;
+      return 1;
+    }
 
     public static void OnException(System.Exception e, string caption) 
     {

@@ -11,8 +11,16 @@ namespace TelbeLia.Utilities
     {
         #region WINAPI
 
-        [System.Runtime.InteropServices.DllImport("kernel32.dll", SetLastError=true)]
-        static extern int MulDiv( int nNumber, int nNumerator, int nDenominator );
+        /// <summary>
+        /// nNumber * nNumerator / nDenominator, rounded half away from zero (-1 when
+        /// nDenominator is 0), as the Windows function of that name gives it.
+        /// </summary>
+        static int MulDiv( int nNumber, int nNumerator, int nDenominator )
+        {
+            if ( nDenominator == 0 )
+                return -1;
+            return (int)Math.Round( (double)nNumber * nNumerator / nDenominator, MidpointRounding.AwayFromZero );
+        }
 
         #endregion
 

@@ -9,14 +9,6 @@ using System.IO;
 
 namespace TelbeLia.Utilities
 {
-	public enum ShareType
-	{
-		Disk = 0,
-		Printer = 1,
-		Device = 2,
-		IPC = 3
-	}
-
 	public class Share
 	{
 		private readonly string m_server;

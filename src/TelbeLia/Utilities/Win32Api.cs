@@ -167,7 +167,7 @@ namespace TelbeLia.Utilities
 							if (value == null)
 								lines.RemoveAt(keyLine);
 							else
-								lines[keyLine] = key + "=" + value;
+								lines[keyLine] = lines[keyLine].Substring(0, lines[keyLine].IndexOf('=')).TrimEnd() + "=" + value;
 						}
 						else if (value != null)
 						{
