@@ -367,7 +367,7 @@ namespace TelbeLia.Objects
             AlbumOrderData albumOrderData, System.Collections.Generic.List<AlbumShippedCustomer> shipmentCustomers,
             int albumPicCount, AlbumTypeData albumTypeData,
             AlbumPriceData albumPriceData,
-            TelbeLia.Files.PricesFile pricesFile, TelbeLia.Coupons.Coupon coupon, 
+            TelbeLia.Files.PricesFile pricesFile, TelbeLia.OrderingAddedFeatures.Coupon coupon, 
             System.Collections.Generic.List<TelbeLia.FinishingLogics.Finishing> finishings)
         {
             OrderPriceData orderPrice = null;
@@ -511,7 +511,7 @@ namespace TelbeLia.Objects
 
         public static OrderPriceData CalculatePrice(AlbumMaker.LocalCommonData localCommonData, AlbumOrderData albumOrderData,
             System.Collections.Generic.List<AlbumShippedCustomer> shipmentCustomers, int albumPicCount, AlbumTypeData albumTypeData, TelbeLia.Files.PricesFile pricesFile,
-            TelbeLia.Coupons.Coupon coupon, System.Collections.Generic.List<TelbeLia.FinishingLogics.Finishing> finishings)
+            TelbeLia.OrderingAddedFeatures.Coupon coupon, System.Collections.Generic.List<TelbeLia.FinishingLogics.Finishing> finishings)
         {
             return pricesFile == null ? null : CalculatePrice(localCommonData, albumOrderData, shipmentCustomers, albumPicCount, albumTypeData,
                 GetAlbumPriceData(pricesFile, albumOrderData.PhysicalAlbumName, albumOrderData.OrderData.CustomerNumber), pricesFile, coupon, finishings);

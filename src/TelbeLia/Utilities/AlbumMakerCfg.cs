@@ -1458,7 +1458,7 @@ namespace TelbeLia.Utilities
                         m_commonData.AlbumOrderData.ShippedCustomers,
                         GeneralUtils.GetAlbumImages(m_commonData).Count,
                         m_commonData.AlbumData.AlbumTypeData,
-                        m_commonData.Prices, (TelbeLia.Coupons.Coupon)null, (List<TelbeLia.FinishingLogics.Finishing>)null);
+                        m_commonData.Prices, null, (List<TelbeLia.FinishingLogics.Finishing>)null);
 
                     // Update total cost field
                     m_commonData.AlbumOrderData.OrderData.TotalPrice = m_commonData.AlbumOrderData.PriceData.TotalPrice;

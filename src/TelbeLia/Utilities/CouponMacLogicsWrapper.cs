@@ -7,7 +7,7 @@ namespace TelbeLia.Utilities
     using System;
     using System.Diagnostics;
     using ObdeVan;
-    using Coupon = TelbeLia.Coupons.Coupon;
+    using Coupon = TelbeLia.OrderingAddedFeatures.Coupon;
 
     public class CouponMacLogicsWrapper
     {
@@ -44,7 +44,7 @@ namespace TelbeLia.Utilities
 
             Tracer.Trace("Init Coupons");
 
-            List<Coupon> coupons = TelbeLia.Coupons.CouponsEngine.LoadCoupons(System.IO.Path.Combine(OsUtils.CurrentDirectory, TelbeLia.OrderingAddedFeatures.CouponsEngine.CouponFileName), global::ObdeVan.ObdeVan.Config.CommonData.AlbumData.AlbumTypeData);
+            List<Coupon> coupons = TelbeLia.OrderingAddedFeatures.CouponsEngine.LoadCoupons(System.IO.Path.Combine(OsUtils.CurrentDirectory, TelbeLia.OrderingAddedFeatures.CouponsEngine.CouponFileName), global::ObdeVan.ObdeVan.Config.CommonData.AlbumData.AlbumTypeData);
             
             if(coupons == null)
                 coupons = new List<Coupon>();
@@ -85,7 +85,7 @@ namespace TelbeLia.Utilities
         {
             Tracer.Trace("Validating coupon code: " + code);
 
-            Coupon coupon = TelbeLia.Coupons.CouponsEngine.GetCoupon(m_coupons, code, m_keepCouponHistory);
+            Coupon coupon = TelbeLia.OrderingAddedFeatures.CouponsEngine.GetCoupon(m_coupons, code, m_keepCouponHistory);
             if (coupon != null)
             {
                 Tracer.Trace("Coupon accepted: " + coupon.Description);

@@ -49,7 +49,7 @@ namespace TelbeLia.Utilities
             }
         }
 
-        public TelbeLia.Coupons.Coupon ActiveCoupon
+        public TelbeLia.OrderingAddedFeatures.Coupon ActiveCoupon
         {
             get
             {
@@ -196,7 +196,7 @@ namespace TelbeLia.Utilities
 
         #region Input Data
 
-        private TelbeLia.Coupons.CouponEx m_OverrideCoupon = null;
+        private TelbeLia.OrderingAddedFeatures.CouponEx m_OverrideCoupon = null;
 
         private List<TelbeLia.FinishingLogics.FinishingEx> m_OverrideFinishing = null;
 
@@ -2598,11 +2598,11 @@ namespace TelbeLia.Utilities
             // Coupon
             if (ActiveCoupon != null)
             {
-                TelbeLia.Coupons.CouponEx tmp = new TelbeLia.Coupons.CouponEx();
+                TelbeLia.OrderingAddedFeatures.CouponEx tmp = new TelbeLia.OrderingAddedFeatures.CouponEx();
                 tmp.Name = ActiveCoupon.Name;
                 tmp.Code = ActiveCoupon.Code;
                 tmp.Description = ActiveCoupon.Description;
-                tmp.Kind = TelbeLia.Coupons.CouponFactory.GetItem(ActiveCoupon).Text;
+                tmp.Kind = TelbeLia.OrderingAddedFeatures.CouponFactory.GetItem(ActiveCoupon).Text;
 
                 tmp.OrderDiscount = m_albumOrder.PriceData.Discount;
                 tmp.OrderPrice = m_albumOrder.PriceData.AlbumPrice * GetIntProp("3_Copies");
@@ -2819,11 +2819,11 @@ namespace TelbeLia.Utilities
             if (ActiveCoupon != null)
             {
                 
-                TelbeLia.Coupons.CouponEx tmp = new TelbeLia.Coupons.CouponEx();
+                TelbeLia.OrderingAddedFeatures.CouponEx tmp = new TelbeLia.OrderingAddedFeatures.CouponEx();
                 tmp.Name = ActiveCoupon.Name;
                 tmp.Code = ActiveCoupon.Code;
                 tmp.Description = ActiveCoupon.Description;
-                tmp.Kind = TelbeLia.Coupons.CouponFactory.GetItem(ActiveCoupon).Text;
+                tmp.Kind = TelbeLia.OrderingAddedFeatures.CouponFactory.GetItem(ActiveCoupon).Text;
 
                 tmp.OrderDiscount = m_albumOrder.PriceData.Discount;
                 tmp.OrderPrice = m_albumOrder.PriceData.AlbumPrice;
