@@ -214,7 +214,7 @@ static int save_as(vcm_image *img, const char *dest, int quality)
 {
     size_t n = strlen(dest);
     char *tmp = (char *)malloc(n + 16);
-    const char *ext = strrchr(dest, '.');
+    const char *name = strrchr(dest, '/'), *ext = strrchr(name ? name : dest, '.');
     int ok;
     if (tmp == NULL) return 0;
     /* the temporary name keeps the extension, which picks the format */

@@ -49,7 +49,7 @@ static char *nc_utf8(const uint16_t *s)
  * JPEG with the given quality); JPEG and BMP drop the alpha channel. Returns non-zero on success. */
 static int nc_write_image(const char *path, int w, int h, const unsigned char *rgba, int quality)
 {
-    const char *ext = strrchr(path, '.');
+    const char *name = strrchr(path, '/'), *ext = strrchr(name ? name : path, '.');
     int ok;
     if (ext != NULL && strcasecmp(ext, ".png") == 0) return stbi_write_png(path, w, h, 4, rgba, w * 4);
     if (ext != NULL && strcasecmp(ext, ".tga") == 0) return stbi_write_tga(path, w, h, 4, rgba);

@@ -10,7 +10,8 @@ namespace TelbeLia.Utilities
 	public enum Allignment
 	{
 		Horizontal,
-		Vertical
+		Vertical,
+		Single
 	}
 
 	public enum AskResult
