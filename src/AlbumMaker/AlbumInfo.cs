@@ -6,6 +6,7 @@ namespace AlbumMaker
     using TelbeLia;
     using TelbeLia.Objects;
     using TelbeLia.Coupons;
+    using TelbeLia.OrderingAddedFeatures;
 
     #endregion
 

@@ -8,6 +8,7 @@ using TelbeLia.Files;
 using TelbeLia.Objects;
 using TelbeLia.FinishingLogics;
 using TelbeLia.Coupons;
+using TelbeLia.OrderingAddedFeatures;
 
 
 namespace AlbumMaker

@@ -758,7 +758,7 @@ namespace AlbumMaker
             result.Add(new KeyValuePair("ALBUM_QUANTITY", albumInfo.Quantity.ToString()));
             if(albumInfo.Coupon != null)
             {
-                TelbeLia.Coupons.CouponEx coupon = albumInfo.Coupon;
+                TelbeLia.OrderingAddedFeatures.CouponEx coupon = albumInfo.Coupon;
                 result.Add(new KeyValuePair("ALBUM_DISCOUNT_NAME", coupon.Name));
                 result.Add(new KeyValuePair("ALBUM_DISCOUNT_CODE", coupon.Code));
                 result.Add(new KeyValuePair("ALBUM_DISCOUNT_DESCRIPTION", coupon.Description));
@@ -810,43 +810,43 @@ namespace AlbumMaker
             else if(success = (0 == string.Compare(key, "ALBUM_DISCOUNT_NAME", true, CultureInfo.InvariantCulture)))
             {
                 if(albumInfo.Coupon == null)
-                    albumInfo.Coupon = new TelbeLia.Coupons.CouponEx();
+                    albumInfo.Coupon = new TelbeLia.OrderingAddedFeatures.CouponEx();
                 albumInfo.Coupon.Name = value;
             }
             else if(success = (0 == string.Compare(key, "ALBUM_DISCOUNT_CODE", true, CultureInfo.InvariantCulture)))
             {
                 if(albumInfo.Coupon == null)
-                    albumInfo.Coupon = new TelbeLia.Coupons.CouponEx();
+                    albumInfo.Coupon = new TelbeLia.OrderingAddedFeatures.CouponEx();
                 albumInfo.Coupon.Code = value;
             }
             else if(success = (0 == string.Compare(key, "ALBUM_DISCOUNT_DESCRIPTION", true, CultureInfo.InvariantCulture)))
             {
                 if(albumInfo.Coupon == null)
-                    albumInfo.Coupon = new TelbeLia.Coupons.CouponEx();
+                    albumInfo.Coupon = new TelbeLia.OrderingAddedFeatures.CouponEx();
                 albumInfo.Coupon.Description = value;
             }
             else if(success = (0 == string.Compare(key, "ALBUM_DISCOUNT_KIND", true, CultureInfo.InvariantCulture)))
             {
                 if(albumInfo.Coupon == null)
-                    albumInfo.Coupon = new TelbeLia.Coupons.CouponEx();
+                    albumInfo.Coupon = new TelbeLia.OrderingAddedFeatures.CouponEx();
                 albumInfo.Coupon.Kind = value;
             }
             else if(success = (0 == string.Compare(key, "ALBUM_DISCOUNT_PRICE_WITHOUT_DISCOUNT", true, CultureInfo.InvariantCulture)))
             {
                 if(albumInfo.Coupon == null)
-                    albumInfo.Coupon = new TelbeLia.Coupons.CouponEx();
+                    albumInfo.Coupon = new TelbeLia.OrderingAddedFeatures.CouponEx();
                 albumInfo.Coupon.OrderPriceWithoutDiscount = PriceFromString(value);
             }
             else if(success = (0 == string.Compare(key, "ALBUM_DISCOUNT_VALUE", true, CultureInfo.InvariantCulture)))
             {
                 if(albumInfo.Coupon == null)
-                    albumInfo.Coupon = new TelbeLia.Coupons.CouponEx();
+                    albumInfo.Coupon = new TelbeLia.OrderingAddedFeatures.CouponEx();
                 albumInfo.Coupon.OrderDiscount = PriceFromString(value);
             }
             else if(success = (0 == string.Compare(key, "ALBUM_DISCOUNT_PRICE", true, CultureInfo.InvariantCulture)))
             {
                 if(albumInfo.Coupon == null)
-                    albumInfo.Coupon = new TelbeLia.Coupons.CouponEx();
+                    albumInfo.Coupon = new TelbeLia.OrderingAddedFeatures.CouponEx();
                 albumInfo.Coupon.OrderPrice = PriceFromString(value);
             }
             else

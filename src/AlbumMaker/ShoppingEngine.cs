@@ -11,6 +11,7 @@ using TelbeLia.Objects;
 using TelbeLia.Files;
 using TelbeLia.Utilities;
 using TelbeLia.Coupons;
+using TelbeLia.OrderingAddedFeatures;
 using TelbeLia.Shipment;
 using TelbeLia.FinishingLogics;
 
@@ -526,7 +527,7 @@ namespace AlbumMaker
                             if (coupon != null)
                             {
                                 string productKey = orderItem.AlbumTypeData.GetProcuctKey();
-                                if (coupon.Products.HasProcuctKey(productKey))
+                                if (TelbeLia.Utilities.Utilities.HasProcuctKey(coupon.Products, productKey))
                                 {
                                     itemCoupon = coupon;
                                 }                            

@@ -20,6 +20,7 @@ using TelbeLia.Shipment;
 using TelbeLia.Utilities;
 using Win32Api = TelbeLia.Utilities.Win32Api;
 using TelbeLia.Coupons;
+using TelbeLia.OrderingAddedFeatures;
 
 namespace AlbumMaker {
 	public class SubmitDlgEx : System.Windows.Forms.Form {

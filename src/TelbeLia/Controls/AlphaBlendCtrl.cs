@@ -31,7 +31,10 @@ namespace TelbeLia.Controls
         {
             Form ret = null;
 
-            if(background != null && background.PixelFormat == PixelFormat.Format32bppArgb)
+            // The layered wrapper needs layered windows, which Mono has not (UpdateLayeredWindow
+            // fails there and a form the wrapper owns gets no input while it is modal): there the
+            // form is shown by itself.
+            if(background != null && background.PixelFormat == PixelFormat.Format32bppArgb && Type.GetType("Mono.Runtime") == null)
             {
                 ret = new AlphaBlendCtrl(form, background, opacity);
             }

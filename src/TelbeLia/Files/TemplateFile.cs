@@ -210,6 +210,21 @@ namespace TelbeLia.Files
 
 		public bool WritePage( string pagePath )
 		{
+			// On the Windows branch the page library keeps no page: the page is its .pck text.
+			if( OsUtils.IsWin )
+			{
+				StreamWriter writer = null;
+				try
+				{
+					if( File.Exists( pagePath ) ) File.SetAttributes( pagePath, FileAttributes.Normal );
+					writer = new StreamWriter( pagePath, false, System.Text.Encoding.Unicode );
+					if( !SaveTemplate( writer ) ) return false;
+				}
+				catch( Exception e ) { m_lastError = e.Message; return false; }
+				finally { if( writer != null ) writer.Close(); }
+				m_gl_pagePath = pagePath;
+				return true;
+			}
 			if( m_gl_pageMem == IntPtr.Zero )
 			{
 				Tracer.SetErrorLog( "WritePage: Cannot write page for '" + pagePath + "'" +
@@ -241,6 +256,9 @@ namespace TelbeLia.Files
 		{
 			get 
 			{
+				// On the Windows branch the elements are the ones read from the .pck text.
+				if( OsUtils.IsWin )
+					return m_elements;
 				ArrayList arr = new ArrayList();
 				if( m_gl_pageMem == IntPtr.Zero )
 					return arr;
@@ -426,6 +444,11 @@ namespace TelbeLia.Files
 		public virtual bool SaveTemplate( string templateName, string clipartFolder )
 		{
 			return true;
+		}
+
+		protected virtual bool SaveTemplate( TextWriter writer )
+		{
+			return false;
 		}
 
 		protected virtual int ReadTemplateData(System.Collections.Specialized.StringCollection template_image)

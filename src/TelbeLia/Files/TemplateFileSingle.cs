@@ -194,7 +194,7 @@ namespace TelbeLia.Files
 		/// </summary>
 		/// <param name="writer">Determines the stream to write.</param>
 		/// <returns> Returns true if the operation succeeded, false otherwise.</returns>
-		protected bool SaveTemplate(TextWriter writer)
+		protected override bool SaveTemplate(TextWriter writer)
 		{
 			if (!CheckShrinkValue())
 				return false;

@@ -46,6 +46,22 @@ namespace TelbeLia.OrderingAddedFeatures
       return SetNumberFormatSeparator(new NumberFormatInfo(), separator);
     }
 
+    public CouponEx()
+    {
+    }
+
+    public CouponEx(CouponEx coupon)
+    {
+      m_Name = coupon.m_Name;
+      m_Code = coupon.m_Code;
+      m_Description = coupon.m_Description;
+      m_Kind = coupon.m_Kind;
+      m_OrderPrice = coupon.m_OrderPrice;
+      m_OrderDiscount = coupon.m_OrderDiscount;
+      m_OrderPriceWithoutDiscount = coupon.m_OrderPriceWithoutDiscount;
+      m_Tag = coupon.m_Tag;
+    }
+
     #region Properties
 
     public string Name
