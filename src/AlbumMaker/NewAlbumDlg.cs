@@ -257,6 +257,7 @@ namespace AlbumMaker
 				else
 				{
 					created = true;
+					Directory.CreateDirectory(FileAlbumOrder.GetAlbumThumbsFolder(m_commonData.LocalConfig.BaseFolder, albumData.AlbumOrderData.OrderData.Number));
 					foreach (AlbumPageType pageType in GeneralUtils.BuildAlbumStructure(albumType))
 					{
 						int count = 1;

@@ -185,12 +185,12 @@ namespace ObdeVan
                     if (foundType == -1)
                     {
                         continueChecking = false;
-                        System.Windows.Forms.MessageBox.Show(updateMessage, "error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        MessageBox.Show(updateMessage, "error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     }
                     else if (foundType == 0)
                     {
                         updateType = 1;
-                        DialogResult re = System.Windows.Forms.MessageBox.Show(updateMessage, "update?", MessageBoxButtons.YesNo);
+                        DialogResult re = MessageBox.Show(updateMessage, "update?", MessageBoxButtons.YesNo);
                         if (re == DialogResult.Yes)
                         {
                             bool result = ObdeVan.Config.UpdateSoftware();
@@ -208,7 +208,7 @@ namespace ObdeVan
                     else if (foundType == 10)
                     {
                         updateType = 2;
-                        DialogResult re = System.Windows.Forms.MessageBox.Show(updateMessage, "update?", MessageBoxButtons.YesNo);
+                        DialogResult re = MessageBox.Show(updateMessage, "update?", MessageBoxButtons.YesNo);
                         if (re == DialogResult.Yes)
                         {
                             if (ObdeVan.Config.DownloadAndUpdateContentStep1() == false)
@@ -227,19 +227,19 @@ namespace ObdeVan
 
                                     if (foundType == 15)
                                     {
-                                        DialogResult re2 = System.Windows.Forms.MessageBox.Show(updateMessage, "warning", MessageBoxButtons.YesNo);
+                                        DialogResult re2 = MessageBox.Show(updateMessage, "warning", MessageBoxButtons.YesNo);
                                         if (re2 == DialogResult.Yes)
                                         {
                                             if (ObdeVan.Config.UpdateContentAfterConfirm() == false)
                                             {
                                                 updateMessage = AlbumMakerUpdateManager.UpdateMessage;
-                                                System.Windows.Forms.MessageBox.Show(updateMessage, "error", MessageBoxButtons.OK);
+                                                MessageBox.Show(updateMessage, "error", MessageBoxButtons.OK);
                                             }
                                         }
                                     }
                                     else
                                     {
-                                        System.Windows.Forms.MessageBox.Show(updateMessage, "error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                        MessageBox.Show(updateMessage, "error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                                     }
                                 }
                             }
@@ -248,7 +248,7 @@ namespace ObdeVan
                     else if (foundType == 20)
                     {
                         continueChecking = false;
-                        System.Windows.Forms.MessageBox.Show(updateMessage, "update", MessageBoxButtons.OK);
+                        MessageBox.Show(updateMessage, "update", MessageBoxButtons.OK);
                     }
                 }
                 else
@@ -626,5 +626,14 @@ namespace ObdeVan
             MessageBox.Show("Another time zip check: " + ObdeVan.Config.CommonData.AlbumOrderData.UploadZipLocalFilePath);
         }
 
+        // The driver runs as a console program with nobody to click: its messages go to the console and its questions are answered Yes.
+        static class MessageBox
+        {
+            public static DialogResult Show(string text, string caption = "", MessageBoxButtons buttons = MessageBoxButtons.OK, MessageBoxIcon icon = MessageBoxIcon.None)
+            {
+                Console.WriteLine((caption == "" ? "" : caption + ": ") + text);
+                return buttons == MessageBoxButtons.YesNo ? DialogResult.Yes : DialogResult.OK;
+            }
+        }
     }
 }

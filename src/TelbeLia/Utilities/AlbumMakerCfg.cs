@@ -2771,6 +2771,11 @@ namespace TelbeLia.Utilities
 
         public string ToPrice(double value)
         {
+            return ToPrice(value, ObdeVan.ObdeVan.Config.CommonData.ConfigData.Currency);
+        }
+
+        public string ToPrice(double value, string currency)
+        {
             string res = string.Empty;
 
             double remainedValue = Math.Round(value, (int)0, MidpointRounding.ToEven);
@@ -2814,7 +2819,7 @@ namespace TelbeLia.Utilities
 
             res = res + ObdeVan.ObdeVan.Config.DecimalSep + modulatorStr;
 
-            res = ObdeVan.ObdeVan.Config.CommonData.ConfigData.Currency + res;
+            res = currency + res;
 
             return res;
         }

@@ -171,7 +171,7 @@ namespace TelbeLia.Utilities {
 
 
         public static String GetPriceWithCurrency(double price, String currency) {
-            return ObdeVan.ObdeVan.Config.ToPrice(price);
+            return ObdeVan.ObdeVan.Config.ToPrice(price, currency);
         }
 
         public static int IndexOf(string a, string b)
