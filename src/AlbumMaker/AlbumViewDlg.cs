@@ -303,8 +303,9 @@ namespace AlbumMaker
 			Hide();
             m_ButtonPanel.Dock = DockStyle.Top;
             FormBorderStyle = FormBorderStyle.None;
-			WindowState = FormWindowState.Maximized;
+			// Maximized once shown again: maximizing the hidden window first leaves Show() waiting.
 			Show();
+			WindowState = FormWindowState.Maximized;
 
 			// The view panel fills the space below the button strip: a 1920 x 1080 window with a
 			// 31-pixel strip gives a panel at (0, 31) sized 1920 x 1049.

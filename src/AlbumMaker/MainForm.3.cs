@@ -293,6 +293,9 @@ namespace AlbumMaker
                                 // This comes first because the managers created below receive
                                 // m_commonData and may reach the form through it.
                                 m_commonData.MainForm = this;
+                                // The shared code reaches the open album through the API's
+                                // configuration (ObdeVan.Config.CommonData).
+                                ObdeVan.ObdeVan.Config.CommonData = m_commonData;
 
                                 m_actionsManager = new AlbumMaker.Utils.AlbumActionsManager(m_commonData);
 

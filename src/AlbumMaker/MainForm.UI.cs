@@ -552,6 +552,7 @@ namespace AlbumMaker
             listViewAlbumPages.RightToLeft = rtl;
             listViewAlbumPages.Rows = rows;
             listViewAlbumPages.Cols = cols;
+            listViewAlbumPages.Clear();
             listViewAlbumPages.Init();
 
             if (m_commonData.DisplayType == DisplayTypes.Album)
@@ -583,11 +584,12 @@ namespace AlbumMaker
                     }
                     progMan.CleanProgressDisplay();
 
-                    // Only the first page is left selected and scrolled into view.
+                    // Only the first page is left selected, scrolled into view and shown.
                     m_commonData.Page1 = 0;
                     listViewAlbumPages.SelectAll(false);
                     listViewAlbumPages.SetImageSelected(m_commonData.Page1, true);
                     listViewAlbumPages.ScrollItemToView(m_commonData.Page1);
+                    DisplayPage(m_commonData.Page1);
                     this.Refresh();
                 }
             }

@@ -58,6 +58,23 @@ namespace ObdeVan
                 strTestImage = Path.Combine(strInstall, "Test.PNG");
             }
 
+            // The engine's Windows branches show their dialogs modal (a Mac front end drives them through the API instead):
+            // with nobody to answer them here, each one is closed (Cancel) as soon as it shows.
+            System.Windows.Forms.Timer dialogCloser = new System.Windows.Forms.Timer();
+            dialogCloser.Interval = 200;
+            dialogCloser.Tick += delegate
+            {
+                Form[] forms = new Form[Application.OpenForms.Count];
+                ((System.Collections.ICollection)Application.OpenForms).CopyTo(forms, 0);
+                foreach (Form form in forms)
+                    if (form.Modal)
+                    {
+                        Console.WriteLine("Dialog closed: " + form.GetType().Name + " " + form.Text);
+                        form.Close();
+                    }
+            };
+            dialogCloser.Start();
+
             // Do Init by assigning variable
             string cInit = "ObdeVan.ObdeVan:InitData";
             object[] dicInit = new object[]
@@ -71,12 +88,15 @@ namespace ObdeVan
             ObdeVan.Config.RefreshAlbumOrderList();
             ObdeVan.Config.OpenAlbum("754BW4UU");
             ObdeVan.Config.ShoppingBasketCtrl.PrepareForOrdering();
-            ObdeVan.Config.ShoppingBasketCtrl.SubmitDialog.ShowPropertiesWindow(0);
-            ObdeVan.Config.ShoppingBasketCtrl.SubmitDialog.CurrentOrderProperties.Quantity = 2;
-            ObdeVan.Config.ShoppingBasketCtrl.SubmitDialog.CurrentOrderProperties.UpdatePriceTags();
-            ObdeVan.Config.ShoppingBasketCtrl.SubmitDialog.ClosePropertiesWindow(true);
-            ObdeVan.Config.ShoppingBasketCtrl.SubmitDialog.ShowPropertiesWindow(0);
-            ObdeVan.Config.ShoppingBasketCtrl.SubmitDialog.ShowPropertiesWindow(1);
+            if (ObdeVan.Config.ShoppingBasketCtrl.SubmitDialogIsOpen) // held open for a front end on the Mac only
+            {
+                ObdeVan.Config.ShoppingBasketCtrl.SubmitDialog.ShowPropertiesWindow(0);
+                ObdeVan.Config.ShoppingBasketCtrl.SubmitDialog.CurrentOrderProperties.Quantity = 2;
+                ObdeVan.Config.ShoppingBasketCtrl.SubmitDialog.CurrentOrderProperties.UpdatePriceTags();
+                ObdeVan.Config.ShoppingBasketCtrl.SubmitDialog.ClosePropertiesWindow(true);
+                ObdeVan.Config.ShoppingBasketCtrl.SubmitDialog.ShowPropertiesWindow(0);
+                ObdeVan.Config.ShoppingBasketCtrl.SubmitDialog.ShowPropertiesWindow(1);
+            }
             if (ObdeVan.Config.ShoppingBasketCtrl.CustomerDialogIsOpen)
             {
                 ElmeFen.RunStringMethod("ObdeVan.ObdeVan|Config|ShoppingBasketCtrl|CustomerDialog|Countries|Length", null, ref outtxt, ref info, ref infonum);

@@ -113,3 +113,31 @@ NC_EXPORT int CreateAlbumPage5(int64_t templateHandle, const uint16_t *imageFile
     free(path);
     return 1;
 }
+
+/* Renders the page of templateMem into a pixel buffer (4 bytes a pixel) and gives its size in w, h:
+ * here a blank white page of the template's size (SIZE_X x SIZE_Y cm at dpi). The buffer stays
+ * valid until the next call; the caller copies it at once. */
+NC_EXPORT unsigned char *CreateAlbumPage4(int64_t templateHandle, const uint16_t *imageFile, const uint16_t *templatePath,
+                                          const unsigned char *templateMem, int size, int dpi, int layoutWidth,
+                                          int layoutHeight, int buildMask, int *w, int *h)
+{
+    static unsigned char *page = NULL;
+    int chars = templateMem != NULL && size > 0 ? size / 2 : 0;
+    uint16_t *text = (uint16_t *)malloc((size_t)chars * 2 + 2);
+    double cmW = 0, cmH = 0;
+    (void)templateHandle; (void)imageFile; (void)templatePath; (void)layoutWidth; (void)layoutHeight; (void)buildMask;
+    if (text != NULL)
+    {
+        memcpy(text, templateMem, (size_t)chars * 2);
+        cmW = template_value(text, chars, "SIZE_X");
+        cmH = template_value(text, chars, "SIZE_Y");
+        free(text);
+    }
+    *w = (int)(cmW / 2.54 * dpi + 0.5);
+    *h = (int)(cmH / 2.54 * dpi + 0.5);
+    if (*w < 1 || *h < 1 || *w > 8000 || *h > 8000) { *w = 200; *h = 200; }
+    free(page);
+    if ((page = (unsigned char *)malloc((size_t)*w * *h * 4)) != NULL)
+        memset(page, 255, (size_t)*w * *h * 4);
+    return page;
+}

@@ -862,7 +862,9 @@ namespace TelbeLia.Controls
                   AlbumShadowEffect = m_Settings.ShadowEffect;
 
               }
-              AlbumPageHolder = page;
+              // without preview settings the holder ValidateParameters made stays
+              if (page != null)
+                  AlbumPageHolder = page;
           }
           catch (Exception Ex)
           {

@@ -65,9 +65,14 @@ namespace TelbeLia.Utilities
             get { return m_addContentCtrl; }
         }        
 
+        /// <summary>
+        /// Init makes it; the album editor hands its own in, so the shared code that reaches it
+        /// through ObdeVan.Config sees the editor's album.
+        /// </summary>
         public AlbumMaker.Utils.CommonData CommonData
         {
             get { return m_commonData; }
+            set { m_commonData = value; }
         }
 
         public byte[] GetSomeBytes()

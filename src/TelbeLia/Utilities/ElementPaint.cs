@@ -556,7 +556,7 @@ GetCompositeSizesAsString(el), k );
             font.ToLogFont( lf );
             lf.lfHeight = - MulDiv( (int)(font.SizeInPoints + 0.5), dpi, 72 );
 
-            Font newFont = Font.FromLogFont( lf );
+            Font newFont = lf.ToFont();
             return newFont;
         }
 
@@ -566,7 +566,7 @@ GetCompositeSizesAsString(el), k );
             patern.ToLogFont( lf );
             lf.lfHeight = - MulDiv( (int)(size_in_points + 0.5), dpi, 72 );
 
-            Font newFont = Font.FromLogFont( lf );
+            Font newFont = lf.ToFont();
             return newFont;
         }
 

@@ -75,7 +75,7 @@ namespace TelbeLia.Utilities
 				if (lf.lfCharSet == 177)
 					return true;
 				lf.lfCharSet = 177;
-				font = Font.FromLogFont(lf);
+				font = lf.ToFont();
 				if (font.FontFamily.Name != fontName && showMessage)
 				{
 					MessageBox.Show(ApplicationTexts.Global.Text(5012), ApplicationTexts.Global.Text(2));
@@ -131,7 +131,7 @@ namespace TelbeLia.Utilities
 				if (lf.lfCharSet == 177)
 					return true;
 				lf.lfCharSet = 177;
-				font = Font.FromLogFont(lf);
+				font = lf.ToFont();
 				if (font.FontFamily.Name != fontName && showMessage)
 				{
 					MessageBox.Show(ApplicationTexts.Global.Text(5012), ApplicationTexts.Global.Text(2));

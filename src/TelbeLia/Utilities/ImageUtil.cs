@@ -56,12 +56,15 @@ namespace TelbeLia.Utilities
 
 
             splittedImages[0] = new Bitmap(leftImage, image.Height);
-            splittedImages[0].SetResolution(image.HorizontalResolution, image.VerticalResolution);
+            bool hasResolution = image.HorizontalResolution > 0 && image.VerticalResolution > 0; // 0 dpi: a new Bitmap under libgdiplus
+            if (hasResolution)
+                splittedImages[0].SetResolution(image.HorizontalResolution, image.VerticalResolution);
             Graphics g = Graphics.FromImage(splittedImages[0]);
             g.DrawImageUnscaled(image, 0, 0);
             g.Dispose();
 
             splittedImages[1] = new Bitmap(rightImage, image.Height);
+            if (hasResolution)
                 splittedImages[1].SetResolution(image.HorizontalResolution, image.VerticalResolution);
             g = Graphics.FromImage(splittedImages[1]);
             g.DrawImage(image, 0, 0, new Rectangle(new Point(leftImage, 0), 

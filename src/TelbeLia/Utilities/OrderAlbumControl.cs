@@ -2439,7 +2439,7 @@ namespace TelbeLia.Utilities
                     CrossPlatform.Tracer.Trace("CanInitNewShipment: 1");
                     return true;
                 }
-                else if (!CheckUserData(CurrentShipmentUserData, false))
+                else if (m_currentSelectedShipment != -1 && !CheckUserData(CurrentShipmentUserData, false))
                 {
                     // Current user data is not valid
                     CrossPlatform.Tracer.Trace("CanInitNewShipment: 2");

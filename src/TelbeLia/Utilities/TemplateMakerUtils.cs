@@ -294,7 +294,21 @@ namespace TelbeLia.Utilities
 
 		private static bool InnerCreateAlbumPageSampleImage(SampleImageData data)
 		{
-			return true;
+			return InnerCreateAlbumPage(data, delegate(SampleImageData sampleImageData, long templateHandle, int dpi)
+			{
+				byte[]				byteTemplate = m_encoder.GetBytes(sampleImageData.m_tmpl.SaveTemplate());
+				int					w = 0, h = 0;
+
+				// The library returns the page's pixels and their size; they are copied into m_image.
+				IntPtr imageData = TemplateBulder.DllCreateAlbumPage4(templateHandle, 
+					SAMPLE_MAKER_FILE_NAME,
+					sampleImageData.m_pck,
+					byteTemplate, byteTemplate.Length, dpi,
+					sampleImageData.m_maxImageSize.Width, sampleImageData.m_maxImageSize.Height,
+					false, ref w, ref h);
+
+				return (sampleImageData.m_image = CreateSampleImage(imageData, w, h)) != null;
+			});
 		}
 
 		private static bool InnerCreateAlbumPageSampleFile(SampleImageData data)

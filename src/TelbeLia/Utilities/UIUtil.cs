@@ -347,7 +347,7 @@ namespace TelbeLia.Utilities
 
 			origFont.ToLogFont(lf);
 			lf.lfHeight = -MulDiv(size, dpi , 72);
-			Font ret = Font.FromLogFont(lf);
+			Font ret = lf.ToFont();
 
 			return ret;
 		}

@@ -674,11 +674,22 @@ namespace TelbeLia.Utilities
 	}
 
 	/// <summary>
-	/// The Win32 logical font, filled by Font.ToLogFont and read by Font.FromLogFont.
+	/// The Win32 logical font, filled by Font.ToLogFont and turned back into a font by ToFont.
 	/// </summary>
 	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)]
 	public class LOGFONT
 	{
+		/// <summary>
+		/// The font of these values (Font.FromLogFont takes only the framework's own LOGFONT under
+		/// Mono): the height is in pixels, a negative one being the character height.
+		/// </summary>
+		public Font ToFont()
+		{
+			return new Font(lfFaceName, Math.Abs(lfHeight), (lfWeight >= 700 ? FontStyle.Bold : FontStyle.Regular) |
+				(lfItalic != 0 ? FontStyle.Italic : 0) | (lfUnderline != 0 ? FontStyle.Underline : 0) |
+				(lfStrikeOut != 0 ? FontStyle.Strikeout : 0), GraphicsUnit.Pixel, lfCharSet);
+		}
+
 		public int lfHeight;
 		public int lfWidth;
 		public int lfEscapement;
