@@ -150,6 +150,8 @@ namespace AlbumMaker
         private static void Main()
         {
             bool isLabUser = false;
+            // The editor shows its messages; they stay hidden for the API (ObdeVan), the default.
+            CultureSupport.HideMessageBox = false;
             
             if (CheckHasp(out isLabUser))
             {

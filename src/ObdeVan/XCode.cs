@@ -1338,6 +1338,8 @@ namespace ObdeVan
 
         public static List<string> GetAllPicturesNamesInPage(System.IntPtr page)
         {
+            if (CrossPlatform.OsUtils.IsWin)
+                return new List<string>();
             try
             {
                 System.IntPtr namesBuffer = XBuffer;
