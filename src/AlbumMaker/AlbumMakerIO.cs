@@ -4653,7 +4653,7 @@ namespace AlbumMaker
 				TemplateFileSingle tmpl;
 
 				// operate with a copy of the page template
-				(tmpl = new TemplateFileSingle()).Copy(pd.TemplateFileSingle);
+				(tmpl = new TemplateFileSingle()).CopyWithElements(pd.TemplateFileSingle);
 				simg.m_tmpl = tmpl;
 
 				if (!force && 

@@ -646,6 +646,12 @@ namespace AlbumMaker
 
         private void UpdatePrices(bool showMessage)
         {
+            // Coupons, finishings, shipments and prices newer on the lab's FTP update folder are
+            // downloaded and applied; a new price list is reported.
+            if (AlbumMakerUpdateManager.CheckAndUpdateLatestPrices() && showMessage)
+            {
+                CultureSupport.ShowMessageBox(AlbumMakerUpdateManager.UpdateMessage, ApplicationTexts.Global.Text(7));
+            }
         }
 
         /// <summary>
@@ -757,6 +763,24 @@ namespace AlbumMaker
             string downloadedMessage = string.Empty;
 
             bool updated = true;
+
+            // A configuration package newer than the last one applied is looked for on the lab's
+            // FTP update folder and downloaded beside the program.
+            if (updated = AlbumMakerUpdateManager.CheckAndUpdateLatestContent(m_commonData.ConfigData, m_commonData.LocalConfig.DownloadedConfigName, ref downloadedMessage, ref downloadedFilePath))
+            {
+                if (!string.IsNullOrEmpty(AlbumMakerUpdateManager.UpdateFileName))
+                {
+                    FTPSettings ftpSettings = new FTPSettings();
+                    ftpSettings.FTPHost = m_commonData.ConfigData.FtpAddress;
+                    ftpSettings.FTPPort = m_commonData.ConfigData.FtpPort;
+                    ftpSettings.FTPUserName = m_commonData.ConfigData.FtpUser;
+                    ftpSettings.FTPPassword = m_commonData.ConfigData.FtpPwd;
+                    ftpSettings.FTPWorkDir = m_commonData.ConfigData.FtpConfigDir;
+                    ftpSettings.FTPUseRelativePath = m_commonData.ConfigData.FtpUseRelativePath;
+                    downloadedFilePath = Path.Combine(CrossPlatform.OsUtils.ApplicationStartup, AlbumMakerUpdateManager.UpdateFileName);
+                    updated = FTPAgent.TransferFileExSync(FTPAgent.CreateAlbumMakerFTPAgent(ftpSettings), AlbumMakerUpdateManager.UpdateFileName, downloadedFilePath, false, true);
+                }
+            }
 
             if (showMessage)
             {

@@ -190,7 +190,7 @@ namespace EncryptingDecryptingSDK
 
             fileStreamInput.Close();
 
-            return true;
+            return ret;
         }
 
         #region Файловый интерфейс. Все имена файлов задаются как полные

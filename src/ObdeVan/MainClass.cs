@@ -168,7 +168,7 @@ namespace ObdeVan
             ObdeVan.Config.WebPhotoShareCtrl.PrepareForPhotoShare();
             ObdeVan.Config.WebPhotoShareCtrl
                 .SetLoginResponce
-                ("http://203.0.113.10/Login.aspx?token=TOKEN_PLACEHOLDER&LoginResult=true");
+                (ObdeVan.Config.WebPhotoShareCtrl.LoginUrl + "?token=TOKEN_PLACEHOLDER&LoginResult=true");
             ObdeVan.Config.WebPhotoShareCtrl.PhotoShareLogin();
             LoginResultC loginResult = new LoginResultC();
             string loginResultJS = JavaScriptUtility.ConvertToJSON(loginResult);

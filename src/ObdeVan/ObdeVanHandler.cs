@@ -16,6 +16,7 @@ using ObdeVan;
 
 // the API's console driver (src/ObdeVanDriver) calls ObdeVan.ObdeVan and its friends directly
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("ObdeVanDriver")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("AlbumMaker.Tests")]
 
 namespace ObdeVan
 {

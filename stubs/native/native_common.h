@@ -18,8 +18,8 @@
 
 #define NC_EXPORT __attribute__((visibility("default")))
 
-/* UTF-16 (as marshalled for CharSet.Unicode) to a malloc'd UTF-8 string; NULL for a NULL string
- * or an unpaired surrogate. */
+/* UTF-16 (as marshalled for CharSet.Unicode) to a malloc'd UTF-8 string, a backslash becoming a
+ * slash (every such string is a file name); NULL for a NULL string or an unpaired surrogate. */
 static char *nc_utf8(const uint16_t *s)
 {
     size_t n = 0, o = 0;
@@ -30,6 +30,7 @@ static char *nc_utf8(const uint16_t *s)
     for (size_t i = 0; i < n; i++)
     {
         uint32_t c = s[i];
+        if (c == '\\') c = '/'; /* the Windows path separator the callers write */
         if (c >= 0xD800 && c <= 0xDBFF)
         {
             if (i + 1 >= n || s[i + 1] < 0xDC00 || s[i + 1] > 0xDFFF) { free(r); return NULL; }

@@ -453,7 +453,7 @@ namespace TelbeLia.Files
 				string tempGroup =
 					RawString.Substring( indexOfFirstBracket + 1, indexOfLastBracket - indexOfFirstBracket - 1 );
 				tempGroup = tempGroup.Trim();
-				if ( "END_" + tempGroup == currentParseGroup )
+				if ( tempGroup == "END_" + currentParseGroup )
 					currentParseGroup = String.Empty;
 				else
 					currentParseGroup = tempGroup;

@@ -707,7 +707,10 @@ namespace TelbeLia.Utilities
 
 		static bool SaveAsJpeg(Bitmap image, string sourceImagePath, string destImagePath, int jpegQuality)
 		{
-            return true;
+			EncoderParameters parameters = new EncoderParameters(1);
+			parameters.Param[0] = new EncoderParameter(System.Drawing.Imaging.Encoder.Quality, (long)jpegQuality);
+			image.Save(destImagePath, FindEncoder(ImageFormat.Jpeg.Guid), parameters);
+			return true;
 		}
 
 		public static bool SaveImageAsJpeg(Bitmap image, string sourceImagePath, string destImagePath, int jpegQuality)

@@ -1,0 +1,43 @@
+using System.IO;
+using System.Reflection;
+using System.Security.Cryptography;
+using Xunit;
+
+namespace AlbumMaker.Tests
+{
+    /// <summary>Job 15: the payment file encrypted before the upload and decrypted when the answer comes back.</summary>
+    public class PaymentFileEncryptionTests
+    {
+        [Fact]
+        public void EncryptedPaymentFileDecryptsToTheSameBytes()
+        {
+            var sdk = new EncryptingDecryptingSDK.EncryptingDecryptingSDK();
+            // The shipped RSA key is a placeholder: the test gives the SDK a key of its own.
+            typeof(EncryptingDecryptingSDK.EncryptingDecryptingSDK).GetField("m_rsaKeyString", BindingFlags.Instance | BindingFlags.NonPublic)
+                .SetValue(sdk, new RSACryptoServiceProvider(1024).ToXmlString(true));
+            string plain = Path.GetTempFileName(), encrypted = plain + "X", decrypted = plain + "Y";
+            File.WriteAllText(plain, "ORDER_NUMBER = 1001\r\nTOTAL_PRICE = 114.33\r\n" + new string('#', 5000), System.Text.Encoding.UTF8);
+
+            Assert.True(sdk.EncryptFile(plain, encrypted));
+            Assert.True(sdk.DecryptFileRequired(encrypted));
+            Assert.NotEqual(File.ReadAllBytes(plain), File.ReadAllBytes(encrypted));
+            Assert.True(sdk.DecryptFile(encrypted, decrypted));
+            Assert.Equal(File.ReadAllBytes(plain), File.ReadAllBytes(decrypted));
+            File.Delete(plain);
+            File.Delete(encrypted);
+            File.Delete(decrypted);
+        }
+
+        [Fact]
+        public void APlainFileIsNotTakenForADecryptedOne()
+        {
+            var sdk = new EncryptingDecryptingSDK.EncryptingDecryptingSDK();
+            string plain = Path.GetTempFileName(), output = plain + "Y";
+            File.WriteAllText(plain, "abc");
+
+            Assert.False(sdk.DecryptFile(plain, output));
+            File.Delete(plain);
+            File.Delete(output);
+        }
+    }
+}
