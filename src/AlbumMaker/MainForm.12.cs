@@ -701,12 +701,12 @@ namespace AlbumMaker
                 {
                     if (success)
                     {
-                        CultureSupport.ShowMessageBox(ApplicationTexts.Global.Text(8038)
+                        CultureSupport.ShowMessageBox(ApplicationTexts.Global.Text(56023)
                             , ApplicationTexts.Global.Text(2), MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
                     else
                     {
-                        CultureSupport.ShowMessageBox(ApplicationTexts.Global.Text(56023)
+                        CultureSupport.ShowMessageBox(ApplicationTexts.Global.Text(8038)
                             , ApplicationTexts.Global.Text(2), MessageBoxButtons.OK, MessageBoxIcon.Error);
                     }
                 }
