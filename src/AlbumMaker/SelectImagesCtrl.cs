@@ -461,6 +461,15 @@ namespace AlbumMaker
             bntSelAllPic.Text = "Select All";
             bntSelAllPic.Click += new System.EventHandler(this.bntSelAllPic_Click);
             // 
+            // mplvAlbumPictures, mplvPictures
+            // 
+            mplvAlbumPictures.Location = new System.Drawing.Point(774, 31);
+            mplvAlbumPictures.Size = new System.Drawing.Size(200, 436);
+            mplvAlbumPictures.DoubleClick += new System.EventHandler(this.mplvAlbumPictures_DoubleClick);
+            mplvPictures.Location = new System.Drawing.Point(262, 31);
+            mplvPictures.Size = new System.Drawing.Size(475, 436);
+            mplvPictures.DoubleClick += new System.EventHandler(this.mplvPictures_DoubleClick);
+            // 
             // extTreeCtrl
             // 
             extTreeCtrl.AllowDrop = true;
@@ -1455,6 +1464,8 @@ namespace AlbumMaker
             if (m_Manager == null)
             {
                 m_Manager = new FacebookManager.ListViewExManager();
+                m_Manager.MainListUpdated += m_Manager_MainListUpdated;
+                m_Manager.ThumbnailListUpdated += m_Manager_ThumbnailListUpdated;
                 extTreeCtrl.SelectedFolderChanged += new TelbeLia.Controls.FileBrowser.SelectedFolderChangedEventHandler(extTreeCtrl_SelectedFolderChanged_FacebookManager);
             }
 

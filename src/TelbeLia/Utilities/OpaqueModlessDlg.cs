@@ -97,6 +97,7 @@ namespace TelbeLia.Utilities
         private void InitializeComponent()
         {
             this.fastSlider = new System.Windows.Forms.NumericUpDown();
+            this.fastSlider.ValueChanged += (sender, e) => fastSlider_ValueChanged(e);
             this.btnBgColorCtl = new System.Windows.Forms.Button();
             this.panelMain = new System.Windows.Forms.Panel();
             this.closeBtn = new System.Windows.Forms.Button();
@@ -194,7 +195,7 @@ namespace TelbeLia.Utilities
         {
             get 
             {
-                return 0;
+                return (int)(fastSlider.Maximum - fastSlider.Value);
             }
             set 
             {
@@ -276,6 +277,8 @@ namespace TelbeLia.Utilities
         }
         private void fastSlider_ValueChanged(object args)
         {
+            if (pf != null)
+                pf( BgOpacity, BgBackColor );
         }
 
         private void btnClear_Click(object sender, System.EventArgs e)
