@@ -2360,6 +2360,8 @@ namespace AlbumMaker
             if (copied = (image != null))
 			{
                 copied = AlbumOrderLoader.SaveImageAsJpeg(image , sourcePath, highResPath, jpegQuality);
+                // the low resolution copy the editor lists and draws the picture from
+                copied = copied && ImageManipulation.CreateLowResFile(highResPath, lowResPath, Math.Max(lowResMaxWidth, lowResMaxHeight), jpegQuality);
             }
             return copied;
         }
@@ -2391,6 +2393,9 @@ namespace AlbumMaker
                         File.Copy(pictureFileData.Path, safeImagePath, false);
                     }
                 }
+                // the low resolution copy the editor lists and draws the picture from
+                if (!File.Exists(lowResPath))
+                    copied = ImageManipulation.CreateLowResFile(highResPath, lowResPath, Math.Max(lowResMaxWidth, lowResMaxHeight), 95);
             }
             catch
             {

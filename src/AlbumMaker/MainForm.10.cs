@@ -811,7 +811,7 @@ namespace AlbumMaker
 		{
 			// Closing is cancelled so the dialog is only hidden and can be shown again. Both flags
 			// and m_bgItems are reset whichever dialog closed, and focus returns to the main
-			// window.
+			// window, enabled again (Mono leaves it disabled when a modal dialog ends by hiding).
 			if (m_showOpaqueElemDlg)
 				m_opaqueElementDlg.Hide();
 			else if (m_showOpaqueBGDlg)
@@ -820,6 +820,7 @@ namespace AlbumMaker
 			m_showOpaqueBGDlg = false;
 			m_bgItems = null;
 			e.Cancel = true;
+			Enabled = true;
 			Activate();
 		}
 

@@ -644,6 +644,8 @@ namespace AlbumMaker
                 listViewImages.AddImage(fileData.Folder + OsUtils.DirSepStr + fileData.Name, fileData.Name);
                 listViewImages.SetUsed(i, fileData.Used.Count > 0);
             }
+            // The strip's rows follow its width once it holds pictures.
+            OnListViewSizeChanged(listViewImages);
 
             if (selected > 0 && selected < listViewImages.Count)
             {

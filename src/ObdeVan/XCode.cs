@@ -964,8 +964,8 @@ namespace ObdeVan
                 if (File.Exists(destinationFileName))
                     File.Delete(destinationFileName);
 
-                File.Create(destinationFileName);
-                return true;
+                // The folder's files and sub-folders are packed into the zip.
+                return new ZipCreator().CreateZip(destinationFileName, sourceDirectory);
             }
             catch (Exception ex)
             {
@@ -1002,7 +1002,7 @@ namespace ObdeVan
             TelbeLia.Files.LogWriter.WriteLog("XCode_Trace", "PC_UnpackZip(" + sourceFileName.ToString() + ", " + destinationDirectory.ToString() + ")", 1);
             try
             {
-                return true;
+                return new ZipCreator().UnZip(sourceFileName, destinationDirectory, true);
             }
             catch (Exception ex)
             {
@@ -1019,7 +1019,7 @@ namespace ObdeVan
             TelbeLia.Files.LogWriter.WriteLog("XCode_Trace", "PackZip(" + sourceDirectory.ToString() + ", " + destinationFileName.ToString() + ", " + passwordStr + ")", 1);
 
             if (CrossPlatform.OsUtils.IsWin)
-                return true;
+                return new ZipCreator().CreateZip(destinationFileName, sourceDirectory, password, false, string.Empty, false);
             bool ret = true;
             try
             {
@@ -1047,7 +1047,7 @@ namespace ObdeVan
                 passwordStr = string.Empty.PadLeft(password.Length, '*');
             TelbeLia.Files.LogWriter.WriteLog("XCode_Trace", "UnpackZip(" + sourceFileName.ToString() + ", " + destinationDirectory.ToString() + ", " + passwordStr + ")", 1);
             if (CrossPlatform.OsUtils.IsWin)
-                return true;
+                return new ZipCreator().UnZip(sourceFileName, password, destinationDirectory, true, false, string.Empty, false);
             bool ret = true;
             try
             {

@@ -2603,7 +2603,8 @@ namespace AlbumMaker.Utils
                         {
                             if (item.BaseElement.ElementType == TmplFileElement.ElTypes.Pic)
                             {
-                                fileName = item.BaseElement.FileName;
+                                // a page read from its .pck text keeps the name on the picture element
+                                fileName = (item is PicInstance) ? (item as PicInstance).FileName : item.BaseElement.FileName;
                                 if (!string.IsNullOrEmpty(fileName) &&
                                     string.Compare(fileName, "NonPrintableArea.jpg", true, CultureInfo.InvariantCulture) != 0)
                                 {

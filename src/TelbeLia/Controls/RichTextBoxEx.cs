@@ -154,6 +154,35 @@ namespace TelbeLia.Controls
         #endregion
         #region Properties
 
+        /// <summary>
+        /// The text as RTF; set through SetRtf.
+        /// </summary>
+        public new string Rtf
+        {
+            get { return base.Rtf; }
+            set { SetRtf(this, value); }
+        }
+
+        /// <summary>
+        /// Sets a box's RTF. Mono reads the \par that ends the last paragraph as one more, empty, line
+        /// (Windows as the end of the text): where it does, the RTF is set again without that \par.
+        /// </summary>
+        internal static void SetRtf(RichTextBox box, string rtf)
+        {
+            box.Rtf = rtf;
+            if (rtf != null && ParEnds(rtf) > 0 && ParEnds(box.Rtf) > ParEnds(rtf))
+                box.Rtf = rtf.Remove(rtf.LastIndexOf("\\par"), 4);
+        }
+
+        // How many \par the RTF ends with.
+        internal static int ParEnds(string rtf)
+        {
+            int count = 0;
+            for (string s = rtf.TrimEnd(' ', '\r', '\n', '}'); s.EndsWith("\\par"); s = s.Substring(0, s.Length - 4).TrimEnd(' ', '\r', '\n'))
+                count++;
+            return count;
+        }
+
         protected FontStyle m_CurrentFontStyle
         {
             get

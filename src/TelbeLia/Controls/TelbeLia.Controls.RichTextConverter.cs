@@ -164,8 +164,12 @@ namespace TelbeLia.Controls
 			}
 			if (CopyGlobal || (this.m_CurrentSelectionStart == 0 & this.m_CurrentSelectionLength == this.m_tester.TextLength))
 			{
-				this.m_tester.SelectAll();
-				rtf.SelectAll();
+				// The whole text is copied whole (under Mono SelectAll selects nothing once Rtf is set), less
+				// the empty last lines Mono added to the copy.
+				string text = this.m_tester.Rtf;
+				for (int extra = RichTextBoxEx.ParEnds(text) - RichTextBoxEx.ParEnds(rtf.Rtf); extra > 0; extra--)
+					text = text.Remove(text.LastIndexOf("\\par"), 4);
+				RichTextBoxEx.SetRtf(rtf, text);
 			}
 			else
 			{
@@ -179,8 +183,8 @@ namespace TelbeLia.Controls
 				}
 				this.m_tester.SelectionStart = this.m_CurrentSelectionStart;
 				this.m_tester.SelectionLength = this.m_CurrentSelectionLength;
+				rtf.SelectedRtf = this.m_tester.SelectedRtf;
 			}
-			rtf.SelectedRtf = this.m_tester.SelectedRtf;
 			if (rtf.SelectionStart != this.m_OriginalSelectionStart | rtf.SelectionLength != this.m_OriginalSelectionLength)
 			{
 				int num = this.m_OriginalSelectionStart;

@@ -111,7 +111,9 @@ namespace TelbeLia.Controls
             if (flag = this.m_panels.Count != 0)
             {
                 index = (index < 0) ? 0 : Math.Min(index, this.m_panels.Count - 1);
-                if (this.PanelChanging != null)
+                // Staying on a panel that is not the last is no change: its leave checks don't run
+                // (the load shows the first panel this way).
+                if (this.PanelChanging != null && (index != this.m_index || index == this.m_panels.Count - 1))
                 {
                     PanelChangingEventArgs eventArgs = new PanelChangingEventArgs(this, this.m_index, index);
                     flag = this.PanelChanging(this, eventArgs);
