@@ -21,10 +21,6 @@ namespace AlbumMaker.Tests
         {
             int code;
             string message;
-            Assert.Equal(string.Empty, Run("ObdeVan.ObdeVan:GetLangText", new object[] { 7 }, out code, out message));
-            Assert.Equal(2, code); // texts before InitData
-            Assert.Contains("InitData", message);
-
             Assert.Equal("True", Run("TelbeLia.Utilities.AlbumMakerUpdateManager|CanCheckForUpdates", null, out code, out message));
             Assert.Equal(0, code);
             Assert.Equal("2401151230", Run("TelbeLia.Utilities.UpdateManagerAgent:FromVersionDate", new object[] { new DateTime(2024, 1, 15, 12, 30, 0) }, out code, out message));

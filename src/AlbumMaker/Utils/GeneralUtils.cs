@@ -1492,6 +1492,12 @@ namespace AlbumMaker.Utils
                     oldFolder2, page2.Name) + CommonData.PCK_EXT, true))
                 return false;
 
+            // the pages, cleaned before the switch, are read again from their new places
+            if (((PageData)tmp).TemplateFileSingle != null)
+                ((PageData)tmp).TemplateFileSingle.ReadTemplateTextOnly(oldPck2);
+            if (((PageData)tmp2).TemplateFileSingle != null)
+                ((PageData)tmp2).TemplateFileSingle.ReadTemplateTextOnly(oldPck1);
+
             return true;
         }
 

@@ -1,0 +1,405 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using AlbumMaker.Dialogs;
+using AlbumMaker.Utils;
+using TelbeLia.Files;
+using TelbeLia.Objects;
+using TelbeLia.Utilities;
+using Xunit;
+
+namespace AlbumMaker.Tests
+{
+    /// <summary>
+    /// Jobs 2, 3, 4, 5 and 8 of the album editor: registration, new album, open/save/copy/delete,
+    /// pictures, pages. Each test works on its own copy of the shipped data, the main window built
+    /// and initialised as the start does (not shown; message boxes stay hidden as in the API).
+    /// </summary>
+    public class AlbumEditorTests : IDisposable
+    {
+        /// <summary>The editor hands its data to the API's configuration; the API's own tests start without it.</summary>
+        public void Dispose()
+        {
+            ObdeVan.ObdeVan.Config.CommonData = null;
+        }
+
+        private static string CopyOfShippedData(Func<string, string> editIni = null)
+        {
+            string from = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/');
+            string to = Path.Combine(Path.GetTempPath(), "album-" + Path.GetRandomFileName());
+            foreach (string name in new[] { "Albums", "Backgrounds", "Cliparts", "Effects", "Frames", "Lang", "Masks", "Skins", "TemplateSets" })
+                CopyFolder(Path.Combine(from, name), Path.Combine(to, name));
+            foreach (string file in Directory.GetFiles(from))
+                if (!file.EndsWith(".dll") && !file.EndsWith(".exe") && !file.EndsWith(".pdb") && !file.EndsWith(".json"))
+                    File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
+            if (editIni != null)
+            {
+                string ini = Path.Combine(to, "AlbumMaker.ini");
+                File.WriteAllText(ini, editIni(File.ReadAllText(ini)), System.Text.Encoding.Unicode);
+            }
+            return to;
+        }
+
+        private static void CopyFolder(string from, string to)
+        {
+            Directory.CreateDirectory(to);
+            foreach (string file in Directory.GetFiles(from))
+                File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
+            foreach (string folder in Directory.GetDirectories(from))
+                CopyFolder(folder, Path.Combine(to, Path.GetFileName(folder)));
+        }
+
+        private static CommonData Configuration(string data)
+        {
+            // The test run uses a shadow copy of the editor; its native stand-ins go beside it.
+            string beside = Path.GetDirectoryName(typeof(MainForm).Assembly.Location);
+            foreach (string library in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "lib*.so"))
+                if (!File.Exists(Path.Combine(beside, Path.GetFileName(library))))
+                    File.Copy(library, Path.Combine(beside, Path.GetFileName(library)));
+            CrossPlatform.OsUtils.ApplicationStartup = data;
+            CommonData cd = new CommonData();
+            Assert.True(cd.InitializeCommonCofig(false));
+            MPRAppTexts.Init(cd.ConfigData.LangFolder, cd.Lang);
+            return cd;
+        }
+
+        /// <summary>The main window on its data, initialised as the start does.</summary>
+        private static MainForm Editor(string data)
+        {
+            MainForm mainForm = new MainForm(Configuration(data));
+            Assert.True(mainForm.Init());
+            return mainForm;
+        }
+
+        /// <summary>Shows a dialog and lets act drive it once it is up.</summary>
+        private static DialogResult Drive(Form dialog, Action<Form> act)
+        {
+            Timer timer = new Timer { Interval = 200 };
+            timer.Tick += delegate { timer.Stop(); act(dialog); };
+            timer.Start();
+            return dialog.ShowDialog();
+        }
+
+        private static T Find<T>(Control parent, string name) where T : Control
+        {
+            return (T)parent.Controls.Find(name, true)[0];
+        }
+
+        private static void Handler(MainForm mainForm, string name)
+        {
+            typeof(MainForm).GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                .Invoke(mainForm, new object[] { null, EventArgs.Empty });
+        }
+
+        /// <summary>File > New album: the album type dialog creates the album, which then opens.</summary>
+        private static AlbumOrderData NewAlbum(MainForm mainForm, string name)
+        {
+            NewAlbumDlg dialog = new NewAlbumDlg(mainForm.CommonData, mainForm.AlbumIO);
+            Assert.Equal(DialogResult.OK, Drive(dialog, d =>
+            {
+                Find<TextBox>(d, "txtDescription").Text = name;
+                Find<Button>(d, "btnOK").PerformClick();
+            }));
+            mainForm.OpenAlbum(dialog.AlbumData.AlbumOrderData);
+            return mainForm.CommonData.AlbumOrderData;
+        }
+
+        private static string OrderFolder(MainForm mainForm)
+        {
+            return Path.Combine(mainForm.CommonData.LocalConfig.BaseFolder, mainForm.CommonData.AlbumOrderData.OrderData.Number);
+        }
+
+        private static int Pictures(string pck)
+        {
+            return File.ReadAllLines(pck).Count(line => line.StartsWith("PICTURE ="));
+        }
+
+        [Fact]
+        public void Job2_FirstRunAsksForTheCustomerCodeAndTakesAKnownOne()
+        {
+            CommonData cd = Configuration(CopyOfShippedData(ini => ini.Replace("ASK_USER_NUMBER = 0", "ASK_USER_NUMBER = 1")));
+            Assert.True(cd.LocalConfig.AskForUserNumber);
+            Assert.False(cd.LocalConfig.InstallInitialized);
+            Assert.True(string.IsNullOrEmpty(cd.CustomerData.Number));
+
+            // the main window's check: a code is valid when a price group lists it as a customer
+            EnterCustomerCodeDlg dialog = new EnterCustomerCodeDlg();
+            dialog.ValidateCode = code => PricesFile.GetCustomerGroup(code, cd.Prices.Groups) != null;
+            Assert.Equal(DialogResult.OK, Drive(dialog, d =>
+            {
+                dialog.CustomerCode = "1000";
+                d.AcceptButton.PerformClick();
+            }));
+            Assert.Equal("1000", dialog.CustomerCode);
+        }
+
+        [Fact]
+        public void Job2_AnUnknownCustomerCodeIsRefused()
+        {
+            Configuration(CopyOfShippedData());
+            // the OK button leaves the result to its handler, so the code is checked before the dialog closes
+            EnterCustomerCodeDlg dialog = new EnterCustomerCodeDlg();
+            List<string> checkedCodes = new List<string>();
+            dialog.ValidateCode = code => { checkedCodes.Add(code); return false; };
+            bool stayedOpen = false;
+            Assert.NotEqual(DialogResult.OK, Drive(dialog, d =>
+            {
+                dialog.CustomerCode = "999";
+                Timer later = new Timer { Interval = 300 };
+                later.Tick += delegate
+                {
+                    if (Application.OpenForms.Count > 1)
+                    {
+                        foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f != d).ToList())
+                            form.Close(); // the "code not valid" message
+                        return;
+                    }
+                    later.Stop();
+                    stayedOpen = d.Visible;
+                    d.CancelButton.PerformClick();
+                };
+                later.Start();
+                d.AcceptButton.PerformClick();
+            }));
+            Assert.Equal(new[] { "999" }, checkedCodes);
+            Assert.True(stayedOpen);
+        }
+
+        [Fact]
+        public void Job3_NewAlbumOpensWithItsPagesAndLayouts()
+        {
+            using (MainForm mainForm = Editor(CopyOfShippedData()))
+            {
+                AlbumOrderData order = NewAlbum(mainForm, "Holiday");
+                Assert.Equal("Holiday", order.OrderData.Description);
+                Assert.Equal(4, mainForm.CommonData.PagesData.Count);
+                Assert.Equal(4, mainForm.listViewAlbumPages.Count);
+                for (int i = 0; i < 4; i++)
+                    Assert.True(File.Exists(Path.Combine(OrderFolder(mainForm), "page_" + (i + 1), "page_" + (i + 1) + ".pck")));
+                // the first page is shown, and the Page layouts toolbox lists the set's layouts for it
+                Assert.Equal(0, mainForm.CommonData.Page1);
+                Assert.True(mainForm.listViewTemplates.Count > 0);
+            }
+        }
+
+        [Fact]
+        public void PageStripAndShownPageHaveTheirRenderedImages()
+        {
+            using (MainForm mainForm = Editor(CopyOfShippedData()))
+            {
+                NewAlbum(mainForm, "Render");
+                Image page = ((PageData)mainForm.CommonData.PagesData[0]).m_image;
+                Assert.NotNull(page);
+                Assert.Equal(page.Width, page.Height); // a 20 x 20 cm page
+                Assert.Same(page, mainForm.picDisplayedPage1.Image);
+            }
+        }
+
+        [Fact]
+        public void PagesAreListedOnceWhenTheStripIsRebuilt()
+        {
+            using (MainForm mainForm = Editor(CopyOfShippedData()))
+            {
+                NewAlbum(mainForm, "Twice");
+                mainForm.DisplayPagesListView();
+                Assert.Equal(4, mainForm.listViewAlbumPages.Count);
+            }
+        }
+
+        [Fact]
+        public void Job4_SaveCloseOpenCopyAndDeleteAnAlbum()
+        {
+            using (MainForm mainForm = Editor(CopyOfShippedData()))
+            {
+                NewAlbum(mainForm, "Keep");
+                string number = mainForm.CommonData.AlbumOrderData.OrderData.Number;
+                string folder = OrderFolder(mainForm);
+                Handler(mainForm, "miFileSave_Click");
+                Assert.Equal(1, Pictures(Path.Combine(folder, "page_1", "page_1.pck")));
+
+                mainForm.CloseDisplayedItem();
+                Assert.Null(mainForm.CommonData.AlbumOrderData);
+                ArrayList orders = new ArrayList();
+                mainForm.AlbumIO.ReadOrdersFromDisk(orders, false, true, false);
+                mainForm.OpenAlbum(orders.Cast<AlbumOrderData>().Single(o => o.OrderData.Number == number));
+                Assert.Equal(4, mainForm.listViewAlbumPages.Count);
+
+                // File > Create another copy (same album type): the copy opens in its place
+                Handler(mainForm, "miFileSaveAs_Click");
+                string copy = mainForm.CommonData.AlbumOrderData.OrderData.Number;
+                Assert.NotEqual(number, copy);
+                Assert.Equal("Keep", mainForm.CommonData.AlbumOrderData.OrderData.Description);
+                Assert.Equal(4, mainForm.listViewAlbumPages.Count);
+
+                // File > Delete album removes the order the dialog names
+                mainForm.CloseDisplayedItem();
+                Assert.True(mainForm.AlbumIO.RemoveOrder(number));
+                Assert.False(Directory.Exists(folder));
+                Assert.True(Directory.Exists(Path.Combine(mainForm.CommonData.LocalConfig.BaseFolder, copy)));
+            }
+        }
+
+        [Fact]
+        public void CopysPageSamplesAreWrittenInThePageFolders()
+        {
+            using (MainForm mainForm = Editor(CopyOfShippedData()))
+            {
+                NewAlbum(mainForm, "Samples");
+                Handler(mainForm, "miFileSaveAs_Click");
+                string folder = OrderFolder(mainForm);
+                Assert.True(File.Exists(Path.Combine(folder, "page_1", "SampleImage.jpg")));
+                Assert.Empty(Directory.GetFiles(folder, "*SampleImage.jpg"));
+            }
+        }
+
+        private static List<PictureFileData> MakePictures(params Size[] sizes)
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "pictures-" + Path.GetRandomFileName());
+            Directory.CreateDirectory(folder);
+            List<PictureFileData> pictures = new List<PictureFileData>();
+            for (int i = 0; i < sizes.Length; i++)
+            {
+                string path = Path.Combine(folder, "p" + i + ".jpg");
+                using (Bitmap bitmap = new Bitmap(sizes[i].Width, sizes[i].Height))
+                {
+                    using (Graphics g = Graphics.FromImage(bitmap))
+                        g.Clear(Color.FromArgb(40 * i, 100, 200));
+                    bitmap.Save(path, ImageFormat.Jpeg);
+                }
+                Assert.Equal(PictureFileData.PictureFileState.ValidFile, PictureFileData.CheckPictureFileState(path));
+                pictures.Add(new PictureFileData { Path = path, AdjustedFileName = Path.GetFileName(path) });
+            }
+            return pictures;
+        }
+
+        [Fact]
+        public void Job5_AddRotateAndRemovePictures()
+        {
+            using (MainForm mainForm = Editor(CopyOfShippedData()))
+            {
+                NewAlbum(mainForm, "Pictures");
+                string pictures = Path.Combine(OrderFolder(mainForm), "Pictures");
+                Assert.True(mainForm.AlbumIO.AddPictureFilesToAlbum(MakePictures(new Size(1200, 900), new Size(300, 200))));
+                mainForm.DisplayImagesListView(-1, false);
+                Assert.Equal(2, mainForm.listViewImages.Count);
+
+                // Images > Rotate right on the first picture
+                mainForm.listViewImages.SetImageSelected(0, true);
+                mainForm.miImagesRotateRight_Click(null, EventArgs.Empty);
+                using (Image rotated = Image.FromFile(Path.Combine(pictures, "p0.jpg")))
+                    Assert.Equal(new Size(900, 1200), rotated.Size);
+
+                // Images > Remove selected images
+                mainForm.listViewImages.SelectAll(false);
+                mainForm.listViewImages.SetImageSelected(1, true);
+                Handler(mainForm, "btnRemoveImages_Click");
+                Assert.Equal(1, mainForm.listViewImages.Count);
+                Assert.False(File.Exists(Path.Combine(pictures, "p1.jpg")));
+            }
+        }
+
+        [Fact]
+        public void AddedPicturesGetTheirLowResolutionCopyAndAreListedAgainOnOpen()
+        {
+            using (MainForm mainForm = Editor(CopyOfShippedData()))
+            {
+                AlbumOrderData order = NewAlbum(mainForm, "LowRes");
+                Assert.True(mainForm.AlbumIO.AddPictureFilesToAlbum(MakePictures(new Size(1600, 1200))));
+                using (Image lowRes = Image.FromFile(Path.Combine(OrderFolder(mainForm), "Pictures", "LowRes", "p0.jpg")))
+                    Assert.Equal(mainForm.CommonData.LocalConfig.MaxImgSize, lowRes.Width);
+
+                mainForm.CloseDisplayedItem();
+                mainForm.OpenAlbum(order);
+                Assert.Equal(1, mainForm.listViewImages.Count);
+            }
+        }
+
+        [Fact]
+        public void PicturesPlacedOnPagesAreMarkedUsedAfterOpening()
+        {
+            using (MainForm mainForm = Editor(CopyOfShippedData()))
+            {
+                AlbumOrderData order = NewAlbum(mainForm, "Used");
+                Assert.True(mainForm.AlbumIO.AddPictureFilesToAlbum(MakePictures(new Size(800, 600))));
+                TemplateFileSingle page = ((PageData)mainForm.CommonData.PagesData[0]).TemplateFileSingle;
+                page.Elements.OfType<PicInstance>().First().FileName = "p0.jpg";
+                Handler(mainForm, "miFileSave_Click");
+
+                mainForm.CloseDisplayedItem();
+                mainForm.OpenAlbum(order);
+                Assert.True(mainForm.listViewImages.GetUsedAt(0));
+            }
+        }
+
+        [Fact]
+        public void PictureSelectorListsAreLaidOutAndADoubleClickMovesAPicture()
+        {
+            Configuration(CopyOfShippedData());
+            using (SelectImagesCtrl selector = new SelectImagesCtrl())
+            {
+                Rectangle area = new Rectangle(Point.Empty, selector.Size);
+                Assert.True(area.Contains(selector.mplvPictures.Bounds) && selector.mplvPictures.Width > 0);
+                Assert.True(area.Contains(selector.mplvAlbumPictures.Bounds) && selector.mplvAlbumPictures.Width > 0);
+                Assert.False(selector.mplvPictures.Bounds.IntersectsWith(selector.mplvAlbumPictures.Bounds));
+
+                selector.mplvPictures.AddImage(MakePictures(new Size(400, 300))[0].Path, "p0.jpg");
+                selector.mplvPictures.SetImageSelected(0, true);
+                typeof(Control).GetMethod("OnDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(selector.mplvPictures, new object[] { EventArgs.Empty });
+                Assert.Equal(0, selector.mplvPictures.Count);
+                Assert.Equal(1, selector.mplvAlbumPictures.Count);
+            }
+        }
+
+        [Fact]
+        public void MovedPagesKeepTheirContentBothWays()
+        {
+            using (MainForm mainForm = Editor(CopyOfShippedData()))
+            {
+                NewAlbum(mainForm, "Move");
+                string folder = OrderFolder(mainForm);
+                mainForm.ActionsManager.ChangePageTemplate(Path.Combine(mainForm.CommonData.ConfigData.TemplateSetFolder, "Classic", "TwoPictures", "TwoPictures.pck"));
+                Handler(mainForm, "miPagesMoveForward_Click");
+                Handler(mainForm, "miPagesMoveForward_Click");
+                Handler(mainForm, "miPageBackwards_Click");
+                Assert.Equal(new[] { 1, 2, 1, 1 }, mainForm.CommonData.PagesData.Cast<PageData>().Select(p => p.NumOfImageElements));
+                Handler(mainForm, "miFileSave_Click");
+                Assert.Equal(new[] { 1, 2, 1, 1 }, Enumerable.Range(1, 4).Select(n => Pictures(Path.Combine(folder, "page_" + n, "page_" + n + ".pck"))));
+            }
+        }
+
+        [Fact]
+        public void Job8_PagesNextDuplicateLayoutAndMove()
+        {
+            using (MainForm mainForm = Editor(CopyOfShippedData()))
+            {
+                NewAlbum(mainForm, "Pages");
+                string folder = OrderFolder(mainForm);
+
+                // Pages > Display next page
+                Handler(mainForm, "miPagesNext_Click");
+                Assert.Equal(1, mainForm.CommonData.Page1);
+
+                // Pages > Duplicate page: a fifth page after the shown one
+                Handler(mainForm, "miPagesDuplicate_Click");
+                Assert.Equal(5, mainForm.listViewAlbumPages.Count);
+                Assert.True(Directory.Exists(Path.Combine(folder, "page_5")));
+
+                // a layout with four pictures for the shown page, then that page moves right
+                int shown = mainForm.CommonData.Page1;
+                mainForm.ActionsManager.ChangePageTemplate(Path.Combine(mainForm.CommonData.ConfigData.TemplateSetFolder, "Classic", "FourPictures", "FourPictures.pck"));
+                Handler(mainForm, "miPagesMoveForward_Click");
+                Assert.Equal(shown + 1, mainForm.CommonData.Page1);
+                Handler(mainForm, "miFileSave_Click");
+                string name = "page_" + (shown + 2);
+                Assert.Equal(4, Pictures(Path.Combine(folder, name, name + ".pck")));
+            }
+        }
+    }
+}
