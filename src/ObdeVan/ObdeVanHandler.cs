@@ -233,7 +233,7 @@ namespace ObdeVan
             }
             else
             {
-                string langName = m_languageFolders[languageIndex].ToLower();
+                string langName = m_languageFolders[languageIndex];
 
                 FileSupport.ResolveWorkingDir();
 

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using Api = ObdeVan.ElmeFen;
 using Xunit;
 
@@ -29,6 +30,58 @@ namespace AlbumMaker.Tests
             Assert.Equal(0, code);
             string hidden = Run("(share):SimpleEncrypt", new object[] { "pw" }, out code, out message);
             Assert.Equal("pw", Run("(share):SimpleDecrypt", new object[] { hidden }, out code, out message));
+        }
+
+        /// <summary>The API on its own copy of the shipped data, started as a front end starts it.</summary>
+        private static string InitDataOnACopy()
+        {
+            string from = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/');
+            string to = Path.Combine(Path.GetTempPath(), "api-" + Path.GetRandomFileName());
+            foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+                if (!file.EndsWith(".dll") && !file.EndsWith(".exe") && !file.EndsWith(".pdb") && !file.EndsWith(".so"))
+                {
+                    string copy = Path.Combine(to, file.Substring(from.Length + 1));
+                    Directory.CreateDirectory(Path.GetDirectoryName(copy));
+                    File.Copy(file, copy);
+                }
+            int code;
+            string message;
+            Run("ObdeVan.ObdeVan:InitData", new object[] { to, to, "" }, out code, out message);
+            Assert.Equal(0, code);
+            return to;
+        }
+
+        /// <summary>InitData works in the data folder it is given: the tests go back beside themselves.</summary>
+        private static void Remove(string data)
+        {
+            Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
+            Directory.Delete(data, true);
+        }
+
+        [Fact]
+        public void AChosenLanguageIsFoundAgainAtTheNextStart()
+        {
+            string data = InitDataOnACopy();
+            int code;
+            string message;
+            Assert.Equal("True", Run("ObdeVan.ObdeVan:SetLanguage", new object[] { "English" }, out code, out message));
+            Run("ObdeVan.ObdeVan:InitData", new object[] { data, data, "" }, out code, out message);
+            Assert.Equal(0, code);
+            Assert.Equal("English", ObdeVan.ObdeVan.Config.CommonData.Lang); // as the folder Lang/English has it
+            Remove(data);
+        }
+
+        [Fact]
+        public void RenamingAnAlbumReportsSuccess()
+        {
+            string data = InitDataOnACopy();
+            int code;
+            string message;
+            Assert.Equal("True", Run("ObdeVan.ObdeVan|Config:RefreshAlbumOrderList", null, out code, out message));
+            Assert.Equal("True", Run("ObdeVan.ObdeVan|Config:RenameAlbum", new object[] { "754BW4UU", "Trip" }, out code, out message));
+            Assert.True(ObdeVan.ObdeVan.Config.RefreshAlbumOrderList());
+            Assert.Equal("Trip", ObdeVan.ObdeVan.Config.GetAlbumData("754BW4UU").OrderData.Description);
+            Remove(data);
         }
 
         [Theory]

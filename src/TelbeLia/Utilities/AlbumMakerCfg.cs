@@ -294,7 +294,7 @@ namespace TelbeLia.Utilities
 
                 AlbumMaker.AlbumMakerIO.UpdateAlbumDescription(ObdeVan.ObdeVan.Config.CommonData, orderData, description);                
 
-                return Tracer.GetLastError() != string.Empty;
+                return Tracer.GetLastError() == string.Empty;
             }
             catch (Exception e)
             {
