@@ -157,8 +157,8 @@ namespace ObdeVan
 
             ObdeVan.Config.OrderAlbumCtrl.Refresh();
 
-            ObdeVan.Config.OrderAlbumCtrl.CurrentSelectedShipmentMethodGroup = 2;
-            ObdeVan .Config.OrderAlbumCtrl.CurrentSelectedShipmentMethod = 1;
+            ObdeVan.Config.OrderAlbumCtrl.CurrentSelectedShipmentMethodGroup = 0;
+            ObdeVan .Config.OrderAlbumCtrl.CurrentSelectedShipmentMethod = 0;
 
             ObdeVan.Config.OrderAlbumCtrl.ValidateCoupon("ABC123456");
 
@@ -452,7 +452,7 @@ namespace ObdeVan
             ObdeVan.Config.OpenAlbum("QHSJ1RJW");
             ElmeFen.RunStringMethod("ObdeVan.ObdeVan|Config|NewAlbumCtrl|CanAdvanceToSecondStage", null, ref outtxt, ref info, ref infonum);
             ElmeFen.RunStringMethod("ObdeVan.ObdeVan|Config|NewAlbumCtrl:SetAlbumTypeByIndex",
-                new object[] { 10 }, ref outtxt, ref info, ref infonum);
+                new object[] { 0 }, ref outtxt, ref info, ref infonum);
             ElmeFen.RunStringMethod("ObdeVan.ObdeVan|Config|NewAlbumCtrl|CanAdvanceToSecondStage", null, ref outtxt, ref info, ref infonum);
             ElmeFen.RunStringMethod("ObdeVan.ObdeVan|Config|NewAlbumCtrl|CanAdvanceToSecondStage", null, ref outtxt, ref info, ref infonum);
 
@@ -466,7 +466,7 @@ namespace ObdeVan
                 ObdeVan.Config.NewAlbumCtrl.ImagesToAdd
                     .Add(strUploadFile + OsUtils.DirSepStr + "1" + OsUtils.DirSepStr + "UserImage" + i.ToString() + ".jpg");
             ElmeFen.RunStringMethod("ObdeVan.ObdeVan|Config|NewAlbumCtrl:SetSortingType",
-                new object[]{ 0 }, ref outtxt, ref info, ref infonum);
+                new object[]{ 1 }, ref outtxt, ref info, ref infonum);
             ElmeFen.RunStringMethod("ObdeVan.ObdeVan|Config|NewAlbumCtrl:set_DesiredPages",
                 new object[] { ObdeVan.Config.NewAlbumCtrl.RecommendedPages }, ref outtxt, ref info, ref infonum);
 
@@ -480,7 +480,7 @@ namespace ObdeVan
             ElmeFen.RunIntMethod("ObdeVan.ObdeVan|Config|NewAlbumCtrl|SourcePictures|Count", null, ref pictureCount, ref info, ref infonum);
 
             string folder = string.Empty;
-            ElmeFen.RunStringMethod("ObdeVan.ObdeVan|Config|NewAlbumCtrl|CreatedAlbum|AlbumOrderData|OrderData|LowResLocation", null, ref folder, ref info, ref infonum);
+            ElmeFen.RunStringMethod("ObdeVan.ObdeVan|Config|NewAlbumCtrl|AlbumData|AlbumOrderData|OrderData|LowResLocation", null, ref folder, ref info, ref infonum);
 
             for (int i = 0; i < pictureCount; i++)
             {
@@ -506,9 +506,9 @@ namespace ObdeVan
             
             ElmeFen.RunStringMethod("ObdeVan.ObdeVan|Config|NewAlbumCtrl:CreateNewAlbum_Step2", null, ref outtxt, ref info, ref infonum);
 
+            ObdeVan.Config.RefreshAlbumOrderList();
             ObdeVan.Config.OpenAlbum(code);
 
-            ObdeVan.Config.RefreshAlbumOrderList();
             ObdeVan.Config.OpenAlbum("60V0AT7V");
             ObdeVan.Config.OrderAlbumCtrl.PrepareForOrdering();
             ObdeVan.Config.OrderAlbumCtrl.SetBoolProp("4_SelectedOrderUpload", true);
@@ -520,10 +520,10 @@ namespace ObdeVan
 
             ElmeFen.RunStringMethod("ObdeVan.ObdeVan|Config|NewAlbumCtrl:PrepareForNewAlbum", null, ref outtxt, ref info, ref infonum);
             bool canA = ObdeVan.Config.NewAlbumCtrl.CanAdvanceToSecondStage;
-            ObdeVan.Config.NewAlbumCtrl.SelectAlbumCoverByIndex(5);
+            ObdeVan.Config.NewAlbumCtrl.SelectAlbumCoverByIndex(0);
             ElmeFen.RunStringMethod("ObdeVan.ObdeVan|Config|NewAlbumCtrl|CanAdvanceToSecondStage", null, ref outtxt, ref info, ref infonum);
             ElmeFen.RunStringMethod("ObdeVan.ObdeVan|Config|NewAlbumCtrl:SetAlbumTypeByIndex",
-                new object[] { 1 }, ref outtxt, ref info, ref infonum);
+                new object[] { 0 }, ref outtxt, ref info, ref infonum);
             ElmeFen.RunStringMethod("ObdeVan.ObdeVan|Config|NewAlbumCtrl|CanAdvanceToSecondStage", null, ref outtxt, ref info, ref infonum);
             ElmeFen.RunStringMethod("ObdeVan.ObdeVan|Config|NewAlbumCtrl|CanAdvanceToSecondStage", null, ref outtxt, ref info, ref infonum);
 
@@ -555,7 +555,7 @@ namespace ObdeVan
             ElmeFen.RunIntMethod("ObdeVan.ObdeVan|Config|NewAlbumCtrl|SourcePictures|Count", null, ref pictureCount, ref info, ref infonum);
 
             folder = string.Empty;
-            ElmeFen.RunStringMethod("ObdeVan.ObdeVan|Config|NewAlbumCtrl|CreatedAlbum|AlbumOrderData|OrderData|LowResLocation", null, ref folder, ref info, ref infonum);
+            ElmeFen.RunStringMethod("ObdeVan.ObdeVan|Config|NewAlbumCtrl|AlbumData|AlbumOrderData|OrderData|LowResLocation", null, ref folder, ref info, ref infonum);
 
             for (int i = 0; i < pictureCount; i++)
             {
@@ -580,14 +580,13 @@ namespace ObdeVan
             }
             ElmeFen.RunStringMethod("ObdeVan.ObdeVan|Config|NewAlbumCtrl:CreateNewAlbum_Step2", null, ref outtxt, ref info, ref infonum);
 
+            ObdeVan.Config.RefreshAlbumOrderList();
             ObdeVan.Config.OpenAlbum(code);
 
-            ObdeVan.Config.RefreshAlbumOrderList();
             ObdeVan.Config.OpenAlbum("7H99BRHL");
             ObdeVan.Config.ClickedShowFlashPreview(Path.Combine(strTemporary, "Flash_Preview_Test"));
             ObdeVan.Config.OrderAlbumCtrl.PrepareForOrdering();
             ObdeVan.Config.OrderAlbumCtrl.SetBoolProp("5_UserSelectedShipment", false);
-            ObdeVan.Config.OrderAlbumCtrl.SetBoolProp("5_UserSelectedPickup", true);
             ObdeVan.Config.OrderAlbumCtrl.SetIntProp("5_PickupSelectedIndex", 1);
             ObdeVan.Config.OrderAlbumCtrl.SetBoolProp("4_SelectedOrderUpload", true);
             ObdeVan.Config.OrderAlbumCtrl.SelectedCreditPayment = true;
@@ -601,7 +600,6 @@ namespace ObdeVan
             ObdeVan.Config.BackupRestore.BackupOrder("bck.obf");
             ObdeVan.Config.OrderAlbumCtrl.PrepareForOrdering();
             ObdeVan.Config.OrderAlbumCtrl.SetBoolProp("5_UserSelectedShipment", false);
-            ObdeVan.Config.OrderAlbumCtrl.SetBoolProp("5_UserSelectedPickup", true);
             ObdeVan.Config.OrderAlbumCtrl.SetIntProp("5_PickupSelectedIndex", 1);
             ObdeVan.Config.OrderAlbumCtrl.SetBoolProp("4_SelectedOrderUpload", true);
             ObdeVan.Config.OrderAlbumCtrl.SelectedCreditPayment = true;
@@ -615,7 +613,7 @@ namespace ObdeVan
 
             ObdeVan.Config.RefreshAlbumOrderList();
             ObdeVan.Config.PrepareForAddPage();
-            ObdeVan.Config.AddPageTemplate.SelectTemplateFilter(2);
+            ObdeVan.Config.AddPageTemplate.SelectTemplateFilter(0);
             ObdeVan.Config.ClickedAddPageSelectTemplate(0);
             ObdeVan.Config.DoAddPage();
             
