@@ -18,14 +18,14 @@ namespace EncryptingDecryptingSDK
         /// </summary>
         string m_rsaKeyString = 
       "<RSAKeyValue>"+
-      "<Modulus>RSA_MODULUS_PLACEHOLDER</Modulus>" +
-      "<Exponent>RSA_EXPONENT_PLACEHOLDER</Exponent>"+
-      "<P>RSA_P_PLACEHOLDER</P>"+
-      "<Q>RSA_Q_PLACEHOLDER</Q>"+
-      "<DP>RSA_DP_PLACEHOLDER</DP>"+
-      "<DQ>RSA_DQ_PLACEHOLDER</DQ>"+
-      "<InverseQ>RSA_INVERSEQ_PLACEHOLDER</InverseQ>"+
-      "<D>RSA_D_PLACEHOLDER</D>"+
+      "<Modulus>5NKmNMRRkIRGd4tFXVxTWmK+I6eycfeQPvmQQpKbcTtUQ1zWNZDOUHj0RJsoCutncsvErrxDnSHg8rL5hZnUaHVrPlSr1j+9VMwfwxk5VBTgigSyyIZ3pqhs41NwBEnWvL30suJfu4MgvOKvslvIrixaPi1T/QhYX9fp8yUnLZAZ//k+d9+Es++zFhdZwlEsvGoWn5xyOaW3/pVe1zSdo7AvtwIg7zm2wi2ekcvh0IMfeCIU3dUD/vVDPpTrFVrWMPNsJklfzUlpGSq2JlVJqaPMvr+fTAAc1Hqv3sB5Ndeyb+HCh2/6FYKvb5qAnfm6zXcfLrvqtec3nvMZo0PM2w==</Modulus>" +
+      "<Exponent>AQAB</Exponent>"+
+      "<P>+KNVU0uo9mBHj8hgG7bCTddDlmDhg0sl/JVW6HkzeB8kWus+ATZpqfYzVVKzvfYfso3iLnP9paM69ZVjkK3Gy3+/MKIkXQFQKjiQ5sx1RTCcq8EJnnilkZqZLPcIb7diVj3AEL7e7ml04jwTj+yejmHRXinrDtd0a4IK+RcVKYE=</P>"+
+      "<Q>65keIR7rGpjPk4qxfQOwF4PYZ4iypcVgBOjelvGoJ9+3D6hzyucO6E2ghIoWT/7CsAu9EUxRtcGnhPeSg18V5BKz2vqgoXcCqmhognLnHVOo5BXfOvdKoO/OB9Ccl+alwXlDbNBr9CwpQXA7dOQ2g03oyRbQhNajl7UO317MDFs=</Q>"+
+      "<DP>RzP/K2tvZ58K31Iys70Sx9ftsxLrgf3zUvIxgUG0S6IfdyoHB7HdcJ7g9H5Kmwvw5+FZ9JOi/9xO9iVh7fzWAVEEH5lPcJL/sheg53eF3dqeA1G0v30tbRUo6IeWEughcTEd363Jid0JbABoWb8ZaQz6OE0o04c//8mt+sdxeAE=</DP>"+
+      "<DQ>T8NrO/NnzX1m6aDPLnANMijlH0hck1sbgw4ELj5qm/VV2OtDKLLJjUSaz8SggTzTVR7kR/L6xvplaNMYu3l5w9nBIqYvs/rC4Eaw+1lDfd5RE8eD6EbI8Wu+6U5rddIU1Efl1/VIV0aMQSdqOcz518KMyWf7+L1ibX5TJrTFiHk=</DQ>"+
+      "<InverseQ>qdvj5lXXxWe8Tb3joxnzwKFZ4FFb2eYvOtj5RFO04pqN+3pIRd/F4zW6c3SAjOzb6M+GZSz0EctzAg0/Ve0s+E5Gd+vIioZ3nxAVsRZS7tgXlqSJDCpuYDnOTxgmftROhvaDsBZChEeQaO+3pxrJ/7zwd5/v9cUC+dkfCpyjSpA=</InverseQ>"+
+      "<D>3NddJ+ItYk/3fprAqHlZzQstvVW1SH8JDW5pR4cdVKxRB+6KowoNxObnwWsJu3g00DtPqOD0VKwE4dfQMJwlv2dLyM2JRu8feL7FDNPEW50GlM4yCoyU4Bj/dmrp2om1IVYn25nVkTDeIM6biYVB6q/NrOKsg7JRMLc/CLbb2AC/bOQr/KbMnBE0tqFQCpt9TDFGcjEPAwyjY8Sj6nr82d+sIAgAxKwm33cd/SA1a2v3vL0CmEqOTZ1BawQFPyIZfbIi+bX1Bj4xTssuEGE7HPqVx5+mOFx332Rr0QJgoIbyKegDIocR5hIavbKVWok+WwAtPNvBIz1cs7mfSQE1AQ==</D>"+
       "</RSAKeyValue>";
 
         #endregion

@@ -1,6 +1,4 @@
 using System.IO;
-using System.Reflection;
-using System.Security.Cryptography;
 using Xunit;
 
 namespace AlbumMaker.Tests
@@ -12,9 +10,6 @@ namespace AlbumMaker.Tests
         public void EncryptedPaymentFileDecryptsToTheSameBytes()
         {
             var sdk = new EncryptingDecryptingSDK.EncryptingDecryptingSDK();
-            // The shipped RSA key is a placeholder: the test gives the SDK a key of its own.
-            typeof(EncryptingDecryptingSDK.EncryptingDecryptingSDK).GetField("m_rsaKeyString", BindingFlags.Instance | BindingFlags.NonPublic)
-                .SetValue(sdk, new RSACryptoServiceProvider(1024).ToXmlString(true));
             string plain = Path.GetTempFileName(), encrypted = plain + "X", decrypted = plain + "Y";
             File.WriteAllText(plain, "ORDER_NUMBER = 1001\r\nTOTAL_PRICE = 114.33\r\n" + new string('#', 5000), System.Text.Encoding.UTF8);
 
