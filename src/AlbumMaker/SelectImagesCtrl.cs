@@ -34,7 +34,7 @@ namespace AlbumMaker
         public TelbeLia.Controls.ImagePushButtonCtrl btnZoomIn;
         private TelbeLia.Controls.ImagePushButtonCtrl bntSelAllAlbumPic;
         private TelbeLia.Controls.ImagePushButtonCtrl bntSelAllPic;
-        private Dictionary<string, PhotoShare_Image> m_sharedImages = new Dictionary<string, PhotoShare_Image>();
+        private Dictionary<string, PhotoShare_Image_V2> m_sharedImages = new Dictionary<string, PhotoShare_Image_V2>();
         private List<string> m_backgounds = new List<string>();
         private List<string> m_cliparts = new List<string>();
         public event EventHandler ImagesCountChanged;
@@ -1027,9 +1027,9 @@ namespace AlbumMaker
                     {
                         if (trvWebFolders.SelectedNode.Tag != null)
                         {
-                            if (trvWebFolders.SelectedNode.Tag is List<PhotoShareSDK.PhotoShare_Image>)
+                            if (trvWebFolders.SelectedNode.Tag is List<PhotoShareSDK.PhotoShare_Image_V2>)
                             {
-                                List<PhotoShareSDK.PhotoShare_Image> photoShareImages = StrainSharedImages(trvWebFolders.SelectedNode.Tag as List<PhotoShareSDK.PhotoShare_Image>);
+                                List<PhotoShareSDK.PhotoShare_Image_V2> photoShareImages = StrainSharedImages(trvWebFolders.SelectedNode.Tag as List<PhotoShareSDK.PhotoShare_Image_V2>);
                                 for (int i = 0; i < photoShareImages.Count; i++)
                                 {
                                     if (bNeedInsert = (string.Compare(photoShareImages[i].FileName, imagePath, true, System.Globalization.CultureInfo.InvariantCulture) == 0))
@@ -1146,10 +1146,10 @@ namespace AlbumMaker
                 lblSelectInfo.Text = string.Format("{0} {1}", imageCount, TelbeLia.Utilities.ApplicationTexts.Global.Text(966));
         }
 
-        private bool FileNameIsUnique(List<PhotoShare_Image> images, string fileName)
+        private bool FileNameIsUnique(List<PhotoShare_Image_V2> images, string fileName)
         {
             bool bIsUnique = true;
-            foreach (PhotoShare_Image image in images)
+            foreach (PhotoShare_Image_V2 image in images)
             {
                 if ((bIsUnique = (string.Compare(fileName, image.FileName, true, System.Globalization.CultureInfo.InvariantCulture) != 0)) == false)
                 {
@@ -1158,19 +1158,19 @@ namespace AlbumMaker
             }
             return bIsUnique;
         }
-        private List<PhotoShare_Image> StrainSharedImages(List<PhotoShare_Image> images)
+        private List<PhotoShare_Image_V2> StrainSharedImages(List<PhotoShare_Image_V2> images)
         {
-            List<PhotoShare_Image> filteredImages = new List<PhotoShareSDK.PhotoShare_Image>();
+            List<PhotoShare_Image_V2> filteredImages = new List<PhotoShareSDK.PhotoShare_Image_V2>();
             if (images != null)
             {
-                foreach (PhotoShareSDK.PhotoShare_Image current in images)
+                foreach (PhotoShareSDK.PhotoShare_Image_V2 current in images)
                 {
                     if (string.IsNullOrEmpty(current.Id) || string.IsNullOrEmpty(current.ImageUri) || string.IsNullOrEmpty(current.ThumbnailUri))
                     {
                         continue;
                     }
                     bool bIsUnique = true;
-                    foreach (PhotoShareSDK.PhotoShare_Image i in filteredImages)
+                    foreach (PhotoShareSDK.PhotoShare_Image_V2 i in filteredImages)
                     {
                         if ((bIsUnique = ((string.Compare(i.Id, current.Id, true, System.Globalization.CultureInfo.InvariantCulture) != 0) &&
                             (string.Compare(i.ImageUri, current.ImageUri, true, System.Globalization.CultureInfo.InvariantCulture) != 0) &&
@@ -1197,11 +1197,11 @@ namespace AlbumMaker
             {
                 if (trvWebFolders.SelectedNode.Tag != null)
                 {
-                    if (trvWebFolders.SelectedNode.Tag is List<PhotoShareSDK.PhotoShare_Image>)
+                    if (trvWebFolders.SelectedNode.Tag is List<PhotoShareSDK.PhotoShare_Image_V2>)
                     {
-                        if ((trvWebFolders.SelectedNode.Tag as List<PhotoShareSDK.PhotoShare_Image>).Count > 0)
+                        if ((trvWebFolders.SelectedNode.Tag as List<PhotoShareSDK.PhotoShare_Image_V2>).Count > 0)
                         {
-                            List<PhotoShareSDK.PhotoShare_Image> photoShareImages = StrainSharedImages(trvWebFolders.SelectedNode.Tag as List<PhotoShareSDK.PhotoShare_Image>);
+                            List<PhotoShareSDK.PhotoShare_Image_V2> photoShareImages = StrainSharedImages(trvWebFolders.SelectedNode.Tag as List<PhotoShareSDK.PhotoShare_Image_V2>);
                             if (photoShareImages.Count > 0)
                             {
                                 Application.UseWaitCursor = true;
@@ -1330,7 +1330,7 @@ namespace AlbumMaker
         {
             if (!m_photoShareLogin)
             {
-                if (m_photoShareLogin = m_commonData.UserSDK.PhotoShare_Init(ref m_photoShareAccountName))
+                if (m_photoShareLogin = ObdeVan.ObdeVan.Config.WebPhotoShareCtrl.PrepareForPhotoShare() && m_commonData.UserSDK.PhotoShare_Init(ref m_photoShareAccountName))
                 {
                     TreeNode root = new TreeNode(m_photoShareAccountName);
                     root.Tag = m_commonData.UserSDK.PhotoShare_GetFiles();
