@@ -233,11 +233,15 @@ namespace EnterpriseDT.Net.Ftp
 			}
 		}
 
-		/// <summary>The names in folder dir ("" for the working folder).</summary>
+		/// <summary>
+		/// The entries of folder dir ("" for the working folder), each as dir followed by the name,
+		/// the way servers list a named folder: the paths can be handed on to DeleteFile.
+		/// </summary>
 		public string[] GetFiles(string dir)
 		{
 			CheckConnected();
 			FtpWebRequest request = CreateRequest(WebRequestMethods.Ftp.ListDirectory, BuildUri(ResolvePath(dir), true, true));
+			string prefix = string.IsNullOrEmpty(dir) ? string.Empty : (dir.EndsWith("/") ? dir : dir + "/");
 			List<string> names = new List<string>();
 			using (FtpWebResponse response = Execute(request, "NLST " + dir))
 			{
@@ -245,7 +249,7 @@ namespace EnterpriseDT.Net.Ftp
 				{
 					string name = line.Trim();
 					if (name.Length > 0)
-						names.Add(name.Substring(name.LastIndexOf('/') + 1));
+						names.Add(prefix + name.Substring(name.LastIndexOf('/') + 1));
 				}
 			}
 			return names.ToArray();

@@ -63,6 +63,34 @@ namespace AlbumMaker.Dialogs
 
         private void bntUpload_Click(object sender, EventArgs e)
         {
+            if (this.CheckUploadParams())
+            {
+                // The server is the one shown: it starts from the version's UpdateManager.ini.
+                FTPSettings settings = new FTPSettings(this.m_ftpEndCustomerDownloaderLocalConfig.m_FTPSettings);
+                settings.FTPHost = this.txtFtpAddress.Text;
+                settings.FTPPort = (int)this.numFtpPort.Value;
+                settings.FTPUserName = this.txtFtpUser.Text;
+                settings.FTPPassword = this.txtFtpPassword.Text;
+                settings.FTPWorkDir = this.txtFtpUploadFolder.Text.Trim();
+                FTPAgent agent = FTPAgent.CreateAlbumMakerFTPAgent(settings);
+                base.Cursor = Cursors.WaitCursor;
+                // The older files of the same name pattern go first, so only the new one stays.
+                if (this.m_removeOldFiles && !string.IsNullOrEmpty(this.m_findPattern))
+                {
+                    FTPAgent.DeleteMatchingFilesEx(agent, this.m_findPattern);
+                }
+                bool uploaded = FTPAgent.TransferFileEx(agent, this.txtUploadFilename.Text, string.Empty, true, false);
+                base.Cursor = Cursors.Default;
+                if (uploaded)
+                {
+                    CultureSupport.ShowMessageBox(EnumEx.ToLangString(FTPAgent.LocalLanguage.STATUS_COMPLETED), ApplicationTexts.Global.Text(7));
+                    base.Close();
+                }
+                else
+                {
+                    CultureSupport.ShowMessageBox(EnumEx.ToLangString(FTPAgent.LocalLanguage.ERROR) + ": " + agent.ErrorType.ToString().Replace("_", " "), ApplicationTexts.Global.Text(2));
+                }
+            }
         }
 
         private bool CheckUploadParams()
