@@ -490,7 +490,8 @@ namespace TelbeLia.Utilities
 
 			/// <summary>
 			/// Opens a document, a folder or a URL, or starts a program, through the system's shell.
-			/// Returns a value above 32 on success, as ShellExecute does.
+			/// Returns a value above 32 on success, as ShellExecute does. Away from Windows a
+			/// document, a folder or a URL is handed to the desktop's opener, xdg-open.
 			/// </summary>
 			public static IntPtr ShellExecute(IntPtr hwnd, string operation, string file, string parameters, string directory, int showCmd)
 			{
@@ -498,6 +499,17 @@ namespace TelbeLia.Utilities
 					return new IntPtr(2); // ERROR_FILE_NOT_FOUND
 				try
 				{
+					if (Environment.OSVersion.Platform != PlatformID.Win32NT && string.IsNullOrEmpty(parameters) &&
+						(string.IsNullOrEmpty(operation) || operation == "open") &&
+						(file.Contains("://") || file.StartsWith("mailto:") || File.Exists(file) || Directory.Exists(file)))
+					{
+						if (!file.Contains(":"))
+							file = Path.GetFullPath(file.Replace('\\', Path.DirectorySeparatorChar));
+						ProcessStartInfo opener = new ProcessStartInfo("xdg-open", "\"" + file.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"");
+						opener.UseShellExecute = false;
+						Process.Start(opener);
+						return new IntPtr(42);
+					}
 					ProcessStartInfo info = new ProcessStartInfo(file);
 					info.UseShellExecute = true;
 					if (!string.IsNullOrEmpty(parameters))
