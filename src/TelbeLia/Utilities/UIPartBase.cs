@@ -280,7 +280,7 @@ namespace TelbeLia.Utilities
                 {
                     if (data[i] != null)
                     {
-                        MemoryStream toadd = PackEmbededData(data[i], FullPath + datanames[i]);
+                        MemoryStream toadd = PackEmbededData(data[i], FullPath.Replace(OsUtils.DirSepStr, "\\") + datanames[i]);
                         stream.Add(toadd);
                     }
                 }
