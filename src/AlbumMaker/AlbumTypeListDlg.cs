@@ -676,7 +676,7 @@ namespace AlbumMaker
                 {
                     MessageBox.Show(ApplicationTexts.Global.Text(901),
                         ApplicationTexts.Global.Text(2), MessageBoxButtons.OK, MessageBoxIcon.Error);
-                    base.Dispose();
+                    Close();
                     return;
                 }
             }

@@ -650,6 +650,7 @@ namespace AlbumMaker
             listViewAlbumPages.SelectAll(false);
             listViewAlbumPages.SetImageSelected(m_commonData.Page1, true);
             listViewAlbumPages.ScrollItemToView(m_commonData.Page1);
+            lblPages.Text = GeneralUtils.GetDisplayLabel(m_commonData, m_commonData.Page1);
         }
         /// <summary>
         /// Mirror of MoveBackwards: swaps the displayed page with the next one. Nothing happens on
@@ -694,6 +695,7 @@ namespace AlbumMaker
             listViewAlbumPages.SelectAll(false);
             listViewAlbumPages.SetImageSelected(m_commonData.Page1, true);
             listViewAlbumPages.ScrollItemToView(m_commonData.Page1);
+            lblPages.Text = GeneralUtils.GetDisplayLabel(m_commonData, m_commonData.Page1);
         }
 #endregion
 #region Album pages list utilities

@@ -55,6 +55,8 @@ namespace AlbumMaker
 			this.miConfigLabConfiguration.Visible = this.miConfigSystemConfig.Visible = this.miConfigLabProperties.Visible = 
                 this.menuItem196.Visible = this.miConfigShipment.Visible = this.miConfigPrices.Visible = this.menuItem201.Visible = 
                 this.miConfigCustomerVersionsMenagment.Visible = this.menuItem200.Visible = m_commonData.IsLabUser;
+			// A hidden item's shortcut still runs under Mono: the lab item is disabled with it.
+			this.miConfigSystemConfig.Enabled = m_commonData.IsLabUser;
 			miConfigSampleAlbum.Visible = m_commonData.IsLabUser;
 
 			miConfigCheckUpdates.Visible = !m_commonData.IsLabUser;

@@ -792,7 +792,14 @@ namespace AlbumMaker
             m_albumIo.ReadOrdersFromDisk(ordersList, false, true, false);
 
             OpenAlbumDlg openAlbumDlg = new OpenAlbumDlg(ordersList, m_commonData, m_albumIo, albumDlgType);
-            if (openAlbumDlg.ShowDialog() != DialogResult.OK)
+            DialogResult result = openAlbumDlg.ShowDialog();
+            // An album deleted in the dialog while it is open here is closed too.
+            if (m_commonData.DisplayType == DisplayTypes.Album &&
+                openAlbumDlg.DeletedAlbums.Contains(m_commonData.AlbumOrderData.OrderData.Number))
+            {
+                CloseDisplayedItem();
+            }
+            if (result != DialogResult.OK)
             {
                 this.Refresh();
                 return;
