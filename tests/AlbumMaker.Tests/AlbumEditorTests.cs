@@ -17,8 +17,8 @@ using Xunit;
 namespace AlbumMaker.Tests
 {
     /// <summary>
-    /// Jobs 2, 3, 4, 5 and 8 of the album editor: registration, new album, open/save/copy/delete,
-    /// pictures, pages. Each test works on its own copy of the shipped data, the main window built
+    /// Jobs 2, 3, 4, 5, 8 and 9 of the album editor: registration, new album, open/save/copy/delete,
+    /// pictures, pages, preview. Each test works on its own copy of the shipped data, the main window built
     /// and initialised as the start does (not shown; message boxes stay hidden as in the API).
     /// </summary>
     public class AlbumEditorTests : IDisposable
@@ -396,9 +396,37 @@ namespace AlbumMaker.Tests
                 mainForm.ActionsManager.ChangePageTemplate(Path.Combine(mainForm.CommonData.ConfigData.TemplateSetFolder, "Classic", "FourPictures", "FourPictures.pck"));
                 Handler(mainForm, "miPagesMoveForward_Click");
                 Assert.Equal(shown + 1, mainForm.CommonData.Page1);
+                Assert.Equal(GeneralUtils.GetDisplayLabel(mainForm.CommonData, shown + 1), Find<Control>(mainForm, "lblPages").Text);
                 Handler(mainForm, "miFileSave_Click");
                 string name = "page_" + (shown + 2);
                 Assert.Equal(4, Pictures(Path.Combine(folder, name, name + ".pck")));
+            }
+        }
+
+        [Fact]
+        public void Job9_AlbumPreviewShowsTheAlbumsPages()
+        {
+            using (MainForm mainForm = Editor(CopyOfShippedData()))
+            {
+                AlbumOrderData album = NewAlbum(mainForm, "Preview");
+                string properties = null;
+                int pages = -1;
+                // View > Show album preview: the preview is read once it is up, then closed
+                Timer timer = new Timer { Interval = 200 };
+                timer.Tick += delegate
+                {
+                    Form preview = Application.OpenForms.OfType<AlbumViewDlg>().FirstOrDefault();
+                    if (preview == null)
+                        return;
+                    timer.Stop();
+                    properties = Find<TextBox>(preview, "txtAlbumProperies").Text;
+                    pages = Find<TelbeLia.Controls.AlbumViewPanel>(preview, "m_AlbumViewPanel").AlbumPages.Length;
+                    preview.Close();
+                };
+                timer.Start();
+                Handler(mainForm, "miViewHtmlPreview_Click");
+                Assert.Contains("Album number: " + album.OrderData.Number, properties);
+                Assert.Equal(album.Pages.Count, pages);
             }
         }
     }
