@@ -57,11 +57,6 @@ namespace AlbumMaker.Tests
 
         private static CommonData Configuration(string data)
         {
-            // The test run uses a shadow copy of the editor; its native stand-ins go beside it.
-            string beside = Path.GetDirectoryName(typeof(MainForm).Assembly.Location);
-            foreach (string library in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "lib*.so"))
-                if (!File.Exists(Path.Combine(beside, Path.GetFileName(library))))
-                    File.Copy(library, Path.Combine(beside, Path.GetFileName(library)));
             CrossPlatform.OsUtils.ApplicationStartup = data;
             CommonData cd = new CommonData();
             Assert.True(cd.InitializeCommonCofig(false));
