@@ -122,10 +122,7 @@ namespace TelbeLia.Objects
 				if (File.Exists(originalFileName))
 				{
 					int originalW = 3;
-					m_sizeCalculated = true;
-					originalW = 1;
-					m_realWidth = 100;
-					m_realHeight = 100;
+					m_sizeCalculated = TelbeLia.Utilities.ImageManipulation.GetImageFileDimensions(originalFileName, ref originalW, ref m_realWidth, ref m_realHeight);
 				}
 			}
 				
