@@ -170,11 +170,12 @@ namespace AlbumMaker.Tests
                 Assert.Equal(2, saved.Count(line => line == "PIC_FILE_NAME = p0.jpg"));
                 Assert.Contains("PIC_ROTATE = 5", saved);
                 Assert.Contains("PIC_ACTION = Flip 1 0", saved);
+                Assert.Contains("PIC_WARN_FOR_PRINT = 0", saved); // 1600 x 1200 pixels print well at this size
             }
         }
 
         [Fact]
-        public void Job7_FrameMaskEffectBackgroundsAndTextMakeThePageDesign()
+        public void Job7_FrameMaskEffectBackgroundsTextAndBarcodeMakeThePageDesign()
         {
             using (MainForm mainForm = EditorWithAlbum())
             {
@@ -210,6 +211,22 @@ namespace AlbumMaker.Tests
                 Handler(mainForm, "miEditCopyBG_Click");
                 Handler(mainForm, "miEditPasteSpecialAllBackground_Click");
 
+                // A barcode text (as a page layout may hold one) is edited in its own dialog
+                TxtInstance barcode = Page(mainForm).Elements.OfType<TxtInstance>().Single();
+                barcode.Barcode = true;
+                mainForm.m_mouseUtils.ClearSelected();
+                Mouse(mainForm, Inside(barcode), Inside(barcode));
+                Timer code = new Timer { Interval = 300 };
+                code.Tick += delegate
+                {
+                    code.Stop();
+                    AddTextDialog dialog = Application.OpenForms.OfType<AddTextDialog>().Single();
+                    dialog.textCtl.Text = "12345678";
+                    ((Button)dialog.Controls.Find("btnOK", true)[0]).PerformClick();
+                };
+                code.Start();
+                mainForm.m_editUtil.EditClickedText();
+
                 // Texts: a text typed in the text dialog becomes a text of the page
                 mainForm.m_mouseUtils.ClearSelected();
                 Timer type = new Timer { Interval = 300 };
@@ -231,6 +248,8 @@ namespace AlbumMaker.Tests
                 Assert.Contains("PIC_MASK_FILE = Oval.png", saved);
                 Assert.Contains("PIC_EFFECT = Sepia", saved);
                 Assert.Contains("TEXT_SIMPLE = Summer", saved);
+                Assert.Contains("TEXT_VALUE = 12345678", saved);
+                Assert.Contains("TEXT_BARCODE = 1", saved);
                 string colour = saved.Single(line => line.StartsWith("BG_MULTIPLE_LAYOUT_ITEM_BACK_COLOR"));
                 Assert.NotEqual("BG_MULTIPLE_LAYOUT_ITEM_BACK_COLOR = 255,255,255", colour);
                 string folder = Path.Combine(mainForm.CommonData.LocalConfig.BaseFolder, mainForm.CommonData.AlbumOrderData.OrderData.Number);
