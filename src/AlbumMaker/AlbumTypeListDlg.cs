@@ -749,7 +749,7 @@ namespace AlbumMaker
             if (physAlbumsListview.SelectedItems.Count <= 0)
             {
                 CultureSupport.ShowMessageBox(ApplicationTexts.Global.Text(10018),
-                    ApplicationTexts.Global.Text(3), MessageBoxButtons.OK);
+                    ApplicationTexts.Global.Text(7), MessageBoxButtons.OK);
                 return;
             }
 

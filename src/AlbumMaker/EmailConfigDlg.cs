@@ -428,7 +428,7 @@ namespace AlbumMaker
             DynDesc[5, 1] = WrapDynText("affiliate_company_name");
             DynDesc[6, 0] = ApplicationTexts.Global.Text(10914);
             DynDesc[6, 1] = WrapDynText("affiliate_group_name");
-            DynDesc[7, 0] = ApplicationTexts.Global.Text(10512);
+            DynDesc[7, 0] = ApplicationTexts.Global.Text(10531);
             DynDesc[7,1] = "[%album_type]";
             DynDesc[8, 0] = ApplicationTexts.Global.Text(10447);
             DynDesc[8, 1] = WrapDynText("album_page_count");

@@ -693,7 +693,7 @@ namespace AlbumMaker
                 localData.ConfirmMachine = false;
                 SaveDataBase(localData);
 
-                MessageBox.Show(ApplicationTexts.Global.Text(13064), ApplicationTexts.Global.Text(3));
+                MessageBox.Show(ApplicationTexts.Global.Text(13064), ApplicationTexts.Global.Text(7));
             }
 
             m_loaderConfig.WriteLocalConfig();

@@ -702,7 +702,7 @@ namespace AlbumMaker
                     if (success)
                     {
                         CultureSupport.ShowMessageBox(ApplicationTexts.Global.Text(56023)
-                            , ApplicationTexts.Global.Text(2), MessageBoxButtons.OK, MessageBoxIcon.Information);
+                            , ApplicationTexts.Global.Text(7), MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
                     else
                     {

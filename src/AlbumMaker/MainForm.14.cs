@@ -597,7 +597,7 @@ namespace AlbumMaker
                     String companyName = m_commonData.PhotoLab.Company;
                     // Restore passes the same company name to UnZip, so a backup is read back with
                     // the value it was written with.
-                    zipper.CreateZip(dlg.FileName, folderToZip, companyName, true, ApplicationTexts.Global.Text(10279), ApplicationTexts.Global.RightToLeft);
+                    zipper.CreateZip(dlg.FileName, folderToZip, companyName, true, ApplicationTexts.Global.Text(10152), ApplicationTexts.Global.RightToLeft);
                 }
                 catch (Exception ex)
                 {

@@ -196,7 +196,7 @@ namespace AlbumMaker
             int addedAfterPage = -1;
             if (!m_albumIo.AddMiddlePage(pckPath, null, 0, afterListViewPage, !doRelTemplateAdj, ref addedAfterPage, ref rv, true))
             {
-                CultureSupport.ShowMessageBox(ApplicationTexts.Global.Text(10004), ApplicationTexts.Global.Text(2));
+                CultureSupport.ShowMessageBox(ApplicationTexts.Global.Text(10035), ApplicationTexts.Global.Text(2));
                 return false;
             }
 

@@ -226,7 +226,7 @@ namespace AlbumMaker
                         BitmapFormat bmpFileFormat = TelbeLia.Imaging.ImagingLib.ValidateBitmapFileFormat(selectPictureDlg.FileName);
                         if (bmpFileFormat != BitmapFormat.JPEG)
                         {
-                            CultureSupport.ShowMessageBox(Global.Text(10133), Global.Text(2));
+                            CultureSupport.ShowMessageBox(Global.Text(10258), Global.Text(2));
                             mye.Cancel = true;
                             return;
                         }

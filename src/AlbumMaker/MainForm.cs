@@ -663,7 +663,7 @@ namespace AlbumMaker
         /// </summary>
         public void ShowOrderFinished()
         {
-            CultureSupport.ShowMessageBox(ApplicationTexts.Global.Text(10283), ApplicationTexts.Global.Text(8));
+            CultureSupport.ShowMessageBox(ApplicationTexts.Global.Text(10283), ApplicationTexts.Global.Text(7));
         }
         #endregion
 

@@ -1060,7 +1060,7 @@ namespace AlbumMaker {
 				res = chkAcceptOrder.Checked;
 				if (!res) {
 					string desc = ApplicationTexts.Global.Text(63122);
-					string title = ApplicationTexts.Global.Text(11);
+					string title = ApplicationTexts.Global.Text(13);
 					MsgBoxDlgEx msg = new MsgBoxDlgEx(desc, title);
 					msg.ShowDialog();
 				}
@@ -1224,7 +1224,7 @@ namespace AlbumMaker {
 			res = deliveryItemCtrl.ValidateControl(ref errorMessage);
 			if (!res) {
 				if (!string.IsNullOrEmpty(errorMessage)) {
-					string title = ApplicationTexts.Global.Text(11);
+					string title = ApplicationTexts.Global.Text(13);
 					MsgBoxDlgEx msg = new MsgBoxDlgEx(errorMessage, title);
 					msg.ShowDialog();
 				}

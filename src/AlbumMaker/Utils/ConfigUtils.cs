@@ -572,7 +572,7 @@ namespace AlbumMaker.Utils
          }
          catch( Exception ex )
          {
-            CultureSupport.ShowMessageBox( ex.Message, ApplicationTexts.Global.Text(3) );
+            CultureSupport.ShowMessageBox( ex.Message, ApplicationTexts.Global.Text(2) );
          }
       }
 

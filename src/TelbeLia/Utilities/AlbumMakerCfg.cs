@@ -1171,7 +1171,7 @@ namespace TelbeLia.Utilities
 
             if (m_albumIo.AddMiddlePage(m_templatePck, null, 0, first, m_useTmplBg, ref newIndex, ref num, true) == false)
             {
-                CultureSupport.ShowMessageBox(ApplicationTexts.Global.Text(10004), ApplicationTexts.Global.Text(2));
+                CultureSupport.ShowMessageBox(ApplicationTexts.Global.Text(10035), ApplicationTexts.Global.Text(2));
                 return false;
             }
 

@@ -3052,7 +3052,7 @@ namespace TelbeLia.Utilities
                 }
                 else
                 {
-                    message = ApplicationTexts.Global.Text(55037) + ":\n'" + uploaderApplicationFullPath + "'";
+                    message = ApplicationTexts.Global.Text(55038) + ":\n'" + uploaderApplicationFullPath + "'";
                 }
             }
 
