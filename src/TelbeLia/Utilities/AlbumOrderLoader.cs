@@ -956,7 +956,7 @@ namespace TelbeLia.Utilities
                 m_lastError = ApplicationTexts.Global.Text(13065) + "\r\n" + albumStructureUtil.Error;
                 if (m_showUI)
                 {   
-                    MessageBox.Show(m_lastError, ApplicationTexts.Global.Text(3), MessageBoxButtons.OK, MessageBoxIcon.Warning);                    
+                    MessageBox.Show(m_lastError, ApplicationTexts.Global.Text(13), MessageBoxButtons.OK, MessageBoxIcon.Warning);                    
 					OpenNotePadFile(m_lastError);
                     DialogResult drAns = MessageBox.Show(ApplicationTexts.Global.Text(13066), ApplicationTexts.Global.Text(3), MessageBoxButtons.YesNoCancel);
                     if (drAns == DialogResult.Cancel)
@@ -1237,14 +1237,14 @@ namespace TelbeLia.Utilities
 			{
 				m_lastError = ApplicationTexts.Global.Text(1094);
 				if (m_showUI)
-					MessageBox.Show(m_lastError, ApplicationTexts.Global.Text(3));
+					MessageBox.Show(m_lastError, ApplicationTexts.Global.Text(2));
 				return false;
 			}
 			else if (!dbALbum.NewAlbumOrder(m_orderData.OrderData.ID, m_orderData))
 			{
 				m_lastError = "Error inserting the album order";
 				if (m_showUI)
-					MessageBox.Show(m_lastError, ApplicationTexts.Global.Text(3));
+					MessageBox.Show(m_lastError, ApplicationTexts.Global.Text(2));
 				return false;
 			}
 

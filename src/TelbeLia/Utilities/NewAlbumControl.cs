@@ -2192,7 +2192,7 @@ namespace TelbeLia.Utilities
 
                 if (!ObdeVan.ObdeVan.Config.AlbumIO.CreateAlbumSampleImages(new Form(), true, 10133))
                 {
-                    CultureSupport.ShowMessageBox(ApplicationTexts.Global.Text(10155), ApplicationTexts.Global.Text(3));
+                    CultureSupport.ShowMessageBox(ApplicationTexts.Global.Text(10155), ApplicationTexts.Global.Text(2));
                 }
 
 
