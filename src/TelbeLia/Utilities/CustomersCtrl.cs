@@ -748,7 +748,7 @@ namespace TelbeLia.Utilities
 				btnAlbumMaker.Text = ApplicationTexts.Global.Text(5141);
 				btnOrderMaker.Text = ApplicationTexts.Global.Text(5140);
 
-        btnGroups.Text = ApplicationTexts.Global.Text(125);
+        btnGroups.Text = ApplicationTexts.Global.Text(4555);
         
         // Read database
         ReadDataBase();

@@ -20,7 +20,7 @@ namespace TelbeLia.Utilities
 			customersCtrl.Connection = connection;
 			if (ApplicationTexts.Global != null)
 			{
-				Text = ApplicationTexts.Global.Text(4506);
+				Text = ApplicationTexts.Global.Text(55039);
 				ApplicationTexts.Global.SetDialogTexts(this);
 				if (ApplicationTexts.Global.RightToLeft)
 				{
