@@ -911,7 +911,7 @@ namespace AlbumMaker
                             ApplicationTexts.Global.Text(10446) + " " + aPrice.BasicPageCount.ToString() + " " + ApplicationTexts.Global.Text(10447) + "\r\n";
 
                 toolTip += ApplicationTexts.Global.Text(10445) + ":" + m_commonData.GetPriceWithCurrency(aPrice.AddPrice) + " " +
-                            ApplicationTexts.Global.Text(10446) + " " + aPrice.BasicPageCount.ToString() + " " + ApplicationTexts.Global.Text(10448);
+                            ApplicationTexts.Global.Text(10446) + " " + aPrice.AddPageCount.ToString() + " " + ApplicationTexts.Global.Text(10448);
             }
 
             this.toolTip.SetToolTip(this.lblPages, toolTip); 

@@ -801,7 +801,7 @@ namespace AlbumMaker
             }
 
 
-            AddTableLine(streamWriter, ApplicationTexts.Global.Text(419),
+            AddTableLine(streamWriter, ApplicationTexts.Global.Text(10540),
               AlbumOrderData.CalcMiddlePagesNumber(m_albumOrderData, m_albumTypeData).ToString());
 
             if (m_albumOrderData.OrderData.CDOutput > 0)
