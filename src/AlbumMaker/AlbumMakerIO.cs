@@ -4670,7 +4670,8 @@ namespace AlbumMaker
 
 				if (retVal = tmpl.SaveTemplate(simg.m_pck, m_commonData.ConfigData.ClipartFolder))
 				{
-					retVal = true;
+					// the renderer draws the saved page into its sample
+					retVal = TemplateMakerUtils.CreateSampleImageFile(simg);
 				}
 				
 				

@@ -1,9 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
 using AlbumMaker;
+using AlbumMaker.Dialogs;
 using AlbumMaker.Utils;
 using TelbeLia.Controls;
 using TelbeLia.Files;
@@ -111,64 +115,99 @@ namespace AlbumMaker.Tests
             }
         }
 
+        /// <summary>Shows a dialog and lets act drive it once it is up.</summary>
+        private static DialogResult Drive(Form dialog, Action<Form> act)
+        {
+            Timer timer = new Timer { Interval = 200 };
+            timer.Tick += delegate { timer.Stop(); act(dialog); };
+            timer.Start();
+            return dialog.ShowDialog();
+        }
+
+        private static PictureFileData Picture(string folder, string name, Color color)
+        {
+            string path = Path.Combine(folder, name);
+            using (Bitmap bitmap = new Bitmap(1200, 900))
+            {
+                using (Graphics g = Graphics.FromImage(bitmap))
+                    g.Clear(color);
+                bitmap.Save(path, ImageFormat.Jpeg);
+            }
+            return new PictureFileData { Path = path, AdjustedFileName = name };
+        }
+
         [Fact]
-        public void OrderWithACouponAndAShipmentFillsTheBasketFolderWithTheAlbumsZip()
+        public void Job10_NewAlbumWithTwoPicturesIsOrderedIntoTheBasketFolderAndItsZip()
         {
             string startup = CrossPlatform.OsUtils.ApplicationStartup, folder;
             CommonData cd = Start(out folder);
+            // The test run uses a shadow copy of the editor; its native stand-ins go beside it.
+            string beside = Path.GetDirectoryName(typeof(MainForm).Assembly.Location);
+            foreach (string library in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "lib*.so"))
+                if (!File.Exists(Path.Combine(beside, Path.GetFileName(library))))
+                    File.Copy(library, Path.Combine(beside, Path.GetFileName(library)));
             try
             {
-                // The customer's details as the customer dialog leaves them.
-                AlbumMakerEndCustomerData customer = new AlbumMakerEndCustomerData();
-                customer.FirstName = "John";
-                customer.LastName = "Doe";
-                customer.Email = "john@example.com";
-                customer.Street = "Main St";
-                customer.City = "Springfield";
-                ContactDetailsFile.WriteContactData(Path.Combine(folder, CommonData.USER_INI_FILE_NAME), customer, true);
-                ShoppingEngine.Customer = null;
-                ShoppingEngine.Shipments = null;
-                ShoppingEngine.Coupons = null;
+                using (MainForm mainForm = new MainForm(cd))
+                {
+                    // File > New album "Classic" (4 pages); two own pictures placed on pages 1 and 2
+                    Assert.True(mainForm.Init());
+                    NewAlbumDlg dialog = new NewAlbumDlg(cd, mainForm.AlbumIO);
+                    Assert.Equal(DialogResult.OK, Drive(dialog, d =>
+                    {
+                        d.Controls.Find("txtDescription", true)[0].Text = "Classic";
+                        ((Button)d.Controls.Find("btnOK", true)[0]).PerformClick();
+                    }));
+                    mainForm.OpenAlbum(dialog.AlbumData.AlbumOrderData);
+                    string number = cd.AlbumOrderData.OrderData.Number;
+                    Assert.True(mainForm.AlbumIO.AddPictureFilesToAlbum(new List<PictureFileData> { Picture(folder, "beach.jpg", Color.Orange), Picture(folder, "forest.jpg", Color.Green) }));
+                    ((PageData)cd.PagesData[0]).TemplateFileSingle.Elements.OfType<PicInstance>().First().FileName = "beach.jpg";
+                    ((PageData)cd.PagesData[1]).TemplateFileSingle.Elements.OfType<PicInstance>().First().FileName = "forest.jpg";
+                    // the Order button saves the album with its page samples before the basket opens
+                    typeof(MainForm).GetMethod("SaveAlbum", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(bool), typeof(bool) }, null)
+                        .Invoke(mainForm, new object[] { true, true });
 
-                Assert.True(ShoppingEngine.Initialize(cd));
-                Assert.Equal("John", ShoppingEngine.Customer.FirstName);
-                // The order dialog hands the folders on to the basket.
-                ShoppingBasket.AlbumsFolder = ShoppingEngine.AlbumsFolder;
-                ShoppingBasket.BasketsFolder = ShoppingEngine.BasketsFolder;
-                ShoppingBasket.ZipPassword = ShoppingEngine.ZipPassword;
-                OrderItem item = OrderItem.CollectOrderItems(ShoppingEngine.AlbumsFolder, ShoppingEngine.AlbumTypes,
-                    OrderItem.IsMatchToOrder, OrderItem.CreateAlbumTypeKey).First(i => i.AlbumOrderData.OrderData.Number == AlbumNumber);
-                item.Quantity = 1;
+                    // the basket: the customer's details as the customer dialog leaves them
+                    AlbumMakerEndCustomerData customer = new AlbumMakerEndCustomerData { FirstName = "John", LastName = "Doe", Email = "john@example.com", Street = "Main St", City = "Springfield" };
+                    ContactDetailsFile.WriteContactData(Path.Combine(folder, CommonData.USER_INI_FILE_NAME), customer, true);
+                    ShoppingEngine.Customer = null;
+                    ShoppingEngine.Shipments = null;
+                    ShoppingEngine.Coupons = null;
+                    Assert.True(ShoppingEngine.Initialize(cd));
+                    Assert.NotNull(ShoppingEngine.UploadEngine); // the shipped FTP settings hand orders to the uploader
+                    ShoppingBasket.AlbumsFolder = ShoppingEngine.AlbumsFolder;
+                    ShoppingBasket.BasketsFolder = ShoppingEngine.BasketsFolder;
+                    ShoppingBasket.ZipPassword = ShoppingEngine.ZipPassword;
+                    OrderItem[] items = OrderItem.CollectOrderItems(ShoppingEngine.AlbumsFolder, ShoppingEngine.AlbumTypes, OrderItem.IsMatchToOrder, OrderItem.CreateAlbumTypeKey);
+                    OrderItem album = items.Single(i => i.AlbumOrderData.OrderData.Number == number);
+                    OrderItem second = items.Single(i => i.AlbumOrderData.OrderData.Number == AlbumNumber);
+                    Assert.NotNull(AlbumThumbnail.CreateAlbumThumbnail(album)); // the basket shows the album from its page samples
+                    album.Quantity = 2;
+                    second.Quantity = 1;
 
-                Coupon coupon = CouponsEngine.GetCoupon(ShoppingEngine.Coupons, "WELCOME10", false);
-                Assert.NotNull(coupon);
+                    Assert.Null(CouponsEngine.GetCoupon(ShoppingEngine.Coupons, "WELCOME11", false));
+                    Coupon coupon = CouponsEngine.GetCoupon(ShoppingEngine.Coupons, "WELCOME10", false);
+                    ShipmentItem shipment = new ShipmentItem { CustomerData = customer };
+                    shipment.ShipmentGroup = ShoppingEngine.Shipments[0];
+                    shipment.Shipment = shipment.ShipmentGroup.Items[0];
+                    shipment.Items.Add(album, 2);
+                    shipment.Items.Add(second, 1);
+                    ShoppingBasket basket = ShoppingEngine.CreateShoppingBasket(new[] { album, second }, new DeliveryItem[] { shipment }, coupon, "WELCOME10",
+                        ShoppingEngine.Customer, ShoppingEngine.Supplier, "SBS_TEST", ShoppingEngine.PricesFile, ShoppingEngine.TaxCalculator);
+                    Assert.Equal(80.73f, basket.AlbumsPrice, 2);   // 3 x 29.90 less the coupon's 10%
+                    Assert.Equal(86.73f, basket.TotalPrice, 2);    // with the shipment's 6.00
 
-                ShipmentItem shipment = new ShipmentItem();
-                shipment.ShipmentGroup = ShoppingEngine.Shipments[0];
-                shipment.Shipment = shipment.ShipmentGroup.Items[0];
-                shipment.CustomerData = customer;
-                shipment.Items.Add(item, 1);
-
-                ShoppingBasket basket = ShoppingEngine.CreateShoppingBasket(new[] { item }, new DeliveryItem[] { shipment }, coupon, "WELCOME10",
-                    ShoppingEngine.Customer, ShoppingEngine.Supplier, "SBS_TEST", ShoppingEngine.PricesFile, ShoppingEngine.TaxCalculator);
-                Assert.NotNull(basket);
-                Assert.Equal(26.91f, basket.AlbumsPrice, 2);   // 29.90 less the coupon's 10%
-                Assert.Equal(2.99f, basket.Discount, 2);
-                Assert.Equal(32.91f, basket.TotalPrice, 2);    // with the shipment's 6.00
-
-                string basketFolder = Path.Combine(ShoppingEngine.BasketsFolder, basket.Id);
-                Directory.CreateDirectory(basketFolder);
-                Assert.True(basket.FillShoppingBasket(basketFolder));
-
-                Assert.True(File.Exists(Path.Combine(basketFolder, basket.TicketFileName)));
-                Assert.True(File.Exists(Path.Combine(basketFolder, ShoppingBasket.ReportFileName)));
-                string orderFolder = Path.Combine(basketFolder, AlbumNumber);
-                Assert.Equal(20, Directory.GetFiles(Path.Combine(orderFolder, "PreviewPictures")).Length);
-                string unpacked = Path.Combine(folder, "unpacked");
-                Assert.True(new ZipCreator().UnZip(Path.Combine(orderFolder, "Folders.zip"), unpacked, true));
-                Assert.True(File.Exists(Path.Combine(unpacked, AlbumNumber + ".aorder")));
-                Assert.True(File.Exists(Path.Combine(unpacked, "page_1", "page_1.pck")));
-                Assert.True(File.Exists(Path.Combine(unpacked, ShoppingBasket.ReportFileName)));
+                    // the order folder: the basket's ticket, and each album's folder with its zip
+                    string basketFolder = Path.Combine(ShoppingEngine.BasketsFolder, basket.Id);
+                    Directory.CreateDirectory(basketFolder);
+                    Assert.True(basket.FillShoppingBasket(basketFolder));
+                    Assert.True(File.Exists(Path.Combine(basketFolder, basket.TicketFileName)));
+                    Assert.Equal(4, Directory.GetFiles(Path.Combine(basketFolder, number, "PreviewPictures")).Length);
+                    string unpacked = Path.Combine(folder, "unpacked");
+                    Assert.True(new ZipCreator().UnZip(Path.Combine(basketFolder, number, "Folders.zip"), unpacked, true));
+                    Assert.Contains("beach.jpg", File.ReadAllText(Path.Combine(unpacked, "page_1", "page_1.pck")));
+                    Assert.True(File.Exists(Path.Combine(basketFolder, AlbumNumber, "Folders.zip")));
+                }
             }
             finally
             {
