@@ -11,7 +11,7 @@ using static TelbeLia.Utilities.ApplicationTexts;
 
 namespace AlbumMaker
 {
-    public class SelectConverFrm : Form
+    public class SelectConverFrm : Form, IMessageFilter
     {
         private const int CS_DROPSHADOW = 0x00020000;
         private const int WS_EX_LAYOUTRTL = 0x400000;
@@ -142,6 +142,8 @@ namespace AlbumMaker
                 {
                     m_hHook = SetWindowsHookEx(WH_MOUSE_LL, m_mouseHookProcedure, IntPtr.Zero, 0);
                 }
+                // Without a mouse hook (Mono has none) the application's own clicks are seen here instead.
+                if (m_hHook == 0) Application.AddMessageFilter(this);
             }
             if (Item == null)
             {
@@ -176,7 +178,16 @@ namespace AlbumMaker
                 UnhookWindowsHookEx(m_hHook);
                 m_hHook = 0;
             }
+            Application.RemoveMessageFilter(this);
             base.OnClosing(e);
+        }
+
+        /// <summary>A click outside the list closes it, as the mouse hook does.</summary>
+        public bool PreFilterMessage(ref Message m)
+        {
+            if (m.Msg == WM_LBUTTONDOWN && !new Rectangle(Location, Size).Contains(Control.MousePosition))
+                DialogResult = DialogResult.Cancel;
+            return false;
         }
 
         public List<RadioButton> Covers
