@@ -2921,7 +2921,8 @@ namespace TelbeLia.Utilities
             // ===== Upload To FTP =====
             ObdeVan.ObdeVan.Config.CommonData.AlbumData.AlbumOrderData.UploadToFtp = GetBoolProp("4_SelectedOrderUpload");
 
-            ObdeVan.ObdeVan.Config.CommonData.AlbumData.AlbumOrderData.OrderData.Comment = GetStringProp("3_Comments");
+            // the order's .txt is written from m_albumOrder below: it takes the comment too
+            ObdeVan.ObdeVan.Config.CommonData.AlbumData.AlbumOrderData.OrderData.Comment = m_albumOrder.OrderData.Comment = GetStringProp("3_Comments");
 
             // Last Save of Album
             ObdeVan.ObdeVan.Config.AlbumIO.SaveAlbum(false);
