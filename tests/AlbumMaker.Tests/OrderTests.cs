@@ -1,0 +1,268 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using AlbumMaker;
+using AlbumMaker.Dialogs;
+using AlbumMaker.Utils;
+using TelbeLia.Controls;
+using TelbeLia.Files;
+using TelbeLia.Objects;
+using TelbeLia.OrderingAddedFeatures;
+using TelbeLia.Utilities;
+using Xunit;
+
+namespace AlbumMaker.Tests
+{
+    /// <summary>
+    /// Jobs 9 to 11 on a copy of the shipped data: the album report, the order of an album into
+    /// its basket folder and zip, the configuration replaced from a zip; then faults mended on
+    /// their way (the basket wizard's first panel).
+    /// </summary>
+    public class OrderTests
+    {
+        private const string AlbumNumber = "60V0AT7V"; // the album shipped with the data
+
+        private static void CopyFolder(string from, string to)
+        {
+            Directory.CreateDirectory(to);
+            foreach (string file in Directory.GetFiles(from))
+                File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
+            foreach (string dir in Directory.GetDirectories(from))
+                CopyFolder(dir, Path.Combine(to, Path.GetFileName(dir)));
+        }
+
+        private static CommonData s_apiCommonData;
+        private static string s_workingDir;
+
+        /// <summary>Starts on a copy of the data beside the tests, as the editor starts on the data beside it.</summary>
+        private static CommonData Start(out string folder)
+        {
+            s_apiCommonData = ObdeVan.ObdeVan.Config.CommonData;
+            // The shipped data beside the tests (only its own files: runs leave other folders there).
+            string from = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/');
+            folder = Path.Combine(Path.GetTempPath(), "order-" + Path.GetRandomFileName());
+            foreach (string name in new[] { "Albums", "Backgrounds", "Cliparts", "Effects", "Frames", "Lang", "Masks", "MyAlbums", "Skins", "TemplateSets" })
+                CopyFolder(Path.Combine(from, name), Path.Combine(folder, name));
+            foreach (string file in Directory.GetFiles(from))
+                if (!file.EndsWith(".dll") && !file.EndsWith(".exe") && !file.EndsWith(".pdb") && !file.EndsWith(".json") && !file.EndsWith(".config"))
+                    File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
+            CrossPlatform.OsUtils.ApplicationStartup = folder;
+            // the editor runs in its folder: the settings' relative folders (.\SubmittedOrders) are there
+            s_workingDir = Environment.CurrentDirectory;
+            FileSupport.ResolveWorkingDir();
+            CommonData cd = new CommonData();
+            Assert.True(cd.InitializeCommonCofig(false));
+            MPRAppTexts.Init(cd.ConfigData.LangFolder, cd.Lang);
+            ObdeVan.ObdeVan.Config.CommonData = cd;
+            Assert.True(new AlbumTypeUtils(cd).ReadPhysicalAlbumsData());
+            return cd;
+        }
+
+        private static void End(string folder, string startup)
+        {
+            CrossPlatform.OsUtils.ApplicationStartup = startup;
+            Environment.CurrentDirectory = s_workingDir;
+            ObdeVan.ObdeVan.Config.CommonData = s_apiCommonData;
+            try { Directory.Delete(folder, true); } catch (IOException) { }
+        }
+
+        private static AlbumTypeData AlbumType(CommonData cd, AlbumOrderData order)
+        {
+            foreach (TemplateFileAlbumType type in cd.PhysAlbums)
+                if (type.AlbumTypeData.Name == order.PhysicalAlbumName)
+                    return type.AlbumTypeData;
+            return null;
+        }
+
+        [Fact]
+        public void AlbumReportShowsTheAlbumAndItsPrice()
+        {
+            string startup = CrossPlatform.OsUtils.ApplicationStartup, folder;
+            CommonData cd = Start(out folder);
+            try
+            {
+                FileAlbumOrder order = new FileAlbumOrder();
+                Assert.True(order.ReadAlbumOrder(cd.LocalConfig.BaseFolder, AlbumNumber, cd.ConfigData.AlbumFolder));
+
+                // View > Show report: the report is written into the album's folder.
+                ReportWriter rw = new ReportWriter();
+                rw.ResourcesFolder = cd.ResourcesFolder;
+                rw.Currency = cd.ConfigData.Currency;
+                rw.PriceFile = cd.Prices;
+                rw.CustomerData = cd.CustomerData;
+                rw.PhotoLabData = cd.PhotoLab;
+                rw.AlbumOrderData = order.AlbumOrder;
+                rw.AlbumTypeData = AlbumType(cd, order.AlbumOrder);
+                rw.AlbumOrdersBaseFolder = cd.LocalConfig.BaseFolder;
+                rw.AlbumTypesBaseFolder = cd.ConfigData.AlbumFolder;
+                rw.DisplayPrices = true;
+                Assert.True(rw.CreatReport(), rw.LastError);
+
+                Assert.Equal(Path.Combine(cd.LocalConfig.BaseFolder, AlbumNumber, ReportWriter.AlbumReportFileNameString), rw.AlbumReportPath);
+                string html = File.ReadAllText(rw.AlbumReportPath);
+                Assert.Contains("Driver album", html);
+                Assert.Contains(cd.PhotoLab.Company, html);
+                Assert.Contains("$29.90", html);
+            }
+            finally
+            {
+                End(folder, startup);
+            }
+        }
+
+        /// <summary>Shows a dialog and lets act drive it once it is up.</summary>
+        private static DialogResult Drive(Form dialog, Action<Form> act)
+        {
+            Timer timer = new Timer { Interval = 200 };
+            timer.Tick += delegate { timer.Stop(); act(dialog); };
+            timer.Start();
+            return dialog.ShowDialog();
+        }
+
+        private static PictureFileData Picture(string folder, string name, Color color)
+        {
+            string path = Path.Combine(folder, name);
+            using (Bitmap bitmap = new Bitmap(1200, 900))
+            {
+                using (Graphics g = Graphics.FromImage(bitmap))
+                    g.Clear(color);
+                bitmap.Save(path, ImageFormat.Jpeg);
+            }
+            return new PictureFileData { Path = path, AdjustedFileName = name };
+        }
+
+        [Fact]
+        public void Job10_NewAlbumWithTwoPicturesIsOrderedIntoTheBasketFolderAndItsZip()
+        {
+            string startup = CrossPlatform.OsUtils.ApplicationStartup, folder;
+            CommonData cd = Start(out folder);
+            // The test run uses a shadow copy of the editor; its native stand-ins go beside it.
+            string beside = Path.GetDirectoryName(typeof(MainForm).Assembly.Location);
+            foreach (string library in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "lib*.so"))
+                if (!File.Exists(Path.Combine(beside, Path.GetFileName(library))))
+                    File.Copy(library, Path.Combine(beside, Path.GetFileName(library)));
+            try
+            {
+                using (MainForm mainForm = new MainForm(cd))
+                {
+                    // File > New album "Classic" (4 pages); two own pictures placed on pages 1 and 2
+                    Assert.True(mainForm.Init());
+                    NewAlbumDlg dialog = new NewAlbumDlg(cd, mainForm.AlbumIO);
+                    Assert.Equal(DialogResult.OK, Drive(dialog, d =>
+                    {
+                        d.Controls.Find("txtDescription", true)[0].Text = "Classic";
+                        ((Button)d.Controls.Find("btnOK", true)[0]).PerformClick();
+                    }));
+                    mainForm.OpenAlbum(dialog.AlbumData.AlbumOrderData);
+                    string number = cd.AlbumOrderData.OrderData.Number;
+                    Assert.True(mainForm.AlbumIO.AddPictureFilesToAlbum(new List<PictureFileData> { Picture(folder, "beach.jpg", Color.Orange), Picture(folder, "forest.jpg", Color.Green) }));
+                    ((PageData)cd.PagesData[0]).TemplateFileSingle.Elements.OfType<PicInstance>().First().FileName = "beach.jpg";
+                    ((PageData)cd.PagesData[1]).TemplateFileSingle.Elements.OfType<PicInstance>().First().FileName = "forest.jpg";
+                    // the Order button saves the album with its page samples before the basket opens
+                    typeof(MainForm).GetMethod("SaveAlbum", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(bool), typeof(bool) }, null)
+                        .Invoke(mainForm, new object[] { true, true });
+
+                    // the basket: the customer's details as the customer dialog leaves them
+                    AlbumMakerEndCustomerData customer = new AlbumMakerEndCustomerData { FirstName = "John", LastName = "Doe", Email = "john@example.com", Street = "Main St", City = "Springfield" };
+                    ContactDetailsFile.WriteContactData(Path.Combine(folder, CommonData.USER_INI_FILE_NAME), customer, true);
+                    ShoppingEngine.Customer = null;
+                    ShoppingEngine.Shipments = null;
+                    ShoppingEngine.Coupons = null;
+                    Assert.True(ShoppingEngine.Initialize(cd));
+                    Assert.NotNull(ShoppingEngine.UploadEngine); // the shipped FTP settings hand orders to the uploader
+                    ShoppingBasket.AlbumsFolder = ShoppingEngine.AlbumsFolder;
+                    ShoppingBasket.BasketsFolder = ShoppingEngine.BasketsFolder;
+                    ShoppingBasket.ZipPassword = ShoppingEngine.ZipPassword;
+                    OrderItem[] items = OrderItem.CollectOrderItems(ShoppingEngine.AlbumsFolder, ShoppingEngine.AlbumTypes, OrderItem.IsMatchToOrder, OrderItem.CreateAlbumTypeKey);
+                    OrderItem album = items.Single(i => i.AlbumOrderData.OrderData.Number == number);
+                    OrderItem second = items.Single(i => i.AlbumOrderData.OrderData.Number == AlbumNumber);
+                    Assert.NotNull(AlbumThumbnail.CreateAlbumThumbnail(album)); // the basket shows the album from its page samples
+                    album.Quantity = 2;
+                    second.Quantity = 1;
+
+                    Assert.Null(CouponsEngine.GetCoupon(ShoppingEngine.Coupons, "WELCOME11", false));
+                    Coupon coupon = CouponsEngine.GetCoupon(ShoppingEngine.Coupons, "WELCOME10", false);
+                    ShipmentItem shipment = new ShipmentItem { CustomerData = customer };
+                    shipment.ShipmentGroup = ShoppingEngine.Shipments[0];
+                    shipment.Shipment = shipment.ShipmentGroup.Items[0];
+                    shipment.Items.Add(album, 2);
+                    shipment.Items.Add(second, 1);
+                    ShoppingBasket basket = ShoppingEngine.CreateShoppingBasket(new[] { album, second }, new DeliveryItem[] { shipment }, coupon, "WELCOME10",
+                        ShoppingEngine.Customer, ShoppingEngine.Supplier, "SBS_TEST", ShoppingEngine.PricesFile, ShoppingEngine.TaxCalculator);
+                    Assert.Equal(80.73f, basket.AlbumsPrice, 2);   // 3 x 29.90 less the coupon's 10%
+                    Assert.Equal(86.73f, basket.TotalPrice, 2);    // with the shipment's 6.00
+
+                    // the order folder: the basket's ticket, and each album's folder with its zip
+                    string basketFolder = Path.Combine(ShoppingEngine.BasketsFolder, basket.Id);
+                    Directory.CreateDirectory(basketFolder);
+                    Assert.True(basket.FillShoppingBasket(basketFolder));
+                    Assert.True(File.Exists(Path.Combine(basketFolder, basket.TicketFileName)));
+                    Assert.Equal(4, Directory.GetFiles(Path.Combine(basketFolder, number, "PreviewPictures")).Length);
+                    string unpacked = Path.Combine(folder, "unpacked");
+                    Assert.True(new ZipCreator().UnZip(Path.Combine(basketFolder, number, "Folders.zip"), unpacked, true));
+                    Assert.Contains("beach.jpg", File.ReadAllText(Path.Combine(unpacked, "page_1", "page_1.pck")));
+                    Assert.True(File.Exists(Path.Combine(basketFolder, AlbumNumber, "Folders.zip")));
+                }
+            }
+            finally
+            {
+                End(folder, startup);
+            }
+        }
+
+        [Fact]
+        public void ConfigurationReplacedFromAZipIsTheOneInUse()
+        {
+            string startup = CrossPlatform.OsUtils.ApplicationStartup, folder;
+            CommonData cd = Start(out folder);
+            try
+            {
+                // A configuration package: the content folders of the shipped data, one album
+                // type renamed.
+                string package = Path.Combine(folder, "package");
+                foreach (string name in new[] { "Backgrounds", "Cliparts", "Masks", "Effects", "Frames", "Albums", "TemplateSets" })
+                    CopyFolder(Path.Combine(folder, name), Path.Combine(package, name));
+                Directory.CreateDirectory(Path.Combine(package, "MPR500_Albums"));
+                File.WriteAllText(Path.Combine(package, "Backgrounds", "Replaced.txt"), "new content");
+                string zip = Path.Combine(folder, "NewConfig.zip");
+                Assert.True(new ZipCreator().CreateZip(zip, package));
+
+                // Configuration > Manually update changes
+                Assert.True(new ConfigUtils(cd).ReplaceLabConfig(zip));
+                Assert.True(File.Exists(Path.Combine(cd.ConfigData.BackgroundFolder, "Replaced.txt")));
+                Assert.Equal("NewConfig.zip", cd.LocalConfig.LastConfigName);
+            }
+            finally
+            {
+                End(folder, startup);
+            }
+        }
+
+        [Fact]
+        public void WizardShowsItsFirstPanelWithoutLeavingIt()
+        {
+            using (WizardCtrl wizard = new WizardCtrl())
+            {
+                wizard.Panels.Add(new WizardCtrlPanel());
+                wizard.Panels.Add(new WizardCtrlPanel());
+                List<int> left = new List<int>();
+                wizard.PanelChanging += (sender, e) => { left.Add(e.CurrentPanelIndex); return true; };
+                bool finished = false;
+                wizard.Finish += (sender, e) => finished = true;
+
+                wizard.GoTo(0);                     // as on load: the first panel is shown, not left
+                Assert.Empty(left);
+                wizard.GoToNext();                  // leaving the first panel is checked
+                Assert.Equal(new[] { 0 }, left);
+                wizard.GoToNext();                  // Next on the last panel checks it and finishes
+                Assert.Equal(new[] { 0, 1 }, left);
+                Assert.True(finished);
+            }
+        }
+    }
+}
