@@ -77,7 +77,30 @@ namespace AlbumMaker {
 		private bool CreateCustomerVersionSoftwareUpdate(CustomerVersionConfig versionConfig, 
 														 bool checkFolderSharing, 
 														 bool saveHistory) {
-			return true;
+
+			// Same flow as creating a setup; the software update keeps no history, so saveHistory
+			// is not passed on.
+			bool operationSucceeded = false;
+            if (ValidateFolders())
+            {
+                string setupFile = string.Empty;
+
+                switch (AlbumMakerSetupCreator.CreateSoftwareUpdate(versionConfig, checkFolderSharing, ref setupFile))
+                {
+                    case AlbumMakerSetupCreator.Result.Success:
+                        CultureSupport.ShowMessageBox(ApplicationTexts.Global.Text(10270),
+                                                      ApplicationTexts.Global.Text(7));
+                        TelbeLia.Utilities.Win32Api.Shell.ShellExecute(IntPtr.Zero, "open", "explorer.exe", "/select," + setupFile, null, 1);
+                        operationSucceeded = true;
+                        break;
+
+                    case AlbumMakerSetupCreator.Result.Fail:
+                        CultureSupport.ShowMessageBox(ApplicationTexts.Global.Text(10269),
+                                                      ApplicationTexts.Global.Text(2));
+                        break;
+                }
+            }
+			return operationSucceeded;
 		}
 
 		//////////////////////////////////////////////////////////////////////////
