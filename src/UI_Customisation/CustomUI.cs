@@ -265,14 +265,16 @@ namespace UI_Customisation
             {
                 string strErr = exc.Message;
             }
-            m_CommonFolder = commonData.CommonFolder;
             string strLanguage = "English";
             if (commonData != null)
-            if (commonData.Lang != null)
-            if (commonData.Lang != string.Empty)
-                strLanguage = commonData.Lang;
+            {
+                m_CommonFolder = commonData.CommonFolder;
+                if (commonData.Lang != null)
+                if (commonData.Lang != string.Empty)
+                    strLanguage = commonData.Lang;
+            }
             
-			MPRAppTexts.Init(commonData.LangFolder, commonData.Lang);
+			MPRAppTexts.Init(commonData != null ? commonData.LangFolder : string.Empty, strLanguage);
 
             if (!LoadDefaultSettings())
             {
