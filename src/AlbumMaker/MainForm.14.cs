@@ -382,7 +382,8 @@ namespace AlbumMaker
         }
 
         /// <summary>
-        /// Asks for a target folder, then saves the album under a wait cursor. Refresh runs before
+        /// Asks for a target folder, then saves the album and builds its preview there under a wait
+        /// cursor (AlbumFlashPreview, from the album's page samples). Refresh runs before
         /// the folder dialog and again after the cursor change, so the form repaints before the
         /// blocking work.
         /// </summary>
@@ -404,7 +405,17 @@ namespace AlbumMaker
 
                 //copy the PreviewPlayer EXE from the 'AlbumMakerCommon' folder
                 String sourFolder = Path.Combine(m_commonData.ConfigData.CommonFolder, "Flash_Preview");
+
+                //with the album's pages written beside it, into a folder named after the album
+                String html = string.Empty, resultMsg = string.Empty;
+                String albumFolder = Path.Combine(m_commonData.ConfigData.AlbumBaseFolder, m_commonData.AlbumOrderData.OrderData.Number);
+                bool created = AlbumFlashPreview.RunAlbumFlashPreview(albumFolder, sourFolder, m_commonData.ConfigData.AlbumFolder,
+                                                                      Path.ChangeExtension(destFilePath, null), ref html, ref resultMsg);
                 Application.UseWaitCursor = false;
+                if (created)
+                    TelbeLia.Utilities.Win32Api.Shell.ShellExecute(IntPtr.Zero, "open", "explorer.exe", "/select," + html, null, 1);
+                else
+                    CultureSupport.ShowMessageBox(resultMsg, ApplicationTexts.Global.Text(2));
             }
         }
 
