@@ -4670,7 +4670,7 @@ namespace AlbumMaker
 
 				if (retVal = tmpl.SaveTemplate(simg.m_pck, m_commonData.ConfigData.ClipartFolder))
 				{
-					retVal = true;
+					retVal = TemplateMakerUtils.CreateSampleImageFile(simg);
 				}
 				
 				
