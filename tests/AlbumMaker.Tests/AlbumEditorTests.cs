@@ -358,6 +358,34 @@ namespace AlbumMaker.Tests
         }
 
         [Fact]
+        public void Job9_CreateFlashPreviewWritesThePlayerWithTheAlbumsPages()
+        {
+            string data = CopyOfShippedData();
+            using (MainForm mainForm = Editor(data))
+            {
+                NewAlbum(mainForm, "Preview");
+                // View > Create flash preview, past its folder dialog: the album saved with its
+                // page samples, the player from the common folder's Flash_Preview (a plain page
+                // here), and the album's pages beside it.
+                typeof(MainForm).GetMethod("SaveAlbum", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(bool), typeof(bool), typeof(bool) }, null)
+                    .Invoke(mainForm, new object[] { true, true, true });
+                CommonConfigData config = mainForm.CommonData.ConfigData;
+                string player = Path.Combine(config.CommonFolder, "Flash_Preview");
+                Directory.CreateDirectory(player);
+                File.WriteAllText(Path.Combine(player, "Default.html"), "<html></html>");
+                string number = mainForm.CommonData.AlbumOrderData.OrderData.Number;
+                string destination = Path.Combine(data, "Out", number);
+                string html = string.Empty, message = string.Empty;
+
+                Assert.True(AlbumFlashPreview.RunAlbumFlashPreview(Path.Combine(config.AlbumBaseFolder, number), player, config.AlbumFolder, destination, ref html, ref message), message);
+                Assert.Equal(Path.Combine(destination, "Default.html"), html);
+                int pages = Directory.GetFiles(Path.Combine(destination, "pages"), "*.jpg").Length;
+                Assert.Equal(2 + 2 * mainForm.listViewAlbumPages.Count, pages);
+                Assert.Contains("<page src=\"pages/" + pages + ".jpg\"/>", File.ReadAllText(Path.Combine(destination, "xml", "Pages.xml")));
+            }
+        }
+
+        [Fact]
         public void MovedPagesKeepTheirContentBothWays()
         {
             using (MainForm mainForm = Editor(CopyOfShippedData()))

@@ -1,5 +1,10 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
 using System.Windows.Forms;
 using TelbeLia.HaspUtil;
+using TelbeLia.Utilities;
 using Xunit;
 
 namespace AlbumMaker.Tests
@@ -23,6 +28,32 @@ namespace AlbumMaker.Tests
 
             Assert.True(asked);
             Assert.False(opened);
+        }
+
+        [Fact]
+        public void PastTheCheckTheSkinEditorListsTheShippedSkinsElements()
+        {
+            // What RunEditor does once the key is there: the editor on the skin Main picks, shown.
+            CrossPlatform.OsUtils.ApplicationStartup = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/');
+            List<SkinConfig> skins = SkinConfig.BuildSkinConfigList(CrossPlatform.OsUtils.ApplicationStartup);
+            Assert.True(File.Exists(Path.Combine(skins[0].DataFolder, "Config.ini")));
+            SkinData skin = new SkinData(ConfigUtil.GetLangName(skins[0], "English"), skins[0].DataFolder, skins[0].ResourcesFolder);
+
+            Type editorType = typeof(UI_Customisation.UIEditorLoader).Assembly.GetType("UI_Customisation.CustomUI");
+            Form editor = (Form)Activator.CreateInstance(editorType, true);
+            editorType.GetProperty("CurrentSkin").SetValue(editor, skin, null);
+            editor.Show();
+            TreeView tree = (TreeView)editorType.GetField("m_DialogsList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(editor);
+            List<string> areas = new List<string>();
+            foreach (TreeNode area in tree.Nodes)
+                areas.Add(area.Text);
+            TreeNode[] found = tree.Nodes.Find("AddPage", true);
+            string addPage = found.Length == 1 ? found[0].FullPath : null;
+            editor.Hide();
+            editor.Dispose();
+
+            Assert.Equal(new[] { "Album_Preview", "MainScreen", "WelcomeDialog", "Wizards" }, areas);
+            Assert.Equal("MainScreen\\AlbumButtons\\AddPage", addPage);
         }
     }
 }
