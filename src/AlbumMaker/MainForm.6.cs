@@ -254,10 +254,10 @@ namespace AlbumMaker
 				DisplayImagesListView( -1, false );
 				DisplayPagesListView();
 
-				listViewAlbumPages.Focus();
-
 				EnableButtons();
 				EnableMenus();
+
+				listViewAlbumPages.Focus();
 
 				this.Cursor = Cursors.Default;
 			}

@@ -241,6 +241,30 @@ namespace AlbumMaker.Tests
         }
 
         [Fact]
+        public void AnAlbumOpenedAfterAnotherHasTheKeyboardForItsShortcuts()
+        {
+            using (MainForm mainForm = new MainForm(Configuration(CopyOfShippedData())))
+            {
+                // shown as the start shows it (its load initialises it); the welcome screen's Close
+                Timer close = new Timer { Interval = 200 };
+                close.Tick += delegate
+                {
+                    foreach (WelcomeScreenDlg welcome in Application.OpenForms.OfType<WelcomeScreenDlg>().ToList())
+                        typeof(WelcomeScreenDlg).GetMethod("OnClose", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(welcome, null);
+                };
+                close.Start();
+                mainForm.Show();
+                close.Stop();
+
+                NewAlbum(mainForm, "First");
+                // File > New closes the open album first; Ctrl+S reaches the menu only through a focused control
+                mainForm.CloseDisplayedItem();
+                NewAlbum(mainForm, "Second");
+                Assert.True(mainForm.listViewAlbumPages.Focused);
+            }
+        }
+
+        [Fact]
         public void CopysPageSamplesAreWrittenInThePageFolders()
         {
             using (MainForm mainForm = Editor(CopyOfShippedData()))
