@@ -35,6 +35,8 @@ namespace PhotoShareSDK
                 webServiceResult = webServices.Login(ObdeVan.ObdeVan.Config.WebPhotoShareCtrl.LoginUser, ObdeVan.ObdeVan.Config.WebPhotoShareCtrl.LoginPassword);
                 ObdeVan.ObdeVan.Config.WebPhotoShareCtrl.Token = webServiceResult.Token;
                 result = (webServiceResult.LoginResult == "true");
+                if (result)
+                    accountName = ObdeVan.ObdeVan.Config.WebPhotoShareCtrl.LoginUser; // as the contract of PhotoShare_LogIn says
                 ObdeVan.ObdeVan.Config.WebPhotoShareCtrl.LoginResponce = webServiceResult.ServerMessage;
                 log += "\r\nResult:" + webServiceResult.LoginResult + ", message:" + webServiceResult.ServerMessage + ", HasToken:" + !string.IsNullOrEmpty(webServiceResult.Token);
             }
