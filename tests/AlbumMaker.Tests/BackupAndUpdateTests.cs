@@ -27,7 +27,7 @@ namespace AlbumMaker.Tests
         }
 
         /// <summary>The lab's FTP server on a free port and a folder of its own, anonymous with write access.</summary>
-        private sealed class LabFtpServer : IDisposable
+        internal sealed class LabFtpServer : IDisposable
         {
             public readonly string Root = NewFolder();
             public readonly int Port;

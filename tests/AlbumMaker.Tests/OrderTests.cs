@@ -52,6 +52,8 @@ namespace AlbumMaker.Tests
                 if (!file.EndsWith(".dll") && !file.EndsWith(".exe") && !file.EndsWith(".pdb") && !file.EndsWith(".json") && !file.EndsWith(".config"))
                     File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
             CrossPlatform.OsUtils.ApplicationStartup = folder;
+            // the uploader's settings are read once a program start, from the folder it starts in
+            typeof(GlobalFTPUploaderLocalConfig).GetField("m_Config", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             // the editor runs in its folder: the settings' relative folders (.\SubmittedOrders) are there
             s_workingDir = Environment.CurrentDirectory;
             FileSupport.ResolveWorkingDir();
@@ -212,6 +214,57 @@ namespace AlbumMaker.Tests
             finally
             {
                 End(folder, startup);
+            }
+        }
+
+        [Fact]
+        public void Job10_OnlinePaymentUploadsThePaymentFileAndStaysUnpaidWithoutAnAnswer()
+        {
+            string startup = CrossPlatform.OsUtils.ApplicationStartup, folder;
+            CommonData cd = Start(out folder);
+            using (BackupAndUpdateTests.LabFtpServer server = new BackupAndUpdateTests.LabFtpServer())
+            {
+                try
+                {
+                    // the lab's settings for online payment through the FTP payment file
+                    cd.LocalConfig.AllowCreditCardPayment = true;
+                    cd.LocalConfig.FtpPay = true;
+                    cd.ConfigData.FtpPort = server.Port;
+                    Directory.CreateDirectory(Path.Combine(server.Root, cd.ConfigData.FtpPayDir));
+                    Directory.CreateDirectory(Path.Combine(server.Root, cd.ConfigData.FtpPayResultDir));
+                    AlbumMakerEndCustomerData customer = new AlbumMakerEndCustomerData { FirstName = "John", LastName = "Doe", Email = "john@example.com", Street = "Main St", City = "Springfield" };
+                    ContactDetailsFile.WriteContactData(Path.Combine(folder, CommonData.USER_INI_FILE_NAME), customer, true);
+                    ShoppingEngine.Customer = null;
+                    ShoppingEngine.Shipments = null;
+                    Assert.True(ShoppingEngine.Initialize(cd));
+                    ShoppingBasket.AlbumsFolder = ShoppingEngine.AlbumsFolder;
+                    OrderItem album = OrderItem.CollectOrderItems(ShoppingEngine.AlbumsFolder, ShoppingEngine.AlbumTypes, OrderItem.IsMatchToOrder, OrderItem.CreateAlbumTypeKey)
+                        .Single(i => i.AlbumOrderData.OrderData.Number == AlbumNumber);
+                    album.Quantity = 1;
+                    ShipmentItem shipment = new ShipmentItem { CustomerData = customer };
+                    shipment.ShipmentGroup = ShoppingEngine.Shipments[0];
+                    shipment.Shipment = shipment.ShipmentGroup.Items[0];
+                    shipment.Items.Add(album, 1);
+                    ShoppingBasket basket = ShoppingEngine.CreateShoppingBasket(new[] { album }, new DeliveryItem[] { shipment }, null, string.Empty,
+                        ShoppingEngine.Customer, ShoppingEngine.Supplier, "SBS_PAYTEST", ShoppingEngine.PricesFile, ShoppingEngine.TaxCalculator);
+
+                    // the wizard's payment panel: the request uploads the payment file; with no
+                    // answer in the result folder the order is not paid
+                    PaymentEngine payment = ShoppingEngine.PaymentEngine;
+                    using (Panel page = new Panel())
+                    {
+                        Assert.True(payment.PaymentInitialize(page));
+                        Assert.Equal(PaymentEngine.RequestResult.RequestDone, payment.PaymentRequest(basket));
+                        string uploaded = File.ReadAllText(Path.Combine(server.Root, cd.ConfigData.FtpPayDir, "SBS_PAYTEST.txt"));
+                        Assert.Contains("SHOPPING_BASKET_ID = SBS_PAYTEST", uploaded);
+                        Assert.Contains("WAS_PAID = 0", uploaded);
+                        Assert.Equal(PaymentEngine.PaymentResult.PaymentFail, payment.PaymentResponse(basket));
+                    }
+                }
+                finally
+                {
+                    End(folder, startup);
+                }
             }
         }
 
