@@ -54,25 +54,33 @@ namespace AlbumMaker {
 
                 // The creator fills setupFile through ref, and the Explorer call below uses that
                 // path.
-                switch (AlbumMakerSetupCreator.CreateSetup(versionConfig, checkFolderSharing, saveHistory, ref setupFile))
-                {
-                    case AlbumMakerSetupCreator.Result.Success:
-                        CultureSupport.ShowMessageBox(ApplicationTexts.Global.Text(10270),
-                                                      ApplicationTexts.Global.Text(7));
-                        // The "/select," argument opens Explorer with the produced file
-                        // highlighted, and the final 1 asks for a normal window.
-                        TelbeLia.Utilities.Win32Api.Shell.ShellExecute(IntPtr.Zero, "open", "explorer.exe", "/select," + setupFile, null, 1);
-                        operationSucceeded = true;
-                        break;
-
-                    case AlbumMakerSetupCreator.Result.Fail:
-                        CultureSupport.ShowMessageBox(ApplicationTexts.Global.Text(10269),
-                                                      ApplicationTexts.Global.Text(2));
-                        break;
-                }
+                operationSucceeded = ReportSetupResult(AlbumMakerSetupCreator.CreateSetup(versionConfig, checkFolderSharing, saveHistory, ref setupFile), setupFile);
             }
 			return operationSucceeded;
 		}			
+
+		/// <summary>Tells the result of creating a setup or a software update; true on success.</summary>
+		private bool ReportSetupResult(AlbumMakerSetupCreator.Result result, string setupFile)
+		{
+			bool operationSucceeded = false;
+            switch (result)
+            {
+                case AlbumMakerSetupCreator.Result.Success:
+                    CultureSupport.ShowMessageBox(ApplicationTexts.Global.Text(10270),
+                                                  ApplicationTexts.Global.Text(7));
+                    // The "/select," argument opens Explorer with the produced file
+                    // highlighted, and the final 1 asks for a normal window.
+                    TelbeLia.Utilities.Win32Api.Shell.ShellExecute(IntPtr.Zero, "open", "explorer.exe", "/select," + setupFile, null, 1);
+                    operationSucceeded = true;
+                    break;
+
+                case AlbumMakerSetupCreator.Result.Fail:
+                    CultureSupport.ShowMessageBox(ApplicationTexts.Global.Text(10269),
+                                                  ApplicationTexts.Global.Text(2));
+                    break;
+            }
+			return operationSucceeded;
+		}
 
 		private bool CreateCustomerVersionSoftwareUpdate(CustomerVersionConfig versionConfig, 
 														 bool checkFolderSharing, 
@@ -85,20 +93,7 @@ namespace AlbumMaker {
             {
                 string setupFile = string.Empty;
 
-                switch (AlbumMakerSetupCreator.CreateSoftwareUpdate(versionConfig, checkFolderSharing, ref setupFile))
-                {
-                    case AlbumMakerSetupCreator.Result.Success:
-                        CultureSupport.ShowMessageBox(ApplicationTexts.Global.Text(10270),
-                                                      ApplicationTexts.Global.Text(7));
-                        TelbeLia.Utilities.Win32Api.Shell.ShellExecute(IntPtr.Zero, "open", "explorer.exe", "/select," + setupFile, null, 1);
-                        operationSucceeded = true;
-                        break;
-
-                    case AlbumMakerSetupCreator.Result.Fail:
-                        CultureSupport.ShowMessageBox(ApplicationTexts.Global.Text(10269),
-                                                      ApplicationTexts.Global.Text(2));
-                        break;
-                }
+                operationSucceeded = ReportSetupResult(AlbumMakerSetupCreator.CreateSoftwareUpdate(versionConfig, checkFolderSharing, ref setupFile), setupFile);
             }
 			return operationSucceeded;
 		}
