@@ -29,7 +29,7 @@ namespace AlbumMaker.Tests
             ObdeVan.ObdeVan.Config.CommonData = null;
         }
 
-        private static string CopyOfShippedData(Func<string, string> editIni = null)
+        internal static string CopyOfShippedData(Func<string, string> editIni = null)
         {
             string from = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/');
             string to = Path.Combine(Path.GetTempPath(), "album-" + Path.GetRandomFileName());
@@ -46,7 +46,7 @@ namespace AlbumMaker.Tests
             return to;
         }
 
-        private static void CopyFolder(string from, string to)
+        internal static void CopyFolder(string from, string to)
         {
             Directory.CreateDirectory(to);
             foreach (string file in Directory.GetFiles(from))
@@ -73,7 +73,7 @@ namespace AlbumMaker.Tests
         }
 
         /// <summary>Shows a dialog and lets act drive it once it is up.</summary>
-        private static DialogResult Drive(Form dialog, Action<Form> act)
+        internal static DialogResult Drive(Form dialog, Action<Form> act)
         {
             Timer timer = new Timer { Interval = 200 };
             timer.Tick += delegate { timer.Stop(); act(dialog); };

@@ -23,31 +23,10 @@ namespace AlbumMaker.Tests
     /// </summary>
     public class CanvasTests
     {
-        private static string CopyOfShippedData()
-        {
-            string from = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/');
-            string to = Path.Combine(Path.GetTempPath(), "canvas-" + Path.GetRandomFileName());
-            foreach (string name in new[] { "Albums", "Backgrounds", "Cliparts", "Effects", "Frames", "Lang", "Masks", "Skins", "TemplateSets" })
-                CopyFolder(Path.Combine(from, name), Path.Combine(to, name));
-            foreach (string file in Directory.GetFiles(from))
-                if (!file.EndsWith(".dll") && !file.EndsWith(".exe") && !file.EndsWith(".pdb") && !file.EndsWith(".json"))
-                    File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
-            return to;
-        }
-
-        private static void CopyFolder(string from, string to)
-        {
-            Directory.CreateDirectory(to);
-            foreach (string file in Directory.GetFiles(from))
-                File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
-            foreach (string folder in Directory.GetDirectories(from))
-                CopyFolder(folder, Path.Combine(to, Path.GetFileName(folder)));
-        }
-
         /// <summary>The main window on a copy of the data with a new album open, holding one picture.</summary>
         private static MainForm EditorWithAlbum()
         {
-            CrossPlatform.OsUtils.ApplicationStartup = CopyOfShippedData();
+            CrossPlatform.OsUtils.ApplicationStartup = AlbumEditorTests.CopyOfShippedData();
             CommonData cd = new CommonData();
             Assert.True(cd.InitializeCommonCofig(false));
             MPRAppTexts.Init(cd.ConfigData.LangFolder, cd.Lang);
@@ -56,7 +35,7 @@ namespace AlbumMaker.Tests
             Assert.True(mainForm.m_toolBoxUtil.InitTools()); // as the window's first showing does
 
             NewAlbumDlg dialog = new NewAlbumDlg(cd, mainForm.AlbumIO);
-            Assert.Equal(DialogResult.OK, Drive(dialog, d =>
+            Assert.Equal(DialogResult.OK, AlbumEditorTests.Drive(dialog, d =>
             {
                 ((TextBox)d.Controls.Find("txtDescription", true)[0]).Text = "Canvas";
                 ((Button)d.Controls.Find("btnOK", true)[0]).PerformClick();
@@ -73,15 +52,6 @@ namespace AlbumMaker.Tests
             Assert.True(mainForm.AlbumIO.AddPictureFilesToAlbum(new List<PictureFileData> { new PictureFileData { Path = picture, AdjustedFileName = "p0.jpg" } }));
             mainForm.DisplayImagesListView(-1, false);
             return mainForm;
-        }
-
-        /// <summary>Shows a dialog and lets act drive it once it is up.</summary>
-        private static DialogResult Drive(Form dialog, Action<Form> act)
-        {
-            Timer timer = new Timer { Interval = 200 };
-            timer.Tick += delegate { timer.Stop(); act(dialog); };
-            timer.Start();
-            return dialog.ShowDialog();
         }
 
         private static void Handler(MainForm mainForm, string name)

@@ -27,15 +27,6 @@ namespace AlbumMaker.Tests
     {
         private const string AlbumNumber = "60V0AT7V"; // the album shipped with the data
 
-        private static void CopyFolder(string from, string to)
-        {
-            Directory.CreateDirectory(to);
-            foreach (string file in Directory.GetFiles(from))
-                File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
-            foreach (string dir in Directory.GetDirectories(from))
-                CopyFolder(dir, Path.Combine(to, Path.GetFileName(dir)));
-        }
-
         private static CommonData s_apiCommonData;
         private static string s_workingDir;
 
@@ -47,7 +38,7 @@ namespace AlbumMaker.Tests
             string from = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/');
             folder = Path.Combine(Path.GetTempPath(), "order-" + Path.GetRandomFileName());
             foreach (string name in new[] { "Albums", "Backgrounds", "Cliparts", "Effects", "Frames", "Lang", "Masks", "MyAlbums", "Skins", "TemplateSets" })
-                CopyFolder(Path.Combine(from, name), Path.Combine(folder, name));
+                AlbumEditorTests.CopyFolder(Path.Combine(from, name), Path.Combine(folder, name));
             foreach (string file in Directory.GetFiles(from))
                 if (!file.EndsWith(".dll") && !file.EndsWith(".exe") && !file.EndsWith(".pdb") && !file.EndsWith(".json") && !file.EndsWith(".config"))
                     File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
@@ -117,13 +108,31 @@ namespace AlbumMaker.Tests
             }
         }
 
-        /// <summary>Shows a dialog and lets act drive it once it is up.</summary>
-        private static DialogResult Drive(Form dialog, Action<Form> act)
+        /// <summary>
+        /// The shopping engine started as the Order button starts it, for the customer's details as
+        /// the customer dialog leaves them.
+        /// </summary>
+        private static AlbumMakerEndCustomerData StartShopping(CommonData cd, string folder)
         {
-            Timer timer = new Timer { Interval = 200 };
-            timer.Tick += delegate { timer.Stop(); act(dialog); };
-            timer.Start();
-            return dialog.ShowDialog();
+            AlbumMakerEndCustomerData customer = new AlbumMakerEndCustomerData { FirstName = "John", LastName = "Doe", Email = "john@example.com", Street = "Main St", City = "Springfield" };
+            ContactDetailsFile.WriteContactData(Path.Combine(folder, CommonData.USER_INI_FILE_NAME), customer, true);
+            ShoppingEngine.Customer = null;
+            ShoppingEngine.Shipments = null;
+            ShoppingEngine.Coupons = null;
+            Assert.True(ShoppingEngine.Initialize(cd));
+            ShoppingBasket.AlbumsFolder = ShoppingEngine.AlbumsFolder;
+            ShoppingBasket.BasketsFolder = ShoppingEngine.BasketsFolder;
+            ShoppingBasket.ZipPassword = ShoppingEngine.ZipPassword;
+            return customer;
+        }
+
+        /// <summary>A delivery to the customer by the first shipment method of the shipped data.</summary>
+        private static ShipmentItem FirstShipment(AlbumMakerEndCustomerData customer)
+        {
+            ShipmentItem shipment = new ShipmentItem { CustomerData = customer };
+            shipment.ShipmentGroup = ShoppingEngine.Shipments[0];
+            shipment.Shipment = shipment.ShipmentGroup.Items[0];
+            return shipment;
         }
 
         private static PictureFileData Picture(string folder, string name, Color color)
@@ -155,7 +164,7 @@ namespace AlbumMaker.Tests
                     // File > New album "Classic" (4 pages); two own pictures placed on pages 1 and 2
                     Assert.True(mainForm.Init());
                     NewAlbumDlg dialog = new NewAlbumDlg(cd, mainForm.AlbumIO);
-                    Assert.Equal(DialogResult.OK, Drive(dialog, d =>
+                    Assert.Equal(DialogResult.OK, AlbumEditorTests.Drive(dialog, d =>
                     {
                         d.Controls.Find("txtDescription", true)[0].Text = "Classic";
                         ((Button)d.Controls.Find("btnOK", true)[0]).PerformClick();
@@ -170,16 +179,8 @@ namespace AlbumMaker.Tests
                         .Invoke(mainForm, new object[] { true, true });
 
                     // the basket: the customer's details as the customer dialog leaves them
-                    AlbumMakerEndCustomerData customer = new AlbumMakerEndCustomerData { FirstName = "John", LastName = "Doe", Email = "john@example.com", Street = "Main St", City = "Springfield" };
-                    ContactDetailsFile.WriteContactData(Path.Combine(folder, CommonData.USER_INI_FILE_NAME), customer, true);
-                    ShoppingEngine.Customer = null;
-                    ShoppingEngine.Shipments = null;
-                    ShoppingEngine.Coupons = null;
-                    Assert.True(ShoppingEngine.Initialize(cd));
+                    AlbumMakerEndCustomerData customer = StartShopping(cd, folder);
                     Assert.NotNull(ShoppingEngine.UploadEngine); // the shipped FTP settings hand orders to the uploader
-                    ShoppingBasket.AlbumsFolder = ShoppingEngine.AlbumsFolder;
-                    ShoppingBasket.BasketsFolder = ShoppingEngine.BasketsFolder;
-                    ShoppingBasket.ZipPassword = ShoppingEngine.ZipPassword;
                     OrderItem[] items = OrderItem.CollectOrderItems(ShoppingEngine.AlbumsFolder, ShoppingEngine.AlbumTypes, OrderItem.IsMatchToOrder, OrderItem.CreateAlbumTypeKey);
                     OrderItem album = items.Single(i => i.AlbumOrderData.OrderData.Number == number);
                     OrderItem second = items.Single(i => i.AlbumOrderData.OrderData.Number == AlbumNumber);
@@ -189,9 +190,7 @@ namespace AlbumMaker.Tests
 
                     Assert.Null(CouponsEngine.GetCoupon(ShoppingEngine.Coupons, "WELCOME11", false));
                     Coupon coupon = CouponsEngine.GetCoupon(ShoppingEngine.Coupons, "WELCOME10", false);
-                    ShipmentItem shipment = new ShipmentItem { CustomerData = customer };
-                    shipment.ShipmentGroup = ShoppingEngine.Shipments[0];
-                    shipment.Shipment = shipment.ShipmentGroup.Items[0];
+                    ShipmentItem shipment = FirstShipment(customer);
                     shipment.Items.Add(album, 2);
                     shipment.Items.Add(second, 1);
                     ShoppingBasket basket = ShoppingEngine.CreateShoppingBasket(new[] { album, second }, new DeliveryItem[] { shipment }, coupon, "WELCOME10",
@@ -232,18 +231,11 @@ namespace AlbumMaker.Tests
                     cd.ConfigData.FtpPort = server.Port;
                     Directory.CreateDirectory(Path.Combine(server.Root, cd.ConfigData.FtpPayDir));
                     Directory.CreateDirectory(Path.Combine(server.Root, cd.ConfigData.FtpPayResultDir));
-                    AlbumMakerEndCustomerData customer = new AlbumMakerEndCustomerData { FirstName = "John", LastName = "Doe", Email = "john@example.com", Street = "Main St", City = "Springfield" };
-                    ContactDetailsFile.WriteContactData(Path.Combine(folder, CommonData.USER_INI_FILE_NAME), customer, true);
-                    ShoppingEngine.Customer = null;
-                    ShoppingEngine.Shipments = null;
-                    Assert.True(ShoppingEngine.Initialize(cd));
-                    ShoppingBasket.AlbumsFolder = ShoppingEngine.AlbumsFolder;
+                    AlbumMakerEndCustomerData customer = StartShopping(cd, folder);
                     OrderItem album = OrderItem.CollectOrderItems(ShoppingEngine.AlbumsFolder, ShoppingEngine.AlbumTypes, OrderItem.IsMatchToOrder, OrderItem.CreateAlbumTypeKey)
                         .Single(i => i.AlbumOrderData.OrderData.Number == AlbumNumber);
                     album.Quantity = 1;
-                    ShipmentItem shipment = new ShipmentItem { CustomerData = customer };
-                    shipment.ShipmentGroup = ShoppingEngine.Shipments[0];
-                    shipment.Shipment = shipment.ShipmentGroup.Items[0];
+                    ShipmentItem shipment = FirstShipment(customer);
                     shipment.Items.Add(album, 1);
                     ShoppingBasket basket = ShoppingEngine.CreateShoppingBasket(new[] { album }, new DeliveryItem[] { shipment }, null, string.Empty,
                         ShoppingEngine.Customer, ShoppingEngine.Supplier, "SBS_PAYTEST", ShoppingEngine.PricesFile, ShoppingEngine.TaxCalculator);
@@ -279,7 +271,7 @@ namespace AlbumMaker.Tests
                 // type renamed.
                 string package = Path.Combine(folder, "package");
                 foreach (string name in new[] { "Backgrounds", "Cliparts", "Masks", "Effects", "Frames", "Albums", "TemplateSets" })
-                    CopyFolder(Path.Combine(folder, name), Path.Combine(package, name));
+                    AlbumEditorTests.CopyFolder(Path.Combine(folder, name), Path.Combine(package, name));
                 Directory.CreateDirectory(Path.Combine(package, "MPR500_Albums"));
                 File.WriteAllText(Path.Combine(package, "Backgrounds", "Replaced.txt"), "new content");
                 string zip = Path.Combine(folder, "NewConfig.zip");
