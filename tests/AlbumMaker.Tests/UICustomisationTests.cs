@@ -35,6 +35,8 @@ namespace AlbumMaker.Tests
         {
             // What RunEditor does once the key is there: the editor on the skin Main picks, shown.
             CrossPlatform.OsUtils.ApplicationStartup = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/');
+            // The lab's database, absent here, names the texts' folder: the shipped one, for the tests after this one too.
+            MPRAppTexts.Init(Path.Combine(CrossPlatform.OsUtils.ApplicationStartup, "Lang"), "English");
             List<SkinConfig> skins = SkinConfig.BuildSkinConfigList(CrossPlatform.OsUtils.ApplicationStartup);
             Assert.True(File.Exists(Path.Combine(skins[0].DataFolder, "Config.ini")));
             SkinData skin = new SkinData(ConfigUtil.GetLangName(skins[0], "English"), skins[0].DataFolder, skins[0].ResourcesFolder);
