@@ -47,7 +47,7 @@ namespace AlbumMaker.Tests
             int code;
             string message;
             Run("ObdeVan.ObdeVan:InitData", new object[] { to, to, "" }, out code, out message);
-            Assert.Equal(0, code);
+            Assert.True(code == 0, message);
             return to;
         }
 
