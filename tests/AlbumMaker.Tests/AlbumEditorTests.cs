@@ -33,7 +33,7 @@ namespace AlbumMaker.Tests
         {
             string from = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/');
             string to = Path.Combine(Path.GetTempPath(), "album-" + Path.GetRandomFileName());
-            foreach (string name in new[] { "Albums", "Backgrounds", "Cliparts", "Effects", "Frames", "Lang", "Masks", "Skins", "TemplateSets" })
+            foreach (string name in new[] { "Albums", "Backgrounds", "Cliparts", "Effects", "Frames", "Lang", "Masks", "MyAlbums", "Skins", "TemplateSets" })
                 CopyFolder(Path.Combine(from, name), Path.Combine(to, name));
             foreach (string file in Directory.GetFiles(from))
                 if (!file.EndsWith(".dll") && !file.EndsWith(".exe") && !file.EndsWith(".pdb") && !file.EndsWith(".json"))

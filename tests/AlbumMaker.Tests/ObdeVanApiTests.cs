@@ -35,15 +35,7 @@ namespace AlbumMaker.Tests
         /// <summary>The API on its own copy of the shipped data, started as a front end starts it.</summary>
         private static string InitDataOnACopy()
         {
-            string from = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/');
-            string to = Path.Combine(Path.GetTempPath(), "api-" + Path.GetRandomFileName());
-            foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
-                if (!file.EndsWith(".dll") && !file.EndsWith(".exe") && !file.EndsWith(".pdb") && !file.EndsWith(".so"))
-                {
-                    string copy = Path.Combine(to, file.Substring(from.Length + 1));
-                    Directory.CreateDirectory(Path.GetDirectoryName(copy));
-                    File.Copy(file, copy);
-                }
+            string to = AlbumEditorTests.CopyOfShippedData();
             int code;
             string message;
             Run("ObdeVan.ObdeVan:InitData", new object[] { to, to, "" }, out code, out message);

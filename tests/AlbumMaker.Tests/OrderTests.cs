@@ -34,14 +34,7 @@ namespace AlbumMaker.Tests
         private static CommonData Start(out string folder)
         {
             s_apiCommonData = ObdeVan.ObdeVan.Config.CommonData;
-            // The shipped data beside the tests (only its own files: runs leave other folders there).
-            string from = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/');
-            folder = Path.Combine(Path.GetTempPath(), "order-" + Path.GetRandomFileName());
-            foreach (string name in new[] { "Albums", "Backgrounds", "Cliparts", "Effects", "Frames", "Lang", "Masks", "MyAlbums", "Skins", "TemplateSets" })
-                AlbumEditorTests.CopyFolder(Path.Combine(from, name), Path.Combine(folder, name));
-            foreach (string file in Directory.GetFiles(from))
-                if (!file.EndsWith(".dll") && !file.EndsWith(".exe") && !file.EndsWith(".pdb") && !file.EndsWith(".json") && !file.EndsWith(".config"))
-                    File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
+            folder = AlbumEditorTests.CopyOfShippedData();
             CrossPlatform.OsUtils.ApplicationStartup = folder;
             // the uploader's settings are read once a program start, from the folder it starts in
             typeof(GlobalFTPUploaderLocalConfig).GetField("m_Config", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
