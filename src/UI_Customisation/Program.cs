@@ -21,6 +21,8 @@ namespace UI_Customisation
         [STAThread]
         static void Main()
         {
+            // The editor shows its messages (the quit question among them), as the album editor's Main does.
+            CultureSupport.HideMessageBox = false;
             SkinData skin = null;
             List<SkinConfig> skins = SkinConfig.BuildSkinConfigList(OsUtils.ApplicationStartup);
             if (skins != null && skins.Count > 0)
