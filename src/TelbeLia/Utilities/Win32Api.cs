@@ -491,7 +491,8 @@ namespace TelbeLia.Utilities
 			/// <summary>
 			/// Opens a document, a folder or a URL, or starts a program, through the system's shell.
 			/// Returns a value above 32 on success, as ShellExecute does. Away from Windows a
-			/// document, a folder or a URL is handed to the desktop's opener, xdg-open.
+			/// document, a folder or a URL is handed to the desktop's opener, xdg-open; so is the
+			/// folder of the file that "explorer.exe /select,<file>" would show selected.
 			/// </summary>
 			public static IntPtr ShellExecute(IntPtr hwnd, string operation, string file, string parameters, string directory, int showCmd)
 			{
@@ -499,6 +500,11 @@ namespace TelbeLia.Utilities
 					return new IntPtr(2); // ERROR_FILE_NOT_FOUND
 				try
 				{
+					if (Environment.OSVersion.Platform != PlatformID.Win32NT && file == "explorer.exe" && parameters != null && parameters.StartsWith("/select,"))
+					{
+						file = Path.GetDirectoryName(parameters.Substring("/select,".Length));
+						parameters = null;
+					}
 					if (Environment.OSVersion.Platform != PlatformID.Win32NT && string.IsNullOrEmpty(parameters) &&
 						(string.IsNullOrEmpty(operation) || operation == "open") &&
 						(file.Contains("://") || file.StartsWith("mailto:") || File.Exists(file) || Directory.Exists(file)))
