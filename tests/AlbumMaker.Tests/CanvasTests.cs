@@ -227,6 +227,42 @@ namespace AlbumMaker.Tests
             }
         }
 
+        [Fact]
+        public void ATextEditedAgainKeepsItsFontSizeBoldAndColour()
+        {
+            using (MainForm mainForm = EditorWithAlbum())
+            {
+                // a text added in a font, size 24, bold and red, then opened again and closed with OK
+                Timer type = new Timer { Interval = 300 };
+                type.Tick += delegate
+                {
+                    type.Stop();
+                    TextFormatDlgEx dialog = Application.OpenForms.OfType<TextFormatDlgEx>().Single();
+                    RichTextBoxEx box = FindAll<RichTextBoxEx>(dialog).First();
+                    box.SelectionFont = new Font("DejaVu Serif", 24, FontStyle.Bold);
+                    box.SelectionColor = Color.Red;
+                    box.SelectedText = "Summer";
+                    ((Button)dialog.Controls.Find("m_OkButton", true)[0]).PerformClick();
+                };
+                type.Start();
+                mainForm.m_mouseUtils.AddTextElementEx(false);
+                Timer ok = new Timer { Interval = 300 };
+                ok.Tick += delegate
+                {
+                    ok.Stop();
+                    ((Button)Application.OpenForms.OfType<TextFormatDlgEx>().Single().Controls.Find("m_OkButton", true)[0]).PerformClick();
+                };
+                ok.Start();
+                mainForm.m_editUtil.EditClickedRTFText();
+
+                string text = string.Join("\n", SavedPage(mainForm));
+                Assert.Contains(" DejaVu Serif;", text);
+                Assert.Contains("\\fs48", text);
+                Assert.Matches(@"\\b[\\ ]", text);
+                Assert.Contains("\\red255\\green0\\blue0", text);
+            }
+        }
+
         private static IEnumerable<T> FindAll<T>(Control parent) where T : Control
         {
             foreach (Control child in parent.Controls)

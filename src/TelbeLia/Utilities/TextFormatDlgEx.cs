@@ -660,6 +660,7 @@ namespace TelbeLia.Utilities
                 string temp = value;
 
                 temp = temp.Replace(STR_PAR + " ", STR_PAR);
+                IntPtr handle = m_RichTextBox.Handle; // the control first: Mono drops the formatting of RTF set while the box has none (the shared dialog once closed)
                 m_RichTextBox.Rtf = temp;
             }
         }
