@@ -966,8 +966,7 @@ namespace TelbeLia.Utilities
             {
                 CrossPlatform.Tracer.Trace("PriceFile: Start");
 
-                var priceFolder = Path.Combine(updatePath, "SoftwareUpdate");
-                priceFolder = Path.Combine(priceFolder, "MPR500 Pro 5");
+                var priceFolder = Path.Combine(updatePath, "MPR500 Pro 5");
                 priceFolder = Path.Combine(priceFolder, "Prices");
 
                 CrossPlatform.Tracer.Trace("PriceFile: PriceFolder - " + priceFolder);
@@ -1050,8 +1049,7 @@ namespace TelbeLia.Utilities
             string appPath = Path.Combine(updatePath, "AlbumMaker.app");
             string zipPath = Path.Combine(updatePath, "AlbumMaker.zip");
             string extraPath = Path.Combine(updatePath, "ExtraContent.zip");
-            string bundlePath = Path.Combine(updatePath, "SoftwareUpdate");
-            bundlePath = Path.Combine(bundlePath, "MPR500 Pro 5");
+            string bundlePath = Path.Combine(updatePath, "MPR500 Pro 5");
             string udpIniPath = Path.Combine(bundlePath, "AlbumMaker.ini");
             List<string> filesList = new List<string>();
             string mainPath = CrossPlatform.OsUtils.ApplicationStartup;
