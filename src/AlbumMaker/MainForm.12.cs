@@ -642,6 +642,27 @@ namespace AlbumMaker
 
         private void UpdateSoftware()
         {
+            // A software update newer than this program's version (UpdateManager.ini) on the lab's
+            // FTP update folder is offered; on Yes it is downloaded and applied on its own thread,
+            // which reports through ThreadProc, and the result is told.
+            if (AlbumMakerUpdateManager.CheckAndUpdateLatestVersion())
+            {
+                if (CultureSupport.ShowMessageBox(AlbumMakerUpdateManager.UpdateMessage, ApplicationTexts.Global.Text(3), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+                {
+                    bool updated = AlbumMakerUpdateManager.UpdateSoftware();
+                    if (updated)
+                    {
+                        while (ObdeVan.ObdeVan.ThreadProc.CurrentState != ObdeVan.ObdeVan.ThreadProc.Status.RESERVED)
+                        {
+                            Application.DoEvents();
+                            System.Threading.Thread.Sleep(100);
+                        }
+                        ObdeVan.ObdeVan.ThreadProc.GetResult();
+                        updated = CrossPlatform.Tracer.GetLastCode() == 0;
+                    }
+                    CultureSupport.ShowMessageBox(ApplicationTexts.Global.Text(updated ? 56027 : 967), ApplicationTexts.Global.Text(updated ? 7 : 2));
+                }
+            }
         }
 
         private void UpdatePrices(bool showMessage)
