@@ -55,7 +55,7 @@ namespace AlbumMaker.Tests
                 CopyFolder(folder, Path.Combine(to, Path.GetFileName(folder)));
         }
 
-        private static CommonData Configuration(string data)
+        internal static CommonData Configuration(string data)
         {
             CrossPlatform.OsUtils.ApplicationStartup = data;
             CommonData cd = new CommonData();

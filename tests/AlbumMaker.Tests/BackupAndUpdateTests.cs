@@ -181,6 +181,48 @@ namespace AlbumMaker.Tests
         }
 
         [Fact]
+        public void UpdateCheckFindsAndAppliesANewerSoftwareUpdate()
+        {
+            string startup = CrossPlatform.OsUtils.ApplicationStartup, workingDir = Environment.CurrentDirectory, update = NewFolder();
+            CommonData apiData = ObdeVan.ObdeVan.Config.CommonData;
+            string data = AlbumEditorTests.CopyOfShippedData();
+            using (LabFtpServer server = new LabFtpServer())
+            {
+                try
+                {
+                    CommonData cd = AlbumEditorTests.Configuration(data);
+                    cd.ConfigData.FtpPort = server.Port;
+                    ObdeVan.ObdeVan.Config.CommonData = cd;
+                    CrossPlatform.OsUtils.CurrentDirectory = data;   // the shipped UpdateManager.ini: this program's version
+
+                    // the lab's software update of a newer version: its folder as Create software update lays it out,
+                    // zipped as it zips it and named by the lab's namer
+                    Directory.CreateDirectory(Path.Combine(update, "MPR500 Pro 5"));
+                    File.WriteAllText(Path.Combine(update, "MPR500 Pro 5", "fonts.ini"), "Updated");
+                    string sfx = update + ".osu";
+                    Assert.True(new ZipCreator().CreateSelfExtractingExe(sfx, update, "Update.exe", string.Empty, false, string.Empty, false));
+                    string name = AlbumMakerUpdateManager.GetUpdateFormatName(AlbumMakerUpdateManager.STR_UPDATE_ID, sfx, "2612190000", new FileInfo(sfx).Length);
+                    File.Move(sfx, Path.Combine(server.Root, "Config", name));
+
+                    Assert.True(AlbumMakerUpdateManager.CheckAndUpdateLatestVersion());
+                    Assert.Equal(name, AlbumMakerUpdateManager.UpdateFileName);
+                    Assert.True(AlbumMakerUpdateManager.UpdateSoftware());
+                    WaitFor(() => ObdeVan.ObdeVan.ThreadProc.CurrentState == 10);
+                    Assert.Equal("Updated", File.ReadAllText(Path.Combine(data, "fonts.ini")));
+                    Assert.False(AlbumMakerUpdateManager.CheckAndUpdateLatestVersion());   // now this program's version
+                }
+                finally
+                {
+                    CrossPlatform.OsUtils.ApplicationStartup = startup;
+                    CrossPlatform.OsUtils.CurrentDirectory = workingDir;
+                    ObdeVan.ObdeVan.Config.CommonData = apiData;
+                    Directory.Delete(data, true);
+                    Directory.Delete(update, true);
+                }
+            }
+        }
+
+        [Fact]
         public void OrderHandedToTheUploaderReachesAlbumOrders()
         {
             string folder = NewFolder(), basket = NewFolder();
