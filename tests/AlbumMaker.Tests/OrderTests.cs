@@ -25,7 +25,7 @@ namespace AlbumMaker.Tests
     /// </summary>
     public class OrderTests
     {
-        private const string AlbumNumber = "60V0AT7V"; // the album shipped with the data
+        private const string AlbumNumber = "60V0AT7V"; // a console driver's album (src/ObdeVanDriver/MyAlbums), beside the tests
 
         private static CommonData s_apiCommonData;
         private static string s_workingDir;
