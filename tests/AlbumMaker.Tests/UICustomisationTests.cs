@@ -31,13 +31,14 @@ namespace AlbumMaker.Tests
         }
 
         [Fact]
-        public void PastTheCheckTheSkinEditorListsTheShippedSkinsElements()
+        public void PastTheCheckTheSkinEditorListsTheShippedSkinsElementsAndSavesTheDesignIntoTheSkin()
         {
-            // What RunEditor does once the key is there: the editor on the skin Main picks, shown.
+            // What RunEditor does once the key is there: the editor on the skin Main picks, shown
+            // (on a copy of the shipped data, which Save Design writes into).
             CrossPlatform.OsUtils.ApplicationStartup = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/');
             // The lab's database, absent here, names the texts' folder: the shipped one, for the tests after this one too.
             MPRAppTexts.Init(Path.Combine(CrossPlatform.OsUtils.ApplicationStartup, "Lang"), "English");
-            List<SkinConfig> skins = SkinConfig.BuildSkinConfigList(CrossPlatform.OsUtils.ApplicationStartup);
+            List<SkinConfig> skins = SkinConfig.BuildSkinConfigList(AlbumEditorTests.CopyOfShippedData());
             Assert.True(File.Exists(Path.Combine(skins[0].DataFolder, "Config.ini")));
             SkinData skin = new SkinData(ConfigUtil.GetLangName(skins[0], "English"), skins[0].DataFolder, skins[0].ResourcesFolder);
 
@@ -51,11 +52,15 @@ namespace AlbumMaker.Tests
                 areas.Add(area.Text);
             TreeNode[] found = tree.Nodes.Find("AddPage", true);
             string addPage = found.Length == 1 ? found[0].FullPath : null;
+            string design = Path.Combine(skins[0].ResourcesFolder, "UIConfig.dat");
+            File.Delete(design);
+            ((Button)editorType.GetField("m_BinaryCreate", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(editor)).PerformClick();
             editor.Hide();
             editor.Dispose();
 
             Assert.Equal(new[] { "Album_Preview", "MainScreen", "WelcomeDialog", "Wizards" }, areas);
             Assert.Equal("MainScreen\\AlbumButtons\\AddPage", addPage);
+            Assert.True(File.Exists(design));
         }
     }
 }
