@@ -184,6 +184,38 @@ namespace AlbumMaker.Tests
         }
 
         [Fact]
+        public void Job3_NewAlbumOfTheCoverTypeOpensOnItsCoverAndPricesIt()
+        {
+            using (MainForm mainForm = Editor(CopyOfShippedData()))
+            {
+                NewAlbumDlg dialog = new NewAlbumDlg(mainForm.CommonData, mainForm.AlbumIO);
+                Assert.Equal(DialogResult.OK, Drive(dialog, d =>
+                {
+                    ListBox types = Find<ListBox>(d, "listAlbumTypes");
+                    types.SelectedIndex = types.FindStringExact("Photobook");
+                    Find<NumericUpDown>(d, "numPages").Value = 22;
+                    Find<Button>(d, "btnOK").PerformClick();
+                }));
+                mainForm.OpenAlbum(dialog.AlbumData.AlbumOrderData);
+                CommonData cd = mainForm.CommonData;
+
+                // the cover first, shown, on the set's 40 x 20 cover layout with its picture frame; then the 22 pages
+                Assert.Equal(AlbumPageType.SpreadCover, ((AlbumOrderData.AlbumPage)cd.AlbumOrderData.Pages[0]).PageType);
+                Assert.Equal(23, cd.PagesData.Count);
+                Assert.Equal(40, cd.PageTemplate1.SizeX);
+                Assert.Single(cd.PageTemplate1.Elements.OfType<PicInstance>());
+
+                // the basket's price: 34.90 for 20 pages, one more block of 2 pages at 2.50, the printed cover 5.00
+                float order = 0, album = 0, pages = 0, cover = 0, finishing = 0;
+                OrderItem item = new OrderItem { AlbumOrderData = cd.AlbumOrderData, AlbumTypeData = cd.AlbumData.AlbumTypeData };
+                Assert.True(item.CalculateAlbumPrice(cd.Prices, 1, ref order, ref album, ref pages, ref cover, ref finishing));
+                Assert.Equal(37.40f, pages, 2);
+                Assert.Equal(5f, cover, 2);
+                Assert.Equal(42.40f, album, 2);
+            }
+        }
+
+        [Fact]
         public void PageStripAndShownPageHaveTheirRenderedImages()
         {
             using (MainForm mainForm = Editor(CopyOfShippedData()))
