@@ -165,6 +165,8 @@ namespace AlbumMaker.Tests
                     string newerName = "Prices_020124090000_" + new FileInfo(newer).Length + ".dat";
                     File.Move(newer, Path.Combine(config, newerName));
 
+                    // as TryToUpdate: the software check first, which lists the server's files for the checks after it
+                    Assert.False(AlbumMakerUpdateManager.CheckAndUpdateLatestVersion());
                     Assert.True(AlbumMakerUpdateManager.CheckAndUpdateLatestPrices());
                     Assert.Equal(9.5, cd.Prices.GetShipmentPrice(((ShipmentPriceData)prices.ShipmentPrices[0]).Method));
                     Assert.Equal(newerName, cd.LocalConfig.LastPricesName);
