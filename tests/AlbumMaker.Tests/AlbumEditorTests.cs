@@ -81,6 +81,21 @@ namespace AlbumMaker.Tests
             return dialog.ShowDialog();
         }
 
+        /// <summary>Lets act drive the window of type T that the code opens next, once it is up.</summary>
+        internal static void WhenShown<T>(Action<T> act) where T : Form
+        {
+            Timer timer = new Timer { Interval = 200 };
+            timer.Tick += delegate
+            {
+                T shown = Application.OpenForms.OfType<T>().SingleOrDefault(form => form.Visible);
+                if (shown == null)
+                    return;
+                timer.Stop();
+                act(shown);
+            };
+            timer.Start();
+        }
+
         private static T Find<T>(Control parent, string name) where T : Control
         {
             return (T)parent.Controls.Find(name, true)[0];
@@ -491,18 +506,12 @@ namespace AlbumMaker.Tests
                 string properties = null;
                 int pages = -1;
                 // View > Show album preview: the preview is read once it is up, then closed
-                Timer timer = new Timer { Interval = 200 };
-                timer.Tick += delegate
+                WhenShown<AlbumViewDlg>(preview =>
                 {
-                    Form preview = Application.OpenForms.OfType<AlbumViewDlg>().FirstOrDefault();
-                    if (preview == null)
-                        return;
-                    timer.Stop();
                     properties = Find<TextBox>(preview, "txtAlbumProperies").Text;
                     pages = Find<TelbeLia.Controls.AlbumViewPanel>(preview, "m_AlbumViewPanel").AlbumPages.Length;
                     preview.Close();
-                };
-                timer.Start();
+                });
                 Handler(mainForm, "miViewHtmlPreview_Click");
                 Assert.Contains("Album number: " + album.OrderData.Number, properties);
                 Assert.Equal(album.Pages.Count, pages);

@@ -154,15 +154,11 @@ namespace AlbumMaker.Tests
                 // Frames: the first frame after "no frame" is the white border, set in its dialog
                 Handler(mainForm, "miViewFrames_Click");
                 mainForm.listViewFrames.SetImageSelected(1, true);
-                Timer ok = new Timer { Interval = 300 };
-                ok.Tick += delegate
+                AlbumEditorTests.WhenShown<WhiteBorderDlg>(border =>
                 {
-                    ok.Stop();
-                    WhiteBorderDlg border = Application.OpenForms.OfType<WhiteBorderDlg>().Single();
                     ((NumericUpDown)border.Controls.Find("numericBorderWidth", true)[0]).Value = 0.8m;
                     ((Button)border.Controls.Find("btnOK", true)[0]).PerformClick();
-                };
-                ok.Start();
+                });
                 mainForm.listViewFrames_DoubleClick(null, EventArgs.Empty);
 
                 // Masks and Effects: the shipped oval mask and sepia effect
@@ -186,30 +182,22 @@ namespace AlbumMaker.Tests
                 barcode.Barcode = true;
                 mainForm.m_mouseUtils.ClearSelected();
                 Mouse(mainForm, Inside(barcode), Inside(barcode));
-                Timer code = new Timer { Interval = 300 };
-                code.Tick += delegate
+                AlbumEditorTests.WhenShown<AddTextDialog>(dialog =>
                 {
-                    code.Stop();
-                    AddTextDialog dialog = Application.OpenForms.OfType<AddTextDialog>().Single();
                     dialog.textCtl.Text = "12345678";
                     ((Button)dialog.Controls.Find("btnOK", true)[0]).PerformClick();
-                };
-                code.Start();
+                });
                 mainForm.m_editUtil.EditClickedText();
 
                 // Texts: a text typed in the text dialog becomes a text of the page
                 mainForm.m_mouseUtils.ClearSelected();
-                Timer type = new Timer { Interval = 300 };
-                type.Tick += delegate
+                AlbumEditorTests.WhenShown<TextFormatDlgEx>(dialog =>
                 {
-                    type.Stop();
-                    TextFormatDlgEx dialog = Application.OpenForms.OfType<TextFormatDlgEx>().Single();
                     RichTextBoxEx box = FindAll<RichTextBoxEx>(dialog).First();
                     foreach (char c in "Summer")
                         box.SelectedText = c.ToString();
                     ((Button)dialog.Controls.Find("m_OkButton", true)[0]).PerformClick();
-                };
-                type.Start();
+                });
                 mainForm.m_mouseUtils.AddTextElementEx(false);
 
                 string[] saved = SavedPage(mainForm);
@@ -233,26 +221,16 @@ namespace AlbumMaker.Tests
             using (MainForm mainForm = EditorWithAlbum())
             {
                 // a text added in a font, size 24, bold and red, then opened again and closed with OK
-                Timer type = new Timer { Interval = 300 };
-                type.Tick += delegate
+                AlbumEditorTests.WhenShown<TextFormatDlgEx>(dialog =>
                 {
-                    type.Stop();
-                    TextFormatDlgEx dialog = Application.OpenForms.OfType<TextFormatDlgEx>().Single();
                     RichTextBoxEx box = FindAll<RichTextBoxEx>(dialog).First();
                     box.SelectionFont = new Font("DejaVu Serif", 24, FontStyle.Bold);
                     box.SelectionColor = Color.Red;
                     box.SelectedText = "Summer";
                     ((Button)dialog.Controls.Find("m_OkButton", true)[0]).PerformClick();
-                };
-                type.Start();
+                });
                 mainForm.m_mouseUtils.AddTextElementEx(false);
-                Timer ok = new Timer { Interval = 300 };
-                ok.Tick += delegate
-                {
-                    ok.Stop();
-                    ((Button)Application.OpenForms.OfType<TextFormatDlgEx>().Single().Controls.Find("m_OkButton", true)[0]).PerformClick();
-                };
-                ok.Start();
+                AlbumEditorTests.WhenShown<TextFormatDlgEx>(dialog => ((Button)dialog.Controls.Find("m_OkButton", true)[0]).PerformClick());
                 mainForm.m_editUtil.EditClickedRTFText();
 
                 string text = string.Join("\n", SavedPage(mainForm));
@@ -280,15 +258,11 @@ namespace AlbumMaker.Tests
             using (MainForm mainForm = EditorWithAlbum())
             {
                 Mouse(mainForm, Inside(Frame(mainForm)), Inside(Frame(mainForm)));
-                Timer close = new Timer { Interval = 300 };
-                close.Tick += delegate
+                AlbumEditorTests.WhenShown<OpaqueModlessDlg>(dialog =>
                 {
-                    close.Stop();
-                    OpaqueModlessDlg dialog = Application.OpenForms.OfType<OpaqueModlessDlg>().Single(d => d.Visible);
                     FindAll<NumericUpDown>(dialog).Single().Value = 30;
                     dialog.Close();
-                };
-                close.Start();
+                });
                 mainForm.ShowElementOpacityDialog();
                 Assert.Equal(70, Frame(mainForm).Opacity);
             }
