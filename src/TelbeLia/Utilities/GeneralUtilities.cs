@@ -80,7 +80,6 @@ namespace TelbeLia.Utilities
 					try
 					{
 						th.Abort();
-						th.Interrupt();
 						th.Abort();
 						int attempt = 60;
 						while (th.IsAlive)
