@@ -22,7 +22,8 @@ namespace AlbumMaker.Tests
         {
             int code;
             string message;
-            Assert.Equal("True", Run("TelbeLia.Utilities.AlbumMakerUpdateManager|CanCheckForUpdates", null, out code, out message));
+            // the flag as the last update check left it (an editor started in a test before may have found no server)
+            Assert.Equal(TelbeLia.Utilities.AlbumMakerUpdateManager.CanCheckForUpdates.ToString(), Run("TelbeLia.Utilities.AlbumMakerUpdateManager|CanCheckForUpdates", null, out code, out message));
             Assert.Equal(0, code);
             Assert.Equal("2401151230", Run("TelbeLia.Utilities.UpdateManagerAgent:FromVersionDate", new object[] { new DateTime(2024, 1, 15, 12, 30, 0) }, out code, out message));
 
