@@ -220,20 +220,51 @@ namespace AlbumMaker.Tests
         {
             using (MainForm mainForm = EditorWithAlbum())
             {
-                // a text added in a font, size 24, bold and red, then opened again and closed with OK
+                // a text added in a font, size 24, bold and red, then opened again and typed on at its end until it wraps
                 AlbumEditorTests.WhenShown<TextFormatDlgEx>(dialog =>
                 {
                     RichTextBoxEx box = FindAll<RichTextBoxEx>(dialog).First();
                     box.SelectionFont = new Font("DejaVu Serif", 24, FontStyle.Bold);
                     box.SelectionColor = Color.Red;
-                    box.SelectedText = "Summer";
+                    box.SelectedText = "Welcome to the harbour";
                     ((Button)dialog.Controls.Find("m_OkButton", true)[0]).PerformClick();
                 });
                 mainForm.m_mouseUtils.AddTextElementEx(false);
-                AlbumEditorTests.WhenShown<TextFormatDlgEx>(dialog => ((Button)dialog.Controls.Find("m_OkButton", true)[0]).PerformClick());
+                Exception typing = null;
+                AlbumEditorTests.WhenShown<TextFormatDlgEx>(dialog =>
+                {
+                    RichTextBoxEx box = FindAll<RichTextBoxEx>(dialog).First();
+                    box.Select(box.TextLength, 0);
+                    try
+                    {
+                        foreach (char key in " today")
+                        {
+                            typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic)
+                                .Invoke(box, new object[] { Message.Create(box.Handle, 0x0102 /* WM_CHAR */, (IntPtr)key, IntPtr.Zero) });
+                            Application.DoEvents();
+                        }
+                    }
+                    catch (TargetInvocationException e)
+                    {
+                        typing = e.InnerException;
+                    }
+                    ((Button)dialog.Controls.Find("m_OkButton", true)[0]).PerformClick();
+                });
                 mainForm.m_editUtil.EditClickedRTFText();
+                Assert.Null(typing);
 
-                string text = string.Join("\n", SavedPage(mainForm));
+                // another text added after the edit
+                AlbumEditorTests.WhenShown<TextFormatDlgEx>(dialog =>
+                {
+                    FindAll<RichTextBoxEx>(dialog).First().SelectedText = "Pier";
+                    ((Button)dialog.Controls.Find("m_OkButton", true)[0]).PerformClick();
+                });
+                mainForm.m_mouseUtils.AddTextElementEx(false);
+
+                string[] saved = SavedPage(mainForm);
+                Assert.Contains("TEXT_SIMPLE = Pier", saved);
+                string text = string.Join("\n", saved);
+                Assert.Contains("TEXT_SIMPLE = Welcome to the harbour today", text);
                 Assert.Contains(" DejaVu Serif;", text);
                 Assert.Contains("\\fs48", text);
                 Assert.Matches(@"\\b[\\ ]", text);

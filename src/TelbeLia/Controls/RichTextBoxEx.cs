@@ -669,7 +669,7 @@ namespace TelbeLia.Controls
         private int GetIndent()
         {
             int indentSize = 0;
-            if (SelectionAlignment == HorizontalAlignment.Right)
+            if (m_CurrentAlignment == HorizontalAlignment.Right)
                 indentSize = (int)(float)((float)SelectionRightIndent / (float)INDENT_SIZE);
             else
                 indentSize = (int)(float)((float)SelectionIndent / (float)INDENT_SIZE);
@@ -901,7 +901,10 @@ namespace TelbeLia.Controls
                 TrueSelectionFontSize = fontSizes[0];
 
             m_LineSpacing = GetLineSpacing();
-            m_CurrentAlignment = SelectionAlignment;
+            // read from a copy: Mono's RichTextBox does not find the paragraph of a selection on a wrapped line of the first paragraph (NullReferenceException)
+            RichTextConverter copy = RichTextConverter.BackupRtf(this);
+            m_CurrentAlignment = copy.SelectedTextBox.SelectionAlignment;
+            copy.CleanRtf();
 
             if (this.TextLength != 0)
             {

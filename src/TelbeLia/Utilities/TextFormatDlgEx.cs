@@ -44,6 +44,7 @@ namespace TelbeLia.Utilities
                 m_TextFormatDlgExSingleton = new TextFormatDlgEx();
 
             m_TextFormatDlgExSingleton.TextBlock = string.Empty;
+            m_TextFormatDlgExSingleton.m_RichTextBox.ClearUndo(); // the text before is gone: Mono's undo of its edits ends in a NullReferenceException
             m_TextFormatDlgExSingleton.DialogResult = DialogResult.Cancel;
             m_TextFormatDlgExSingleton.WindowState = FormWindowState.Normal;
 
