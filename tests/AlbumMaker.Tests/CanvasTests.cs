@@ -220,7 +220,7 @@ namespace AlbumMaker.Tests
         {
             using (MainForm mainForm = EditorWithAlbum())
             {
-                // a text added in a font, size 24, bold and red, then opened again and typed on at its end until it wraps
+                // a text added in a font, size 24, bold and red, then opened again, typed on at its end until it wraps and centred
                 AlbumEditorTests.WhenShown<TextFormatDlgEx>(dialog =>
                 {
                     RichTextBoxEx box = FindAll<RichTextBoxEx>(dialog).First();
@@ -231,6 +231,7 @@ namespace AlbumMaker.Tests
                 });
                 mainForm.m_mouseUtils.AddTextElementEx(false);
                 Exception typing = null;
+                HorizontalAlignment centred = HorizontalAlignment.Left;
                 AlbumEditorTests.WhenShown<TextFormatDlgEx>(dialog =>
                 {
                     RichTextBoxEx box = FindAll<RichTextBoxEx>(dialog).First();
@@ -243,15 +244,19 @@ namespace AlbumMaker.Tests
                                 .Invoke(box, new object[] { Message.Create(box.Handle, 0x0102 /* WM_CHAR */, (IntPtr)key, IntPtr.Zero) });
                             Application.DoEvents();
                         }
+                        box.EX_SelectionAlignment = HorizontalAlignment.Center; // Align center, the caret on the wrapped line
+                        box.Select(0, 0);
+                        centred = ((RichTextBox)box).SelectionAlignment;
                     }
-                    catch (TargetInvocationException e)
+                    catch (Exception e)
                     {
-                        typing = e.InnerException;
+                        typing = e.GetBaseException();
                     }
                     ((Button)dialog.Controls.Find("m_OkButton", true)[0]).PerformClick();
                 });
                 mainForm.m_editUtil.EditClickedRTFText();
                 Assert.Null(typing);
+                Assert.Equal(HorizontalAlignment.Center, centred);
 
                 // another text added after the edit
                 AlbumEditorTests.WhenShown<TextFormatDlgEx>(dialog =>

@@ -409,6 +409,31 @@ namespace TelbeLia.Controls
             }
         }
 
+        /// <summary>
+        /// The alignment of the selection's paragraphs. Mono's RichTextBox does not find the start of the paragraph
+        /// (NullReferenceException) when the selection starts on a wrapped line of the first paragraph; the selection
+        /// is then taken from 0, that paragraph's start, for the call.
+        /// </summary>
+        public new HorizontalAlignment SelectionAlignment
+        {
+            get { return FromFirstParagraphStart(() => base.SelectionAlignment); }
+            set { FromFirstParagraphStart(() => base.SelectionAlignment = value); }
+        }
+
+        private T FromFirstParagraphStart<T>(Func<T> call)
+        {
+            int start = SelectionStart, length = SelectionLength, firstParagraphEnd = Text.IndexOf('\n');
+            if (GetLineFromCharIndex(start) == 0 || (firstParagraphEnd >= 0 && start > firstParagraphEnd))
+                return call();
+            bool oldState = m_IsUpdating;
+            m_IsUpdating = true;
+            Select(0, start + length);
+            T result = call();
+            Select(start, length);
+            m_IsUpdating = oldState;
+            return result;
+        }
+
         public HorizontalAlignment EX_SelectionAlignment
         {
             get { return m_CurrentAlignment; }
@@ -669,7 +694,7 @@ namespace TelbeLia.Controls
         private int GetIndent()
         {
             int indentSize = 0;
-            if (m_CurrentAlignment == HorizontalAlignment.Right)
+            if (SelectionAlignment == HorizontalAlignment.Right)
                 indentSize = (int)(float)((float)SelectionRightIndent / (float)INDENT_SIZE);
             else
                 indentSize = (int)(float)((float)SelectionIndent / (float)INDENT_SIZE);
@@ -901,10 +926,7 @@ namespace TelbeLia.Controls
                 TrueSelectionFontSize = fontSizes[0];
 
             m_LineSpacing = GetLineSpacing();
-            // read from a copy: Mono's RichTextBox does not find the paragraph of a selection on a wrapped line of the first paragraph (NullReferenceException)
-            RichTextConverter copy = RichTextConverter.BackupRtf(this);
-            m_CurrentAlignment = copy.SelectedTextBox.SelectionAlignment;
-            copy.CleanRtf();
+            m_CurrentAlignment = SelectionAlignment;
 
             if (this.TextLength != 0)
             {
