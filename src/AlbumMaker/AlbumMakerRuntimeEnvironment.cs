@@ -22,9 +22,11 @@ namespace AlbumMaker
 						string iconPath = Path.Combine( CrossPlatform.OsUtils.ApplicationStartup, _albumMakerIconFileName );
 						if( File.Exists( iconPath ) )
 						{
-							FileStream stm = new FileStream( iconPath, FileMode.Open, FileAccess.Read, FileShare.Read );
-							_albumMakerIcon = new Icon( stm );
-							stm.Close();
+							using( FileStream stm = new FileStream( iconPath, FileMode.Open, FileAccess.Read, FileShare.Read ) )
+							{
+								_albumMakerIcon = new Icon( stm );
+								stm.Close();
+							}
 						}
 					}
 					catch (Exception e)
