@@ -24,7 +24,9 @@ namespace AlbumMaker {
                 FileStream fs = null;
                 try{
                     fs = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.Read);
-                    bmp = Image.FromStream(fs) as Bitmap;
+                    using (Image img = Image.FromStream(fs)) {
+                        bmp = new Bitmap(img);
+                    }
                 }catch (Exception ex){
                     System.Diagnostics.Debug.WriteLine(ex.Message);
                 }finally{
@@ -79,6 +81,7 @@ namespace AlbumMaker {
                     matrix.Shear(0, (float)Math.Tan(rad));
                     matrix.Scale((float)Math.Cos(rad), 1);
                     graphics.MultiplyTransform(matrix);
+                    matrix.Dispose();
                     graphics.DrawImage(image, 0, 0, width, height);
                     graphics.DrawRectangle(borderPen, 0, 0, width, height);
                     graphics.Restore(states);

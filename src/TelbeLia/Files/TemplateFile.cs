@@ -1183,12 +1183,10 @@ namespace TelbeLia.Files
 				string path = Path.Combine( template_dir, element.Path );
 				if( File.Exists( path ) )
 				{
-					FileStream bmp_stream = new FileStream( path , FileMode.Open, FileAccess.Read );
+					MemoryStream bmp_stream = new MemoryStream( File.ReadAllBytes( path ) );
 					element.Image = Image.FromStream( bmp_stream );
 					if( element.Transparent )
 						((Bitmap)element.Image).MakeTransparent( element.TransparentColor );
-	
-					bmp_stream.Close();
 				}
 			}
 		}
@@ -1215,9 +1213,8 @@ namespace TelbeLia.Files
 			{
 				if( File.Exists( image_path ) )
 				{
-					FileStream bkg_stream = new FileStream( image_path , FileMode.Open, FileAccess.Read );
+					MemoryStream bkg_stream = new MemoryStream( File.ReadAllBytes( image_path ) );
 					img = Image.FromStream( bkg_stream, true );
-					bkg_stream.Close();
 				}
 			}
 			catch

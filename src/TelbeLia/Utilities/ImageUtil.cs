@@ -124,12 +124,11 @@ namespace TelbeLia.Utilities
             if (!File.Exists(FileName))
                 return null;
             Bitmap picture = null;
-            FileStream pictureStream = null;
+            MemoryStream pictureStream = null;
             try
             {
-                pictureStream = File.OpenRead(FileName);
+                pictureStream = new MemoryStream(File.ReadAllBytes(FileName));
                 picture = (Bitmap)Image.FromStream(pictureStream);
-                pictureStream.Close();
             }
             catch (Exception ex)
             {

@@ -1961,12 +1961,11 @@ namespace TelbeLia.Utilities
 			bool result = true;
 			try
 			{
-				FileStream stream = new FileStream(el.Path, FileMode.Open, FileAccess.Read);
+				MemoryStream stream = new MemoryStream(File.ReadAllBytes(el.Path));
 				el.Image = Image.FromStream(stream);
 
 				if( el.Transparent )
 					(el.Image as Bitmap).MakeTransparent(el.TransparentColor);
-				stream.Close();
 				System.GC.Collect();
 				double aspectRatio = (double)(el.Image.Width)/((double)el.Image.Height);
 				if( aspectRatio > 1 )
@@ -3848,23 +3847,13 @@ namespace TelbeLia.Utilities
 			{
 				if( File.Exists( imagePath ) )
 				{
-					FileStream stream = null;
 					try
 					{						
-						result = Image.FromStream( stream = new FileStream( imagePath,
-							FileMode.Open, FileAccess.Read, FileShare.Read ) );
+						result = Image.FromStream( new MemoryStream( File.ReadAllBytes( imagePath ) ) );
 					}
 					catch
 					{
 						result = null;
-					}
-					finally
-					{
-						if( stream != null )
-						{
-							stream.Close();
-							stream.Dispose(); 
-						}
 					}
 				}
 			}
