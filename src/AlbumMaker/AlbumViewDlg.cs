@@ -50,7 +50,10 @@ namespace AlbumMaker
             if ( File.Exists( filePath ) ) {
                 FileStream      fs = null;
                 try {
-                    bitmap = Image.FromStream( fs = new FileStream( filePath, FileMode.Open, FileAccess.Read, FileShare.Read ) ) as Bitmap;
+                    using ( Image loaded = Image.FromStream( fs = new FileStream( filePath, FileMode.Open, FileAccess.Read, FileShare.Read ) ) ) {
+                        if ( loaded is Bitmap )
+                            bitmap = new Bitmap( loaded );
+                    }
                 } catch ( Exception e ) {
                     Debug.WriteLine( e.Message );
                 } finally {
