@@ -329,6 +329,15 @@ namespace AlbumMaker.Config
 			if (!m_cover)  //edit inner page
 				return true;
 
+			// The printed cover size is in centimetres, so inch input is converted before comparing.
+			if (m_commonData.ConfigData.Unit == UnitTypes.Inch)
+			{
+				foldingLeft *= 2.54;
+				foldingRight *= 2.54;
+				foldingTop *= 2.54;
+				foldingBottom *= 2.54;
+			}
+
 			// Skipped when both sides are zero. Example with PrintedCoverSizeX 30: left 20 and
 			// right 15 sum to 35, and since neither alone exceeds 30, both boxes are marked and
 			// left gets focus. With left 32, only left is marked.
