@@ -78,6 +78,7 @@ namespace AlbumMaker.Config
         private double m_topPos = 0;
         private double m_bottomPos = 0;
         private double m_resizeBy = 0;
+        private bool m_revertingFullBleed = false;
 
         DefineAlbumTypeDLG m_albumtype = null;
         AlbumMaker.Utils.CommonData m_commonData = null;
@@ -1080,9 +1081,19 @@ namespace AlbumMaker.Config
 
         private void fullBleedCtl_CheckedChanged(object sender, System.EventArgs e)
         {
+            if (m_revertingFullBleed)
+                return;
             if (!CheckCutMarks(!fullBleedCtl.Checked))
             {
-                fullBleedCtl.Checked = ! fullBleedCtl.Checked;
+                m_revertingFullBleed = true;
+                try
+                {
+                    fullBleedCtl.Checked = ! fullBleedCtl.Checked;
+                }
+                finally
+                {
+                    m_revertingFullBleed = false;
+                }
             }
             else
             {
