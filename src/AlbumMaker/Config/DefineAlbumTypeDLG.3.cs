@@ -28,7 +28,7 @@ namespace AlbumMaker.Config
 				return false;
 			}
 
-            if ((spiralCoverYN.Checked || dynamicSpineYN.Checked) && (printCover.Text == "" || printCover.Text ==0.ToString("0.000")))
+            if ((spiralCoverYN.Checked || dynamicSpineYN.Checked) && (printCover.Text == "" || m_albumData.PrintData.CoverWidth == 0 || m_albumData.PrintData.CoverHeight == 0))
 			{
 				CultureSupport.ShowMessageBox(ApplicationTexts.Global.Text(10261), ApplicationTexts.Global.Text(2));
 				tabControl1.SelectedIndex = 1;
@@ -107,6 +107,17 @@ namespace AlbumMaker.Config
 			return true;
 		}
 
+		private bool CheckIntControl(TextBox control)
+		{
+			int value;
+			if( int.TryParse(control.Text, out value) )
+				return true;
+
+			control.BackColor = Color.Red;
+			control.Focus();
+			return false;
+		}
+
 		private bool CheckGeneralTab()
 		{
 			// set backcolor to normal color at first
@@ -118,7 +129,7 @@ namespace AlbumMaker.Config
 			textBox1.BackColor = Color.White;
 			textBox2.BackColor = Color.White;
 
-			if( !CheckControl(minNumPagesCtl) )
+			if( !CheckControl(minNumPagesCtl) || !CheckIntControl(minNumPagesCtl) )
 				return false;
 
 		    if (IsSaddleStitch)
@@ -133,7 +144,7 @@ namespace AlbumMaker.Config
 		        }
 		    }
 
-			if( !CheckControl(maxNumPagesCtl) )
+			if( !CheckControl(maxNumPagesCtl) || !CheckIntControl(maxNumPagesCtl) )
 				return false;
 
             if (IsSaddleStitch)
@@ -147,7 +158,7 @@ namespace AlbumMaker.Config
                 }
             }
 
-			if( !CheckControl(pagesPerSheetCtl) ) 
+			if( !CheckControl(pagesPerSheetCtl) || !CheckIntControl(pagesPerSheetCtl) ) 
 				return false;
 
             if (IsSaddleStitch)
@@ -231,6 +242,9 @@ namespace AlbumMaker.Config
 				return false;
 			}
 
+            if (!CheckControl(textBox1) || !CheckIntControl(textBox1))
+                return false;
+
             if (Convert.ToInt32(textBox1.Text) <= 0)
             {
                 CultureSupport.ShowMessageBox(ApplicationTexts.Global.Text(56011), ApplicationTexts.Global.Text(2));
@@ -239,6 +253,9 @@ namespace AlbumMaker.Config
                 textBox1.Focus();
                 return false;
             }
+
+            if (!CheckControl(textBox2) || !CheckIntControl(textBox2))
+                return false;
 
             if (Convert.ToInt32(textBox2.Text) <= 0)
             {
@@ -414,10 +431,11 @@ namespace AlbumMaker.Config
 		private void btnAddExternalCover_Click(object sender, System.EventArgs e)
 		{
 	  		AlbumCoverData newCoverData = new AlbumCoverData();
-			AlbumCoverDlg dlg = new AlbumCoverDlg(ref newCoverData, m_albumData.Name, m_commonData);
-
-			if( dlg.ShowDialog() != DialogResult.OK )
-				return;
+			using (AlbumCoverDlg dlg = new AlbumCoverDlg(ref newCoverData, m_albumData.Name, m_commonData))
+			{
+				if( dlg.ShowDialog() != DialogResult.OK )
+					return;
+			}
 	
 			m_albumData.AlbumCovers.Add(newCoverData);
             AddCoverToView(newCoverData);
@@ -490,7 +508,7 @@ namespace AlbumMaker.Config
             dlg.Rtl = rightLeftCtl.Checked;
 
             dlg.AlbumCoverPaperWidth = m_albumData.PrintData.CoverWidth;
-            dlg.AlbumCoverPaperHeight = CmToCurrentSytemUnit(m_albumData.PrintData.CoverHeight);
+            dlg.AlbumCoverPaperHeight = m_albumData.PrintData.CoverHeight;
             dlg.AlbumMinPageNumber = int.Parse(minNumPagesCtl.Text.Trim());
             dlg.AlbumMaxPageNumber = int.Parse(maxNumPagesCtl.Text);
             dlg.CoverPhisicalWidth = m_albumData.CoverMarks.CoverPhisicalWidth;
