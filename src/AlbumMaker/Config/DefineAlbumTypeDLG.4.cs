@@ -18,7 +18,7 @@ namespace AlbumMaker.Config {
 
 
         private void HandleMultiPartCoverMark() {
-            MultiPartCoverMarkDlg markDlg = new MultiPartCoverMarkDlg();
+            using ( MultiPartCoverMarkDlg markDlg = new MultiPartCoverMarkDlg() ) {
             markDlg.Metric = ( m_commonData.ConfigData.Unit == UnitTypes.Cm );
             markDlg.FullBleed = m_albumData.CoverMarks.FullBleed;
             markDlg.FullBleedSize = m_albumData.CoverMarks.FullBleedSize;
@@ -61,13 +61,14 @@ namespace AlbumMaker.Config {
                     m_albumData.CoverMarks.SpineMarkHeight = m_albumData.CoverMarks.FoldingMarkHeight = markDlg.FoldingMarkSize;
                 }
             }
+            }
         }
 
         private void btnCoverMark_Click( object sender, EventArgs e ) {
             if( GetSelectedPrintableCover() == EditableCoverTypes.MultiPartCover ) {
                 HandleMultiPartCoverMark();
             } else {
-                new CoverMakrDlg( m_commonData, m_albumData ).ShowDialog();
+                using ( CoverMakrDlg markDlg = new CoverMakrDlg( m_commonData, m_albumData ) ) markDlg.ShowDialog();
             }
         }
 
