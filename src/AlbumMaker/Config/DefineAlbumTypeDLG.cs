@@ -261,6 +261,17 @@ namespace AlbumMaker.Config
 				{
 					components.Dispose();
 				}
+				m_drawLineHorizontal.Dispose();
+				m_drawLineVertical.Dispose();
+				m_drawCutMarksVertical.Dispose();
+				m_drawCutMarksHorizontal.Dispose();
+				m_dashedLineVerticalBlue.Dispose();
+				m_blueBrush.Dispose();
+				m_whiteBrush.Dispose();
+				m_textBrush.Dispose();
+				m_grayBrush.Dispose();
+				m_grayPen.Dispose();
+				m_vertString.Dispose();
 			}
 			base.Dispose( disposing );
 		}
