@@ -371,6 +371,7 @@ namespace AlbumMaker.Config
                 {
                     DrawMarginTextPreview(e.Graphics, locType, m_alignType, _font, _textOut, pixelCtlLeft, pixelCtlTop, pixelCtlWidth, pixelCtlHeight, pixelHorizontalDir, pixelVerticalDir);
                 }
+                _font.Dispose();
             }
         }
 
@@ -440,6 +441,8 @@ namespace AlbumMaker.Config
                 graphics.Transform = tempSwitch;
                 graphics.DrawString(textOutput, font, (System.Drawing.Brush)m_textBrush, new System.Drawing.Point((int)pixelLeft, (int)pixelVerticalDir));
                 graphics.Transform = temp;
+                tempSwitch.Dispose();
+                temp.Dispose();
             }
             else if (locType == TelbeLia.Objects.AnchorTypes.Right)
             {
@@ -450,6 +453,8 @@ namespace AlbumMaker.Config
                 graphics.Transform = tempSwitch;
                 graphics.DrawString(textOutput, font, (System.Drawing.Brush)m_textBrush, new System.Drawing.Point((int)(pixelLeft + pixelWidth - sizeText.Height), (int)pixelVerticalDir));
                 graphics.Transform = temp;
+                tempSwitch.Dispose();
+                temp.Dispose();
             }
         }
         /// <summary>
@@ -584,7 +589,9 @@ namespace AlbumMaker.Config
             System.IO.Stream myStream = myAssembly.GetManifestResourceStream(imagePath);
             try
             {
+                System.Drawing.Image oldImage = previewStretchPic.Image;
                 previewStretchPic.Image = new System.Drawing.Bitmap(myStream);
+                if (oldImage != null) oldImage.Dispose();
             }
             catch
             {
@@ -661,6 +668,7 @@ namespace AlbumMaker.Config
         {
             CoverSafeAreaDlg safeAreaDlg = new CoverSafeAreaDlg(this, m_commonData, m_albumData, true);
             safeAreaDlg.ShowDialog(this);
+            safeAreaDlg.Dispose();
         }
 
         /// <summary>
@@ -754,7 +762,7 @@ namespace AlbumMaker.Config
                 DotMatrixPenaltyLeft = LeftPos + CoverAreaWidth;
             }
             int DynamicWrapTop = TopPos;
-            int DynamicWrapLeft = CoverAreaLeft + (CoverAreaWidth / 2);
+            int DynamicWrapLeft = CoverAreaLeft + (CoverAreaWidth / 2) - ((int)(splineWidth / width * Width + .5) / 2);
             int DynamicWrapWidth = (int)(splineWidth / width * Width + .5);
             int DynamicWrapHeight = Height;
 
@@ -786,6 +794,9 @@ namespace AlbumMaker.Config
                 g.Transform = tempSwitch;
                 g.DrawString(string1, printFont, m_textBrush, new System.Drawing.Point(First, (int)(DotMatrixPenaltyTop + ((DotMatrixPenaltyHeight - printTextSize.Width) / 2) + printTextSize.Width)));
                 g.Transform = temp;
+                tempSwitch.Dispose();
+                temp.Dispose();
+                printFont.Dispose();
             }
             g.DrawLine(m_drawLineHorizontal, new System.Drawing.Point(LeftPos, TopPos), new System.Drawing.Point(LeftPos + Width - 1, TopPos));
             g.DrawLine(m_drawLineHorizontal, new System.Drawing.Point(LeftPos, TopPos + Height - 1), new System.Drawing.Point(LeftPos + Width - 1, TopPos + Height - 1));
@@ -805,6 +816,7 @@ namespace AlbumMaker.Config
         {
             CoverSafeAreaDlg safeAreaDlg = new CoverSafeAreaDlg(this, m_commonData, m_albumData, false);
             safeAreaDlg.ShowDialog(this);
+            safeAreaDlg.Dispose();
         }
 
         /// <summary>
@@ -944,7 +956,7 @@ namespace AlbumMaker.Config
                         #region EDIT
                         try
                         {
-                            if (dictonary.KeyMarkedAsDeleted((string)entry.Key))
+                            if (!dictonary.KeyMarkedAsDeleted((string)entry.Key))
                             {
                                 try
                                 {
