@@ -219,7 +219,8 @@ namespace AlbumMaker.Config
                 return false;
 
             m_templatesetData.BindingMethod = m_albumData.BindingMethod;
-            SaveAlbmc();
+            if (!SaveAlbmc())
+                return false;
 
             if (Math.Abs(m_originalAlbumData.Width - m_albumData.Width) > 0.01 || Math.Abs(m_originalAlbumData.Height - m_albumData.Height) > 0.01)
             {
@@ -550,9 +551,7 @@ namespace AlbumMaker.Config
         {
             bool insertAfterCoverOnly = pageType == AlbumPageType.SpreadFirst
                 || pageType == AlbumPageType.SingleFirst
-                || pageType == AlbumPageType.SpreadLast
-                || pageType == AlbumPageType.FirstPageBack
-                || pageType == AlbumPageType.LastPageBack;
+                || pageType == AlbumPageType.FirstPageBack;
 
             int insertIndex = 0;
             for (int i = 0; i < m_templatesetData.Pages.Count; i++)
