@@ -529,8 +529,7 @@ namespace AlbumMaker.Config
 			string strText = GetSampleTextOutput(orderNoCtl.Checked, PageNoCtl.Checked, CustCtl.Checked, dateCtl.Checked, barcodeCtl.Checked, chkCopiesCount.Checked, chkSpineWidth.Checked, freeCtl.Checked,freeTextCtl.Text);
 			
 			textOutputCtl.Text = strText; 
-			if (textOutputCtl.Text == "" || textOutputCtl.Text == null) return;
-			textOutputCtl.Font = m_font;
+			if (textOutputCtl.Text != "" && textOutputCtl.Text != null) textOutputCtl.Font = m_font;
 			btnPreview_Click(null, null);
 			}//private void MakeTextOutput()
 
@@ -567,11 +566,12 @@ namespace AlbumMaker.Config
 			fontDialog.ShowColor= false;
 			fontDialog.Font = m_font;
 			System.Windows.Forms.DialogResult rc = fontDialog.ShowDialog();
-			if(rc==DialogResult.Cancel) return;
+			if(rc==DialogResult.Cancel) { fontDialog.Dispose(); return; }
 			m_font = fontDialog.Font;
 
 			fontNameSize.Text = m_font.Name + @" " + m_font.Size + @" " + m_font.Style;
 			textOutputCtl.Font = fontDialog.Font;
+			fontDialog.Dispose();
 			}//private void btnTextFont_Click(object sender, System.EventArgs e)/
 
 		private void btnOK_Click(object sender, System.EventArgs e)
@@ -582,9 +582,9 @@ namespace AlbumMaker.Config
 				}
 			else
 				{
-				m_albumData.PrintData.MarginPrint = marginPrintCtl.Checked;
-
 				if(!CheckLocation()) return;
+
+				m_albumData.PrintData.MarginPrint = marginPrintCtl.Checked;
 
 				if(m_commonData.ConfigData.Unit == TelbeLia.Objects.UnitTypes.Cm)
 					m_albumData.AlbumMarginText.Loc = Convert.ToDouble(locationCtl.Text);
