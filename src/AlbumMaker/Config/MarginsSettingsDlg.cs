@@ -444,8 +444,11 @@ namespace AlbumMaker.Config
                 top = Convert.ToDouble(topCtl.Text) * 2.54;
                 bottom = Convert.ToDouble(bottomCtl.Text) * 2.54;
             }
-            if (m_albumtype.SelectedProductType == AlbumProductTypes.Book &&
-                    m_albumtype.GetSelectedBindingMethod() == BindingMethodTypes.Spread)
+            // For saddle stitch the left margin is equal to the right margin
+            if (m_albumtype.IsSaddleStitch)
+                left = right;
+
+            if (m_albumtype.IsDoubleBook)
                 imageWidth = m_albumData.PrintData.PageWidth - 2 * (left + right);
             else
                 imageWidth = m_albumData.PrintData.PageWidth - left - right;
