@@ -48,6 +48,9 @@ namespace AlbumMaker.Controls
         [DllImport("User32.dll")]
         private static extern bool DestroyIcon(IntPtr hIcon);
 
+        [DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
+
         #region data members
         // all distance in pixel
         // horizontal space betwwen hotspot and cursor border
@@ -194,8 +197,11 @@ namespace AlbumMaker.Controls
         {
             // Empty text contributes no size and is not drawn; the text is measured on a scratch
             // bitmap.
-            Size textSize = text == string.Empty ? Size.Empty : Graphics.FromImage(
-                new Bitmap(255, 255, PixelFormat.Format32bppArgb)).MeasureString(text, font).ToSize();
+            Size textSize = Size.Empty;
+            if (text != string.Empty)
+                using (Bitmap scratch = new Bitmap(255, 255, PixelFormat.Format32bppArgb))
+                using (Graphics measureGfx = Graphics.FromImage(scratch))
+                    textSize = measureGfx.MeasureString(text, font).ToSize();
             Size bmpSize = bitmap == null ? Size.Empty : bitmap.Size;
             // The width is the wider of text and picture plus 6 on each side. The height adds 6
             // above, below and between when both are present. For example, text 60x15 and picture
@@ -211,8 +217,9 @@ namespace AlbumMaker.Controls
             gfx.Clear(Color.FromArgb(m_alpha, backColor.R, backColor.G, backColor.B));
             if (text != string.Empty)
             {
-                gfx.DrawString(text, font, new SolidBrush(foreColor),
-                    (combinedBitmap.Width - textSize.Width) / 2, m_ySpace);
+                using (SolidBrush textBrush = new SolidBrush(foreColor))
+                    gfx.DrawString(text, font, textBrush,
+                        (combinedBitmap.Width - textSize.Width) / 2, m_ySpace);
             }
 
             if (bitmap != null)
@@ -228,8 +235,9 @@ namespace AlbumMaker.Controls
 
             // The rectangle is shrunk by the pen width so that its right and bottom edges stay
             // inside the bitmap.
-            gfx.DrawRectangle(new Pen(borderColor, m_penWidth), 0, 0,
-                combinedBitmap.Width - m_penWidth, combinedBitmap.Height - m_penWidth);
+            using (Pen borderPen = new Pen(borderColor, m_penWidth))
+                gfx.DrawRectangle(borderPen, 0, 0,
+                    combinedBitmap.Width - m_penWidth, combinedBitmap.Height - m_penWidth);
             // The offset places the given cursor's hotspot at the card's top-left corner.
             cursor.Draw(gfx, new Rectangle(
                 -cursor.HotSpot.X, -cursor.HotSpot.Y, cursor.Size.Width, cursor.Size.Height));
@@ -244,9 +252,13 @@ namespace AlbumMaker.Controls
             Color transparentColor, byte alpha)
         {
             // The same bitmap handle serves as both mask and color bitmap.
-            IntPtr hBitmap = CreateBitmap(bitmap, transparentColor, alpha).GetHbitmap();
+            Bitmap converted = CreateBitmap(bitmap, transparentColor, alpha);
+            IntPtr hBitmap = converted.GetHbitmap();
             ICONINFO iconinfo = new ICONINFO(false, (uint)hotspot.X, (uint)hotspot.Y, hBitmap, hBitmap);
-            return CreateIconIndirect(ref iconinfo);
+            IntPtr hIcon = CreateIconIndirect(ref iconinfo);
+            DeleteObject(hBitmap);
+            converted.Dispose();
+            return hIcon;
         }
 
         protected static IntPtr CreateIcon(Bitmap bitmap, Point hotspot,
@@ -256,11 +268,17 @@ namespace AlbumMaker.Controls
             // hotspot unchanged.
             Point temphotspot = new Point(hotspot.X, hotspot.Y);
             Bitmap bmpresult = bitmap == null ? null : NormalizeBitmap(bitmap);
-            IntPtr hBitmap = CreateBitmap(bmpresult, ref temphotspot, text, font, foreColor, backColor,
-                borderColor, cursor).GetHbitmap();
+            Bitmap combined = CreateBitmap(bmpresult, ref temphotspot, text, font, foreColor, backColor,
+                borderColor, cursor);
+            IntPtr hBitmap = combined.GetHbitmap();
 
             ICONINFO iconinfo = new ICONINFO(false, (uint)hotspot.X, (uint)hotspot.Y, hBitmap, hBitmap);
-            return CreateIconIndirect(ref iconinfo);
+            IntPtr hIcon = CreateIconIndirect(ref iconinfo);
+            DeleteObject(hBitmap);
+            combined.Dispose();
+            if (bmpresult != null)
+                bmpresult.Dispose();
+            return hIcon;
         }
         #endregion Initialization
         #endregion private members
@@ -278,6 +296,7 @@ namespace AlbumMaker.Controls
                 Point(hotspot.X * bmpresult.Width / bitmap.Width,
                 hotspot.Y * bmpresult.Height / bitmap.Height),
                 transparentColor, alpha);
+            bmpresult.Dispose();
             // CreateIconIndirect returns zero on failure, which is reported as null rather than a
             // cursor.
             if (hIcon == IntPtr.Zero)
