@@ -411,7 +411,9 @@ namespace AlbumMaker
             control.Validating += m_validatingEventHandler;
             control.Validated += m_validatedEventHanlder;
             control.TextChanged += m_textChangedEventHanlder;
-            m_controls.Add(control, new ValidControlItem(control, new ErrorProvider(), false, validControl));
+            if (components == null)
+                components = new System.ComponentModel.Container();
+            m_controls.Add(control, new ValidControlItem(control, new ErrorProvider(components), false, validControl));
         }
         #endregion Private Functions
         #region Control Interfaces
