@@ -49,6 +49,8 @@ namespace AlbumMaker
 
         public ShipmentInfo(ShipmentInfo shipmentInfo) : base(shipmentInfo)
         {
+            if (shipmentInfo.ShippedCustomer == null)
+                return;
             ShippedCustomer =
                 new AlbumShippedCustomer(shipmentInfo.ShippedCustomer);
             ShippedCustomer.Comment = shipmentInfo.ShippedCustomer.Comment;
