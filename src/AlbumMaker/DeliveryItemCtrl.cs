@@ -308,7 +308,9 @@ namespace AlbumMaker
         {
             get
             {
-                return ShoppingUtils.SetCustromerData(customerEditCtrl, new TelbeLia.Objects.CustomerData());
+                TelbeLia.Objects.CustomerData customerData = new TelbeLia.Objects.CustomerData();
+                ShoppingUtils.GetCustromerData(customerEditCtrl, customerData);
+                return customerData;
             }
             set
             {
@@ -483,6 +485,13 @@ namespace AlbumMaker
         private OrderItemSelectCtrl[] SetItems(OrderItem[] itmes)
         {
             this.tlpOrderItems.Controls.Clear();
+            if (null != m_ctrls)
+            {
+                foreach (OrderItemSelectCtrl oldCtrl in m_ctrls)
+                {
+                    oldCtrl.Dispose();
+                }
+            }
             return SetItems(itmes, this.tlpOrderItems, m_selectedItems);
         }
         private void SetSelectedItems(Dictionary<OrderItem, uint> selectedItems)
