@@ -243,6 +243,15 @@ namespace AlbumMaker.Dialogs
         {
             if (disposing)
             {
+                // The top and logo images are bitmaps built in InitializeDialog.
+                if (pboxTop.Image != null)
+                {
+                    pboxTop.Image.Dispose();
+                }
+                if (pboxLogo.Image != null)
+                {
+                    pboxLogo.Image.Dispose();
+                }
             }
 
             base.Dispose(disposing);
