@@ -191,6 +191,14 @@ namespace AlbumMaker.Dialogs
         {
             if (disposing)
             {
+                if (pboxTop != null && pboxTop.Image != null)
+                {
+                    pboxTop.Image.Dispose();
+                }
+                if (pboxLogo != null && pboxLogo.Image != null)
+                {
+                    pboxLogo.Image.Dispose();
+                }
             }
             base.Dispose(disposing);
         }
