@@ -194,7 +194,7 @@ namespace AlbumMaker.Dialogs
             this.lblFtpPort.TextAlign = ContentAlignment.MiddleLeft;
             this.numFtpPort.Font = new Font("Arial", 9f, FontStyle.Regular, GraphicsUnit.Point, 0xb1);
             this.numFtpPort.Location = new Point(0xad, 0x31);
-            this.numFtpPort.Maximum = new decimal(new int[] { 40000, 0, 0, 0 });
+            this.numFtpPort.Maximum = new decimal(new int[] { 65535, 0, 0, 0 });
             this.numFtpPort.Minimum = new decimal(new int[] { 1, 0, 0, 0 });
             this.numFtpPort.Name = "numFtpPort";
             this.numFtpPort.Size = new Size(100, 0x15);
