@@ -104,10 +104,12 @@ namespace AlbumMaker.Dialogs
                                           , CaptionButton.Close
                                           , state | ButtonState.Flat);
             ControlPaint.DrawBorder(e.Graphics, this.ClientRectangle, this.ForeColor, ButtonBorderStyle.Solid);
-            StringFormat stringFormat = StringFormat.GenericTypographic;
-            if (ApplicationTexts.Global.RightToLeft)
-                stringFormat.FormatFlags |= StringFormatFlags.DirectionRightToLeft;
-            e.Graphics.DrawString(m_warningText, this.Font, SystemBrushes.InfoText, m_rectText, stringFormat);
+            using (StringFormat stringFormat = StringFormat.GenericTypographic)
+            {
+                if (ApplicationTexts.Global.RightToLeft)
+                    stringFormat.FormatFlags |= StringFormatFlags.DirectionRightToLeft;
+                e.Graphics.DrawString(m_warningText, this.Font, SystemBrushes.InfoText, m_rectText, stringFormat);
+            }
             base.OnPaint(e);
         }
         protected override void WndProc(ref Message m)
