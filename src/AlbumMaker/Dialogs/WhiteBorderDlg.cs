@@ -98,6 +98,10 @@ namespace AlbumMaker.Dialogs
 				{
 					components.Dispose();
 				}
+				if(m_selectColorDlg != null)
+				{
+					m_selectColorDlg.Dispose();
+				}
 			}
 			base.Dispose( disposing );
 		}
