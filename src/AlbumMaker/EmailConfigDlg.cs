@@ -322,11 +322,13 @@ namespace AlbumMaker
 
         private void OnAttachmentsClick(object sender, EventArgs e)
         {
-            MailAttachmentsDlg m = new MailAttachmentsDlg();
-            m.Attachments = m_Content.AttachMents;
-            DialogResult ret = m.ShowDialog();
-            if (ret != DialogResult.OK) return;
-            m_Content.AttachMents = m.Attachments;
+            using (MailAttachmentsDlg m = new MailAttachmentsDlg())
+            {
+                m.Attachments = m_Content.AttachMents;
+                DialogResult ret = m.ShowDialog();
+                if (ret != DialogResult.OK) return;
+                m_Content.AttachMents = m.Attachments;
+            }
         }
 
         private void m_MailBodyText_TextChanged(object sender, EventArgs e)
