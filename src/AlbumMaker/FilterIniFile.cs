@@ -15,7 +15,7 @@ namespace AlbumMaker
 		public FilterIniFile(string iniFilePath)
 		{
 			m_iniPath = iniFilePath;
-			ReadFromFile();
+			m_loadFailed = !ReadFromFile() && File.Exists(m_iniPath);
 		}
         public ArrayList Selected
         {
@@ -23,6 +23,7 @@ namespace AlbumMaker
         }
 		protected string m_iniPath = "";
         protected ArrayList m_selected = new ArrayList();
+        protected bool m_loadFailed = false;
 
         public bool ReadFromFile()
         {
@@ -50,6 +51,8 @@ namespace AlbumMaker
         public bool WriteToFile()
         {
             StreamWriter sw = null;
+            if (m_loadFailed)
+                return false;
             try
             {
                 if (File.Exists(m_iniPath))
