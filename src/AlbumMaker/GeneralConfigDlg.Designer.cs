@@ -526,7 +526,7 @@ namespace AlbumMaker
             // 
             this.m_PortNum.Location = new System.Drawing.Point(243, 45);
             this.m_PortNum.Maximum = new decimal(new int[] {
-            65536,
+            65535,
             0,
             0,
             0});

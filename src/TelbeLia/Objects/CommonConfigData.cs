@@ -614,7 +614,7 @@ namespace TelbeLia.Objects
         public bool MailUseSSLEncryption { get { return m_mailUseSSL; } set { m_mailUseSSL = value; } }
         public bool MailUseSPA { get { return m_mailUseSPA; } set { m_mailUseSPA = value; } }
         public string MailServerAddress { get { return m_mailServerAddress; } set { if (value == null) value = string.Empty; m_mailServerAddress = value; } }
-        public int MailServerPort { get { return m_mailServerPort; } set { if (value < 1) value = 1; if (value > short.MaxValue) value = short.MaxValue; m_mailServerPort = value; } }
+        public int MailServerPort { get { return m_mailServerPort; } set { if (value < 1) value = 1; if (value > ushort.MaxValue) value = ushort.MaxValue; m_mailServerPort = value; } }
         public string MailFromName { get { return m_mailFromName; } set { m_mailFromName = value; } }
         public string MailFromEMail { get { return m_mailFromEmail; } set { m_mailFromEmail = value; } }
         public int MailTimeout { get { return m_mailTimeout; } set { if (value > byte.MaxValue) value = byte.MaxValue; else if (value < 1) value = 1; m_mailTimeout = (byte)value; } }
