@@ -449,8 +449,8 @@ namespace AlbumMaker
             {
                 if (m_ContentsList.SelectedIndices.Count == 1)
                 {
-                    EmailConfigDlg editor = new EmailConfigDlg(m_ContentIdList[m_ContentsList.SelectedIndices[0]]);
-                    editor.ShowDialog();
+                    using (EmailConfigDlg editor = new EmailConfigDlg(m_ContentIdList[m_ContentsList.SelectedIndices[0]]))
+                        editor.ShowDialog();
                 }//end of edit mail content
             }//end of have items to edit
         }
@@ -490,8 +490,8 @@ namespace AlbumMaker
                     }
 
                     m_TestMail.SetContents(selectedContent);
-                    TestMailDlg tester = new TestMailDlg(m_TestMail);
-                    tester.ShowDialog();
+                    using (TestMailDlg tester = new TestMailDlg(m_TestMail))
+                        tester.ShowDialog();
                 }
 
             }
