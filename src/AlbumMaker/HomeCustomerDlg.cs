@@ -9,6 +9,8 @@ namespace AlbumMaker
 	public class HomeCustomerDlg : System.Windows.Forms.Form
 	{
 		private System.ComponentModel.IContainer components;
+		private Bitmap topPanelBitmap;
+		private Bitmap logoPanelBitmap;
 		public System.Windows.Forms.PictureBox pboxTop;
 		public System.Windows.Forms.PictureBox pboxBottom;
 		public System.Windows.Forms.PictureBox pboxLogo;
@@ -85,6 +87,7 @@ namespace AlbumMaker
 					new Rectangle(0, 0, image.Width, image.Height), GraphicsUnit.Pixel);
 				g.Dispose();
 				pboxTop.Image = tempTopImage;
+				topPanelBitmap = tempTopImage;
 			}
 
 			if ((pboxLogo.Visible = ((image = AlbumMakerRuntimeEnvironment.GetElementImage(@"Wizards.HeaderFooter.LogoPanel")) != null)) == true)
@@ -104,6 +107,7 @@ namespace AlbumMaker
 				g.Dispose();
 				
 				pboxLogo.Image = tempHeaderImage;
+				logoPanelBitmap = tempHeaderImage;
 				
 				if(this.RightToLeft == RightToLeft.Yes)
 				{
@@ -175,6 +179,20 @@ namespace AlbumMaker
 				if (components != null) 
 				{
 					components.Dispose();
+				}
+				if (topPanelBitmap != null)
+				{
+					if (pboxTop.Image == topPanelBitmap)
+						pboxTop.Image = null;
+					topPanelBitmap.Dispose();
+					topPanelBitmap = null;
+				}
+				if (logoPanelBitmap != null)
+				{
+					if (pboxLogo.Image == logoPanelBitmap)
+						pboxLogo.Image = null;
+					logoPanelBitmap.Dispose();
+					logoPanelBitmap = null;
 				}
 			}
 			base.Dispose( disposing );

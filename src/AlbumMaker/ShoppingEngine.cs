@@ -751,6 +751,7 @@ namespace AlbumMaker
                     GetCustromerData(customerDlg, customerData);
                     success = true;
                 }
+                customerDlg.Dispose();
             }
             
             
