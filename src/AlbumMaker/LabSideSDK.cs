@@ -47,7 +47,7 @@ namespace AlbumMaker
                             allTypes[i].BaseType == typeof(PhotoShareSDK.PhotoShare_LabSide_V2))
                         {
                             photoShareType_V2 = allTypes[i];
-                            break;
+                            if (photoShareType != null) break;
                         }
                     }
 
