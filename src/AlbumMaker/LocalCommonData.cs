@@ -507,11 +507,12 @@ namespace AlbumMaker
 			#region Variables Definition
             string error = "";
 			int n;
+			StreamReader reader = null;
 			#endregion
 
 			try
 			{
-				StreamReader reader = new StreamReader(filePath,Encoding.Unicode);
+				reader = new StreamReader(filePath,Encoding.Unicode);
 
 				// Data is always 1st site of record
 				MultiListCfgFileParser parser = new MultiListCfgFileParser();
@@ -791,6 +792,8 @@ namespace AlbumMaker
 			}
 			catch(Exception ex)
 			{
+				if(reader != null)
+					reader.Close();
 				System.Windows.Forms.MessageBox.Show(ex.Message);
 				error = ex.Message;
 				return false;
@@ -849,6 +852,7 @@ namespace AlbumMaker
                 writer.WriteLine(PAYMENT_SUPPLIER + " = " + PaymentSupplier);
                 writer.WriteLine(PAYMENT_SUPPLIER_CODE + " = " + m_paymentSupplierCode);
                 writer.WriteLine(PAYMENT_SUPPORT_PHONE + " = " + m_paymentSupportPhone);
+                writer.WriteLine(CONTINUE_ON_PAYMENT_FAILURE + " = " + (m_continueOnPaymentFailure ? "1" : "0"));
 
                 writer.WriteLine(ALLOW_SHOPPING_BASKET + " = " + (m_allowShoppingBasket ? "1" : "0"));
                 writer.WriteLine(ALLOW_ORDER_SHIPMENT + " = " + (m_allowOrderShipment ? "1" : "0"));

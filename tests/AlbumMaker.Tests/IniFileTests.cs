@@ -82,6 +82,17 @@ namespace AlbumMaker.Tests
         }
 
         [Fact]
+        public void LocalSettingsKeepContinueOnPaymentFailureThroughASave()
+        {
+            string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Assert.True(new LocalCommonData { ContinueOnPaymentFailure = true }.WriteToFile(path));
+            LocalCommonData saved = new LocalCommonData();
+            Assert.True(saved.ReadFromFile(path));
+            File.Delete(path);
+            Assert.True(saved.ContinueOnPaymentFailure);
+        }
+
+        [Fact]
         public void MultiListFileKeepsNestedGroups()
         {
             string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
