@@ -99,6 +99,7 @@ namespace AlbumMaker
                 if (value == null)
                 {
                     m_Attachments = new List<String>();
+                    RefreshAttachments();
                 }
                 else
                 {
