@@ -147,7 +147,7 @@ namespace AlbumMaker
 
             // In this case, and whenever no album or template set is loaded, a fixed 10 columns is
             // used.
-            if (textHeight != 10)
+            if (textHeight != 0)
             {
                 if (m_commonData.DisplayType == Utils.DisplayTypes.Album)
                 {
@@ -518,8 +518,8 @@ namespace AlbumMaker
         /// Handles keyboard nudging and rotation of the selected elements, but only while the first
         /// page is editable and at least one element is clicked. Key-down is not handled; the
         /// action happens on key-up. When no branch matches, the message goes on to the base
-        /// preview. When the page is missing or not editable, processed is set and every previewed
-        /// key skips the base handling.
+        /// preview. When the page is missing or not editable, processed stays false and every
+        /// previewed key goes on to the base handling.
         /// </summary>
         protected override bool ProcessKeyPreview(ref Message m)
         {
@@ -567,7 +567,7 @@ namespace AlbumMaker
                     }
                 }
             }
-            else processed = true;
+            else processed = false;
 
             return processed ? processed : base.ProcessKeyPreview(ref m);
         }
@@ -613,7 +613,7 @@ namespace AlbumMaker
                 if (m_horizontalSpliterImage != null)
                 {
                     e.Graphics.DrawImage(m_horizontalSpliterImage,
-                        new Rectangle(pnlBottom.Left + Math.Max((pnlBottom.Width - m_horizontalSpliterImage.Width) / 2, 0), pnlBottom.Top - 9 + Math.Max((9 - m_horizontalSpliterImage.Height) / 2, 0), Math.Min(pnlBottom.Width, m_horizontalSpliterImage.Width), Math.Min(pnlRight.Height, m_horizontalSpliterImage.Height)),
+                        new Rectangle(pnlBottom.Left + Math.Max((pnlBottom.Width - m_horizontalSpliterImage.Width) / 2, 0), pnlBottom.Top - 9 + Math.Max((9 - m_horizontalSpliterImage.Height) / 2, 0), Math.Min(pnlBottom.Width, m_horizontalSpliterImage.Width), Math.Min(9, m_horizontalSpliterImage.Height)),
                         new Rectangle(0, 0, m_horizontalSpliterImage.Width, m_horizontalSpliterImage.Height), GraphicsUnit.Pixel);
                 }
             }
