@@ -138,6 +138,7 @@ namespace AlbumMaker {
                         // result is not checked, so the method reports success whatever happened
                         // in the dialog.
                         dlg.ShowDialog();
+                        dlg.Dispose();
                         TelbeLia.Utilities.Win32Api.Shell.ShellExecute(IntPtr.Zero, "open", "explorer.exe", "/select," + setupFile, null, 1);
                         operationSucceeded = true;
                         break;
@@ -233,6 +234,7 @@ namespace AlbumMaker {
             // The edit controls are redrawn only when the dialog closes with OK.
             if (dlg.ShowDialog() == DialogResult.OK)
                 DisplayEditCtrls((PageData)m_commonData.PagesData[m_commonData.Page1], m_commonData.AlbumOrderData);
+            dlg.Dispose();
 		}
 
 		private void miDisplayCreateExplanationScreen_Click(object sender, System.EventArgs e) {
@@ -380,10 +382,13 @@ namespace AlbumMaker {
 				newVersion.Currency = m_commonData.ConfigData.Currency;
 				// The Customization module flag is passed to the dialog. Any result other than OK
 				// undoes the creation.
-				if (new CustomerVersionConfigDlg (m_commonData.DataBase, 
+				CustomerVersionConfigDlg configDlg = new CustomerVersionConfigDlg (m_commonData.DataBase, 
 												  m_commonData.ConfigData, 
 												  newVersion,
-												  m_commonData.Hasp.HasModule (ProgramModule.Customization)).ShowDialog () != DialogResult.OK) {
+												  m_commonData.Hasp.HasModule (ProgramModule.Customization));
+				DialogResult configResult = configDlg.ShowDialog ();
+				configDlg.Dispose ();
+				if (configResult != DialogResult.OK) {
 					try {
 						// Recursive delete of the folder that CreateCustomerVersion made, so a
 						// cancelled version leaves nothing on disk.
