@@ -712,6 +712,7 @@ namespace AlbumMaker
                     // Early exit: nothing in the base folder has been touched yet.
                     CultureSupport.ShowMessageBox(ApplicationTexts.Global.Text(2) + ":\n" + ApplicationTexts.Global.Text(10148), ApplicationTexts.Global.Text(2));
                     dlgProgress.CleanProgressDisplay();
+                    try { Directory.Delete(directoryToUnZip, true); } catch { }
                     return;
                 }
                 dlgProgress.UpdateProgress();
@@ -721,8 +722,8 @@ namespace AlbumMaker
                 String preBackupFolderName = string.Empty;
                 // An existing order with the same number is renamed to its name plus
                 // _BEFORE_RESTORE, for example 1001_BEFORE_RESTORE, so it can be put back if the
-                // restored order won't open. If the move throws, the exception is swallowed and
-                // preBackupFolderName still holds the new name.
+                // restored order won't open. If the move throws, the temp folder is deleted and
+                // the restore stops with the error.
                 if (Directory.Exists(directoryToCopyAorderToAfterSuccessfulCopy))
                 {
                     preBackupFolderName = Path.Combine(m_commonData.LocalConfig.BaseFolder, orderFoldertoCreate + "_BEFORE_RESTORE");
@@ -733,6 +734,8 @@ namespace AlbumMaker
                     catch (Exception ex1)
                     {
                         String msg1 = ex1.Message;
+                        try { Directory.Delete(directoryToUnZip, true); } catch { }
+                        throw;
                     }
 
                 }
