@@ -108,7 +108,7 @@ namespace AlbumMaker
 			else
 			{
 				// no more controls after, go margin to margin
-				deltaWidth = control.Left;
+				deltaWidth = control.Width;
 			}
 
 			// Layout is suspended so the shifts and resize apply as one change.
@@ -662,14 +662,19 @@ namespace AlbumMaker
 			try
 			{
 				// try to load spliter imahe
-				System.IO.Stream stream = System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("AlbumMaker.Resources.spliter.png");
+				using (System.IO.Stream stream = System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("AlbumMaker.Resources.spliter.png"))
+				{
 				if (stream != null)
 				{
-					this.m_verticalSpliterImage = new Bitmap(Bitmap.FromStream(stream));
+					using (Image tempImage = Bitmap.FromStream(stream))
+					{
+						this.m_verticalSpliterImage = new Bitmap(tempImage);
+					}
 					this.m_horizontalSpliterImage = new Bitmap(this.m_verticalSpliterImage);
 					this.m_horizontalSpliterImage.RotateFlip(RotateFlipType.Rotate90FlipNone);
                     stream.Dispose();
                 }
+				}
 			}
 			catch 
 			{ 
