@@ -200,6 +200,7 @@ namespace AlbumMaker
                                 {
                                         owner = null;
                                 }
+                                dlg.Dispose();
                         }
 
                         if (owner != null)
@@ -252,6 +253,7 @@ namespace AlbumMaker
                         {
                                 code = dlg.CustomerCode;
                         }
+                        dlg.Dispose();
 
                         return valid;
                 }
