@@ -1889,7 +1889,7 @@ namespace AlbumMaker
             // miEditPasteSpecialAllDesign
             // 
             this.miEditPasteSpecialAllDesign.Index = 0;
-            this.miEditPasteSpecialAllDesign.Shortcut = System.Windows.Forms.Shortcut.CtrlShiftD;
+            this.miEditPasteSpecialAllDesign.Shortcut = System.Windows.Forms.Shortcut.None;
             this.miEditPasteSpecialAllDesign.Text = "Design";
             this.miEditPasteSpecialAllDesign.Click += new System.EventHandler(this.miEditPasteSpecialAllDesign_Click);
             // 
