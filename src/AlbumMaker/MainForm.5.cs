@@ -824,6 +824,7 @@ namespace AlbumMaker
                 message += ApplicationTexts.Global.Text(10002);
                 
                 CultureSupport.ShowMessageBox(message, ApplicationTexts.Global.Text(2));
+                m_albumIo.ReleaseOrder(orderNumber);
             }
             else if (!m_albumIo.ReadAlbumTemplateSet())
             {
@@ -837,6 +838,7 @@ namespace AlbumMaker
                 message += ApplicationTexts.Global.Text(10162) + ": " + templateSetName;
                 
                 CultureSupport.ShowMessageBox(message, ApplicationTexts.Global.Text(2));
+                m_albumIo.ReleaseOrder(orderNumber);
             }
             else if (!GeneralUtils.ValidateAlbum(m_commonData, ref message))
             {
@@ -846,6 +848,7 @@ namespace AlbumMaker
                 message += ApplicationTexts.Global.Text(10219);
 
                 CultureSupport.ShowMessageBox(message, ApplicationTexts.Global.Text(2));
+                m_albumIo.ReleaseOrder(orderNumber);
             }
             else
             {
@@ -892,6 +895,7 @@ namespace AlbumMaker
                 miBackupOrder.Enabled = !(m_commonData.Files == null);
                 if (miBackupOrder.Enabled) miBackupOrder.Enabled = m_commonData.Files.Count > 0;
             }
+            this.Cursor = wf.Cursors.Default;
         }
         #endregion
         #region Mapping utilities
