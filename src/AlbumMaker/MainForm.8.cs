@@ -187,6 +187,7 @@ namespace AlbumMaker
                     if (!m_albumIo.LoadAlbum(aodDestination.OrderData.Number, this))
                     {
                         CultureSupport.ShowMessageBox(Global.Text(13043));
+                        this.Cursor = Cursors.Default;
                         return;
                     }
                 }
@@ -746,8 +747,9 @@ namespace AlbumMaker
                     }
                 }
             }
-            new AlbumViewDlg(tftype,
-                m_commonData.AlbumOrderData, m_commonData, m_albumIo).ShowDialog();
+            using (AlbumViewDlg albumViewDlg = new AlbumViewDlg(tftype,
+                m_commonData.AlbumOrderData, m_commonData, m_albumIo))
+                albumViewDlg.ShowDialog();
         }
 
         private void miViewReport_Click(object sender, System.EventArgs e)
