@@ -196,7 +196,7 @@ namespace AlbumMaker
                     string pictureFileNameForThumb = Path.Combine(FileAlbumOrder.GetAlbumThumbsFolder(m_commonData.LocalConfig.BaseFolder, m_commonData.AlbumOrderData.OrderData.Number), pictureName);
                     string pictureFileNameForPicture = Path.Combine(FileAlbumOrder.GetAlbumPicturesFolder(m_commonData.LocalConfig.BaseFolder, m_commonData.AlbumOrderData.OrderData.Number), pictureName);
                     Bitmap newImage = null;
-                    Bitmap imageToCorrect = AlbumOrderLoader.LoadImage(pictureFileNameForPicture);
+                    using (Bitmap imageToCorrect = AlbumOrderLoader.LoadImage(pictureFileNameForPicture))
                     if ((newImage = imageCorrectionRotine(imageToCorrect)) != null)
                     {
                         // The source bitmap is released before the corrected one is written to the
@@ -978,6 +978,7 @@ namespace AlbumMaker
                         }
                     }
                 }
+                ctl.Dispose();
             }
             else
             {
@@ -1002,6 +1003,8 @@ namespace AlbumMaker
                         CultureSupport.ShowMessageBox(ApplicationTexts.Global.Text(10195));
                         m_commonData.FileTemplateSet = null;
                         Undisplay();
+                        Cursor = Cursors.Default;
+                        ctl.Dispose();
                         return;
                     }
                     m_commonData.AlbumData = null;
@@ -1021,6 +1024,7 @@ namespace AlbumMaker
 
                 EnableMenus();
                 Cursor = Cursors.Default;
+                ctl.Dispose();
             }
         }
 
@@ -1113,6 +1117,7 @@ namespace AlbumMaker
                 // The dialog title is the photo lab's company name from m_commonData.PhotoLab.
                 dlg.Text = m_commonData.PhotoLab.Company;
                 dlg.ShowDialog();
+                dlg.Dispose();
             }
         }
         #endregion
