@@ -125,6 +125,14 @@ namespace AlbumMaker
                     done.Add(file);
                 }
             }
+            for (int i = 0; i < newFiles.Count; i++)
+            {
+                string file = (string)newFiles[i];
+                if (done.CountStr(file) > 0 || origFiles.CountStr(file) > 0)
+                    continue;
+                AddImageUsage(file, newFiles.CountStr(file), m_commonData.Page1);
+                done.Add(file);
+            }
             // Compare background image
             if (origTmpl.BgElement.Type == TelbeLia.Files.BgFileElement.BgType.Picture &&
                 string.Compare(origTmpl.BgElement.BgPicture, newTmpl.BgElement.BgPicture, true, System.Globalization.CultureInfo.InvariantCulture) != 0)
@@ -289,7 +297,8 @@ namespace AlbumMaker
             miEdit.Enabled = miDesign.Enabled = btnAddTextElement.Enabled = 
                 btnElemLeftRotate.Enabled = btnElemRightRotate.Enabled = tmplEdit;
             pnlEditCtrls.Enabled = miImages.Enabled = miZoom.Enabled = 
-                miDesign.Enabled = miEdit.Enabled = pnlImageCtrls.Enabled = !isExternalCoverAlbumPage;
+                pnlImageCtrls.Enabled = !isExternalCoverAlbumPage;
+            miDesign.Enabled = miEdit.Enabled = tmplEdit && !isExternalCoverAlbumPage;
             if (isExternalCoverAlbumPage)
             {
                 toolboxSimpleCtrl1.Enabled = true;
@@ -395,7 +404,8 @@ namespace AlbumMaker
                                     pageData.TemplateFileSingle.SpineTextElement();
                                 if (spineTxtEl != null)
                                 {
-                                    spineText = (new RichTextBox { Rtf = spineTxtEl.Text }).Text;
+                                    using (RichTextBox rtfBox = new RichTextBox { Rtf = spineTxtEl.Text })
+                                        spineText = rtfBox.Text;
                                     spineTxtEl.EditType = TelbeLia.Files.EditTypes.FixedSize;
                                 }
                                 pageData.TemplateFileSingle.MakeDynamicAlbumCover(coverSizeX, coverSizeY,
@@ -406,6 +416,7 @@ namespace AlbumMaker
                                     (m_commonData.AlbumData.AlbumTypeData.SpineAutoText != AlbumTypeData.SpineAutoTextType.None),
                                     spineText, spineFont, textColor, m_commonData.AlbumData.AlbumTypeData.DynamicSpineRotate,
                                     m_commonData.AlbumData.AlbumTypeData.CoverFoldingTop, m_commonData.AlbumData.AlbumTypeData.CoverFoldingBottom);
+                                spineFont.Dispose();
                                 // Marking the page changed makes the reshaped cover count as an
                                 // edit and forces its sample to be rebuilt.
                                 pageData.m_changed = true;
