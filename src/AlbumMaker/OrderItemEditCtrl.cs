@@ -422,6 +422,7 @@ namespace AlbumMaker
                 e.Graphics.DrawString(control.Text, control.Font,
                     SystemBrushes.ControlText, m_topTextBoxRectangle,
                     format);
+                format.Dispose();
 
                 ControlPaint.DrawComboButton(e.Graphics, m_arrowButtonRectangle,
                     ToButtonState(m_arrowState));
@@ -465,7 +466,7 @@ namespace AlbumMaker
                     bt = ButtonState.Normal;
                     break;
                 case System.Windows.Forms.VisualStyles.ComboBoxState.Pressed:
-                    bt = ButtonState.Checked;
+                    bt = ButtonState.Pushed;
                     break;
                 case System.Windows.Forms.VisualStyles.ComboBoxState.Disabled:
                     bt = ButtonState.Inactive;
@@ -494,7 +495,7 @@ namespace AlbumMaker
                     m_textBoxState = System.Windows.Forms.VisualStyles.ComboBoxState.Normal;
                     m_isActivated = false;
                 }
-                control.Invalidate(m_arrowButtonRectangle);
+                control.Invalidate();
             }
         }
 
@@ -506,12 +507,16 @@ namespace AlbumMaker
                 control.Invalidate(m_arrowButtonRectangle);
 
                 SelectCover(control);
+                m_textBoxState = System.Windows.Forms.VisualStyles.ComboBoxState.Normal;
+                m_isActivated = false;
+                control.Invalidate();
             }
         }
 
         protected void ComboxMouseMove(Control control, MouseEventArgs e)
         {
-            base.OnMouseMove(e);
+            Point pt = PointToClient(control.PointToScreen(e.Location));
+            base.OnMouseMove(new MouseEventArgs(e.Button, e.Clicks, pt.X, pt.Y, e.Delta));
             if (m_arrowButtonRectangle.Contains(e.Location))
             {
                 if (m_arrowState != System.Windows.Forms.VisualStyles.ComboBoxState.Hot)

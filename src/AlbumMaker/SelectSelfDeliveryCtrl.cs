@@ -185,6 +185,7 @@ namespace AlbumMaker
                     stringFormat.Alignment = StringAlignment.Near;
                 }
                 e.Graphics.DrawString(Text, Font, SystemBrushes.ControlText, m_topTextBoxRectangle, stringFormat);
+                stringFormat.Dispose();
 
                 ControlPaint.DrawComboButton(e.Graphics, m_arrowButtonRectangle, ToButtonState(m_arrowState));
                 if (m_arrowState == ComboBoxState.Hot)

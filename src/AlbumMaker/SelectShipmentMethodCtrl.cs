@@ -255,6 +255,7 @@ namespace AlbumMaker
 
                 e.Graphics.DrawString(Text, Font, SystemBrushes.ControlText,
                     m_topTextBoxRectangle, stringFormat);
+                stringFormat.Dispose();
 
                 // Draw buttons
                 ControlPaint.DrawComboButton(e.Graphics, m_arrowButtonRectangle,
@@ -278,7 +279,7 @@ namespace AlbumMaker
                 case System.Windows.Forms.VisualStyles.ComboBoxState.Hot:
                     return ButtonState.Normal;
                 case System.Windows.Forms.VisualStyles.ComboBoxState.Pressed:
-                    return ButtonState.Checked;
+                    return ButtonState.Pushed;
                 case System.Windows.Forms.VisualStyles.ComboBoxState.Disabled:
                     return ButtonState.Inactive;
                 default:
