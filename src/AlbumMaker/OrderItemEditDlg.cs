@@ -399,12 +399,12 @@ namespace AlbumMaker
                 { 
                     Closing(this, e);
                 }
-                if (e.Cancel)
-                {
-                    orderItemEditCtrl1.OrderItem.Finishings = m_finishings;
-                    orderItemEditCtrl1.OrderItem.AlbumOrderData = m_albumOrderData;
-                    orderItemEditCtrl1.QuantityValue = m_quantityValue;
-                }
+            }
+            else
+            {
+                orderItemEditCtrl1.OrderItem.Finishings = m_finishings;
+                orderItemEditCtrl1.OrderItem.AlbumOrderData = m_albumOrderData;
+                orderItemEditCtrl1.QuantityValue = m_quantityValue;
             }
             base.OnClosing(e);
         }
