@@ -11,6 +11,11 @@ namespace AlbumMaker
           {
             components.Dispose();
           }
+          if (disposing && m_previewDlg != null)
+          {
+            m_previewDlg.Dispose();
+            m_previewDlg = null;
+          }
           base.Dispose(disposing);
         }
         private void InitializeComponent()
@@ -248,7 +253,10 @@ namespace AlbumMaker
 		}
 		private void btnProperties_Click(object sender, EventArgs e)
 		{
-			ShowPropertiesDialog();
+			OrderItemEditDlg dlg = ShowPropertiesDialog();
+			if (dlg != null && !CrossPlatform.OsUtils.IsMac) {
+				dlg.Dispose();
+			}
 		}
 		public bool AllowShowPreview {
 			get { return btnPreview.Visible; }
