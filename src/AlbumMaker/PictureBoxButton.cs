@@ -34,6 +34,7 @@ namespace AlbumMaker
         public PictureBoxButton()
         {
             InitializeComponent();
+            this.Disposed += (s, e) => m_toolTip.Dispose();
         }
         public bool MultipleState {
             get { return m_multipleState; }
@@ -45,8 +46,8 @@ namespace AlbumMaker
             {
                 m_currState = value;
                 int index = m_currState * 4;
-                if (index < 0 || index > imageList1.Images.Count - 1) return;
                 if (!this.Enabled) index += 3;
+                if (index < 0 || index > imageList1.Images.Count - 1) return;
                 pictureBox1.Image = imageList1.Images[index];
             }
         }
@@ -132,8 +133,8 @@ namespace AlbumMaker
         {
             m_currState = m_index;
             int index = m_currState * 4;
-            if (index < 0 || index > imageList1.Images.Count - 1) return;
             if (!this.Enabled) index += 3;
+            if (index < 0 || index > imageList1.Images.Count - 1) return;
             pictureBox1.Image = imageList1.Images[index];
             this.Height = imageList1.ImageSize.Height - 2;
             this.Width = imageList1.ImageSize.Width - 2;
@@ -200,8 +201,8 @@ namespace AlbumMaker
         {
             m_currState = m_index;
             int index = m_currState * 4;
-            if (index < 0 || index > imageList1.Images.Count - 1) return;
             if (!this.Enabled) index += 3;
+            if (index < 0 || index > imageList1.Images.Count - 1) return;
             pictureBox1.Image = imageList1.Images[index];
         }
     }
