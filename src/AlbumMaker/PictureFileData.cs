@@ -25,7 +25,7 @@ namespace AlbumMaker
 
 		#region [....] private fields 
 
-		private static string[] m_pictureFileExtentions = new string[]{".bmp", ".jpg", ".jpeg", ".tif", ".fiff"};
+		private static string[] m_pictureFileExtentions = new string[]{".bmp", ".jpg", ".jpeg", ".tif", ".tiff"};
 		private static CaseInsensitiveComparer m_caseInsensitiveComparer = new CaseInsensitiveComparer(System.Globalization.CultureInfo.InvariantCulture);
 		
 		private static long MB = 1048576;
