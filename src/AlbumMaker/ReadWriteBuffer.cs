@@ -29,7 +29,7 @@ namespace AlbumMaker
         }
         else if (origin == SeekOrigin.End)
         {
-          m_position = (Int32)Math.Max(m_buffer.Count - offset, 0);
+          m_position = (Int32)Math.Min(Math.Max(m_buffer.Count - offset, 0), m_buffer.Count);
         }
       }
 
