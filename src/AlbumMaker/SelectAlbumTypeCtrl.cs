@@ -116,7 +116,9 @@ namespace AlbumMaker
             {
                try
                {
-                  image = Image.FromStream(stream = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.Read)) as Bitmap;
+                  using (Image loaded = Image.FromStream(stream = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.Read)))
+                     if (loaded is Bitmap)
+                        image = new Bitmap(loaded);
                }
                catch (Exception ex)
                {
@@ -323,7 +325,7 @@ namespace AlbumMaker
                   ok = true;
                   
          if (!ok)
-            lboxAlbumTypes.Items.Clear();
+            ClearAlbumTypesList();
          
          return ok;
       }
@@ -349,6 +351,16 @@ namespace AlbumMaker
          }
       }
 
+      // Clears album types list and releases preview images
+      private void ClearAlbumTypesList()
+      {
+         pboxAlbumTypePreview.Image = null;
+         foreach (object item in lboxAlbumTypes.Items)
+            if (item is AlbumTypesListItem && (item as AlbumTypesListItem).Preview != null)
+               (item as AlbumTypesListItem).Preview.Dispose();
+         lboxAlbumTypes.Items.Clear();
+      }
+
       /// <summary>
       /// Builds album types view
       /// </summary>
@@ -363,7 +375,7 @@ namespace AlbumMaker
                selected = (lboxAlbumTypes.SelectedItems[0] as AlbumTypesListItem).TemplateFileAlbumType;                  
 
          // Clear view
-         lboxAlbumTypes.Items.Clear();
+         ClearAlbumTypesList();
 
          // Fill values
          bool ok = false;
@@ -373,7 +385,7 @@ namespace AlbumMaker
             if (String.Compare(ALL, category, true, CultureInfo.InvariantCulture) == 0)
                ok = true;
             else if (String.Compare(GENERAL, category, true, CultureInfo.InvariantCulture) == 0)
-               ok = String.IsNullOrEmpty(templateFileAlbumType.AlbumTypeData.Category.Trim());
+               ok = templateFileAlbumType.AlbumTypeData.Category == null || String.IsNullOrEmpty(templateFileAlbumType.AlbumTypeData.Category.Trim());
             else
                ok = String.Compare(templateFileAlbumType.AlbumTypeData.Category, category, true, CultureInfo.InvariantCulture) == 0;
 
@@ -630,7 +642,7 @@ namespace AlbumMaker
                   // Skip hidden in sample albums
                   if (!m_commonData.IsLabUser)
                      if ((templateFileAlbumType.AlbumTypeData.Features & AlbumTypeData.AlbumTypeFeatures.HideTemplateSetsFormEndUser) != 0)
-                        if (Array.BinarySearch<String>(sampleAlbumsTypes, templateFileAlbumType.AlbumTypeData.TemplateSetName) < 0)
+                        if (Array.BinarySearch(sampleAlbumsTypes, templateFileAlbumType.AlbumTypeData.TemplateSetName, m_caseInsensitiveComparer) < 0)
                            continue;
 
                   m_physAlbums.Add(templateFileAlbumType);
@@ -816,6 +828,13 @@ namespace AlbumMaker
          if (disposing && (components != null))
          {
             components.Dispose();
+         }
+         if (disposing)
+         {
+            ClearAlbumTypesList();
+            if (m_defaultAlbumImage != null)
+               m_defaultAlbumImage.Dispose();
+            m_borderPen.Dispose();
          }
          base.Dispose(disposing);
       }
