@@ -240,8 +240,23 @@ namespace AlbumMaker
 			{
 				if( components != null )
 					components.Dispose();
+				if (pboxButtonsBackground.Image != null)
+				{
+					DisposeImage(btnNext.BackgroundImage);
+					DisposeImage(btnPrev.BackgroundImage);
+					DisposeImage(btnHelp.BackgroundImage);
+				}
+				DisposeImage(pboxButtonsBackground.Image);
+				DisposeImage(pboxTop.Image);
+				DisposeImage(pboxLogo.Image);
 			}
 			base.Dispose( disposing );
+		}
+
+		private static void DisposeImage(Image image)
+		{
+			if (image != null)
+				image.Dispose();
 		}
 
 		private void InitializeComponent()
