@@ -211,7 +211,7 @@ namespace AlbumMaker
                     break;
 
                 case ComboBoxState.Pressed:
-                    buttonState = ButtonState.Checked;
+                    buttonState = ButtonState.Pushed;
                     break;
 
                 case ComboBoxState.Disabled:
@@ -336,12 +336,14 @@ namespace AlbumMaker
                 y = point.Y;
             }
 
-            Rectangle workingArea = Screen.PrimaryScreen.WorkingArea;
+            Rectangle workingArea = Screen.FromControl(this).WorkingArea;
             x = Math.Max(Math.Min(x, workingArea.Right - size.Width), workingArea.Left);
             y = Math.Max(Math.Min(y, workingArea.Bottom - size.Height), workingArea.Top);
             m_selectSelfDeliveryFrm.Location = new Point(x, y);
 
             m_selectSelfDeliveryFrm.ShowDialog(myForm);
+            m_textBoxState = ComboBoxState.Normal;
+            m_isActivated = false;
             Invalidate();
         }
 
@@ -354,6 +356,8 @@ namespace AlbumMaker
                 {
                     components.Dispose();
                 }
+                m_selectSelfDeliveryFrm.Dispose();
+                m_toolTip.Dispose();
             }
             base.Dispose(disposing);
         }

@@ -25,6 +25,11 @@ namespace AlbumMaker
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                m_selectShipmentMethodFrm.Dispose();
+                m_toolTip.Dispose();
+            }
             base.Dispose(disposing);
         }
 
