@@ -223,7 +223,15 @@ namespace AlbumMaker
         private void BuildSelfDeliveryItemsView(DataSet selfDeliveryItems)
         {
             Controls.Clear();
+            if (m_tabControl != null)
+            {
+                m_tabControl.Dispose();
+            }
             m_tabControl = null;
+            foreach (ListView listView in m_listViews)
+            {
+                listView.Dispose();
+            }
             m_listViews.Clear();
 
             if (selfDeliveryItems != null)
