@@ -371,6 +371,8 @@ namespace AlbumMaker
 
         protected override void OnMouseHover(EventArgs e)
         {
+            base.OnMouseHover(e);
+
             string toolTipText = string.Empty;
             if (Shipment == null)
             {
@@ -421,7 +423,7 @@ namespace AlbumMaker
                 top = leftBottomCorner.Y;
             }
 
-            Rectangle workArea = Screen.PrimaryScreen.WorkingArea;
+            Rectangle workArea = Screen.FromControl(this).WorkingArea;
             left = Math.Max(Math.Min(left, workArea.Right - selectShipmentFrmSize.Width),
                 workArea.Left);
             top = Math.Max(Math.Min(top, workArea.Bottom - selectShipmentFrmSize.Height),
@@ -430,6 +432,9 @@ namespace AlbumMaker
             m_selectShipmentMethodFrm.Location = new Point(left, top);
 
             m_selectShipmentMethodFrm.ShowDialog(parentForm);
+
+            m_textBoxState = System.Windows.Forms.VisualStyles.ComboBoxState.Normal;
+            m_isActivated = false;
 
             Invalidate();
         }
