@@ -573,6 +573,10 @@ namespace AlbumMaker
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                m_toolTip.Dispose();
+            }
             base.Dispose(disposing);
         }
 
