@@ -289,7 +289,7 @@ namespace AlbumMaker
 
                 if (files != null)
                 {
-                    if (files.Length == 1)
+                    if (files.Length > 0)
                     {
                         filePath = files[0];
                     }
@@ -753,12 +753,12 @@ namespace AlbumMaker
 
             string shoppingReportPath = Path.Combine(folderPath, ReportFileName);
             CrossPlatform.Tracer.Trace("Shopping basket (Finish, FillShoppingBasket(folder)): Creating Basket Report for '" + shoppingReportPath + "'");
-            this.CreateBasketReport(shoppingReportPath);
+            success = this.CreateBasketReport(shoppingReportPath);
 
             // The ticket name is derived from Id, so Id must be set before filling.
             string shoppingTicketPath = Path.Combine(folderPath, this.TicketFileName);
             CrossPlatform.Tracer.Trace("Shopping basket (Finish, FillShoppingBasket): Creating BasketTicket for " + shoppingTicketPath);
-            this.CreateBasketTicket(shoppingTicketPath);
+            success = success && this.CreateBasketTicket(shoppingTicketPath);
 
             if (success)
             {
