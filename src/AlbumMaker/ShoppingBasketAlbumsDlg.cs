@@ -42,6 +42,7 @@ namespace AlbumMaker
 			if (disposing)
 			{
 				if (components != null) components.Dispose();
+				foreach (Font font in m_reportFonts) font.Dispose();
 			}
 			base.Dispose(disposing);
 		}
@@ -238,6 +239,7 @@ namespace AlbumMaker
         {
             // Clear the RTF textbox
             richTextBox1.Clear();
+            foreach (Font font in m_reportFonts) font.Dispose();
 
             // Build and display shopping basket report only if there is a shopping basket and valid connection
             if (shoppingBaksetInfo != null && connection != null)
@@ -250,6 +252,7 @@ namespace AlbumMaker
                 Font fontBold = new Font(this.Font.FontFamily.Name, this.Font.Size + 2,  FontStyle.Bold | FontStyle.Italic);
                 Font fontItalic = new Font(this.Font.FontFamily.Name, this.Font.Size + 1, FontStyle.Italic);
                 Font fontRegular = new Font(this.Font.FontFamily.Name, this.Font.Size + 1, FontStyle.Regular);
+                m_reportFonts = new Font[] { fontBold, fontItalic, fontRegular };
 
                 // Build the report
                 report.WriteShoppingBasketAlbumsReport(shoppingBaksetInfo, connection, richTextBox1, fontBold, fontItalic, fontRegular);
@@ -318,6 +321,8 @@ namespace AlbumMaker
         public ShoppingBasketInfo ShoppingBaksetInfo { get { return m_shoppingBaksetInfo; } set { m_shoppingBaksetInfo = value; DisplayReport(m_shoppingBaksetInfo, m_connection); } }
 
         private RichTextBoxPrintCtrl richTextBox1;
+        // Fonts of the displayed report; the text box draws with them until it is cleared
+        private Font[] m_reportFonts = new Font[0];
         private Button btnPrint;
         private System.Drawing.Printing.PrintDocument printDocument1;
         private PrintDialog printDialog1;
