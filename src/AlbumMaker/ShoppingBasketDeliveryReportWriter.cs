@@ -49,7 +49,7 @@ namespace AlbumMaker
       WriteShipmentItem(shoppingBasketInfo, shipmentInfo, (uint)shipmentInfo.Items.Count, richTextBox, captionFont, tagFont, textFont);
 
       AppendText(TelbeLia.Utilities.ApplicationTexts.Global.Text((int)ETEXT.TXT_REPORT_PRICE) + TAB, richTextBox, tagFont, false);
-      String priceStr = PriceToString(shipment.Price, shoppingBasketInfo.CurrencySymbol, shoppingBasketInfo.CurrencyGroupSeparator, shoppingBasketInfo.CurrencyGroupSeparator);
+      String priceStr = PriceToString(shipment.Price, shoppingBasketInfo.CurrencySymbol, shoppingBasketInfo.CurrencyDecimalSeparator, shoppingBasketInfo.CurrencyGroupSeparator);
       AppendText(priceStr, richTextBox, textFont, true);
 
       foreach (KeyValuePair<String, uint> albumItem in shipmentInfo.Items)
@@ -163,6 +163,8 @@ namespace AlbumMaker
     protected override bool SerializeDeliveryInfo(ShoppingBasketInfo shoppingBasketInfo)
     {
       bool result = true;
+
+      result = WriteSelfDeliverytItems(shoppingBasketInfo, Connection);
 
       return result;
     }
