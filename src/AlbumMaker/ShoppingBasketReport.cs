@@ -69,11 +69,13 @@ namespace AlbumMaker
 
       try
       {
-        RichTextBox richTextBox = new RichTextBox();
-        if (WriteShoppingBasketReport(shoppingBasket, richTextBox, richTextBox.Font, richTextBox.Font, richTextBox.Font))
+        using (RichTextBox richTextBox = new RichTextBox())
         {
-          richTextBox.SaveFile(path, RichTextBoxStreamType.UnicodePlainText);
-          result = true;
+          if (WriteShoppingBasketReport(shoppingBasket, richTextBox, richTextBox.Font, richTextBox.Font, richTextBox.Font))
+          {
+            richTextBox.SaveFile(path, RichTextBoxStreamType.UnicodePlainText);
+            result = true;
+          }
         }
       }
       catch (Exception ex)
