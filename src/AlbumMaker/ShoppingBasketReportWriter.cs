@@ -18,7 +18,7 @@ namespace AlbumMaker
         private Font m_textFont;
 
         protected string TAB = "\t";
-        protected int[] SELECTION_TABS = new int[] { 220, 240, 260, 280, 200, 320 };
+        protected int[] SELECTION_TABS = new int[] { 220, 240, 260, 280, 300, 320 };
         
         public RichTextBox RichTextBox
         {
