@@ -436,7 +436,7 @@ namespace AlbumMaker
         {
             ShoppingBasketInfo shoppingBasket = (ShoppingBasketInfo)source;
 
-            KeyValuePair[] result = new KeyValuePair[] { new KeyValuePair("DATE", shoppingBasket.Date.ToString(TIME_STRING_FORMAT)), };
+            KeyValuePair[] result = new KeyValuePair[] { new KeyValuePair("DATE", shoppingBasket.Date.ToString(TIME_STRING_FORMAT, CultureInfo.InvariantCulture)), };
             return result;
         }
         //======================================
@@ -531,7 +531,7 @@ namespace AlbumMaker
             result.Add(new KeyValuePair("LAST_NAME", endCustomerData.LastName));
             if (endCustomerData.BirthDate != DateTime.MinValue)
             {
-                result.Add(new KeyValuePair("BIRTH_DATE", endCustomerData.BirthDate.ToString(DATE_STRING_FORMAT)));
+                result.Add(new KeyValuePair("BIRTH_DATE", endCustomerData.BirthDate.ToString(DATE_STRING_FORMAT, CultureInfo.InvariantCulture)));
             }
             return result.ToArray();
         }
@@ -753,7 +753,7 @@ namespace AlbumMaker
             result.Add(new KeyValuePair("ALBUM_ID", albumInfo.Id));
             result.Add(new KeyValuePair("ALBUM_TYPE", albumInfo.AlbumType));
             result.Add(new KeyValuePair("ALBUM_PAGES_COUNT", albumInfo.PageCount.ToString()));
-            result.Add(new KeyValuePair("ALBUM_DATE", albumInfo.Date.ToString(TIME_STRING_FORMAT)));
+            result.Add(new KeyValuePair("ALBUM_DATE", albumInfo.Date.ToString(TIME_STRING_FORMAT, CultureInfo.InvariantCulture)));
             result.Add(new KeyValuePair("ALBUM_COVER", albumInfo.Cover));
             result.Add(new KeyValuePair("ALBUM_QUANTITY", albumInfo.Quantity.ToString()));
             if(albumInfo.Coupon != null)

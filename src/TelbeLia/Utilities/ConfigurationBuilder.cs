@@ -2983,7 +2983,7 @@ namespace TelbeLia.Utilities
 
         protected static string GetTimeString(DateTime dateTime)
         {
-            return dateTime.ToString(TIME_STRING_FORMAT);
+            return dateTime.ToString(TIME_STRING_FORMAT, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         protected static DateTime ParseTimeString(string dateTimeStrig)
