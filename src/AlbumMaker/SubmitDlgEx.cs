@@ -1052,9 +1052,10 @@ namespace AlbumMaker {
 		public List<OrderItem> SelectedItems = new List<OrderItem>();
 		private bool m_keepCouponHistory = true;
 		private ShoppingBasket m_shoppingBasket = null;
+		// Fonts of the summary; the text box draws with them until it is cleared
+		private Font[] m_reportFonts = new Font[0];
 
 		private bool LeaveAcceptsPanel(WizardCtrlPanel wizardPanel, bool forward) {
-			btnPrint.Visible = false;
 			bool res = false;
 			if (forward) {
 				res = chkAcceptOrder.Checked;
@@ -1070,6 +1071,9 @@ namespace AlbumMaker {
 				this.chkAcceptOrder.Checked = false;
 				res = true;
 				btnAddShipment.Visible = btnRemoveShipment.Visible = true;
+			}
+			if (res) {
+				btnPrint.Visible = false;
 			}
 			return res;
 		}
@@ -1105,6 +1109,8 @@ namespace AlbumMaker {
 				Font regularFont = new Font(this.Font.FontFamily.Name, this.Font.Size + 1, FontStyle.Regular);
 
 				richTextBox1.Clear();
+				foreach (Font font in m_reportFonts) font.Dispose();
+				m_reportFonts = new Font[] { boldFont, boldSmallFont, regularFont };
 				shoppingBasketReport.WriteShoppingBasketReport(m_shoppingBasket, richTextBox1,
 					boldFont, boldSmallFont, regularFont);
 				btnPrint.Visible = true;
@@ -1388,7 +1394,7 @@ namespace AlbumMaker {
 				m_wizardPanelHandlers.Remove(wizardCtrlPanel);
 				int index = wizardCtrl1.Panels.IndexOf(wizardCtrlPanel);
 				wizardCtrl1.Panels.Remove(wizardCtrlPanel);
-				wizardCtrl1.GoTo(index = index - 1);
+				wizardCtrl1.GoTo(index = Math.Max(index - 1, 0));
 				progressCtrl1.Maximum -= 1;
 				m_deliveryCtrls.Remove(wizardCtrlPanel);
 				SynchronizeQuantity(deliveryCtrl);
@@ -1404,6 +1410,7 @@ namespace AlbumMaker {
 				if (components != null) {
 					components.Dispose();
 				}
+				foreach (Font font in m_reportFonts) font.Dispose();
 			}
 			base.Dispose(disposing);
 		}
