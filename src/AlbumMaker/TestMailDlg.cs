@@ -210,9 +210,9 @@ namespace AlbumMaker
 				}
 				else
 				{
-					string AllbadItems = "The Folowing Items are missing :\n";
+					string AllbadItems = "The Folowing Items are missing :";
 					foreach (string s in badItems)
-						AllbadItems += s+"\n";
+						AllbadItems += "\r\n" + s;
 					UpdateResultText(AllbadItems);
 				}
 				return;
@@ -257,6 +257,8 @@ namespace AlbumMaker
 
 		private void OnTestMailDlgClosing(object sender, FormClosingEventArgs e)
 		{
+			if (m_TestMail == null)
+				return;
 			if (m_TestMail.SendingMail)
 			{
 				UpdateResultText("Stoping Mail Send");
@@ -270,7 +272,8 @@ namespace AlbumMaker
 		private void m_ToText_TextChanged(object sender, EventArgs e)
 		{
 		   // Copies every keystroke into the helper's recipient.
-		   m_TestMail.ToEmail=m_ToText.Text;
+		   if (m_TestMail != null)
+		      m_TestMail.ToEmail=m_ToText.Text;
 		}
 	}
 }
