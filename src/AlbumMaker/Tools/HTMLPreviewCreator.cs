@@ -35,7 +35,7 @@ namespace AlbumMaker.Tools
             if (!CopySampleImages())
                 return "";
 
-            return m_previewPath + "\\Album.htm";
+            return m_previewPath + OsUtils.DirSepStr + "Album.htm";
         }
 
         #endregion
@@ -104,7 +104,7 @@ namespace AlbumMaker.Tools
                 }
 
                 Directory.CreateDirectory(m_previewPath);
-                CreateHTMLFile(m_previewPath + "\\Album.htm");
+                CreateHTMLFile(m_previewPath + OsUtils.DirSepStr + "Album.htm");
                 Directory.CreateDirectory(HTMLFilesPath());
 
                 if (!CopyFileToHTMLFolder("Style.css"))
@@ -208,6 +208,7 @@ namespace AlbumMaker.Tools
             catch (Exception ex)
             {
                 error = ex.Message;
+                throw;
             }
             finally
             {
@@ -313,7 +314,7 @@ namespace AlbumMaker.Tools
 
         protected string HTMLFilesPath()
         {
-            return m_previewPath + "\\Album_files";
+            return m_previewPath + OsUtils.DirSepStr + "Album_files";
         }
         #endregion
     }

@@ -1242,7 +1242,7 @@ namespace AlbumMaker.Utils
                                         ManualCropDlg manualCropDlg = new ManualCropDlg(backgroundImage, (float)cropLeft, (float)cropTop, (float)cropRight, (float)cropBottom, flipHor, flipVer);
                                         manualCropDlg.PicturePlaceHolderSize = sizeControl;
                                         manualCropDlg.PictureAutoTrim = AutoTrimTypes.Cut;
-                                        string fileToCheck = m_commonData.LocalConfig.BaseFolder + CrossPlatform.OsUtils.DirSepStr + m_commonData.AlbumOrderData.OrderData.Number + "\\Pictures\\" + pic.FileName;
+                                        string fileToCheck = m_commonData.LocalConfig.BaseFolder + CrossPlatform.OsUtils.DirSepStr + m_commonData.AlbumOrderData.OrderData.Number + CrossPlatform.OsUtils.DirSepStr + "Pictures" + CrossPlatform.OsUtils.DirSepStr + pic.FileName;
                                         manualCropDlg.AllowResize = System.IO.File.Exists(fileToCheck);
                                         if (manualCropDlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                                         {
