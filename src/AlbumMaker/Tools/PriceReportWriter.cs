@@ -142,7 +142,7 @@ namespace AlbumMaker.Tools
 
                 configData = "<album>";
                 file.WriteLine(configData);
-                configData = "<name>" + physAlbum.AlbumTypeData.Name + "</name>";
+                configData = "<name>" + System.Security.SecurityElement.Escape(physAlbum.AlbumTypeData.Name) + "</name>";
                 file.WriteLine(configData);
                 configData = "<price>" + price + "</price>";
                 file.WriteLine(configData);
