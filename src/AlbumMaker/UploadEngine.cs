@@ -61,6 +61,7 @@ namespace AlbumMaker
                 }
                 catch (Exception e)
                 {
+                    ret = false;
                     m_lastError = e.ToString();
                 }
             }
@@ -83,6 +84,7 @@ namespace AlbumMaker
                 }
                 catch (Exception e)
                 {
+                    ret = false;
                     m_lastError = e.ToString();
                 }
             }
