@@ -277,6 +277,40 @@ namespace AlbumMaker.Tests
             }
         }
 
+        [Fact]
+        public void TextPastedOnASelectedTextChangesOnlyThatText()
+        {
+            using (MainForm mainForm = EditorWithAlbum())
+            {
+                // the page's text copied and pasted below and above it: three texts, each with its own words and colour
+                Point layoutText = Inside(Page(mainForm).Elements.OfType<TxtInstance>().Single());
+                Mouse(mainForm, layoutText, layoutText);
+                Handler(mainForm, "miEditCopy_Click");
+                foreach (Point empty in new[] { new Point(350, 680), new Point(350, 20) })
+                {
+                    Mouse(mainForm, empty, empty);
+                    Handler(mainForm, "miEditPaste_Click");
+                }
+                TxtInstance[] texts = Page(mainForm).Elements.OfType<TxtInstance>().ToArray();
+                string[] words = { "Harbour", "Pier", "Beach" };
+                Color[] colours = { Color.Red, Color.Blue, Color.Green };
+                for (int i = 0; i < 3; i++)
+                {
+                    texts[i].Text = words[i];
+                    texts[i].ForeColor = colours[i];
+                }
+
+                // Edit > Copy on the first text, Edit > Paste with the second selected: only the second becomes like the first
+                Mouse(mainForm, Inside(texts[0]), Inside(texts[0]));
+                Handler(mainForm, "miEditCopy_Click");
+                Mouse(mainForm, Inside(texts[1]), Inside(texts[1]));
+                Handler(mainForm, "miEditPaste_Click");
+                texts = Page(mainForm).Elements.OfType<TxtInstance>().ToArray();
+                Assert.Equal(new[] { "Harbour", "Harbour", "Beach" }, texts.Select(t => t.Text));
+                Assert.Equal(new[] { Color.Red.ToArgb(), Color.Red.ToArgb(), Color.Green.ToArgb() }, texts.Select(t => t.ForeColor.ToArgb()));
+            }
+        }
+
         private static IEnumerable<T> FindAll<T>(Control parent) where T : Control
         {
             foreach (Control child in parent.Controls)

@@ -177,7 +177,7 @@ namespace AlbumMaker.Utils
                     for (int i = picInstance.Actions.Count - 1; i >= 0; i--)
                     {
                         if (ImageAction.GetActionType(picInstance.Actions[i]) == ROTATE) rotateIndex = i;
-                        if (ImageAction.GetActionType(picInstance.Actions[i]) == "ManualCrop") picInstance.Actions.RemoveAt(i);
+                        if (ImageAction.GetActionType(picInstance.Actions[i]) == "ManualCrop") { picInstance.Actions.RemoveAt(i); if (rotateIndex > i) rotateIndex--; }
                     }
                     if (rotateIndex < 0)
                     {
@@ -536,6 +536,7 @@ namespace AlbumMaker.Utils
                         if (ret = ((backgroundImage = AlbumActionsManager.LoadImage(pictureFileName)) != null))
                         {
                             ret = AddDefaultCropAction(templateFileSingle, item, backgroundImage);
+                            backgroundImage.Dispose();
                         }
                     }
                 }
@@ -1080,7 +1081,7 @@ namespace AlbumMaker.Utils
                 {
                     if (m_commonData.AlbumOrderData.Pages != null)
                     {
-                        if (pageIndex > 0 && pageIndex < m_commonData.AlbumOrderData.Pages.Count)
+                        if (pageIndex >= 0 && pageIndex < m_commonData.AlbumOrderData.Pages.Count)
                         {
                             string pageName = (m_commonData.AlbumOrderData.Pages[pageIndex] as AlbumOrderData.AlbumPage).Name;
                             ret = Path.Combine(Path.Combine(m_commonData.LocalConfig.BaseFolder, m_commonData.AlbumOrderData.OrderData.Number), pageName);
@@ -1166,7 +1167,10 @@ namespace AlbumMaker.Utils
                     FileStream fs = null;
                     try
                     {
-                        image = Image.FromStream(fs = new FileStream(imagePath, FileMode.Open, FileAccess.Read, FileShare.Read));
+                        using (Image streamImage = Image.FromStream(fs = new FileStream(imagePath, FileMode.Open, FileAccess.Read, FileShare.Read)))
+                        {
+                            image = new Bitmap(streamImage);
+                        }
                     }
                     catch
                     {
@@ -1211,6 +1215,7 @@ namespace AlbumMaker.Utils
                                     {
                                         SizeF sizeControl = SizeF.Empty;
                                         Image backgroundImage = AlbumActionsManager.LoadImage(pictureFileName);
+                                        if (backgroundImage == null) return;
                                         sizeControl = new SizeF((float)(templateFileSingle.SizeX * items[0].RelativeWidth), (float)templateFileSingle.SizeY);
                                         int actionIndex = -1;
                                         double cropLeft = 0;
@@ -1261,6 +1266,7 @@ namespace AlbumMaker.Utils
                                                     m_commonData.MainForm.UpdateSample(pageIndex, templateFileSingle);
                                             }
                                         }
+                                        backgroundImage.Dispose();
                                     }
                                 }
                             }
@@ -1515,7 +1521,8 @@ namespace AlbumMaker.Utils
             for (int a = 0; a < m_commonData.PagesData.Count; a++)
             {
                 progressMngr.UpdateProgress();
-                ChangeOnePageTextStyle(a, txt, onlyDesign, true);
+                if (!allPages && a != m_commonData.Page1) continue;
+                ChangeOnePageTextStyle(a, txt, !allPages, onlyDesign);
             }
             progressMngr.CleanProgressDisplay();
         }
@@ -1621,6 +1628,7 @@ namespace AlbumMaker.Utils
                 {
                     progressMngr.UpdateProgress();
                     PageData e = (PageData)m_commonData.PagesData[i];
+                    e.AddUndo();
                     if (this.SetFrameOnPage(e.TemplateFileSingle, false, frameName, frameColor, frameBorder))
                     {
                         if (object.ReferenceEquals(e.TemplateFileSingle, m_commonData.PageTemplate1))
