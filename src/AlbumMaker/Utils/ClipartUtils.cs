@@ -91,7 +91,10 @@ namespace AlbumMaker.Utils
 				if (fileNamesList.Count > 0)
 				{
 					list.AddRange(fileNamesList);
-					clipartsTable.Add(GENERAL, fileNamesList);
+					if (clipartsTable.ContainsKey(GENERAL))
+						((List<string>)clipartsTable[GENERAL]).AddRange(fileNamesList);
+					else
+						clipartsTable.Add(GENERAL, fileNamesList);
 				}
 				//if we have at least one category have "All" category
 				if (clipartsTable.Count > 1)
@@ -102,7 +105,7 @@ namespace AlbumMaker.Utils
 							return string.Compare(a, b, true, CultureInfo.InvariantCulture);
 						}
 						);
-					clipartsTable.Add(ALL, list);
+					clipartsTable[ALL] = list;
 				}
 			}
 		}
