@@ -915,7 +915,7 @@ namespace AlbumMaker.Utils
             bool isOk = false;
             if ((isOk = !string.IsNullOrEmpty(priceFile) && File.Exists(priceFile)))
             {
-                if (string.Compare(Path.GetFileName(priceFile), "Prices.dat", true, System.Globalization.CultureInfo.InvariantCulture) != 0)
+                if (string.Compare(Path.GetFullPath(priceFile), Path.GetFullPath(Path.Combine(m_labUser ? m_config.CommonDataFolder : OsUtils.ApplicationStartup, "Prices.dat")), true, System.Globalization.CultureInfo.InvariantCulture) != 0)
                 {
                     try
                     {
