@@ -292,6 +292,9 @@ namespace AlbumMaker.Utils
             }
          }
 
+         if( j == oldTemplateSets.Count )
+            return true;
+
          if( oldTemplateSet.TemplateSet.BindingMethod != newTemplateSet.TemplateSet.BindingMethod  )
          {
             log.WriteLine( ApplicationTexts.Global.Text(10531) + ": " + order.PhysicalAlbumName +
