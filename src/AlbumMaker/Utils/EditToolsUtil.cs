@@ -106,6 +106,7 @@ namespace AlbumMaker.Utils
 
 								if( designOnly == false)
 								{
+									form.RemoveImageUsage(pic.FileName, 1, i );
 									pic.FileName = m_commonData.MainForm.m_mouseUtils.CopiedPic.FileName;
 									form.AddImageUsage(pic.FileName, 1, i );
 								}
@@ -1390,6 +1391,8 @@ namespace AlbumMaker.Utils
 				rtfTextInst.EditType = element.EditType;
 				rtfTextInst.Order = element.Order;
 
+				m_commonData.PageData1.AddUndo();
+
 				tmpl.Elements.Remove(element);
 				tmpl.Elements.Add(rtfTextInst);
 
@@ -1408,8 +1411,6 @@ namespace AlbumMaker.Utils
 
                 if (textDlgEx.ShowDialog() == DialogResult.OK)
                 {
-                    m_commonData.PageData1.AddUndo();
-
 					rtfTextInst.AutoFont = textDlgEx.AutoFontSize;
 					rtfTextInst.Text = textDlgEx.RTFTextBlock_CPP;
 
@@ -1439,7 +1440,8 @@ namespace AlbumMaker.Utils
 					System.IO.FileStream fs = null;
 					try
 					{
-						image = Image.FromStream(fs = new FileStream(imagePath, FileMode.Open, FileAccess.Read, FileShare.Read));//restrict sharing: no writing allowed
+						using (Image loaded = Image.FromStream(fs = new FileStream(imagePath, FileMode.Open, FileAccess.Read, FileShare.Read)))//restrict sharing: no writing allowed
+							image = new Bitmap(loaded);
 					}
 					catch
 					{
@@ -1552,6 +1554,8 @@ namespace AlbumMaker.Utils
 								m_commonData.MainForm.UpdateDisplayedSample();
 							}
 						}
+						dlg.Dispose();
+						originalImage.Dispose();
 					}
 				}
 			}
