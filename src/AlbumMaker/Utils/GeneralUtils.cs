@@ -1409,7 +1409,7 @@ namespace AlbumMaker.Utils
                 return false;
             if (!FileSupport.RenameFile(newPck1, oldPck1, true))
                 return false;
-            if (!FileSupport.RenameFile(oldPck2, newPck2, true))
+            if (!FileSupport.RenameFile(newPck2, oldPck2, true))
                 return false;
 
             return true;
@@ -1450,7 +1450,6 @@ namespace AlbumMaker.Utils
                 {
                     string fileName = p1.TemplateFileSingle.GL_PagePath;
                     p1.TemplateFileSingle.SaveTemplate(fileName, string.Empty);
-                    p1.TemplateFileSingle.Clean();
                 }
                 if (p2.TemplateFileSingle != null)
                 {
@@ -1458,10 +1457,15 @@ namespace AlbumMaker.Utils
                     p2.TemplateFileSingle.SaveTemplate(fileName, string.Empty);
                     p2.TemplateFileSingle.Clean();
                 }
+                if (p1.TemplateFileSingle != null)
+                    p1.TemplateFileSingle.Clean();
             }
             catch (Exception e)
             {
                 string s = e.Message;
+                commonData.PagesData[index1] = tmp;
+                commonData.PagesData[index2] = tmp2;
+                return false;
             }
             try
             {
@@ -2019,8 +2023,9 @@ namespace AlbumMaker.Utils
             if (commonData.AlbumData.PagesData.Count == 0)
                 return true;
 
-            PageData pageData = (PageData) commonData.AlbumData.PagesData[commonData.AlbumData.FirstMiddlePage];
-            TemplateFileSingle tmpl = pageData.TemplateFileSingle;
+            PageData pageData = commonData.AlbumData.FirstMiddlePage >= 0 ?
+                (PageData) commonData.AlbumData.PagesData[commonData.AlbumData.FirstMiddlePage] : null;
+            TemplateFileSingle tmpl = pageData != null ? pageData.TemplateFileSingle : null;
             
             if (commonData.AlbumData.TemplateSetData.BindingMethod != commonData.AlbumData.AlbumTypeData.BindingMethod)
             {
@@ -2413,7 +2418,6 @@ namespace AlbumMaker.Utils
                 {
                     fs = new FileStream(picFileName, FileMode.Open, FileAccess.Read, FileShare.Read);
                     Bitmap picBmp = new Bitmap(fs);
-                    fs.Close();
 
                     int dx = 0;
                     int dy = 0;
@@ -2441,6 +2445,7 @@ namespace AlbumMaker.Utils
 
                     gr.DrawImage(picBmp, thumbX, thumbY, dx, dy);
                     picBmp.Dispose();
+                    fs.Close();
                 }
                 else
                 {
@@ -2473,12 +2478,16 @@ namespace AlbumMaker.Utils
                 // Draw the title
 
                 s = ApplicationTexts.Global.Text(10555);
+                font.Dispose();
                 font = new Font("Arial", 20, FontStyle.Bold);
                 size = gr.MeasureString(s, font);
                 rect = new RectangleF(commonData.AlbumData.AlbumTypeData.RightToLeft ? bmp.Width -
                     EXTERLAL_COVER_CAPTION_LEFT -
                     size.Width : EXTERLAL_COVER_CAPTION_LEFT, EXTERLAL_COVER_CAPTION_CY, size.Width, size.Height);
                 gr.DrawString(s, font, blueBrush, rect, strF);
+                font.Dispose();
+                strF.Dispose();
+                gr.Dispose();
             }
             catch (Exception excep)
             {
