@@ -104,6 +104,8 @@ namespace AlbumMaker.Utils
                 //---Bug Fixing: some TemplateSets do not have a template for Single First page---//
                 if ((m_displayedTemplates.Count == 0) && (m_pageType == AlbumPageType.SingleFirst))
                 {
+                    if (showProg)
+                        progressManager.CleanProgressDisplay();
                     m_pageType  = AlbumPageType.Middle;
                     return InitTemplates(showProg);
                 }
@@ -337,6 +339,7 @@ namespace AlbumMaker.Utils
 
         public void RemoveTemplate(int index)
         {
+            m_displayedTemplates.RemoveAt(index);
             m_commonData.MainForm.listViewTemplates.RemoveImage(index);
             m_commonData.MainForm.listViewTemplates.Refresh();
         }
@@ -374,7 +377,7 @@ namespace AlbumMaker.Utils
             {
                 string                  frameFolder     = frames[i];
 
-                if (string.Compare(frameFolder, FrameData.BORDER_FRAME_NAME, true, CultureInfo.InvariantCulture) == 0)
+                if (string.Compare(Path.GetFileNameWithoutExtension(frameFolder), FrameData.BORDER_FRAME_NAME, true, CultureInfo.InvariantCulture) == 0)
                     m_displayedFrames.Insert(0, Path.GetFileNameWithoutExtension(frameFolder));
                 else
                     m_displayedFrames.Add(Path.GetFileNameWithoutExtension(frameFolder));
