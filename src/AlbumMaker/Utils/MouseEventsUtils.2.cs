@@ -697,6 +697,7 @@ namespace AlbumMaker.Utils
                 (float)(element.Left + element.Width / 2), (float)(element.Top + element.Height / 2)),
                 System.Drawing.Drawing2D.MatrixOrder.Prepend);
             graphics.Transform = m;
+            m.Dispose();
 
             DrawElementResizePreview(graphics, element, incCx, incCy, resizeHandle, firstElement);
 
@@ -717,6 +718,7 @@ namespace AlbumMaker.Utils
                 (float)(element.Top + element.Height / 2)),
                 System.Drawing.Drawing2D.MatrixOrder.Prepend);
             graphics.Transform = m;
+            m.Dispose();
 
             DrawElementMovePreview(graphics, element, incCx, incCy, firstElement);
 
