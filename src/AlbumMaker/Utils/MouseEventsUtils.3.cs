@@ -81,7 +81,7 @@ namespace AlbumMaker.Utils
 			{
 				m_commonData.MainForm.m_editUtil.EditClickedRTFText();
 			}
-			if(IsTextSelected())
+			else if(IsTextSelected())
 			{
 				m_commonData.MainForm.m_editUtil.EditClickedText();
 			}
