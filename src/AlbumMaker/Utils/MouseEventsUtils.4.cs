@@ -256,6 +256,7 @@ namespace AlbumMaker.Utils
 					m_commonData.MainForm.picDisplayedPage1.Invalidate();
 					DraggingDone();
 					m_controlMode = ControlMode.Select;
+					m_commonData.MainForm.Cursor = cursOrg;
 					return;
 				}
 
