@@ -227,7 +227,7 @@ namespace AlbumMaker.Utils
                 }
                 else
                 {
-                    if (m_copiedBgPageIndex == m_commonData.Page1)
+                    if (m_copyPageIndex == m_commonData.Page1)
                     {
                         m_pasteShiftX += 20;
                         m_pasteShiftY += 20;
@@ -759,7 +759,7 @@ namespace AlbumMaker.Utils
                     sameFile = false;
                     break;
                 }                
-                dstClipatrName = Path.Combine(albumPagePath, Path.ChangeExtension(String.Format("{0} ({1})", Path.GetFileNameWithoutExtension(srcClipatrName), ++i), Path.GetExtension(srcClipatrName)));
+                dstClipatrName = Path.Combine(albumPagePath, String.Format("{0} ({1}){2}", Path.GetFileNameWithoutExtension(srcClipatrName), ++i, Path.GetExtension(srcClipatrName)));
             }
             if (sameFile)
             {
@@ -789,9 +789,11 @@ namespace AlbumMaker.Utils
             System.IO.FileStream stream = null;
             try
             {
-                System.Drawing.Image img = System.Drawing.Image.FromStream(stream = new System.IO.FileStream(clipatrName, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read));
-                width = img.Width;
-                height = img.Height;
+                using (System.Drawing.Image img = System.Drawing.Image.FromStream(stream = new System.IO.FileStream(clipatrName, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read)))
+                {
+                    width = img.Width;
+                    height = img.Height;
+                }
             }
             catch (Exception ex)
             {
@@ -882,7 +884,7 @@ namespace AlbumMaker.Utils
 
                 if(succ)
                 {
-                    AddClipartByScreenPosition(fileName, m_commonData.PageData1.TemplateFileSingle, GeneralUtils.GetAlbumPageType(m_commonData.AlbumOrderData, m_commonData.AlbumData.AlbumTypeData, m_commonData.Page1), cX, cY);
+                    succ = AddClipartByScreenPosition(fileName, m_commonData.PageData1.TemplateFileSingle, GeneralUtils.GetAlbumPageType(m_commonData.AlbumOrderData, m_commonData.AlbumData.AlbumTypeData, m_commonData.Page1), cX, cY);
                 }
             }
             return succ;
