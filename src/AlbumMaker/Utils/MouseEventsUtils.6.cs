@@ -256,7 +256,9 @@ namespace AlbumMaker.Utils
 			dlg.m_textEl = element;
 
 			// show dlg
-			if (dlg.ShowDialog() != DialogResult.OK)
+			DialogResult dlgResult = dlg.ShowDialog();
+			dlg.Dispose();
+			if (dlgResult != DialogResult.OK)
 				return;
 
 			element.Order = tmpl.Elements.Count;
