@@ -623,8 +623,8 @@ namespace AlbumMaker.Utils
             if (m_controlMode != ControlMode.Move)
                 return;
 
-            Point pt = new Point(Math.Abs(m_dragStartPoint.X - point.X),
-                                    Math.Abs(m_dragStartPoint.Y - point.Y));
+            Point pt = new Point(Math.Abs(m_downPoint.X - point.X),
+                                    Math.Abs(m_downPoint.Y - point.Y));
 
             float fltHypotenuse = (float)Math.Sqrt((pt.X * pt.X) + (pt.Y * pt.Y));
 
