@@ -202,7 +202,9 @@ namespace AlbumMaker.Utils
         public void GetPropImage(string imagePath, ref System.Drawing.Image image, int width, int height)
         {
             System.IO.FileStream fs = new System.IO.FileStream(imagePath, System.IO.FileMode.Open, System.IO.FileAccess.Read);
-            System.Drawing.Image bigImage = System.Drawing.Image.FromStream(fs);
+            System.Drawing.Image bigImage;
+            try { bigImage = System.Drawing.Image.FromStream(fs); }
+            catch { fs.Close(); throw; }
             double bigHeight = bigImage.Height, bigWidth = bigImage.Width, windowWidth, windowHeight;
 
             windowWidth = bigWidth;
@@ -231,6 +233,7 @@ namespace AlbumMaker.Utils
             }
 
 
+            bigImage.Dispose();
             fs.Close();
         }
 
@@ -345,6 +348,11 @@ namespace AlbumMaker.Utils
                 if (height < maxH && width < maxW)
                 {
                     pic.Image = image;
+                    if (changePicBoxProps)
+                    {
+                        pic.Width = (int)windowWidth;
+                        pic.Height = (int)windowHeight;
+                    }
                     return;
                 }
                 else
@@ -417,13 +425,20 @@ namespace AlbumMaker.Utils
         {
             try
             {
-                System.IO.FileStream fs = new System.IO.FileStream(imagePath, System.IO.FileMode.Open, System.IO.FileAccess.Read);
-                System.Drawing.Image image = System.Drawing.Image.FromStream(fs);
+                using (System.IO.FileStream fs = new System.IO.FileStream(imagePath, System.IO.FileMode.Open, System.IO.FileAccess.Read))
+                using (System.Drawing.Image fileImage = System.Drawing.Image.FromStream(fs))
+                {
+                    System.Drawing.Image image = new Bitmap(fileImage);
 
-                SetPropImage(image, pic, changePicProps, maxW, maxH);
-                fs.Close();
+                    SetPropImage(image, pic, changePicProps, maxW, maxH);
+                    if (pic.Image != image) image.Dispose();
+                    fs.Close();
+                }
             }
-            catch { }
+            catch (Exception e)
+            {
+                System.Console.Write(e.Message);
+            }
         }
 
         private PrintWarningTypes GetPrintWarningBySide(int real, int low, int medium)
@@ -1012,6 +1027,10 @@ namespace AlbumMaker.Utils
 				GDI32.DrawRectangle(graphics, GDI32.PenStyles.PS_DOT, 0, foregroundColor, GDI32.DrawingMode.R2_NOTXORPEN, rectArray[i]);
 				graphics.DrawString(inMargin, inMarginFont, marginBrush, rectArray[i], sf);
 			}
+
+			marginBrush.Dispose();
+			inMarginFont.Dispose();
+			sf.Dispose();
 		}
 
 		public void DrawAlbumCoverSpredLines(Graphics graphics, AlbumTypeData albumTypeData, double phisicalWidth, double phisicalHeight, Control control)
@@ -1204,15 +1223,15 @@ namespace AlbumMaker.Utils
         public void DrawLock(CommonData commonData, MainForm form, Graphics g, Bitmap bmpLock, 
             Rectangle rectDest)
         {
-            if (m_bmpLockPage != null)
+            if (bmpLock != null)
             {
                 g.DrawImage(
                 bmpLock,
                 new Rectangle(
-                new Point(commonData.AlbumData.AlbumTypeData.RightToLeft ? rectDest.Right - m_bmpLockPage.Width : rectDest.Left,
+                new Point(commonData.AlbumData.AlbumTypeData.RightToLeft ? rectDest.Right - bmpLock.Width : rectDest.Left,
                     rectDest.Top),
-                m_bmpLockPage.Size),
-                0, 0, m_bmpLockPage.Width, m_bmpLockPage.Height, GraphicsUnit.Pixel, m_imageAttributes);
+                bmpLock.Size),
+                0, 0, bmpLock.Width, bmpLock.Height, GraphicsUnit.Pixel, m_imageAttributes);
             }
         }
 
@@ -1351,10 +1370,11 @@ namespace AlbumMaker.Utils
                 IntPtr hdc = graphics.GetHdc();
                 IntPtr hPen = CreatePen((int)penStyle, width, GetRGB(color));
 
-                SelectObject(hdc, hPen);
+                IntPtr hOldPen = SelectObject(hdc, hPen);
 
                 SetROP2(hdc, (int)drawingMode);
                 Rectangle(hdc, rectangle.Left, rectangle.Top, rectangle.Right, rectangle.Bottom);
+                SelectObject(hdc, hOldPen);
                 DeleteObject(hPen);
                 graphics.ReleaseHdc(hdc);
             }
@@ -1370,13 +1390,14 @@ namespace AlbumMaker.Utils
                 IntPtr hdc = graphics.GetHdc();
                 IntPtr hPen = CreatePen((int)penStyle, width, GetRGB(color));
 
-                SelectObject(hdc, hPen);
+                IntPtr hOldPen = SelectObject(hdc, hPen);
 
                 SetROP2(hdc, (int)drawingMode);
                 Point pt = new Point();
                 MoveToEx(hdc, x1, y1, ref pt);
                 LineTo(hdc, x2, y2);
 
+                SelectObject(hdc, hOldPen);
                 DeleteObject(hPen);
                 graphics.ReleaseHdc(hdc);
             }
