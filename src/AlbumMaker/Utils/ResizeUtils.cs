@@ -195,7 +195,8 @@ namespace AlbumMaker.Utils
 					TmplFileElement el = (TmplFileElement)arr[i];
 					if (el == null) continue;
 
-					ResizeElement(el, propX, propY, resizeType, leftOffset, topOffset);
+					if (!ResizeElement(el, propX, propY, resizeType, leftOffset, topOffset))
+						return false;
 
 					XCode.ResizeElement(templateFileSingle.GL_PageMem, i, el.LeftReal, el.TopReal, el.WidthReal, el.HeightReal);
 				}
@@ -254,8 +255,9 @@ namespace AlbumMaker.Utils
 				if (success = templateFileSingle.ReadTemplate(path))
 				{
 					success = ResizePCK(origW, origH, newW, newH, templateFileSingle, resizeType);
-					success = templateFileSingle.SaveTemplate(path, m_commonData.ConfigData.ClipartFolder);
+					success = success && templateFileSingle.SaveTemplate(path, m_commonData.ConfigData.ClipartFolder);
 				}
+				templateFileSingle.ClosePage();
 			}
 			return success;
 		}
@@ -351,7 +353,12 @@ namespace AlbumMaker.Utils
 				File.Move(newFolder + OsUtils.DirSepStr + oldName + ".albmc",
 							newFolder + OsUtils.DirSepStr + newName + ".albmc");
 			}
-			catch { }
+			catch
+			{
+				try { FileSupport.DeleteDirectory(newFolder, false, true); }
+				catch { }
+				return false;
+			}
 			// update the name in the renamed folder
 			FileTemplateSet fileTSData = new FileTemplateSet();
 			fileTSData.ReadTemplateSet(m_commonData.ConfigData.TemplateSetFolder, newName);
