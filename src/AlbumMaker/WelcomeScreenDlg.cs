@@ -150,7 +150,9 @@ namespace AlbumMaker
 
         private void btnExit_Click(object sender, EventArgs e)
         {
-            OnClose();
+            m_result = WelcomScreenDialogResult.Exit;
+            DialogResult = DialogResult.OK;
+            Close();
         }
 
         private void btnNew_Click(object sender, EventArgs e)
