@@ -146,18 +146,19 @@ namespace CrossPlatform
 
         public void Init(string currentMethod)
         {
-            m_threadLock = new object();
-            
-            m_sendThreadProcFinishedEvent = true;
-            m_CurrentMethod = currentMethod;
-            m_CurrentState = 1;
+            lock (m_threadLock)
+            {
+                m_sendThreadProcFinishedEvent = true;
+                m_CurrentMethod = currentMethod;
+                m_CurrentState = 1;
 
-            m_ExtraParameter1 = string.Empty;
-            m_ExtraParameter2 = string.Empty;
-            
-            m_ResultMessage = string.Empty;
-            m_ResultCode = 0;
-            m_Result = false;
+                m_ExtraParameter1 = string.Empty;
+                m_ExtraParameter2 = string.Empty;
+
+                m_ResultMessage = string.Empty;
+                m_ResultCode = 0;
+                m_Result = false;
+            }
         }
         #endregion Class Methods
     }
