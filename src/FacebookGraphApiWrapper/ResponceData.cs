@@ -48,10 +48,12 @@ namespace FacebookGraphApiWrapper
             if (m_Data == null)
             {
                 TelbeLia.Files.LogWriter.WriteLog("Error", "Facebook:\r\nData is null while requesting key '" + key + "'", 1);
+                return null;
             }
             if (!m_Data.ContainsKey(key))
             {
                 TelbeLia.Files.LogWriter.WriteLog("Error", "Facebook:\r\nRequested data does not contain key '" + key + "'", 1);
+                return null;
             }
             return m_Data[key].ToString();
         }
