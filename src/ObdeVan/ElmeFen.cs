@@ -47,6 +47,7 @@ namespace ObdeVan
                 if (index != -1)
                 {
                     messageStr = className + ": Class allready exists as " + m_classes.Values[index].ClassType.ToString();
+                    messageCode = 3;
                     return;
                 }
 
