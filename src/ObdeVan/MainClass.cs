@@ -47,6 +47,7 @@ namespace ObdeVan
 		{
 				strInstall = "/Volumes/SharedFiles/Mono_Project_DO_NOT_DELETE!/MPR500 Pro 5";
 				AlbumCode = "BEB1G4KT";
+				strUploadFile = System.IO.Path.Combine(strInstall, "TempImages");
             }
             string strTemporary = "D:\\Temporary";
             string strTestImage = "C:\\Test.PNG";
@@ -342,8 +343,8 @@ namespace ObdeVan
 
                 string sData2 = s.Serialize(ObdeVan.Config.CommonData.AlbumOrderData);
                 Tracer.Trace("[SERIALIZATION]\r\nAlbumOrderData:\r\n" + sData2);
-                sData2 = sData2.Replace(",", ",\r\n");
-                sData2 = sData2.Replace("{", "\r\n{\r\n");
+                sData2 = ReplaceOutsideStrings(sData2, ',', ",\r\n");
+                sData2 = ReplaceOutsideStrings(sData2, '{', "\r\n{\r\n");
                 Tracer.Trace("[SERIALIZATION]\r\nAfter remake:\r\n" + sData2);
                 AlbumOrderData newData2 = s.Deserialize<AlbumOrderData>(sData2);
 
@@ -642,6 +643,33 @@ namespace ObdeVan
             ObdeVan.Config.RefreshAlbumOrderList();
             ObdeVan.Config.OpenAlbum("7H99BRGC");
             MessageBox.Show("Another time zip check: " + ObdeVan.Config.CommonData.AlbumOrderData.UploadZipLocalFilePath);
+        }
+
+        private static string ReplaceOutsideStrings(string json, char token, string replacement)
+        {
+            System.Text.StringBuilder sb = new System.Text.StringBuilder();
+            bool inString = false;
+            bool escaped = false;
+            foreach (char c in json)
+            {
+                if (inString)
+                {
+                    sb.Append(c);
+                    if (escaped) escaped = false;
+                    else if (c == '\\') escaped = true;
+                    else if (c == '"') inString = false;
+                }
+                else if (c == token)
+                {
+                    sb.Append(replacement);
+                }
+                else
+                {
+                    if (c == '"') inString = true;
+                    sb.Append(c);
+                }
+            }
+            return sb.ToString();
         }
 
         // The driver runs as a console program with nobody to click: its messages go to the console and its questions are answered Yes.
