@@ -107,7 +107,7 @@ namespace ObdeVan
                     for (int i = 0; i < constructors.Length; i++)
                     {
                         ParameterInfo[] cParameters = constructors[i].GetParameters();
-                        if (cParameters.Length == initParameters.Length)
+                        if (cParameters.Length == initParameters.Length && (cInfo == null || ParametersMatch(cParameters, initParameters)))
                             cInfo = constructors[i];
                     }
 
@@ -115,6 +115,14 @@ namespace ObdeVan
                 catch (Exception ex)
                 {
                     messageStr = "Error getting constructor: " + ex.ToString();
+                    messageCode = (int)ObdeVanUI.ReturnCode.VSMB_MSG_API_CUSTOM;
+                    return null;
+                }
+
+                if (cInfo == null)
+                {
+                    messageStr = "Could not find constructor of class " + classTypeString + " with " + initParameters.Length.ToString() + " parameters";
+                    messageCode = (int)ObdeVanUI.ReturnCode.VSMB_MSG_INC_MSG;
                     return null;
                 }
 
@@ -125,6 +133,7 @@ namespace ObdeVan
                 catch (Exception ex)
                 {
                     messageStr = "Error invoking class " + classTypeString + " >> " + ex.ToString();
+                    messageCode = (int)ObdeVanUI.ReturnCode.VSMB_MSG_API_CUSTOM;
                     return null;
 
                 }
@@ -162,6 +171,14 @@ namespace ObdeVan
                 return null;
 
             return new ObdeVanClass() { m_name = name, m_instance = classInstance, m_classType= classType, m_methods = methods };
+        }
+
+        static private bool ParametersMatch(ParameterInfo[] cParameters, object[] args)
+        {
+            for (int j = 0; j < args.Length; j++)
+                if (args[j] != null && !cParameters[j].ParameterType.IsInstanceOfType(args[j]))
+                    return false;
+            return true;
         }
 
         static private SortedList<string, MethodInfo> GetMethods(Type classType, ref string messageStr, ref int messageCode)
