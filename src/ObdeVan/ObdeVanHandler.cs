@@ -93,7 +93,8 @@ namespace ObdeVan
                     catch (Exception e)
                     {
                         Tracer.SetLastError("Languages: " + e.ToString());
-                        m_languageFolders = null;
+                        m_languageFolders = new List<string>();
+                        m_languages = null;
                         m_currentLanguageIndex = -1;
                         return new List<string>();
                     }
@@ -243,9 +244,15 @@ namespace ObdeVan
                     if (!cfgParser.OpenFile("AlbumMaker.ini", System.IO.FileMode.Open))
                         throw new Exception("could not open 'AlbumMaker.ini'");
 
-                    cfgParser.SetData("", "LANG", langName);
-                    cfgParser.SaveData();
-                    cfgParser.CloseFile();
+                    try
+                    {
+                        cfgParser.SetData("", "LANG", langName);
+                        cfgParser.SaveData();
+                    }
+                    finally
+                    {
+                        cfgParser.CloseFile();
+                    }
                 }
                 catch (Exception e)
                 {
@@ -259,9 +266,15 @@ namespace ObdeVan
                     if (!cfgParser.OpenFile("FTPConfig.ini", System.IO.FileMode.Open))
                         throw new Exception("could not open 'FTPConfig.ini'");
 
-                    cfgParser.SetData("GENERAL_SETTINGS", "LANG", langName);
-                    cfgParser.SaveData();
-                    cfgParser.CloseFile();
+                    try
+                    {
+                        cfgParser.SetData("GENERAL_SETTINGS", "LANG", langName);
+                        cfgParser.SaveData();
+                    }
+                    finally
+                    {
+                        cfgParser.CloseFile();
+                    }
                 }
                 catch (Exception e)
                 {
@@ -548,7 +561,7 @@ namespace ObdeVan
                 System.Version assemblyVersion = an.Version;
                 Tracer.Trace("On Check Patch: " + "uploader Assembly Version - " + an.ToString());
                 if ((assemblyVersion.Major == 7) && (assemblyVersion.Minor == 1) &&
-                    (assemblyVersion.MajorRevision == 0) && ((assemblyVersion.Revision == 4) ||
+                    (assemblyVersion.Build == 0) && ((assemblyVersion.Revision == 4) ||
                     (assemblyVersion.Revision == 0)))
                 {
                     CfgFileParser cfgDataParser = new CfgFileParser();
@@ -575,8 +588,8 @@ namespace ObdeVan
                             }
 
                             cfgDataParser.SaveData();
-                            cfgDataParser.CloseFile();
                         }
+                        cfgDataParser.CloseFile();
                     }
                 }
             }
@@ -849,7 +862,7 @@ namespace ObdeVan
 
 
             XCode.PrgoressBarInit(0, progressMaxTicks, 1);
-            for (int i = 0; i < templatesFiles.Count; i++)
+            for (int i = 0; i < packedFilesList.Count; i++)
             {
                 XCode.LoadAlbum(emptyFolder);
 
@@ -873,9 +886,15 @@ namespace ObdeVan
                             continue;
                         }
 
-                        XCode.CreateThumbnailImage(pageHandle, thumbName);
-                        XCode.ProgressBarNext();
-                        XCode.ClosePage(pageHandle);
+                        try
+                        {
+                            XCode.CreateThumbnailImage(pageHandle, thumbName);
+                            XCode.ProgressBarNext();
+                        }
+                        finally
+                        {
+                            XCode.ClosePage(pageHandle);
+                        }
                     }
                     catch (Exception e)
                     {
