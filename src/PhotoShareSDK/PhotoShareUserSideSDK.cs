@@ -163,7 +163,7 @@ namespace PhotoShareSDK
 
         private string SafeGetDictionaryValue(Dictionary<string, object> dictionary, string keyName)
         {
-            if (dictionary.ContainsKey(keyName))
+            if (dictionary.ContainsKey(keyName) && dictionary[keyName] != null)
                 return dictionary[keyName].ToString();
             return "NULL";
         }
