@@ -50,6 +50,7 @@ namespace TelbeLia.Utilities
                 }
 
                 graphics.DrawString(text, font, m_brushDark, rectangle, format);
+                format.Dispose();
             }
         }
 
@@ -197,6 +198,7 @@ namespace TelbeLia.Utilities
                 e.Graphics.DrawString(ApplicationTexts.Global.Text(56066), control.Font, m_brushDark, control.ClientRectangle, format); // Left margin
                 format.LineAlignment = StringAlignment.Far;
                 e.Graphics.DrawString(ApplicationTexts.Global.Text(56067), control.Font, m_brushDark, control.ClientRectangle, format); // Right margin
+                format.Dispose();
             }
 
             DrawItem[] drawItems = GetDrawItems(previewRectangle, layout, 1, 1, rtl);

@@ -133,11 +133,13 @@ namespace TALRONORPhotoLib.Support.Dialogs.BgLayout.Controls
 			graphics.FillRectangle(m_brush, rectangle);
 			graphics.DrawRectangle(m_penDark, rectangle.X, rectangle.Y, rectangle.Width - m_penDark.Width, rectangle.Height - m_penDark.Width);
 			
-			StringFormat format = new StringFormat(StringFormat.GenericTypographic);
-			format.Alignment = StringAlignment.Center;
-			format.LineAlignment = StringAlignment.Center;
+			using (StringFormat format = new StringFormat(StringFormat.GenericTypographic))
+			{
+				format.Alignment = StringAlignment.Center;
+				format.LineAlignment = StringAlignment.Center;
 
-			graphics.DrawString(text, this.Font, m_brushDark, rectangle, format);
+				graphics.DrawString(text, this.Font, m_brushDark, rectangle, format);
+			}
 		}
 
 		protected override void OnPaint(PaintEventArgs e)
