@@ -871,6 +871,11 @@ namespace TelbeLia.Controls
                 m_RightCoverImage = ImageUtil.CloneBitmap(m_CoverImage);
             }
 
+            foreach (Bitmap oldPage in m_AlbumPages)
+            {
+                if (oldPage != null)
+                    oldPage.Dispose();
+            }
             m_AlbumPages.Clear();
 
             Direction pageDirection = Direction.Left;
@@ -1682,10 +1687,13 @@ namespace TelbeLia.Controls
                 g.Clip = visibleRegion;
                 g.DrawImageUnscaled(page, Point.Empty);
                 g.Clip = clip;
+                foldedRegion.Dispose();
+                visibleRegion.Dispose();
 
                 if (underPage != null)
                 {
                     Direction underDirection = direction == Direction.Left ? Direction.Right : Direction.Left;
+                    path.Dispose();
                     path = GetPageUnderGraphicsPath(MoveBy, ref pageAngle, pageSpec.PageSize, underDirection, m_AlbumAllignment);
                     underPathPoints = path.PathPoints;
 
@@ -1695,12 +1703,14 @@ namespace TelbeLia.Controls
                     underGraphics.Clip = underRegion;
                     underGraphics.DrawImageUnscaled(underPage, Point.Empty);
                     underGraphics.Dispose();
+                    underRegion.Dispose();
 
                     Matrix matrix = new Matrix();
                     matrix.Translate(rotationPoint.X + m_PanelInsertionPoint.X, rotationPoint.Y + m_PanelInsertionPoint.Y);
                     matrix.Rotate((float)rotation);
                     g.Transform = matrix;
                     g.DrawImage(underImage, underPageOffset.X, underPageOffset.Y);
+                    matrix.Dispose();
 
                     underImage.Dispose();
                 }
@@ -1736,9 +1746,14 @@ namespace TelbeLia.Controls
                         g.Transform = originalTransform;
                         g.Clip = clip;
                         g.TranslateTransform(insertionPoint.X, insertionPoint.Y);
-                        g.DrawLine(new Pen(Color.LightGray), edgePoints[0], edgePoints[1]);
+                        Pen edgePen = new Pen(Color.LightGray);
+                        g.DrawLine(edgePen, edgePoints[0], edgePoints[1]);
+                        edgePen.Dispose();
                     }
                 }
+
+                path.Dispose();
+                clip.Dispose();
             }
             else
             {
@@ -1810,6 +1825,7 @@ namespace TelbeLia.Controls
                     Size topShadowSize = CalcUtil.CalculateFitToScreenSizeRatio(m_SplittedShadowEffect[0].Size, page.Size, 3);
                     Bitmap topShadow = new Bitmap(m_SplittedShadowEffect[0], topShadowSize);
                     DrawPageHolder(foldImage, topShadow, topShadowSize, new Point(0, foldRect.Y), new Point(foldRect.Width, foldRect.Y));
+                    topShadow.Dispose();
                 }
 
                 Size bottomShadowSize = CalcUtil.CalculateFitToScreenSizeRatio(m_SplittedShadowEffect[1].Size, page.Size, 3);
@@ -1817,17 +1833,21 @@ namespace TelbeLia.Controls
                     bottomShadowSize.Height = foldRect.Height;
                 Bitmap bottomShadow = new Bitmap(m_SplittedShadowEffect[1], bottomShadowSize);
                 DrawPageHolder(foldImage, bottomShadow, bottomShadowSize, new Point(0, foldRect.Height - bottomShadowSize.Height), new Point(foldRect.Width, foldRect.Height - bottomShadowSize.Height));
+                bottomShadow.Dispose();
 
                 g.TranslateTransform(0, -shadowOffset);
                 g.Clip = new Region(foldRect);
                 g.DrawImageUnscaled(foldImage, foldRect);
+                foldImage.Dispose();
 
                 if (!foldPastTop)
                 {
                     g.Clip = originalClip;
                     Point lineStart = new Point(foldRect.X + 2, foldRect.Y);
                     Point lineEnd = new Point(foldRect.Width - 2, foldRect.Y);
-                    g.DrawLine(new Pen(Color.LightGray), lineStart, lineEnd);
+                    Pen linePen = new Pen(Color.LightGray);
+                    g.DrawLine(linePen, lineStart, lineEnd);
+                    linePen.Dispose();
                 }
             }
 
