@@ -273,7 +273,10 @@ namespace TelbeLia.Controls
             if (this.Modal)
                 this.Close();
             else
-                this.Hide();
+            {
+                this.Close();
+                m_dragImage.Dispose();
+            }
         }
     }
 }
