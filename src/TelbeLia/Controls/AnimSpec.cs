@@ -43,10 +43,13 @@ namespace TelbeLia.Controls
             set
             {
                 m_PanelSize = value;
-                for (int i = 0; i < m_AnimSpecList.Count; i++)
+                lock (LockerObject)
                 {
-                    if (m_AnimSpecList[i] != null)
-                        m_AnimSpecList[i].CustomPanelSize = value;
+                    for (int i = 0; i < m_AnimSpecList.Count; i++)
+                    {
+                        if (m_AnimSpecList[i] != null)
+                            m_AnimSpecList[i].CustomPanelSize = value;
+                    }
                 }
             }
         }
@@ -107,7 +110,10 @@ namespace TelbeLia.Controls
         public void ClearAnimations()
         {
             StopAnimations();
-            m_AnimSpecList.Clear();
+            lock (LockerObject)
+            {
+                m_AnimSpecList.Clear();
+            }
         }
 
         /// <summary>Get only animation that are playing</summary>
@@ -715,6 +721,8 @@ namespace TelbeLia.Controls
                 m_NumOfFrames = 1;
             if (dimension != null && m_NumOfFrames > 1)
                 m_OriginalAnimationImage.SelectActiveFrame(dimension, 0);
+            for (int i = 0; i < m_CurrentAnimationFrames.Count; i++)
+                m_CurrentAnimationFrames[i].Dispose();
             m_CurrentAnimationFrames.Clear();
             m_CurrentAnimationIndex = 0;
         }
