@@ -93,9 +93,8 @@ namespace TelbeLia.Controls
             get { return base.Size; }
             set 
             {
-                // Size is hidden with new, not overridden. Only a set through an AnimationPanel
-                // reference updates the AnimSpec; a set through a Control reference, or a layout
-                // or Dock change, skips it.
+                // Size is hidden with new, not overridden. A set through a Control reference, or a
+                // layout or Dock change, skips this setter and is handled by OnSizeChanged.
                 if (m_AnimSpec != null)
                     if (value != Size.Empty)
                         if (value.Width > 0 && value.Height > 0)
@@ -103,6 +102,13 @@ namespace TelbeLia.Controls
 
                 base.Size = value; 
             }
+        }
+
+        protected override void OnSizeChanged(EventArgs e)
+        {
+            if (m_AnimSpec != null && base.Size.Width > 0 && base.Size.Height > 0)
+                m_AnimSpec.CustomPanelSize = base.Size;
+            base.OnSizeChanged(e);
         }
 
         /// <summary>
@@ -169,6 +175,11 @@ namespace TelbeLia.Controls
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing)
+            {
+                m_DrawTimer.Stop();
+                m_DrawTimer.Dispose();
             }
             base.Dispose(disposing);
         }
