@@ -30,6 +30,8 @@ namespace TelbeLia.Controls
 		public static extern IntPtr CreateIconIndirect(ref ICONINFO iconinfo);
 		[DllImport("USER32.DLL")]
 		public static extern bool DestroyIcon(IntPtr hIcon);
+		[DllImport("GDI32.DLL")]
+		private static extern bool DeleteObject(IntPtr hObject);
 		ICONINFO iconInfo;
 		/// <summary>
 		/// Builds from whatever iconInfo currently holds, so callers must fill all of its fields
@@ -38,6 +40,8 @@ namespace TelbeLia.Controls
 		private void Create()
 		{
 			handle = CreateIconIndirect(ref iconInfo);
+			DeleteObject(iconInfo.hbmMask);
+			DeleteObject(iconInfo.hbmColor);
 			if (cursor!=null)
 				cursor.Dispose();
 			cursor = new System.Windows.Forms.Cursor(handle);
@@ -58,8 +62,8 @@ namespace TelbeLia.Controls
 		{
 			iconInfo = new ICONINFO();
 			iconInfo.fIcon = false;
-			iconInfo.xHotspot = 0;
-			iconInfo.yHotspot = 0;
+			iconInfo.xHotspot = (uint)HotSpotX;
+			iconInfo.yHotspot = (uint)HotSpotY;
 			iconInfo.hbmMask = bmp.GetHbitmap();
 			iconInfo.hbmColor = bmp.GetHbitmap();
 			Create();
@@ -134,7 +138,8 @@ namespace TelbeLia.Controls
 						// the bitmap gives a negative x and is clipped on both sides.
 						float x = (float)(bmp.Width - sz.Width) / 2;
 						float y = (float)(bmp.Height - sz.Height) / 2;
-						g.DrawString(str, font, new SolidBrush(color), new RectangleF(x, y, sz.Width, sz.Height));
+						using (SolidBrush brush = new SolidBrush(color))
+							g.DrawString(str, font, brush, new RectangleF(x, y, sz.Width, sz.Height));
 						// The cursor is drawn after the text, so it always appears on top of it.
 						Cursor.Draw(g, new Rectangle(new Point(0, 0), Cursor.Size));
 					}
@@ -176,7 +181,7 @@ namespace TelbeLia.Controls
 				int width = 80;
 				int height = bmp.Height + 40;
 				System.Drawing.Image.GetThumbnailImageAbort myCallback = new System.Drawing.Image.GetThumbnailImageAbort(ThumbnailCallback);
-				Image myThumbnail = bgBmp.GetThumbnailImage(width, height, myCallback, IntPtr.Zero);
+				using (Image myThumbnail = bgBmp.GetThumbnailImage(width, height, myCallback, IntPtr.Zero))
 				using (Bitmap TempBmp = myThumbnail.Clone() as System.Drawing.Bitmap)
 				{
 					using (Graphics g = Graphics.FromImage(TempBmp))
@@ -192,7 +197,8 @@ namespace TelbeLia.Controls
 						float x = (float) (TempBmp.Width - sz.Width) / 2;
 						RectangleF r = new RectangleF(x, y, sz.Width, sz.Height);
 						y += sz.Height;
-						g.DrawString(s, font, new SolidBrush(color), r);
+						using (SolidBrush brush = new SolidBrush(color))
+							g.DrawString(s, font, brush, r);
 					}
 					// bmp is placed below the last line. For example, a 32×32 bmp gives an 80×72
 					// thumbnail, and after two lines of 15 pixels it lands at x = (80 - 32) / 2 =
