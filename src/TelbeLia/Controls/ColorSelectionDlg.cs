@@ -20,7 +20,7 @@ namespace TelbeLia.Controls
         /// <param name="forText"></param>
         public ColorSelectionDlg(bool forText)
         {
-            Init(true);
+            Init(forText);
         }
         /// <summary>
         /// Default Constructor
@@ -246,7 +246,7 @@ namespace TelbeLia.Controls
         public ColorSetList UserColorSets
         {
             get { return m_UserColors; }
-            set { SetUserColorSets(value); }
+            set { SetUserColorSets(value); m_UserColorsGiven = true; }
         }
 
         /// <summary>
@@ -281,6 +281,7 @@ namespace TelbeLia.Controls
         private string m_ColorSetName = "UserDataSet";
         private bool m_AutoSaveColorSet = true;
         protected ColorSetList m_UserColors = null;
+        private bool m_UserColorsGiven = false;
         protected bool m_ShowEditColor = false;
         #endregion        
         
@@ -393,7 +394,8 @@ namespace TelbeLia.Controls
 
         private void OnColorSelectDlgLoading(object sender, EventArgs e)
         {
-            InitUserColorSet();
+            if (!m_UserColorsGiven)
+                InitUserColorSet();
         }
 
         private void OnColorSelectDlgClosing(object sender, FormClosingEventArgs e)
