@@ -150,6 +150,9 @@ namespace TelbeLia.Controls
 
         public int FindNextBlankItem(int startIndex)
         {
+            if (m_ColorIsBlankArr.Length == 0)
+                return -1;
+
             if (startIndex < 0 || startIndex >= m_ColorIsBlankArr.Length)
             {
                 startIndex = 0;
