@@ -71,6 +71,7 @@ namespace TelbeLia.Controls
                 m_DefaultColorSetListSize = value;
 
                 // Override current color set with an empty color set of this size
+                m_SelectedIndex = -1;
                 m_ColorSet = null;
                 CreatePanels();
             }
@@ -244,8 +245,8 @@ namespace TelbeLia.Controls
                     break;
                     
                 m_ColorPanelList[i] = new Button();
-                m_ColorPanelList[i].Height   = (int)m_ColorPanelWidth; 
-                m_ColorPanelList[i].Width    = (int)m_ColorPanelHeight;
+                m_ColorPanelList[i].Height   = (int)m_ColorPanelHeight; 
+                m_ColorPanelList[i].Width    = (int)m_ColorPanelWidth;
                 m_ColorPanelList[i].Location = new Point( x, y );
                 m_ColorPanelList[i].FlatStyle = FlatStyle.Standard;
                 Controls.Add( m_ColorPanelList[i] );
@@ -290,6 +291,7 @@ namespace TelbeLia.Controls
                     cp.Parent.Controls.Remove(cp);
                 }
                 catch { }
+                cp.Dispose();
             }
 
 
@@ -297,6 +299,7 @@ namespace TelbeLia.Controls
 
             // Remove highlight
             Controls.Remove( m_SelectionShowPanel );
+            m_SelectionShowPanel.Dispose();
             m_SelectionShowPanel = null;
         }
 
