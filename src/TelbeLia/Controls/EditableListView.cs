@@ -4,7 +4,7 @@
  * picture to the ImageList cell and add the thumbnail and a list item as a pair, so item i uses
  * image i and, when added, record i in m_images. Selecting an item moves the TextBox under it.
  * Pressing Enter or an arrow key in the TextBox goes through PopulateCell, which writes the text
- * to both the item and the FileData.Comment at the same index. MoveCell then picks the
+ * to both the item and the FileData.Comment of its record. MoveCell then picks the
  * neighbouring item from ColumnsNumber and ItemsNumber. ItemSize takes effect only if it is set
  * before Load, because Load copies it into the ImageList.
  */
@@ -43,7 +43,7 @@ namespace TelbeLia.Controls
 			/// </summary>
 			private ArrayList m_images = new ArrayList ();
 			/// <summary>
-			/// Counts every AddImage call, including calls that return early, and is the upper
+			/// Counts the AddImage calls that added an item, and is the upper
 			/// bound MoveCell uses for Right and Down.
 			/// </summary>
 			private int m_itemsNumber = 0 ; 
@@ -158,8 +158,7 @@ namespace TelbeLia.Controls
 			}
 
 			/// <summary>
-			/// Repaint calls AddImage without resetting this count, so each Repaint adds
-			/// m_images.Count to it again.
+			/// Repaint resets this count before it calls AddImage again for each record.
 			/// </summary>
 			[Bindable( true ),
 			Category( "ListView" ),
@@ -260,9 +259,6 @@ namespace TelbeLia.Controls
 			public  void AddImage (FileData data, bool addToImages) {
 				string file = data.Folder + CrossPlatform.OsUtils.DirSepStr + data.Name ; 
 				string text = data.Comment ; 
-				// Incremented before the existence check, so a missing file still counts toward
-				// ItemsNumber but gets no item and no record.
-				m_itemsNumber++ ; 
 				if(! File.Exists (file)) return ; 
 				int width = imagesList.ImageSize.Width ; 
 				int height = imagesList.ImageSize.Height ;
@@ -281,15 +277,18 @@ namespace TelbeLia.Controls
 					else
 						width = (int) ( (double) ((double)img.Width / img.Height * height + 0.5 ) ) ; 
 					try {
-						image=img.GetThumbnailImage(width,height,null,(IntPtr)0);//make image thumbline
+						image=img.GetThumbnailImage(imagesList.ImageSize.Width,imagesList.ImageSize.Height,null,(IntPtr)0);//make image thumbline
 					} catch (Exception e) {
 						Console.WriteLine (e.Message) ; 
-						// A failed thumbnail leaves no item and no record, but ItemsNumber has
-						// already been incremented.
+						// A failed thumbnail leaves no item and no record.
+						img.Dispose () ; 
+						fileS.Close () ; 
 						return ; 
 					}
 				} catch (Exception e) {
 					Console.WriteLine ("ListView: cannot load image:" + e.Message) ; 
+					if(img!=null) img.Dispose () ; 
+					if(fileS!=null) fileS.Close () ; 
 					return ; 
 				}  
 				// Redraws the full image into the thumbnail over a white fill, offset by half the
@@ -300,6 +299,8 @@ namespace TelbeLia.Controls
 				SolidBrush blackbrush=new SolidBrush(System.Drawing.Color.White);
 				thumbImg.FillRectangle (blackbrush,0,0,imagesList.ImageSize.Width,imagesList.ImageSize.Height) ; //draw	rectangle
 				thumbImg.DrawImage (img, new Rectangle((imagesList.ImageSize.Width - width)/2 , (imagesList.ImageSize.Height - height)/2, width, height)) ; 
+				img.Dispose () ; 
+				fileS.Close () ; 
 
 				imagesList.Images.Add(image);
 				// The thumbnail was just appended, so Count - 1 is its index; this holds only
@@ -309,7 +310,9 @@ namespace TelbeLia.Controls
 				// already has a Comment.
 				if(! UseFileNamesAsTexts) text = "" ; 
 				ListViewItem item = new ListViewItem (text, imageIndex);
+				item.Tag = data ; 
 				listView1.Items.Add (item) ; 
+				m_itemsNumber++ ; 
 				// Reached only on success, so m_images holds just the records that got a list
 				// item.
 				if(addToImages) m_images.Add (data) ; 
@@ -410,7 +413,7 @@ namespace TelbeLia.Controls
 
 			}
 			/// <summary>
-			/// Assumes that item index and m_images index refer to the same picture; then returns
+			/// Writes to the record stored with the item; then returns
 			/// focus to the list and hides the editor.
 			/// </summary>
 			private void PopulateCell (int index)
@@ -418,7 +421,7 @@ namespace TelbeLia.Controls
 				ListViewItem rowItem2 = listView1.Items [index] ; 
 				{
 					rowItem2.Text = textBox1.Text ; 
-					FileData data = (FileData) m_images [index] ;
+					FileData data = (FileData) rowItem2.Tag ;
 					data.Comment = textBox1.Text ; 
 					listView1.Focus ();
 					Debug.WriteLine ("PopulateCell: textBox1 focus " + textBox1.Focused.ToString () + " listView1 focus: "+listView1.Focused.ToString() + "\n" ) ; 
@@ -479,6 +482,7 @@ namespace TelbeLia.Controls
 			public void Repaint () {
 				imagesList.Images.Clear () ; 
 				listView1.Items.Clear () ; 
+				m_itemsNumber = 0 ; 
 				for(int i = 0; i < m_images.Count; i++) {
 					FileData data = (FileData) m_images [i] ; 
 					AddImage (data, false) ; 
