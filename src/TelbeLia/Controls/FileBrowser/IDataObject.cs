@@ -76,8 +76,8 @@ namespace TelbeLia.Controls.FileBrowser
         [MethodImplAttribute(MethodImplOptions.PreserveSig)]
         int DAdvise(
             ref ShellAPI.FORMATETC pformatetc,
-            ref ShellAPI.ADVF advf,
-            ref IAdviseSink pAdvSink,
+            ShellAPI.ADVF advf,
+            IAdviseSink pAdvSink,
             ref int pdwConnection);
 
         [MethodImplAttribute(MethodImplOptions.PreserveSig)]
