@@ -26,7 +26,6 @@ namespace TelbeLia.Controls.FileBrowser
         [MethodImplAttribute(MethodImplOptions.PreserveSig)]
         void Reset();
 
-        [MethodImplAttribute(MethodImplOptions.PreserveSig)]
         IEnumSTATSTG Clone();
     }
 }
