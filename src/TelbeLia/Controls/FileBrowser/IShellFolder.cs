@@ -69,7 +69,7 @@ namespace TelbeLia.Controls.FileBrowser
 
         [MethodImpl(MethodImplOptions.PreserveSig)]
         int CreateViewObject(IntPtr hwndOwner,
-                            Guid riid,
+                            [MarshalAs(UnmanagedType.LPStruct)] Guid riid,
                             out IntPtr ppv);
 
         /// <summary>
