@@ -200,16 +200,20 @@ namespace TelbeLia.Controls
 					// Direction Yes draws with a right-to-left StringFormat; Inherit and No both
 					// use the generic default.
 					Color color = (Enabled) ? m_colorNormal : m_colorInactive;
-					if (m_rightToLeft == RightToLeft.Yes)
-						e.Graphics.DrawString(m_text, this.Font, 
-							new System.Drawing.SolidBrush(color),
-							new RectangleF(x, y, size.Width, size.Height),
-							new StringFormat(StringFormatFlags.DirectionRightToLeft));
-					else
-						e.Graphics.DrawString(m_text, this.Font, 
-							new System.Drawing.SolidBrush(color),
-							new RectangleF(x, y, size.Width, size.Height),
-							StringFormat.GenericDefault);
+					using (System.Drawing.SolidBrush brush = new System.Drawing.SolidBrush(color))
+					using (StringFormat rtlFormat = new StringFormat(StringFormatFlags.DirectionRightToLeft))
+					{
+						if (m_rightToLeft == RightToLeft.Yes)
+							e.Graphics.DrawString(m_text, this.Font, 
+								brush,
+								new RectangleF(x, y, size.Width, size.Height),
+								rtlFormat);
+						else
+							e.Graphics.DrawString(m_text, this.Font, 
+								brush,
+								new RectangleF(x, y, size.Width, size.Height),
+								StringFormat.GenericDefault);
+					}
 				}
 			}
 			catch (Exception e1)
