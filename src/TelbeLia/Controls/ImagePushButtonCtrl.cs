@@ -278,10 +278,13 @@ namespace TelbeLia.Controls {
                             break;
                     }
 
-                    if (m_rightToLeft == RightToLeft.Yes)
-                        e.Graphics.DrawString(m_text, Font, new SolidBrush(GetTextColor(m_buttonState)), new RectangleF(x, y, sizeText.Width, sizeText.Height), new StringFormat(StringFormatFlags.DirectionRightToLeft));
-                    else
-                        e.Graphics.DrawString(m_text, Font, new SolidBrush(GetTextColor(m_buttonState)), new RectangleF(x, y, sizeText.Width, sizeText.Height), StringFormat.GenericDefault);
+                    using (SolidBrush textBrush = new SolidBrush(GetTextColor(m_buttonState))) {
+                        if (m_rightToLeft == RightToLeft.Yes)
+                            using (StringFormat rtlFormat = new StringFormat(StringFormatFlags.DirectionRightToLeft))
+                                e.Graphics.DrawString(m_text, Font, textBrush, new RectangleF(x, y, sizeText.Width, sizeText.Height), rtlFormat);
+                        else
+                            e.Graphics.DrawString(m_text, Font, textBrush, new RectangleF(x, y, sizeText.Width, sizeText.Height), StringFormat.GenericDefault);
+                    }
                 }
             } catch (Exception ex) {
                 Debug.WriteLine(ex.Message);
