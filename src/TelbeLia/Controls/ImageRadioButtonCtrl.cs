@@ -28,7 +28,7 @@ namespace TelbeLia.Controls {
             get { return m_buttonState == ImagePushButtonState.Pushed; }
             set {
                 // Assigning the value it already has does nothing and raises no event.
-                if (m_buttonState != (value ? ImagePushButtonState.Pushed : ImagePushButtonState.Normal)) {
+                if (this.Checked != value) {
                     m_buttonState = (value ? ImagePushButtonState.Pushed : ImagePushButtonState.Normal);
                     base.Image = GetPaintImage(m_buttonState);
                     this.Invalidate();
@@ -87,7 +87,7 @@ namespace TelbeLia.Controls {
                                     if (object.ReferenceEquals(this, controlSibling) == false) {
                                         ImageRadioButtonCtrl siblingImageRadioButtonCtrl = (ImageRadioButtonCtrl)controlSibling;
                                         if (siblingImageRadioButtonCtrl.m_buttonState == ImagePushButtonState.Pushed && siblingImageRadioButtonCtrl.m_group) {
-                                            siblingImageRadioButtonCtrl.Image = this.GetPaintImage(siblingImageRadioButtonCtrl.m_buttonState = ImagePushButtonState.Normal);
+                                            siblingImageRadioButtonCtrl.Image = siblingImageRadioButtonCtrl.GetPaintImage(siblingImageRadioButtonCtrl.m_buttonState = ImagePushButtonState.Normal);
                                             siblingImageRadioButtonCtrl.Invalidate();
 
                                             if (siblingImageRadioButtonCtrl.CheckedChanged != null) {
