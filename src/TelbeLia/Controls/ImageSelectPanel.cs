@@ -245,13 +245,15 @@ namespace TelbeLia.Controls
             dlg.Filter = SelectFilter;
 
             dlg.ShowDialog();
+            string fileName = dlg.FileName;
+            dlg.Dispose();
             
             // The dialog result is not read; a cancelled dialog leaves FileName empty, which ends
             // here with null.
-            if(dlg.FileName == String.Empty)
+            if(fileName == String.Empty)
                 return null;
 
-            return SelectImage(dlg.FileName, SelectFilter, CheckSize, Width, Height);
+            return SelectImage(fileName, SelectFilter, CheckSize, Width, Height);
         }
 
         public static Bitmap SelectImage(string FileName, string SelectFilter, bool CheckSize, int Width, int Height)
@@ -346,6 +348,7 @@ namespace TelbeLia.Controls
             if(isValidSize)
                 return image;
 
+            image.Dispose();
             return null;
         }
 
@@ -533,6 +536,9 @@ namespace TelbeLia.Controls
                 return;
             }
 
+            Image oldImage = base.Image;
+            Image oldBackground = base.BackgroundImage;
+
             // maybe our picture has colored parts wich are the same as ErrorColor (CLEAR for example)
             // there's no way to view such image without additional decorations (border or something)
             if (IsPictureSizeValid(image))
@@ -550,6 +556,9 @@ namespace TelbeLia.Controls
 
             // for all unnecessary corners to be occupied
             base.BackgroundImage = new Bitmap(1, 1);
+
+            if (oldImage != null) oldImage.Dispose();
+            if (oldBackground != null) oldBackground.Dispose();
         }
         #endregion
 
@@ -569,7 +578,7 @@ namespace TelbeLia.Controls
 
         private void DrawFrame(Rectangle bounds, Graphics graphics, Color color, int pixelSize)
         {
-            Pen errorPen = new Pen(new SolidBrush(color));
+            Pen errorPen = new Pen(color);
 
             for(int i = 0; i < pixelSize; i++)
             {
@@ -585,6 +594,8 @@ namespace TelbeLia.Controls
 
                 graphics.DrawRectangle(errorPen, errorRect);
             }
+
+            errorPen.Dispose();
         }
         #endregion
     }
