@@ -58,8 +58,10 @@ namespace TelbeLia.Controls
             m_progressDlg.progressBar.Step = (int)lst[2];
             m_progressDlg.Text = m_title = (string)lst[3];
             m_progressDlg.HandleCreated += delegate(object sender, EventArgs e) { autoResetEvent.Set(); };
-            m_progressDlg.ShowDialog();
-            m_progressDlg.BringToFront();
+            ProgressSimpleDlg dlg = m_progressDlg;
+            dlg.ShowDialog();
+            dlg.BringToFront();
+            dlg.Dispose();
         }
 
         public void InitProgressDisplay(Form form, int min, int max, int step, string title)
