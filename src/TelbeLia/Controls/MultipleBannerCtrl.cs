@@ -83,7 +83,10 @@ namespace TelbeLia.Controls
                     {
                         if ((localStream = WebRequest.Create(imageUri).GetResponse().GetResponseStream()) != null)
                         {
-                            image = Image.FromStream(localStream, true, true);
+                            MemoryStream imageStream = new MemoryStream();
+                            localStream.CopyTo(imageStream);
+                            imageStream.Position = 0;
+                            image = Image.FromStream(imageStream, true, true);
                         }
                     }
                     catch (Exception ex)
@@ -249,14 +252,16 @@ namespace TelbeLia.Controls
                         if(staticMessageInvoker == null)
                             staticMessageInvoker = () =>
                                 {
-                                    this.Controls.Clear();
+                                    while (this.Controls.Count > 0)
+                                        this.Controls[0].Dispose();
                                     this.Controls.Add(pictureBox);
                                 };
                         this.BeginInvoke(staticMessageInvoker);
                     }
                     else
                     {
-                        this.Controls.Clear();
+                        while (this.Controls.Count > 0)
+                            this.Controls[0].Dispose();
                         this.Controls.Add(pictureBox);
                     }
                 }
