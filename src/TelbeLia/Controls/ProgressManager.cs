@@ -40,7 +40,7 @@ namespace TelbeLia.Controls
             AutoResetEvent waitHandle = (AutoResetEvent)arr[5];
 
             m_progressDlg = new ProgressSimpleDlg((bool)arr[4]);
-            m_progressDlg.progressBar.Maximum = (int)arr[0];
+            m_progressDlg.progressBar.Minimum = (int)arr[0];
             m_progressDlg.progressBar.Maximum = (int)arr[1];
             m_progressDlg.progressBar.Step = (int)arr[2];
             m_progressDlg.Text =  m_title =  (string)arr[3];
