@@ -63,7 +63,8 @@ namespace TelbeLia.Controls
 
          lineY = (float) (rectange.Top + rectange.Bottom) / 2;
 
-         graphics.DrawLine(new Pen(dk_line, w), new PointF(rectange.Left, lineY), new PointF(rectange.Right, lineY));
+         using (Pen dk_pen = new Pen(dk_line, w))
+            graphics.DrawLine(dk_pen, new PointF(rectange.Left, lineY), new PointF(rectange.Right, lineY));
 
          // Flat keeps the single dark stroke; the other styles add the light stroke below it for
          // an etched look.
@@ -75,8 +76,9 @@ namespace TelbeLia.Controls
             case FlatStyle.Standard:
             case FlatStyle.System:
                lineY += w;
-               graphics.DrawLine(new Pen(lt_line, w), new PointF(rectange.Left, lineY),
-                                 new PointF(rectange.Right, lineY));
+               using (Pen lt_pen = new Pen(lt_line, w))
+                  graphics.DrawLine(lt_pen, new PointF(rectange.Left, lineY),
+                                    new PointF(rectange.Right, lineY));
                break;
          }
       }
@@ -145,7 +147,8 @@ namespace TelbeLia.Controls
          // A disabled label draws the caption greyed inside the measured rectangle instead of with
          // the ForeColor brush.
          if (Enabled)
-            e.Graphics.DrawString(strToDraw, Font, new SolidBrush(ForeColor), X, Y, drawFormat);
+            using (SolidBrush textBrush = new SolidBrush(ForeColor))
+               e.Graphics.DrawString(strToDraw, Font, textBrush, X, Y, drawFormat);
          else 
             ControlPaint.DrawStringDisabled(e.Graphics, strToDraw, Font, ForeColor, new RectangleF(X, Y, dwSize.Width, dwSize.Height), drawFormat);
          if (_draw_line)
@@ -186,6 +189,7 @@ namespace TelbeLia.Controls
             case BorderStyle.None:
                break;
          }
+         drawFormat.Dispose();
       }
 
    }
