@@ -944,7 +944,7 @@ namespace TelbeLia.Controls
             {
                 m_IsUpdating = true;
                 SetIndent(0);
-                m_SelectionIndent = m_DefaultIndent;
+                m_SelectionIndent = 0;
                 m_IsUpdating = false;
             }
             UpdateUI();
@@ -974,14 +974,21 @@ namespace TelbeLia.Controls
             int OldStart = this.SelectionStart;
             int OldLength = this.SelectionLength;
             Font oldFont = SelectionFont;
+            int OldTextLength = this.TextLength;
 
-            object ClipBoardData = System.Windows.Forms.Clipboard.GetDataObject();
+            object ClipBoardData = CopyDataObject(System.Windows.Forms.Clipboard.GetDataObject());
             System.Windows.Forms.Clipboard.Clear();
             System.Windows.Forms.Clipboard.SetData(DataFormats.Text, Text);
 
             this.SelectionStart = Position;
             this.SelectionLength = 0;
             this.Paste();
+            if (Font != null)
+            {
+                this.SelectionStart = Position;
+                this.SelectionLength = this.TextLength - OldTextLength;
+                this.SelectionFont = Font;
+            }
             this.SelectionStart = OldStart;
             this.SelectionLength = OldLength;
             this.SelectionFont = oldFont;
@@ -1000,6 +1007,24 @@ namespace TelbeLia.Controls
                 EX_InsertText(Text, Position, SelectionFont);
         }
         #endregion
+
+        private static DataObject CopyDataObject(IDataObject source)
+        {
+            if (source == null) return null;
+            DataObject copy = new DataObject();
+            foreach (string format in source.GetFormats(false))
+            {
+                try
+                {
+                    object data = source.GetData(format, false);
+                    if (data != null) copy.SetData(format, false, data);
+                }
+                catch (Exception)
+                {
+                }
+            }
+            return copy;
+        }
 
         #region Simple Methods
         public void EnablePainting()
