@@ -37,6 +37,8 @@ namespace TelbeLia.Controls
 				{
 					components.Dispose();
 				}
+				if (m_RtfDlg != null)
+					m_RtfDlg.Dispose();
 			}
 			base.Dispose( disposing );
 		}
