@@ -179,7 +179,7 @@ namespace TelbeLia.Controls
 
         private void m_ResetBtn_Click(object sender, EventArgs e)
         {
-            m_Scaler.Value = 0;
+            ScaleValue = 0;
         }
 
         private void m_ScalerValueNum_Changed(object sender, EventArgs e)
@@ -194,6 +194,11 @@ namespace TelbeLia.Controls
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing && (m_ToolTip != null))
+            {
+                m_ToolTip.Dispose();
+                m_ToolTip = null;
             }
             base.Dispose(disposing);
         }
