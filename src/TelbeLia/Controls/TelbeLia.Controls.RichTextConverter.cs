@@ -200,7 +200,7 @@ namespace TelbeLia.Controls
 				int num3 = rtf.TextLength - num - num2;
 				if (num3 < 0)
 				{
-					num2 -= num3;
+					num2 += num3;
 				}
 				if (num2 < 0)
 				{
@@ -955,10 +955,10 @@ namespace TelbeLia.Controls
 								if (fontFamily != null)
 								{
 									float num3 = 24f;
-									num = rtf.SelectedRtf.IndexOf("fs");
+									num = rtf.SelectedRtf.LastIndexOf("\\fs");
 									if (num != -1)
 									{
-										num2 = rtf.SelectedRtf.IndexOf('\\', num);
+										num2 = rtf.SelectedRtf.IndexOf('\\', num + 1);
 										if (num2 != -1)
 										{
 											string expression = rtf.SelectedRtf.Substring(num, num2 - num);
