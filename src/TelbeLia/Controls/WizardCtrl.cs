@@ -421,7 +421,7 @@ namespace TelbeLia.Controls
 
     internal class ToolboxPanelDesinger : ParentControlDesigner
     {
-        public new SelectionRules SelectionRules
+        public override SelectionRules SelectionRules
         {
             get
             {
