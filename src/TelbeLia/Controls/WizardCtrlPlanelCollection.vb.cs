@@ -166,9 +166,29 @@ namespace TelbeLia.Controls
 			
 		}
 		
+		protected override void OnClear()
+		{
+
+			base.OnClear();
+
+			if (m_owner != null)
+			{
+				foreach (Object value in this.InnerList)
+				{
+					WizardCtrlPanel control = value as WizardCtrlPanel;
+
+					if (control != null && m_owner.Controls.Contains(control))
+					{
+						m_owner.Controls.Remove(control);
+					}
+				}
+			}
+
+		}
+		
 		/// <summary>
-		/// Clearing the list leaves the panels in the owner's Controls; only the set and remove
-		/// hooks detach controls.
+		/// Clearing the list detaches the panels from the owner's Controls, as the set and remove
+		/// hooks do.
 		/// </summary>
 		protected override void OnClearComplete()
 		{
