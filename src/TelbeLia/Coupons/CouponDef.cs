@@ -115,9 +115,8 @@ namespace TelbeLia.Coupons
             foreach ( Type type in types )
             {
                 Object[] attrs = type.GetCustomAttributes( typeof( CouponFactoryAttribute ), false );
-                if ( attrs.Length > 0 )
+                foreach ( CouponFactoryAttribute attr in attrs )
                 {
-                    CouponFactoryAttribute attr = (CouponFactoryAttribute) attrs[ 0 ];
 
                     Type coupon = attr.Coupon;
                     Type editor = attr.Editor;
@@ -138,8 +137,8 @@ namespace TelbeLia.Coupons
                         text = attr.Description;
                     }
 
-                    m_factory.Add( type.ToString(), new
-                        CouponFactoryItem( coupon, editor, text ) );
+                    m_factory[ coupon.ToString() ] = new
+                        CouponFactoryItem( coupon, editor, text );
                 }
             }
         }

@@ -88,9 +88,8 @@ namespace TelbeLia.OrderingAddedFeatures
 			foreach (Type type in System.Linq.Enumerable.Where(a.GetTypes(), type => type.GetCustomAttributes(typeof(CouponFactoryAttribute), false).Length > 0))
 			{
 				object[] attributes = type.GetCustomAttributes(typeof(CouponFactoryAttribute), false);
-				if (attributes.Length > 0)
+				foreach (CouponFactoryAttribute couponAttribute in attributes)
 				{
-					CouponFactoryAttribute couponAttribute = (CouponFactoryAttribute)attributes[0];
 					Type coupon = couponAttribute.Coupon;
 					Type editor = couponAttribute.Editor;
 					int id = couponAttribute.ResourceStringId;
@@ -107,7 +106,7 @@ namespace TelbeLia.OrderingAddedFeatures
 					{
 						text = couponAttribute.Description;
 					}
-					m_factory.Add(type.ToString(), new CouponFactoryItem(coupon, editor, text));
+					m_factory[coupon.ToString()] = new CouponFactoryItem(coupon, editor, text);
 				}
 			}
 		}
