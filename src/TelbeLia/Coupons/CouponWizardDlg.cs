@@ -92,6 +92,7 @@ namespace TelbeLia.Coupons
     private Dictionary<RadioButton, CouponPair> m_coupons = new Dictionary<RadioButton,CouponPair>();
     private Coupon m_coupon = null;
     private CouponCtrl m_couponCtrl = null;
+    private Coupon m_createdCoupon = null;
     /// <summary>
     /// Конструктор
     /// </summary>
@@ -316,7 +317,9 @@ namespace TelbeLia.Coupons
     {
       get
       {
-        return CreateCoupon();
+        if (m_createdCoupon == null)
+          m_createdCoupon = CreateCoupon();
+        return m_createdCoupon;
       }
     }
     private bool validateSetBase(Panel panel, ref string errorMessage)
