@@ -33,6 +33,7 @@ namespace TelbeLia.Coupons
         private Coupon m_coupon = null;
         private CouponCodeCtrl couponCodeCtrl1;
         private CouponNameChangedDelegate CouponNameChangedEvent;
+        private bool m_flipped = false;
 
         /// <summary>
         /// Clean up any resources being used.
@@ -357,6 +358,11 @@ namespace TelbeLia.Coupons
             CouponFactoryItem item = CouponFactory.GetItem(coupon);
             lblCouponType.Text = item.Text;
 
+            if (m_couponCtrl != null)
+            {
+                Controls.Remove(m_couponCtrl);
+                m_couponCtrl.Dispose();
+            }
             m_couponCtrl = item.CreateCouponCtrl();
             m_couponCtrl.SetCouponPropertis(coupon);
 
@@ -438,8 +444,10 @@ namespace TelbeLia.Coupons
         /// <param name="e"></param>
         protected override void OnRightToLeftChanged(EventArgs e)
         {
-            if (this.RightToLeft == RightToLeft.Yes)
+            bool rightToLeft = this.RightToLeft == RightToLeft.Yes;
+            if (rightToLeft != m_flipped)
             {
+                m_flipped = rightToLeft;
                 foreach (Control control in this.Controls)
                 {
                     FlipFlapControl(control);
