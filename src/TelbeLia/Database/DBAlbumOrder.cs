@@ -40,6 +40,7 @@ namespace TelbeLia.Database
             catch (Exception ex)
             {
                 Console.WriteLine(ex.ToString());
+                return false;
             }
             return true; ;
         }
