@@ -662,7 +662,10 @@ namespace TelbeLia.Database
                     DBCommonConfig dbconfig = new DBCommonConfig(database.Handle);
                     TelbeLia.Objects.CommonConfigData config = new TelbeLia.Objects.CommonConfigData();
                     if (!dbconfig.ReadConfig(config))
+                    {
+                        database.Close();
                         throw new Exception("Cannot read config");
+                    }
                     database.Close();
                     m_singletonConfigData = config;
                 }
