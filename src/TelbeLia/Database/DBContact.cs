@@ -264,6 +264,7 @@ namespace TelbeLia.Database
 		protected bool ReadContact(ref ContactData contact)
 		{
 			ContactData base_contact = new ContactData();
+			base_contact.ID = contact.ID;
 			if (false == ReadBaseContact(base_contact))
 				return false;
 
@@ -326,6 +327,8 @@ namespace TelbeLia.Database
 				{
 					string exceptionMessage = e.Message;
 					myReader = null;
+					if (_iterRead >= 4)
+						throw;
 				}
 
 				if (myReader != null)
@@ -470,7 +473,8 @@ namespace TelbeLia.Database
 				if(myCommand.ExecuteNonQuery() == 1)
 				{
 					contact.ID = ReadCustomerId(contact.Number);
-					UpdateContact(contact);
+					if(!UpdateContact(contact))
+						return false;
 				}
 			}
 			catch(Exception e)
@@ -573,8 +577,8 @@ namespace TelbeLia.Database
 			catch (Exception e)
 			{
 				Console.WriteLine(e.ToString());
+				throw;
 			}
-			return false;
 		}
 
 		public int ReadCustomerGroupId(string customerNumber)
