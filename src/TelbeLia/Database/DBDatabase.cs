@@ -158,7 +158,8 @@ namespace TelbeLia.Database
             {
                 // If no row matches, ExecuteScalar returns null and null is returned. A DBNull
                 // value fails the string cast, and the caught exception leaves the empty string.
-                ret = (string)new OdbcCommand(_get_version_cmd, m_connection).ExecuteScalar();
+                using (OdbcCommand cmd = new OdbcCommand(_get_version_cmd, m_connection))
+                    ret = (string)cmd.ExecuteScalar();
             }
             catch (System.Exception ex)
             {
@@ -174,7 +175,8 @@ namespace TelbeLia.Database
             {
                 // The version is inserted into the command as raw text. Errors are only written to
                 // debug output, so callers cannot tell whether the version changed.
-                new OdbcCommand(string.Format(_update_version_cmd_format, version), m_connection).ExecuteNonQuery();
+                using (OdbcCommand cmd = new OdbcCommand(string.Format(_update_version_cmd_format, version), m_connection))
+                    cmd.ExecuteNonQuery();
             }
             catch (System.Exception ex)
             {
