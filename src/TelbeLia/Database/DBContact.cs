@@ -239,7 +239,7 @@ namespace TelbeLia.Database
 		}
 		public long ReadContactGroupId(string name)
 		{
-			return ReadIdFromName("Contact_Group", "Name", "Group_Id", ProtectWordForDB(name));
+			return ReadIdFromName("Contact_Group", "Name", "Group_Id", name);
 		}
 
 		public void RemoveContactGroup(long id)

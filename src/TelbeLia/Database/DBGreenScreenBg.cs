@@ -36,7 +36,7 @@ namespace TelbeLia.Database
 			{
 				if (myC.ExecuteNonQuery () == 1)
 				{
-					id = ReadTemplateID (templateNameProtect);
+					id = ReadTemplateID (template.Name);
 				}
 			}
 			catch (Exception e)
