@@ -8,7 +8,7 @@ namespace TelbeLia.Database
 {
 	public class DBICCProfile : DBTable
 	{
-		protected string _select_count = "select count(*) from machine_icc";
+		protected string _select_count = "select count(*) from ICC_Profile";
 
 		public DBICCProfile( OdbcConnection MyConnection ) : base( MyConnection )
 		{
