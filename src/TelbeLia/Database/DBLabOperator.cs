@@ -34,6 +34,7 @@ namespace TelbeLia.Database
             catch (Exception e)
             {
                 Console.WriteLine(e.ToString());
+                return false;
             }
             return true;
         }
@@ -55,6 +56,7 @@ namespace TelbeLia.Database
             catch (Exception e)
             {
                 Console.WriteLine(e.ToString());
+                return false;
             }
             return true;
         }
@@ -149,7 +151,7 @@ namespace TelbeLia.Database
             catch (Exception e)
             {
                 Console.WriteLine(e.Message);
-                return false;
+                throw;
             }
 
             return true;
