@@ -1312,6 +1312,7 @@ namespace TelbeLia.Database
                 if (reader.Read())
                 {
                     ReadMachineData(reader, machine);
+                    retVal = true;
                 }
             }
             finally
@@ -1321,9 +1322,8 @@ namespace TelbeLia.Database
 
             DBMachineParam dbParam = new DBMachineParam(m_connection);
 
-            dbParam.ReadBaseMachine(machine);
-
-            retVal = true;
+            if (!dbParam.ReadBaseMachine(machine))
+                retVal = false;
 
             return retVal;
         }
@@ -1405,7 +1405,7 @@ namespace TelbeLia.Database
             {
                 if (cmd.ExecuteNonQuery() == 1)
                 {
-                    machineId = ReadMachineID(protectedMachinesWord);
+                    machineId = ReadMachineID(machine.Name);
                 }
             }
             catch (Exception e)
