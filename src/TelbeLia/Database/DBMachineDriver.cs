@@ -57,7 +57,7 @@ namespace TelbeLia.Database
 					// The new ID is found by searching for the name, so this relies on the name
 					// picking out a single row; with duplicate names ReadDriverId returns
 					// whichever matching row the database delivers first.
-					driverID = ReadDriverId(driverName);
+					driverID = ReadDriverId(driver.Name);
 				}
 			}
 			catch (System.Exception ex)
