@@ -169,7 +169,7 @@ namespace TelbeLia.Database
 			{
 				if (myC.ExecuteNonQuery () == 1) 
 				{
-					id = ReadOrderID (orderNumber);
+					id = ReadOrderID (order.Number);
 					order.ID = id;
 				}
 			}
