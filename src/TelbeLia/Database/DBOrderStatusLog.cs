@@ -33,6 +33,7 @@ namespace TelbeLia.Database
 			catch(Exception e)
 			{
 				Console.WriteLine(e.ToString());
+				return false;
 			}
 			return true;
 		}
