@@ -90,9 +90,12 @@ namespace TelbeLia.Database
                 string strSql =String.Format("select max(Ordering) as max_ordering from output_set");
                 OdbcCommand command = new OdbcCommand(strSql, m_connection);
                 OdbcDataReader reader = command.ExecuteReader();
-                if (reader.Read())
-                    count = reader.GetInt32(reader.GetOrdinal("max_ordering"));
-                reader.Close();
+                try {
+                    if (reader.Read())
+                        count = reader.GetInt32(reader.GetOrdinal("max_ordering"));
+                } finally {
+                    reader.Close();
+                }
             }
             catch { return 0; }
             return count;
@@ -110,6 +113,7 @@ namespace TelbeLia.Database
                     ReadOutputSetData(reader, outputSet);
                 }
             } catch(Exception E) {
+                bResult = false;
                 Console.WriteLine(E.Message);
             } finally {
                 reader.Close();
@@ -165,10 +169,10 @@ namespace TelbeLia.Database
             for(int i = 0; i < setsList.Count; i++)
             {
                 OutputSetData os = (OutputSetData)setsList[i];
-                double tmp = (os.Width - side1) + (os.Height - side2);
+                double tmp = Math.Abs(os.Width - side1) + Math.Abs(os.Height - side2);
 
 
-                double tmp1 = (os.Width - side2) + (os.Height - side1);
+                double tmp1 = Math.Abs(os.Width - side2) + Math.Abs(os.Height - side1);
 
                 if(tmp == 0 || tmp1 == 0)
                 {
