@@ -71,6 +71,9 @@ namespace TelbeLia.Database
 				break;
 			}
 
+			if( myReader == null )
+				return false;
+
 			bool dataRead = false;
 			try
 			{
@@ -168,6 +171,9 @@ namespace TelbeLia.Database
 			bool dataRead = false;
 			string paramValue = "";
 			string paramName = "";
+			if( myReader == null )
+				return false;
+
 			try
 			{
 				while( myReader.Read() )
@@ -227,6 +233,9 @@ namespace TelbeLia.Database
 			bool dataRead = false;
 			string paramValue = "";
 			string paramName = "";
+			if( myReader == null )
+				return false;
+
 			try
 			{
 				list.Clear();
