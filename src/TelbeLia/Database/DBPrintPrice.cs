@@ -99,7 +99,8 @@ namespace TelbeLia.Database
 			{
 				Objects.PrintPriceData ppd = (Objects.PrintPriceData)(list[i]);
 				ppd.Ordering = i + 1;
-				NewPrintPrice(ppd);
+				if (!NewPrintPrice(ppd))
+					throw new InvalidOperationException("Inserting a print price failed.");
 			}
 		}
 		public void SyncWithOutputsets()
@@ -177,7 +178,8 @@ namespace TelbeLia.Database
 			{
 				Objects.PrintPriceData ppd = (Objects.PrintPriceData)(keeperPrices[i]);
 				ppd.Ordering = i + 1;
-				NewPrintPrice(ppd);
+				if (!NewPrintPrice(ppd))
+					throw new InvalidOperationException("Inserting a print price failed.");
 			}
 		}
 		protected bool NewPrintPrice(Objects.PrintPriceData printPrice)
@@ -228,6 +230,7 @@ namespace TelbeLia.Database
 			catch (Exception e)
 			{
 				Console.WriteLine(e);
+				throw;
 			}
 		}
 		private static string SELELEC_PRICE_CMD =
