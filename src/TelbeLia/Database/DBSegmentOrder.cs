@@ -108,6 +108,7 @@ namespace TelbeLia.Database
 			catch
 			{
 				ok = false;
+				throw;
 			}
 			finally
 			{
@@ -167,7 +168,7 @@ namespace TelbeLia.Database
 			DBSegmentOrderParam param = new DBSegmentOrderParam( m_connection );
 			ok = param.SaveParam( order );
 
-			return true;
+			return ok;
 		}
 
 		public void RemoveSegmentOrder( SegmentOrderData order, string compositeBaseFolder )
