@@ -38,7 +38,13 @@ namespace TelbeLia.Database
             sqlStr += string.Format("values ({0}, N'{1}', N'{2}', N'{3}', N'{4}', N'{5}', N'{6}', N'{7}', {8}, {9}, {10}, N'{11}')", data.ClassId, exId, firstName, lastName, roll, frames, transmitName, comment, data.FileId, data.Ordering, (int)data.PersonType, tcNumbers);
 
             if (RunCommandSingleRow(sqlStr))
-                data.ID = ReadPersonId(data.ClassId, data.ExternalID, data.FirstName, data.LastName);
+            {
+                OdbcCommand command = new OdbcCommand(string.Format("select max(Person_Id) from Segment_Person where Class_Id = {0} and Person_EX_ID = ? and First_Name = ? and Last_Name = ?", data.ClassId), m_connection);
+                command.Parameters.Add("@exId", OdbcType.NVarChar).Value = data.ExternalID;
+                command.Parameters.Add("@firstName", OdbcType.NVarChar).Value = data.FirstName;
+                command.Parameters.Add("@lastName", OdbcType.NVarChar).Value = data.LastName;
+                data.ID = System.Convert.ToInt64(command.ExecuteScalar());
+            }
 
             if (data.ID > 0)
             {
