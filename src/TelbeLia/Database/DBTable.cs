@@ -447,7 +447,7 @@ namespace TelbeLia.Database
 				try
 				{
 					OdbcCommand command = new OdbcCommand(sql, m_connection);
-					result=Convert.ToInt32(command.ExecuteScalar());
+					result=Convert.ToInt64(command.ExecuteScalar());
 					bRetry=true;
 				}
 				catch(Exception e)
@@ -537,6 +537,10 @@ namespace TelbeLia.Database
 				//success means exit
 				break;
 			} // for tries
+
+			//no reader could be obtained
+			if(myReader == null)
+				return false;
 
 			//attempt to read
 			try
