@@ -58,9 +58,10 @@ namespace TelbeLia.Database
 
                 combo.Items.Add(new NameIDData(outset.ID, size));
             }
-            // With no output sets and an empty combo there is no index 0, and setting it throws
-            // ArgumentOutOfRangeException.
-            combo.SelectedIndex = 0;
+            // With no output sets and an empty combo there is no index 0, so nothing is
+            // selected then.
+            if (combo.Items.Count > 0)
+                combo.SelectedIndex = 0;
         }
     }
 }
