@@ -88,9 +88,9 @@ namespace TelbeLia.Database
             if (!RunCommand(handle, commandStr, out result))
                 return false;
 
-            // If defaultValue is null or empty, SetDefaultValue returns false, so the call reports
-            // failure even though the column has been added.
-            if (!SetDefaultValue(handle, tableName, fieldName, defaultValue))
+            // If defaultValue is null or empty, no default is applied and the call still reports
+            // success, since the column has been added.
+            if (!String.IsNullOrEmpty(defaultValue) && !SetDefaultValue(handle, tableName, fieldName, defaultValue))
                 return false;
 
             return true;
