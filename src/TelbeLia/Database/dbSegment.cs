@@ -18,7 +18,7 @@ namespace TelbeLia.Database {
             string sql = string.Format("insert into Segment_Sub (Segment_Id, Name) " +
                 "values ({0}, ?)", segmentId);            
             if (RunNameCommandSingleRow(sql, name))
-                id = ReadSubSegmentId(name1);
+                id = ReadIdByName(string.Format("select Sub_Segment_Id from Segment_Sub where Segment_Id = {0} and Name = ?", segmentId), name);
             return id;
         }
 
@@ -341,8 +341,8 @@ namespace TelbeLia.Database {
         }
         public long ReadComboItemId(long comboId, Objects.SegmentComboItemData data) {
             string sql = string.Format("select Item_Id from Segment_Combo_Item where Combo_Id = {0} and Print_Type = {1}" +
-                " and Details = {2} and Copies = {3}",
-                comboId, (int)data.PrintType, data.DetailsId, data.Copies);
+                " and Details = {2} and Copies = {3} and Paper_Surface = {4}",
+                comboId, (int)data.PrintType, data.DetailsId, data.Copies, (int)data.PaperSurface);
             long id = ReadSingleValueLong(sql);            
             return id;
         }
