@@ -169,11 +169,11 @@ namespace TelbeLia.Database
             oldJob.ID = job.ID;
             ReadBaseJob(oldJob);
 
-            if (job.MachineId == oldJob.MachineId && job.MachineWidth == oldJob.MachineWidth && job.PaperSurface == oldJob.PaperSurface)
+            if (job.MachineId == oldJob.MachineId && job.MachineWidth == oldJob.MachineWidth && job.PaperSurface == oldJob.PaperSurface && job.OutputSetId == oldJob.OutputSetId)
                 return true;
             long oldParent = job.ParentId;
             job.ParentId = GetOrCreateParentJobId(job, forceNewParent);
-            if(oldParent > 0 && GetJobChildrenCount(oldParent) == 1)
+            if(oldParent > 0 && oldParent != job.ParentId && GetJobChildrenCount(oldParent) == 1)
                 RemoveJob(oldParent, 0);
 
             return true;
@@ -445,8 +445,8 @@ namespace TelbeLia.Database
         public bool ResetJobToIniStatus(long jobId)
         {
             DateTime date = DateTime.Now;
-            string cmdText = String.Format("update job_status set Status = {0}, Ready_time = N'{1}' where job_id = {2}",
-                        (int)JobStatusTypes.Init,"null", jobId);
+            string cmdText = String.Format("update job_status set Status = {0}, Ready_time = {1} where job_id = {2}",
+                        (int)JobStatusTypes.Init,"NULL", jobId);
             OdbcCommand cmd = new OdbcCommand(cmdText, m_connection);
             bool bRet = false;
             try
@@ -1146,6 +1146,9 @@ namespace TelbeLia.Database
 				job.Copies = myReader.GetInt32(myReader.GetOrdinal("Copies"));
 				job.AutoArrange = (myReader.GetInt32(myReader.GetOrdinal("Auto_Arrange")) == 1);
 				job.Folder = myReader.GetString(myReader.GetOrdinal("Folder"));
+				int commentOrd = myReader.GetOrdinal("Comment");
+				if (!myReader.IsDBNull(commentOrd))
+					job.Comment = myReader.GetString(commentOrd);
 				job.OrderId = myReader.GetInt32(myReader.GetOrdinal("Order_Id"));
 				job.Old = (myReader.GetInt32(myReader.GetOrdinal("Old")) == 1);
 				int ord = myReader.GetOrdinal("Executed_Time");
