@@ -141,7 +141,8 @@ namespace TelbeLia.Files
 			try
 			{
 				//full unicode enc for all languages
-        StreamReader myReader = new StreamReader(m_fileName, System.Text.Encoding.Unicode);
+        using (StreamReader myReader = new StreamReader(m_fileName, System.Text.Encoding.Unicode))
+        {
 				string LineText;
 
 				while ((LineText = myReader.ReadLine()) != null)
@@ -195,6 +196,7 @@ namespace TelbeLia.Files
 				}
         
 				myReader.Close();
+        }
 			}
 			catch(Exception err)
 			{
