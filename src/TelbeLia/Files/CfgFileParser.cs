@@ -202,7 +202,10 @@ namespace TelbeLia.Files
         /// </summary>
 		public void ClearData()
 		{
+            if (!isFileLoaded)
+                return;
             dataList.Clear();
+            isFileUpdated = false;
 		}
 
         /// <summary>
@@ -241,6 +244,7 @@ namespace TelbeLia.Files
 					continue;
 				dataList.RemoveAt( dataIdx );
 				deleted = true;
+				isFileUpdated = false;
 			}
 			return deleted;
 
@@ -419,10 +423,11 @@ namespace TelbeLia.Files
 			}
 			if (Data.Name != String.Empty)
 			{
-				if ( Data.Data != string.Empty )
-					if ( Data.Data[0] == ' ' | Data.Data[Data.Data.Length - 1] == ' ')
-						Data.Data = '"' + Data.Data + '"';
-				ret.Add( Data.Name + " = " + Data.Data );
+				string tempData = Data.Data;
+				if ( tempData != string.Empty )
+					if ( tempData[0] == ' ' | tempData[tempData.Length - 1] == ' ')
+						tempData = '"' + tempData + '"';
+				ret.Add( Data.Name + " = " + tempData );
 			}
 			string[] retStr = new string[ret.Count];
 			for ( int i = 0; i < ret.Count; i++ )
@@ -448,7 +453,8 @@ namespace TelbeLia.Files
 			int indexOfLastBracket = RawString.LastIndexOf( "]" );
 			int indexOfEquSign = RawString.IndexOf( "=" );
 
-			if ( indexOfFirstBracket != -1 & indexOfFirstBracket < indexOfLastBracket )
+			if ( indexOfFirstBracket != -1 & indexOfFirstBracket < indexOfLastBracket
+				& ( indexOfEquSign == -1 | indexOfFirstBracket < indexOfEquSign ) )
 			{
 				string tempGroup =
 					RawString.Substring( indexOfFirstBracket + 1, indexOfLastBracket - indexOfFirstBracket - 1 );

@@ -298,7 +298,8 @@ namespace TelbeLia.Files
             int indexOfLastBracket = RawString.LastIndexOf("]");
             int indexOfEquSign = RawString.IndexOf("=");
 
-            if (indexOfFirstBracket != -1 & indexOfFirstBracket < indexOfLastBracket)
+            if (indexOfFirstBracket != -1 & indexOfFirstBracket < indexOfLastBracket
+                & (indexOfEquSign == -1 | indexOfFirstBracket < indexOfEquSign))
             {
                 string tempGroup =
                     RawString.Substring(indexOfFirstBracket + 1, indexOfLastBracket - indexOfFirstBracket - 1);
