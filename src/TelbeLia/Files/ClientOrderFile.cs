@@ -46,9 +46,10 @@ namespace TelbeLia.Files
 
 			requestColorCorrect = true;
 
+			StreamReader  file = null;
 			try
 			{
-				StreamReader  file = new StreamReader(fileName);
+				file = new StreamReader(fileName);
 
 				while(true)
 				{
@@ -77,6 +78,8 @@ namespace TelbeLia.Files
 			catch(Exception exception)
 			{
 				Debug.WriteLine(exception.Message);
+				if(file != null)
+					file.Close();
 				return false;
 			}
 			return false;
@@ -95,9 +98,10 @@ namespace TelbeLia.Files
 			OrderData					order;
 
 			order = clientOrder.OrderDataObject;
+			StreamReader  file = null;
 			try
 			{
-				StreamReader  file = new StreamReader(fileName);
+				file = new StreamReader(fileName);
 				ClientOrderData.Outputset outputSet = null;
 				while(true)
 				{
@@ -180,6 +184,8 @@ namespace TelbeLia.Files
 			catch(Exception exception)
 			{
 				Debug.WriteLine(exception.Message);
+				if(file != null)
+					file.Close();
 				return false;
 			}
 			return true;
@@ -191,9 +197,10 @@ namespace TelbeLia.Files
 			string						labName)
 		{
 			OrderData	order = clientOrder.OrderDataObject;
+			StreamWriter  file = null;
 			try
 			{
-				StreamWriter  file = new StreamWriter(fileName, false, System.Text.Encoding.Unicode);
+				file = new StreamWriter(fileName, false, System.Text.Encoding.Unicode);
 
 				// Order data
 				file.WriteLine("ORDER_ID = " + order.Number);
@@ -227,6 +234,8 @@ namespace TelbeLia.Files
 			catch(Exception exception)
 			{
 				Debug.WriteLine(exception.Message);
+				if(file != null)
+					try { file.Close(); } catch(Exception) {}
 				return false;
 			}
 			return true;
@@ -286,9 +295,10 @@ namespace TelbeLia.Files
 			string						valueName;
 			int							index;
 
+			StreamReader  file = null;
 			try
 			{
-				StreamReader  file = new StreamReader(fileName);
+				file = new StreamReader(fileName);
 				ClientOrderData.OrderFile orderFile = new ClientOrderData.OrderFile();
 				ClientOrderData.OrderItem orderItem = null;
 				while(true)
@@ -404,6 +414,8 @@ namespace TelbeLia.Files
 			catch(Exception exception)
 			{
 				Debug.WriteLine(exception.Message);
+				if(file != null)
+					file.Close();
 				return false;
 			}
 			return true;
@@ -413,9 +425,10 @@ namespace TelbeLia.Files
 			string						fileName,
 			ArrayList					orderFolders)
 		{
+			StreamWriter  file = null;
 			try
 			{
-				StreamWriter  file = new StreamWriter(fileName, false, System.Text.Encoding.Unicode);
+				file = new StreamWriter(fileName, false, System.Text.Encoding.Unicode);
 				for(int i = 0; i < orderFolders.Count; i ++)
 				{
 					ClientOrderData.OrderFolder orderFolder = (ClientOrderData.OrderFolder) orderFolders[i];
@@ -474,6 +487,8 @@ namespace TelbeLia.Files
 			catch(Exception exception)
 			{
 				Debug.WriteLine(exception.Message);
+				if(file != null)
+					try { file.Close(); } catch(Exception) {}
 				return false;
 			}
 			return true;

@@ -15,9 +15,10 @@ namespace TelbeLia.Files {
         public SegmentComboFile() {}
 
         public bool ReadCombosFromFile(string fileName, ArrayList combos) {
+            StreamReader MyReader = null;
             try {
               // textfile needs to read as UTF8,
-              StreamReader MyReader = new StreamReader(fileName);
+              MyReader = new StreamReader(fileName);
               string LineText;
 
               TelbeLia.Objects.SegmentComboData    currentCombo  = null;
@@ -62,6 +63,7 @@ namespace TelbeLia.Files {
             }
             catch(Exception err) {
               Debug.WriteLine(err.Message);
+              if (MyReader != null) MyReader.Close();
               return false;
             }
 

@@ -200,13 +200,14 @@ namespace TelbeLia.Files
             string version = String.Empty;
             string field = String.Empty;	//	Field name
             string value = String.Empty;	//	Field value
+            System.IO.StreamReader filecommands = null;
 
             try
             {
                 string file = System.IO.Path.Combine(m_albumBaseFolder, name);
                 file = System.IO.Path.Combine(file, name) + ".albm";
                 // Open the Template file (text file contains commands).
-                System.IO.StreamReader filecommands = new System.IO.StreamReader(file);
+                filecommands = new System.IO.StreamReader(file);
 
                 m_albumTypeData = new TelbeLia.Objects.AlbumTypeData();
                 // Loop until the end of the file.
@@ -364,6 +365,8 @@ namespace TelbeLia.Files
             {
                 Debug.WriteLine(e.Message);
                 m_lastError = e.Message;
+                if (filecommands != null)
+                    filecommands.Close();
                 return false;
             }
             HandleVersion(version);

@@ -394,7 +394,7 @@ namespace TelbeLia.Files
 			TxtInstance txt = null;
 			BmpInstance bmp = null;
 
-			StreamReader sr;
+			StreamReader sr = null;
 			string line;
 
 			try
@@ -553,6 +553,8 @@ namespace TelbeLia.Files
 			catch(Exception ex)
 			{
 				m_lastError = ex.Message;
+				if(sr != null)
+					sr.Close();
 				return false;
 			}
 	
