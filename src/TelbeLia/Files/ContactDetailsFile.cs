@@ -252,7 +252,7 @@ namespace TelbeLia.Files
                 ret = false;
                 return ret;
             }
-            return true;
+            return ret;
 		}
 
 
