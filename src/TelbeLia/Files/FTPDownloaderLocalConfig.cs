@@ -102,6 +102,16 @@ namespace TelbeLia.Files
 					return false;
 				}
 				IsOldFormatConfigFile = true;
+				if (commonConfig != null)
+				{
+					commonConfig.FtpAddress		= m_FTPSettings.FTPHost;
+					commonConfig.FtpPort		= m_FTPSettings.FTPPort;
+					commonConfig.FtpUser		= m_FTPSettings.FTPUserName;
+					commonConfig.FtpPwd			= m_FTPSettings.FTPPassword;
+					commonConfig.FtpOrdersDir	= m_FTPSettings.FTPWorkDir;
+					commonConfig.FtpUseRelativePath = m_FTPSettings.FTPUseRelativePath;
+					commonConfig.Lang			= m_Lang;
+				}
 				return true;
 			}
 
