@@ -101,6 +101,29 @@ namespace AlbumMaker.Tests
             }
         }
 
+        [Fact]
+        public void SavedAlbumOrderKeepsTheShipmentComment()
+        {
+            string startup = CrossPlatform.OsUtils.ApplicationStartup, folder;
+            CommonData cd = Start(out folder);
+            try
+            {
+                FileAlbumOrder order = new FileAlbumOrder();
+                Assert.True(order.ReadAlbumOrder(cd.LocalConfig.BaseFolder, AlbumNumber, cd.ConfigData.AlbumFolder));
+                order.AlbumOrder.Shipment = true;
+                order.AlbumOrder.ShippedCustomers.Add(new AlbumShippedCustomer { Copies = 1, Comment = "Leave at the door" });
+                Assert.True(order.WriteAlbumOrder(cd.LocalConfig.BaseFolder));
+
+                AlbumOrderData saved = new AlbumOrderData();
+                Assert.True(FileAlbumOrder.ReadAlbumOrder(FileAlbumOrder.GetAlbumOrderFilePath(cd.LocalConfig.BaseFolder, AlbumNumber), saved));
+                Assert.Equal("Leave at the door", saved.ShippedCustomers.Last().Comment);
+            }
+            finally
+            {
+                End(folder, startup);
+            }
+        }
+
         /// <summary>
         /// The shopping engine started as the Order button starts it, for the customer's details as
         /// the customer dialog leaves them.

@@ -262,6 +262,7 @@ namespace TelbeLia.Files
 							file.WriteLine(string.Format(FORMAT, SHIPMENT_CITY, shippedCustomer.City));
 							file.WriteLine(string.Format(FORMAT, SHIPMENT_STATE, shippedCustomer.State));
 							file.WriteLine(string.Format(FORMAT, SHIPMENT_COPIES, shippedCustomer.Copies));
+							file.WriteLine(string.Format(FORMAT, SHIPMENT_COMMENT, shippedCustomer.Comment));
 							file.WriteLine("");
 						}
 					}
@@ -351,7 +352,7 @@ namespace TelbeLia.Files
 			string tmpFilePath = String.Empty;
 			try
 			{
-				bool wao = WriteAlbumOrder(tmpFilePath = Path.GetRandomFileName(), m_orderData);
+				bool wao = WriteAlbumOrder(tmpFilePath = Path.Combine(Path.GetDirectoryName(albumOrderFile), Path.GetRandomFileName()), m_orderData);
 				bRet = wao;
 				if (wao)
 				{
@@ -608,7 +609,7 @@ namespace TelbeLia.Files
 					if (m_orderData.ShippedCustomers.Count == 1)
 						m_orderData.ShippedCustomers[0].Copies = m_orderData.OrderData.Copies;
 
-					if (m_orderData.OrderData.CreatedTime.Year == 0)
+					if (m_orderData.OrderData.CreatedTime == DateTime.MinValue)
 						m_orderData.OrderData.CreatedTime = File.GetCreationTime(albumOrderPath);
 				}
 			}
