@@ -131,7 +131,7 @@ namespace TelbeLia.Files
 				return false;
 			} // try-catch
 
-			return true;
+			return success;
 		}
 
 		/// <summary>
