@@ -217,7 +217,8 @@ namespace TelbeLia.Files
 		{
             try
             {
-                StreamReader sr = new StreamReader(m_fileName, System.Text.Encoding.Unicode);
+                using( StreamReader sr = new StreamReader(m_fileName, System.Text.Encoding.Unicode) )
+                {
 				string line;
 				while( ( line = sr.ReadLine( ) ) != null )
 				{
@@ -264,6 +265,7 @@ namespace TelbeLia.Files
 						m_moveBadZipToFolder = val;
 				}
 				sr.Close( );
+                }
 			}
 			catch( Exception e1 )
 			{
