@@ -69,7 +69,9 @@ namespace TelbeLia.Files
                         {
                             FileList[index].Close();
 
-                            FileList[index] = new System.IO.StreamWriter("Logs" + CrossPlatform.OsUtils.DirSepStr + FileName, true, System.Text.Encoding.UTF8);
+                            System.IO.FileStream LogStream = new System.IO.FileStream("Logs" + CrossPlatform.OsUtils.DirSepStr + FileName, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.ReadWrite, System.IO.FileShare.Read);
+                            LogStream.Seek(0, System.IO.SeekOrigin.End);
+                            FileList[index] = new System.IO.StreamWriter(LogStream, System.Text.Encoding.UTF8);
 
                             FileList[index].NewLine = "\r\n";
                         }
@@ -91,7 +93,9 @@ namespace TelbeLia.Files
                     {
                         lock (FileList)
                         {
-                            FileList.Add(new System.IO.StreamWriter("Logs" + CrossPlatform.OsUtils.DirSepStr + FileName, true, System.Text.Encoding.UTF8));
+                            System.IO.FileStream LogStream = new System.IO.FileStream("Logs" + CrossPlatform.OsUtils.DirSepStr + FileName, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.ReadWrite, System.IO.FileShare.Read);
+                            LogStream.Seek(0, System.IO.SeekOrigin.End);
+                            FileList.Add(new System.IO.StreamWriter(LogStream, System.Text.Encoding.UTF8));
 
                             FileList[FileList.Count - 1].NewLine = "\r\n";
                         }
@@ -121,7 +125,7 @@ namespace TelbeLia.Files
                 List<string> Files = new List<string>(System.IO.Directory.GetFiles("Logs", LogType + "*.txt"));
                 if (Files.Count < 30) return;
 
-                Files.Sort();
+                Files.Sort((a, b) => System.IO.File.GetLastWriteTime(a).CompareTo(System.IO.File.GetLastWriteTime(b)));
 
                 for (int i = 0; i < Files.Count - 30; i++)
                 {
@@ -211,8 +215,8 @@ namespace TelbeLia.Files
                             }
                             while ((Readat != '\r') && File.BaseStream.Position < File.BaseStream.Length);
 
-                            //For the "\r\n" chars:
-                            if (!(File.BaseStream.Position < File.BaseStream.Length + 2)) File.BaseStream.Position = File.BaseStream.Position + 2;
+                            //For the "\n" char left after the "\r":
+                            if (File.BaseStream.Position < File.BaseStream.Length) File.BaseStream.Position = File.BaseStream.Position + 1;
                         }
 
                         File.Write(HeaderInfo);
