@@ -186,6 +186,7 @@ namespace TelbeLia.Files
             }
 
             CurrentLevel.Value.SetData(Name, Data);
+            m_HasSaved = false;
         }
 
 		/// <summary>
@@ -221,6 +222,8 @@ namespace TelbeLia.Files
 			//Set group name according to scope - no guarantees it will work.
 			if (m_ParentGroupsName != string.Empty)
 				NewGroup.m_ParentGroupsName = m_ParentGroupsName + GroupSeparatorStr;
+			else
+				NewGroup.m_ParentGroupsName = string.Empty;
             NewGroup.m_ParentGroupsName += m_GroupName;
 
 			LinkedListNode<MultiCfgiListData> OldGroup = FindGroupNode(NewGroup.GroupName);
