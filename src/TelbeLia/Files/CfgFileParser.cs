@@ -475,7 +475,7 @@ namespace TelbeLia.Files
                 Data.Data =
 					RawString.Substring( indexOfEquSign + 1, RawString.Length - indexOfEquSign - 1 ).Trim( new char[] { ' ' } );
                 if (Data.Name.Length > 0)
-                    if (Data.Data.Length > 0)
+                    if (Data.Data.Length > 1)
 				        if ( Data.Data[0] == '"' & Data.Data[Data.Data.Length - 1] == '"' )
                             Data.Data = Data.Data.Substring(1, Data.Data.Length - 2);
 

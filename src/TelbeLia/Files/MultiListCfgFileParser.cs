@@ -134,9 +134,13 @@ namespace TelbeLia.Files
         public bool SaveTo(string FileName)
         {
             string lastName = fileName;
+            bool lastSaved = m_HasSaved;
+            bool lastDataSaved = m_Data.m_HasSaved;
             fileName = FileName;
             bool saved = SaveData();
             fileName = lastName;
+            m_HasSaved = lastSaved;
+            m_Data.m_HasSaved = lastDataSaved;
 
             return saved;
         }
@@ -218,6 +222,9 @@ namespace TelbeLia.Files
 
             if (!fileStream.CanWrite)
                 return false;
+
+            fileStream.Position = 0;
+            fileStream.SetLength(0);
 
             string[] fileArr = GetRawFileData(Data).ToArray();
             StreamWriter writer = new StreamWriter(fileStream, System.Text.Encoding.Unicode);
@@ -332,7 +339,7 @@ namespace TelbeLia.Files
                     RawString.Substring(indexOfEquSign + 1, RawString.Length - indexOfEquSign - 1).Trim();
 
                 if (Data.Name.Length > 0)
-                    if (Data.Data.Length > 0)
+                    if (Data.Data.Length > 1)
                         if (Data.Data[0] == '"' & Data.Data[Data.Data.Length - 1] == '"')
                             Data.Data = Data.Data.Substring(1, Data.Data.Length - 2);
 
