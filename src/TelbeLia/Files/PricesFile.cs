@@ -17,9 +17,10 @@ namespace TelbeLia.Files
         public bool ReadPrices(string fileName)
         {
             this.m_picturePrices = new ArrayList();
+            FileStream input = null;
             try
             {
-                FileStream input = File.OpenRead(fileName);
+                input = File.OpenRead(fileName);
                 BinaryReader br = new BinaryReader(input);
                 this.SamePriceAllPapers = br.ReadInt32() == 1;
                 PriceGroup currentGroup = null;
@@ -66,6 +67,10 @@ namespace TelbeLia.Files
             }
             catch
             {
+                if (input != null)
+                {
+                    input.Close();
+                }
                 return false;
             }
             this.OrderFile();
@@ -74,9 +79,10 @@ namespace TelbeLia.Files
 
         public bool WritePrices(string fileName)
         {
+            FileStream output = null;
             try
             {
-                FileStream output = File.Create(fileName);
+                output = File.Create(fileName);
                 BinaryWriter bw = new BinaryWriter(output);
                 bw.Write(this.SamePriceAllPapers ? 1 : 0);
                 for (int i = 0; i < this.m_groups.Count; i++)
@@ -95,6 +101,16 @@ namespace TelbeLia.Files
             }
             catch
             {
+                if (output != null)
+                {
+                    try
+                    {
+                        output.Close();
+                    }
+                    catch
+                    {
+                    }
+                }
                 return false;
             }
             return true;
