@@ -84,6 +84,8 @@ namespace TelbeLia.Files
                 this.m_autoFont = txt.m_autoFont;
                 this.m_isFoldTextElement = txt.m_isFoldTextElement;
                 this.m_textAlignCenter = txt.m_textAlignCenter;
+                this.m_simpleText = txt.m_simpleText;
+                this.m_warnForPrint = txt.m_warnForPrint;
                 this.PreviweBitmap = (Bitmap)txt.PreviweBitmap;
             }
         }
