@@ -109,6 +109,9 @@ namespace AlbumMaker.Config
 
 		private bool CheckIntControl(TextBox control)
 		{
+			if( !CheckControl(control) )
+				return false;
+
 			int value;
 			if( int.TryParse(control.Text, out value) )
 				return true;
@@ -129,7 +132,7 @@ namespace AlbumMaker.Config
 			textBox1.BackColor = Color.White;
 			textBox2.BackColor = Color.White;
 
-			if( !CheckControl(minNumPagesCtl) || !CheckIntControl(minNumPagesCtl) )
+			if( !CheckIntControl(minNumPagesCtl) )
 				return false;
 
 		    if (IsSaddleStitch)
@@ -144,7 +147,7 @@ namespace AlbumMaker.Config
 		        }
 		    }
 
-			if( !CheckControl(maxNumPagesCtl) || !CheckIntControl(maxNumPagesCtl) )
+			if( !CheckIntControl(maxNumPagesCtl) )
 				return false;
 
             if (IsSaddleStitch)
@@ -158,7 +161,7 @@ namespace AlbumMaker.Config
                 }
             }
 
-			if( !CheckControl(pagesPerSheetCtl) || !CheckIntControl(pagesPerSheetCtl) ) 
+			if( !CheckIntControl(pagesPerSheetCtl) ) 
 				return false;
 
             if (IsSaddleStitch)
@@ -242,7 +245,7 @@ namespace AlbumMaker.Config
 				return false;
 			}
 
-            if (!CheckControl(textBox1) || !CheckIntControl(textBox1))
+            if (!CheckIntControl(textBox1))
                 return false;
 
             if (Convert.ToInt32(textBox1.Text) <= 0)
@@ -254,7 +257,7 @@ namespace AlbumMaker.Config
                 return false;
             }
 
-            if (!CheckControl(textBox2) || !CheckIntControl(textBox2))
+            if (!CheckIntControl(textBox2))
                 return false;
 
             if (Convert.ToInt32(textBox2.Text) <= 0)
@@ -489,11 +492,6 @@ namespace AlbumMaker.Config
 			previewLeftCtl.Refresh();
 			previewRightCtl.Refresh();
 		}
-
-        private double CmToCurrentSytemUnit(double value)
-        {
-            return m_commonData.ConfigData.Unit == UnitTypes.Cm ? value : MeasureUnit.CmToInch(value);
-        }
 
         private double CurrentSytemUnitToCm(double value)
         {

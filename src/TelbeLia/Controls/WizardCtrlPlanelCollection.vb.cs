@@ -171,18 +171,8 @@ namespace TelbeLia.Controls
 
 			base.OnClear();
 
-			if (m_owner != null)
-			{
-				foreach (Object value in this.InnerList)
-				{
-					WizardCtrlPanel control = value as WizardCtrlPanel;
-
-					if (control != null && m_owner.Controls.Contains(control))
-					{
-						m_owner.Controls.Remove(control);
-					}
-				}
-			}
+			for (int i = 0; i < this.InnerList.Count; i++)
+				OnRemoveComplete(i, this.InnerList[i]);
 
 		}
 		

@@ -102,16 +102,7 @@ namespace TelbeLia.Files
 					return false;
 				}
 				IsOldFormatConfigFile = true;
-				if (commonConfig != null)
-				{
-					commonConfig.FtpAddress		= m_FTPSettings.FTPHost;
-					commonConfig.FtpPort		= m_FTPSettings.FTPPort;
-					commonConfig.FtpUser		= m_FTPSettings.FTPUserName;
-					commonConfig.FtpPwd			= m_FTPSettings.FTPPassword;
-					commonConfig.FtpOrdersDir	= m_FTPSettings.FTPWorkDir;
-					commonConfig.FtpUseRelativePath = m_FTPSettings.FTPUseRelativePath;
-					commonConfig.Lang			= m_Lang;
-				}
+				CopyToCommonConfig(commonConfig);
 				return true;
 			}
 
@@ -131,6 +122,13 @@ namespace TelbeLia.Files
 
 			m_downloader = localCfgParser.GetData("GENERAL_SETTINGS","DOWNLOADER");
 
+			CopyToCommonConfig(commonConfig);
+
+			return true;
+		}
+
+		private void CopyToCommonConfig( CommonConfigData commonConfig )
+		{
 			if (commonConfig != null)
 			{
 				commonConfig.FtpAddress		= m_FTPSettings.FTPHost;
@@ -141,8 +139,6 @@ namespace TelbeLia.Files
 				commonConfig.FtpUseRelativePath = m_FTPSettings.FTPUseRelativePath;
 				commonConfig.Lang			= m_Lang;
 			}
-
-			return true;
 		}
 
 		public bool WriteLocalConfig( CommonConfigData commonConfig )

@@ -69,9 +69,7 @@ namespace TelbeLia.Files
                         {
                             FileList[index].Close();
 
-                            System.IO.FileStream LogStream = new System.IO.FileStream("Logs" + CrossPlatform.OsUtils.DirSepStr + FileName, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.ReadWrite, System.IO.FileShare.Read);
-                            LogStream.Seek(0, System.IO.SeekOrigin.End);
-                            FileList[index] = new System.IO.StreamWriter(LogStream, System.Text.Encoding.UTF8);
+                            FileList[index] = OpenLogWriter(FileName);
 
                             FileList[index].NewLine = "\r\n";
                         }
@@ -93,9 +91,7 @@ namespace TelbeLia.Files
                     {
                         lock (FileList)
                         {
-                            System.IO.FileStream LogStream = new System.IO.FileStream("Logs" + CrossPlatform.OsUtils.DirSepStr + FileName, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.ReadWrite, System.IO.FileShare.Read);
-                            LogStream.Seek(0, System.IO.SeekOrigin.End);
-                            FileList.Add(new System.IO.StreamWriter(LogStream, System.Text.Encoding.UTF8));
+                            FileList.Add(OpenLogWriter(FileName));
 
                             FileList[FileList.Count - 1].NewLine = "\r\n";
                         }
@@ -116,6 +112,13 @@ namespace TelbeLia.Files
 
             FileName = FileNameList[index];
             return FileName;
+        }
+
+        private static System.IO.StreamWriter OpenLogWriter(string FileName)
+        {
+            System.IO.FileStream LogStream = new System.IO.FileStream("Logs" + CrossPlatform.OsUtils.DirSepStr + FileName, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.ReadWrite, System.IO.FileShare.Read);
+            LogStream.Seek(0, System.IO.SeekOrigin.End);
+            return new System.IO.StreamWriter(LogStream, System.Text.Encoding.UTF8);
         }
 
         private static void CheckOldFilesToClean(string LogType)
