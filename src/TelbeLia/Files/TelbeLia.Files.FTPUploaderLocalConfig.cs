@@ -166,11 +166,11 @@ namespace TelbeLia.Files
             localCfgParser.SetData("GENERAL_SETTINGS", "FTP_INPUT_PATH", InputQuePath);
             localCfgParser.SetData("GENERAL_SETTINGS", "DEFAULT_ORDER_PATH", DefaultOrderPath);
 
-            // On this failure the method returns before CloseFile, so the file stays open in the
-            // parser.
+            // On this failure the file is closed in the parser before the method returns.
             if (m_FTPSettings.SetToFile(localCfgParser, true) == false)
             {
                 m_lastMessage = "Error : " + m_fileName + " - " + m_FTPSettings.GetLastError();
+                localCfgParser.CloseFile();
                 return false;
             }
 
@@ -209,11 +209,11 @@ namespace TelbeLia.Files
             InputQuePath = localCfgParser.GetData("GENERAL_SETTINGS", "FTP_INPUT_PATH");
             DefaultOrderPath = localCfgParser.GetData("GENERAL_SETTINGS", "DEFAULT_ORDER_PATH");
 
-            // On this failure the method returns before CloseFile, so the file stays open in the
-            // parser.
+            // On this failure the file is closed in the parser before the method returns.
             if (m_FTPSettings.GetFromFile(localCfgParser, true) == false)
             {
                 m_lastMessage = "Error : " + m_fileName + " - " + m_FTPSettings.GetLastError();
+                localCfgParser.CloseFile();
                 return false;
             }
 
