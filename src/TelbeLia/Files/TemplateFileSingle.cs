@@ -690,33 +690,33 @@ namespace TelbeLia.Files
 		
 		public virtual void ToCm()
 		{
-			MeasureUnit.InchToCm(m_sizeX);
-			MeasureUnit.InchToCm(m_sizeY);
-			MeasureUnit.InchToCm(m_shrink);
+			m_sizeX = MeasureUnit.InchToCm(m_sizeX);
+			m_sizeY = MeasureUnit.InchToCm(m_sizeY);
+			m_shrink = MeasureUnit.InchToCm(m_shrink);
 
 			for (int i = 0; i < m_elements.Count; i++)
 			{
 				TmplFileElement el = (TmplFileElement) m_elements[i];
-				MeasureUnit.InchToCm(el.TopReal);
-				MeasureUnit.InchToCm(el.LeftReal);
-				MeasureUnit.InchToCm(el.WidthReal);
-				MeasureUnit.InchToCm(el.HeightReal);
+				el.TopReal = MeasureUnit.InchToCm(el.TopReal);
+				el.LeftReal = MeasureUnit.InchToCm(el.LeftReal);
+				el.WidthReal = MeasureUnit.InchToCm(el.WidthReal);
+				el.HeightReal = MeasureUnit.InchToCm(el.HeightReal);
 			}
 		}
 
 		public virtual void ToInch()
 		{
-			MeasureUnit.CmToInch(m_sizeX);
-			MeasureUnit.CmToInch(m_sizeY);
-			MeasureUnit.CmToInch(m_shrink);
+			m_sizeX = MeasureUnit.CmToInch(m_sizeX);
+			m_sizeY = MeasureUnit.CmToInch(m_sizeY);
+			m_shrink = MeasureUnit.CmToInch(m_shrink);
 
 			for (int i = 0; i < m_elements.Count; i++)
 			{
 				TmplFileElement el = (TmplFileElement) m_elements[i];
-				MeasureUnit.CmToInch(el.TopReal);
-				MeasureUnit.CmToInch(el.LeftReal);
-				MeasureUnit.CmToInch(el.WidthReal);
-				MeasureUnit.CmToInch(el.HeightReal);
+				el.TopReal = MeasureUnit.CmToInch(el.TopReal);
+				el.LeftReal = MeasureUnit.CmToInch(el.LeftReal);
+				el.WidthReal = MeasureUnit.CmToInch(el.WidthReal);
+				el.HeightReal = MeasureUnit.CmToInch(el.HeightReal);
 			}
 		}
 
@@ -1140,6 +1140,7 @@ namespace TelbeLia.Files
 						RTFTextInstance element = new RTFTextInstance();
 						element.Copy(txt);
 						element.Text = rtb.Rtf;
+						rtb.Dispose();
 						element.IsFoldTextElement = true;
 						element.AutoFont = txt.AutoFontSize;
 						m_elements.RemoveAt(i);
