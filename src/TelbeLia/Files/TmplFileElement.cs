@@ -107,6 +107,10 @@ namespace TelbeLia.Files
             this.Effect = el.Effect;
             this.Order = el.Order;
             this.EditType = el.EditType;
+            this.AutoX = el.AutoX;
+            this.AutoY = el.AutoY;
+            this.AutoW = el.AutoW;
+            this.AutoH = el.AutoH;
         }
 
         public virtual TmplFileElement Clone() {
