@@ -112,6 +112,7 @@ namespace TelbeLia.Files
             if (m_FTPSettings.GetFromFile(localCfgParser, true) == false)
             {
                 m_lastMessage = "Error : " + m_fileName + " - " + m_FTPSettings.GetLastError();
+                localCfgParser.CloseFile();
                 return false;
             }
 
