@@ -260,6 +260,7 @@ namespace TelbeLia.FinishingLogics
 					AutoResizeColumns(lvFinishings);
 				}
 			}
+			wizard.Dispose();
 			EnableControls();
 		}
 

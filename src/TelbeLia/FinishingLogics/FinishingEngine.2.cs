@@ -512,6 +512,7 @@ namespace TelbeLia.FinishingLogics
           MessageBox.Show(msg, title, MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
       }
+      fdlg.Dispose();
       return res;
     }
   }
