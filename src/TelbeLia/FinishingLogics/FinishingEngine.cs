@@ -120,6 +120,7 @@ namespace TelbeLia.FinishingLogics
 		{
 			m_guid = finishing.m_guid;
 			m_name = finishing.m_name;
+			m_description = finishing.m_description;
 			m_selection = finishing.m_selection;
 			m_methods = new MethodCollection(this);
 			foreach (var m in finishing.Methods)
@@ -520,7 +521,7 @@ namespace TelbeLia.FinishingLogics
                                                     else if (mProps.Name == "Price")
                                                     {
                                                         double dd = 0;
-                                                        double.TryParse(mProps.InnerText, out dd);
+                                                        double.TryParse(mProps.InnerText, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out dd);
                                                         fm.Price = dd;
                                                     }
                                                     else if (mProps.Name == "FreeOfCharge")
@@ -583,7 +584,7 @@ namespace TelbeLia.FinishingLogics
             catch ( Exception ex)
             {
                 CrossPlatform.Tracer.Trace("Finishings: Error running MacDeSerialize:\r\n" + paramLog +"\r\n===================\r\n"  + ex.ToString());
-                return null;
+                throw;
             }
         }
 

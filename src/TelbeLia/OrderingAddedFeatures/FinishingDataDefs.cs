@@ -269,6 +269,7 @@ namespace TelbeLia.OrderingAddedFeatures
         {
             m_guid = finishing.m_guid;
             m_name = finishing.m_name;
+            m_description = finishing.m_description;
             m_selection = finishing.m_selection;
             m_methods = new MethodCollection(this);
 
