@@ -251,7 +251,11 @@ namespace TelbeLia.FinishingLogics
                     else
                     if (string.Compare(key, "FINISHING_ITEM_PRICE", true, CultureInfo.InvariantCulture) == 0)
                     {
-                        method.Price = method.FreeOfCharge ? 0.0 : PriceFromString(value);
+                        double dPrice = 0.0;
+                        if (result = double.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, m_numberFormatInfo, out dPrice))
+                        {
+                            method.Price = method.FreeOfCharge ? 0.0 : dPrice;
+                        }
                     }
                 }
                 if (!result)
