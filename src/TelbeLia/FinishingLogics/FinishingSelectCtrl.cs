@@ -42,6 +42,7 @@ namespace TelbeLia.FinishingLogics
         private string m_currencySymbol = System.Globalization.CultureInfo.CurrentCulture.NumberFormat.CurrencySymbol;
         private System.ComponentModel.IContainer components = null;
         private System.Windows.Forms.ToolTip toolTip1;
+        private Font m_headerFont = null;
 
         public event FinishingChangedEventHandler FinishingChanged;
 
@@ -186,7 +187,18 @@ namespace TelbeLia.FinishingLogics
         /// </summary>
         private void BuildView(System.Collections.Generic.List<TelbeLia.FinishingLogics.Finishing> finishings, AlbumOrderData albumOrderData, AlbumTypeData albumTypeData, bool displayPrice, bool highlightFinishingName)
         {
+            Control[] oldControls = new Control[this.Controls.Count];
+            this.Controls.CopyTo(oldControls, 0);
             this.Controls.Clear();
+            foreach (Control oldControl in oldControls)
+            {
+                oldControl.Dispose();
+            }
+            if (this.m_headerFont != null)
+            {
+                this.m_headerFont.Dispose();
+                this.m_headerFont = null;
+            }
             // Raising stays off during the build; it is switched back on before the final
             // SetVisible, so a visibility change caused by the new data still notifies listeners.
             this.SetRaiseEvents(false);
@@ -313,9 +325,10 @@ namespace TelbeLia.FinishingLogics
                 // own font.
                 if ((highlightFinishingName && (list != null)) && (list.Count > 0))
                 {
+                    this.m_headerFont = new Font(this.Font, FontStyle.Bold);
                     foreach (Label label4 in list)
                     {
-                        label4.Font = new Font(this.Font, FontStyle.Bold);
+                        label4.Font = this.m_headerFont;
                     }
                 }
             }
@@ -377,6 +390,11 @@ namespace TelbeLia.FinishingLogics
                 this.components.Dispose();
             }
             base.Dispose(disposing);
+            if (disposing && (this.m_headerFont != null))
+            {
+                this.m_headerFont.Dispose();
+                this.m_headerFont = null;
+            }
         }
 
         private void InitializeComponent()
