@@ -121,6 +121,7 @@ namespace TelbeLia.FinishingLogics
             {
                 dlg.GetFinishing(finishing);
             }
+            dlg.Dispose();
             return result;
         }
 
@@ -166,6 +167,7 @@ namespace TelbeLia.FinishingLogics
                     {
                         SetFinishings(listView, dlg.SelectedFinishings);
                     }
+                    dlg.Dispose();
                 }
                 else
                 {
