@@ -183,8 +183,10 @@ namespace TelbeLia.HaspUtil
 			Color	backDark  = ControlPaint.Dark( this.BackColor );
 			Color	backLight = ControlPaint.Light( this.BackColor );
 			int		borderSize = SystemInformation.BorderSize.Height;
-			e.Graphics.DrawLine( new Pen(backDark, borderSize), this.panelButtons.Left, this.panelButtons.Top - 2*borderSize, this.panelButtons.Right, this.panelButtons.Top - 2*borderSize );
-			e.Graphics.DrawLine( new Pen(backLight, borderSize), this.panelButtons.Left, this.panelButtons.Bottom - borderSize, this.panelButtons.Right, this.panelButtons.Bottom - borderSize );
+			using( Pen penDark = new Pen(backDark, borderSize) )
+				e.Graphics.DrawLine( penDark, this.panelButtons.Left, this.panelButtons.Top - 2*borderSize, this.panelButtons.Right, this.panelButtons.Top - 2*borderSize );
+			using( Pen penLight = new Pen(backLight, borderSize) )
+				e.Graphics.DrawLine( penLight, this.panelButtons.Left, this.panelButtons.Bottom - borderSize, this.panelButtons.Right, this.panelButtons.Bottom - borderSize );
 		}
 
 		private void rad_CheckedChanged(object sender, System.EventArgs e)
@@ -193,16 +195,21 @@ namespace TelbeLia.HaspUtil
 			if( txtHaspKeyId.Text != String.Empty )
 			{
 				long iorg;
-				if( _show_as_hex )
+				try
 				{
-					iorg = Convert.ToInt64( txtHaspKeyId.Text );
-					txtHaspKeyId.Text = iorg.ToString("X");
+					if( _show_as_hex )
+					{
+						iorg = Convert.ToInt64( txtHaspKeyId.Text );
+						txtHaspKeyId.Text = iorg.ToString("X");
+					}
+					else
+					{
+						iorg = Convert.ToInt64( txtHaspKeyId.Text, 16 );
+						txtHaspKeyId.Text = iorg.ToString();
+					}
 				}
-				else
-				{
-					iorg = Convert.ToInt64( txtHaspKeyId.Text, 16 );
-					txtHaspKeyId.Text = iorg.ToString();
-				}
+				catch( FormatException ) {}
+				catch( OverflowException ) {}
 			}
 		}
 
