@@ -213,8 +213,8 @@ namespace TelbeLia.HaspUtil
 			System.Drawing.Color dark = ControlPaint.Dark(SystemColors.Control);
 			System.Drawing.Color light = ControlPaint.Light(SystemColors.Control);
 			int border_size = SystemInformation.BorderSize.Height;
-			e.Graphics.DrawLine(new Pen(dark, border_size), 0, border_size, panelButtons.Width, border_size);
-			e.Graphics.DrawLine(new Pen(light, border_size), 0, 2*border_size, panelButtons.Width, 2*border_size);
+			using( Pen darkPen = new Pen(dark, border_size) ) e.Graphics.DrawLine(darkPen, 0, border_size, panelButtons.Width, border_size);
+			using( Pen lightPen = new Pen(light, border_size) ) e.Graphics.DrawLine(lightPen, 0, 2*border_size, panelButtons.Width, 2*border_size);
 		}
 
 		public int HaspNumber
