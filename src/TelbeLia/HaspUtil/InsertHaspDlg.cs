@@ -156,8 +156,12 @@ namespace TelbeLia.HaspUtil
             Color light = ControlPaint.Dark(this.BackColor);
             Color dark = ControlPaint.Light(this.BackColor);
             int borderHeight = SystemInformation.BorderSize.Height;
-            e.Graphics.DrawLine(new Pen(light, borderHeight), this.panelButtons.Left, this.panelButtons.Top - 2 * borderHeight, this.panelButtons.Right, this.panelButtons.Top - 2 * borderHeight);
-            e.Graphics.DrawLine(new Pen(dark, borderHeight), this.panelButtons.Left, this.panelButtons.Bottom - borderHeight, this.panelButtons.Right, this.panelButtons.Bottom - borderHeight);
+            using (Pen lightPen = new Pen(light, borderHeight))
+            using (Pen darkPen = new Pen(dark, borderHeight))
+            {
+                e.Graphics.DrawLine(lightPen, this.panelButtons.Left, this.panelButtons.Top - 2 * borderHeight, this.panelButtons.Right, this.panelButtons.Top - 2 * borderHeight);
+                e.Graphics.DrawLine(darkPen, this.panelButtons.Left, this.panelButtons.Bottom - borderHeight, this.panelButtons.Right, this.panelButtons.Bottom - borderHeight);
+            }
         }
 
         /// <summary>
