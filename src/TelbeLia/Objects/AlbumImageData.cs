@@ -446,6 +446,8 @@ namespace TelbeLia.Objects
 			m_shipmentDetail = "";
 			m_status = OrderStatusTypes.None;
 			m_comment = "";
+			m_createdTime = DateTime.MinValue;
+			m_hasTemplateFolder = false;
 		}
 	
         public OrderData(OrderData order)
@@ -494,7 +496,10 @@ namespace TelbeLia.Objects
 			if( m_subFolders != data.m_subFolders) return false;
 			if( m_description != data.m_description) return false;
 			if( m_customerId != data.m_customerId) return false;
+			if( m_customerNumber != data.m_customerNumber) return false;
 			if( m_endCustomerId != data.m_endCustomerId) return false;
+			if( m_requestColorCorrect != data.m_requestColorCorrect) return false;
+			if( m_hasTemplateFolder != data.m_hasTemplateFolder) return false;
 			if( m_CDOutput != data.m_CDOutput) return false;
 			if( m_shipment != data.m_shipment) return false;
 			if( m_shipmentDetail != data.m_shipmentDetail) return false;
@@ -801,9 +806,9 @@ namespace TelbeLia.Objects
 		{
 			try	// just in case. might throw exception if different classes are copied
 			{
+				base.Copy(source);
                 MachineDataTheta thetaSource = (MachineDataTheta)source;
 				m_hotFolder = thetaSource.m_hotFolder;
-				base.Copy(source);
 			}
 			catch
 			{
