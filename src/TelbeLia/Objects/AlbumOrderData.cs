@@ -216,6 +216,10 @@ namespace TelbeLia.Objects
 			{
 				m_finishings = new List<FinishingEx>(albumOrderData.m_finishings);
 			}
+			else
+			{
+				m_finishings = null;
+			}
 
 			if (albumOrderData.m_coupon != null)
 			{
