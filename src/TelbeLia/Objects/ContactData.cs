@@ -430,17 +430,15 @@ namespace TelbeLia.Objects
 
 		public PropertyDescriptorCollection GetProperties(Attribute[] attributes)
 		{
-			if (descriptor.Count == 0)
-			{
-				PropertyDescriptorCollection pdc = TypeDescriptor.GetProperties(this, attributes, true);
+			PropertyDescriptorCollection filtered = new PropertyDescriptorCollection(null);
+			PropertyDescriptorCollection pdc = TypeDescriptor.GetProperties(this, attributes, true);
 
-				foreach (PropertyDescriptor p in pdc)
-				{
-					descriptor.Add(new PhotoLabDataPropertyDescriptor(p));
-				}
+			foreach (PropertyDescriptor p in pdc)
+			{
+				filtered.Add(new PhotoLabDataPropertyDescriptor(p));
 			}
 
-			return descriptor;
+			return filtered;
 		}
 
 		PropertyDescriptorCollection ICustomTypeDescriptor.GetProperties()
@@ -575,7 +573,8 @@ namespace TelbeLia.Objects
 			{
 				get
 				{
-					return GetPropertyDisplayName(this);
+					string name = GetPropertyDisplayName(this);
+					return name != string.Empty ? name : _baseDescriptor.DisplayName;
 				}
 			}
 			#endregion
