@@ -176,7 +176,7 @@ namespace TelbeLia.Objects
 				return "";
 
 			string param = action.Substring( index+1, action.Length-index-1 );
-			param.Trim();
+			param = param.Trim();
 			return param;
 		}
 
