@@ -59,6 +59,7 @@ namespace TelbeLia.Objects
 
             AutoTrim = source.AutoTrim;
 
+            m_inheritRes = source.m_inheritRes;
             m_resType = source.m_resType;
             m_resMethod = source.m_resMethod;
             m_res = source.m_res;
