@@ -49,8 +49,9 @@ namespace TelbeLia.Objects
 		{
 			try 
 			{
-				MachineDataDKS fdata = (MachineDataDKS)source;
-				m_hotFolder = fdata.m_hotFolder;
+				MachineDataDKS fdata = source as MachineDataDKS;
+				if (fdata != null)
+					m_hotFolder = fdata.m_hotFolder;
 				base.Copy(source);
 			}
 			catch {}

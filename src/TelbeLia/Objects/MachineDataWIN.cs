@@ -48,11 +48,10 @@ namespace TelbeLia.Objects
 		{
 			try 
 			{
-				// A source of another type makes this cast throw; the empty catch then leaves this
-				// object unchanged.
+				base.Copy(source);
+				// A source of another type makes this cast throw; the base part is copied already.
 				MachineDataWIN fdata = (MachineDataWIN)source;
 				m_printerName = fdata.m_printerName;
-				base.Copy(source);
 			}
 			catch {}
 		}
