@@ -12,11 +12,15 @@ namespace TelbeLia.Objects
         public MachineDataJdfDigitalPrinter(MachineData source)
         {
             Clean();
-            base.Copy(source);
+            if (source is MachineDataJdfDigitalPrinter)
+                Copy((MachineDataJdfDigitalPrinter)source);
+            else
+                base.Copy(source);
         }
 
         public MachineDataJdfDigitalPrinter(MachineDataXerox source)
         {
+            Clean();
             Copy(source);
         }
 
