@@ -58,7 +58,7 @@ namespace TelbeLia.Objects
 
         override public MachineData CloneConcreteMachine()
         {
-            return new MachineDataMUL() { m_machineType = m_machineType, m_hotFolder = m_hotFolder };
+            return new MachineDataMUL(this);
         }
     }
 }
