@@ -56,7 +56,7 @@ namespace TelbeLia.Objects
 
         public override void Copy(MachineData source)
         {
-            // If source is not a MachineDataZeta the cast throws and the exception is swallowed;
+            // If source is not a MachineDataZeta the cast throws and the exception is passed on;
             // because the field copy and base.Copy both follow the cast, nothing is copied. A null
             // source fails at the field read and likewise leaves this object unchanged.
             try
@@ -67,6 +67,7 @@ namespace TelbeLia.Objects
             }
             catch
             {
+                throw;
             }
         }
 
@@ -179,7 +180,7 @@ namespace TelbeLia.Objects
         {
             try
             {
-                // As in the Zeta override, a wrong-type or null source is swallowed before any
+                // As in the Zeta override, a wrong-type or null source throws to the caller before any
                 // field changes; this override does not assign DriverType itself.
                 MachineDataNHF Source = (MachineDataNHF)source;
                 m_hotFolder = Source.m_hotFolder;
@@ -192,6 +193,7 @@ namespace TelbeLia.Objects
             }
             catch
             {
+                throw;
             }
         } 
 
