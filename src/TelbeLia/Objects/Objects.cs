@@ -339,9 +339,10 @@ namespace TelbeLia.Objects
 
         private bool ReadPreset(PresetData data, string folder)
         {
+            StreamReader file = null;
             try
             {
-                StreamReader file = new StreamReader(folder + OsUtils.DirSepStr + data.Name + ".prs");
+                file = new StreamReader(folder + OsUtils.DirSepStr + data.Name + ".prs");
 
                 while (true)
                 {
@@ -380,6 +381,8 @@ namespace TelbeLia.Objects
             }
             catch (System.Exception exception)
             {
+                if (file != null)
+                    file.Close();
                 System.Diagnostics.Debug.WriteLine(exception.Message);
                 return false;
             }
@@ -389,9 +392,10 @@ namespace TelbeLia.Objects
 
         private bool ReadPresetKeys()
         {
+            StreamReader file = null;
             try
             {
-                StreamReader file = new StreamReader(m_macroBaseFolder + OsUtils.DirSepStr + PRESET_KEY_FILENAME);
+                file = new StreamReader(m_macroBaseFolder + OsUtils.DirSepStr + PRESET_KEY_FILENAME);
 
                 while (true)
                 {
@@ -435,6 +439,8 @@ namespace TelbeLia.Objects
             }
             catch (System.Exception exception)
             {
+                if (file != null)
+                    file.Close();
                 System.Diagnostics.Debug.WriteLine(exception.Message);
                 return false;
             }
@@ -607,6 +613,7 @@ namespace TelbeLia.Objects
             HotFolder = source.HotFolder;
             DiginFolder = source.DiginFolder;
             MergeFolder = source.MergeFolder;
+            DSC = source.DSC;
             DriverType = source.DriverType;
             ComType = source.ComType;
             CreateCmdFile = source.CreateCmdFile;
@@ -672,6 +679,7 @@ namespace TelbeLia.Objects
         {
             try
             {
+                base.Copy(source);
                 MachineDataFuji data = (MachineDataFuji) source;
                 m_deviceFolder = data.m_deviceFolder;
                 m_hotFolder = data.m_hotFolder;
@@ -682,8 +690,6 @@ namespace TelbeLia.Objects
                 m_comType = data.m_comType;
                 m_createCmdFile = data.m_createCmdFile;
                 m_subFolders = data.m_subFolders;
-
-                base.Copy(source);
             }
             catch
             {
