@@ -65,7 +65,9 @@ namespace TelbeLia.Objects
             m_orderPrice = 0;
             m_orderPriceIncludingTaxes = 0;
             m_totalPrice = 0;
+            m_discount = 0;
             m_paidAmount = 0;
+            m_orderPriceBeforeDiscount = 0;
         }
 
         public void Copy(OrderPriceData orderPrice)
@@ -89,6 +91,7 @@ namespace TelbeLia.Objects
             m_totalPrice = orderPrice.m_totalPrice;
             m_discount = orderPrice.m_discount;
             m_paidAmount = orderPrice.m_paidAmount;
+            m_orderPriceBeforeDiscount = orderPrice.m_orderPriceBeforeDiscount;
         }
 
         public long OrderID { get { return m_orderId; } set { m_orderId = value; } }
@@ -498,7 +501,7 @@ namespace TelbeLia.Objects
                         CrossPlatform.Tracer.Trace("CalculatePrice: HideShipmentPrice = false");
                     if (albumOrderData.Shipment)
                     {
-                        CrossPlatform.Tracer.Trace("CalculatePrice: Shipment Exists. There are " + shipmentCustomers.Count + " shipments"); 
+                        CrossPlatform.Tracer.Trace("CalculatePrice: Shipment Exists. There are " + (shipmentCustomers == null ? 0 : shipmentCustomers.Count) + " shipments"); 
                         orderPrice.m_shipmentPrice = CalculateShipmentPrice(shipmentCustomers, pricesFile);
                         CrossPlatform.Tracer.Trace("CalculatePrice: ShipmentPrice is " + orderPrice.ShipmentPrice);
                     }
