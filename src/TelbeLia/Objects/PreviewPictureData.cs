@@ -42,6 +42,7 @@ namespace TelbeLia.Objects
 			m_type = data.m_type;
 			m_entityName = data.m_entityName;
 			m_pictureFileName = data.m_pictureFileName;		
+			m_pictureFullPath = data.m_pictureFullPath;
 		}
 		#endregion
 
