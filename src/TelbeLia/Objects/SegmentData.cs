@@ -87,6 +87,7 @@ namespace TelbeLia.Objects
                     m_segmentType != data.m_segmentType ||
                     m_subSegment != data.m_subSegment ||
                     m_classCompositeId != data.m_classCompositeId ||
+                    m_schoolCompositeId != data.m_schoolCompositeId ||
                     m_schoolCompositeName != data.m_schoolCompositeName ||
                     m_photoDate != data.m_photoDate)
                 return false;
@@ -373,13 +374,13 @@ namespace TelbeLia.Objects
         {
             try
             {
+                base.Copy(source);
                 MachineDataKM src = (MachineDataKM)source;
                 m_hotFolder = src.m_hotFolder;
                 m_sizesFilePath = src.m_sizesFilePath;
                 m_picFolderName = src.m_picFolderName;
                 m_machineType = src.m_machineType;
                 m_colorCorrect = src.m_colorCorrect;
-                base.Copy(source);
             }
             catch { }
         }
