@@ -50,6 +50,7 @@ namespace TelbeLia.Objects
             SubSegmentID = source.SubSegmentID;
             SpecialType = source.SpecialType;
             m_specialType = source.m_specialType;
+            m_templateType = source.m_templateType;
             m_isBaseTemplate = source.m_isBaseTemplate;
             m_outputsetID = source.m_outputsetID;
             m_isCustom = source.m_isCustom;
