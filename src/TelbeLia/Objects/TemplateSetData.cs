@@ -35,6 +35,8 @@ namespace TelbeLia.Objects
 				PageType = p.PageType;
 				PortraitCount = p.PortraitCount;
 				LandscapeCount = p.LandscapeCount;
+				SizeX = p.SizeX;
+				SizeY = p.SizeY;
 			}
 
 
