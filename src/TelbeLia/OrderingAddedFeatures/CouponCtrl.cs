@@ -146,7 +146,7 @@ namespace TelbeLia.OrderingAddedFeatures
     {
       bool result = true;
 
-      result = (dtmFrom.Value <= dtmTo.Value);
+      result = (dtmFrom.Value.Date <= dtmTo.Value.Date);
 
       return result;
     }
