@@ -202,6 +202,7 @@ namespace TelbeLia.OrderingAddedFeatures
       {
         string key = string.Empty;
         string value = string.Empty;
+        float price;
         if (ret = ParseLine(line, "=", ref key, ref value))
         {
           if (string.Compare(key, "DISCOUNT_BLOCK", true, CultureInfo.InvariantCulture) == 0)
@@ -233,15 +234,18 @@ namespace TelbeLia.OrderingAddedFeatures
           }
           else if (string.Compare(key, "DISCOUNT_ORDER_PRICE", true, CultureInfo.InvariantCulture) == 0)
           {
-            coupon.OrderPrice = PriceFromString(value);
+            if (ret = float.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, m_numberFormatInfo, out price))
+              coupon.OrderPrice = price;
           }
           else if (string.Compare(key, "DISCOUNT_ORDER_DISCOUNT", true, CultureInfo.InvariantCulture) == 0)
           {
-            coupon.OrderDiscount = PriceFromString(value);
+            if (ret = float.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, m_numberFormatInfo, out price))
+              coupon.OrderDiscount = price;
           }
           else if (string.Compare(key, "DISCOUNT_ORDER_PRICE_WITHOUT_DISCOUNT", true, CultureInfo.InvariantCulture) == 0)
           {
-            coupon.OrderPriceWithoutDiscount = PriceFromString(value);
+            if (ret = float.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, m_numberFormatInfo, out price))
+              coupon.OrderPriceWithoutDiscount = price;
           }
         }
 
