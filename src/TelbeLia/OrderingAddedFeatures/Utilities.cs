@@ -38,16 +38,20 @@ namespace TelbeLia.OrderingAddedFeatures
 		{
 			listView.Items.Clear();
 			listView.Groups.Clear();
+			listView.Columns.Clear();
 
 			listView.View = System.Windows.Forms.View.Details;
 			listView.CheckBoxes = true;
 			listView.FullRowSelect = true;
 
+			if (listView.Tag is System.Windows.Forms.ToolTip)
+				(listView.Tag as System.Windows.Forms.ToolTip).Dispose();
 			System.Windows.Forms.ToolTip toolTipAlbumTypes = new System.Windows.Forms.ToolTip();
 			toolTipAlbumTypes.OwnerDraw = true;
 			toolTipAlbumTypes.Popup += new System.Windows.Forms.PopupEventHandler(toolTipAlbumTypes_Popup);
 			toolTipAlbumTypes.Draw += new System.Windows.Forms.DrawToolTipEventHandler(toolTipAlbumTypes_Draw);
 			listView.Tag = toolTipAlbumTypes;
+			listView.ItemMouseHover -= new System.Windows.Forms.ListViewItemMouseHoverEventHandler(listViewAlbumTypes_ItemMouseHover);
 			listView.ItemMouseHover += new System.Windows.Forms.ListViewItemMouseHoverEventHandler(listViewAlbumTypes_ItemMouseHover);
 
 			listView.HeaderStyle = System.Windows.Forms.ColumnHeaderStyle.Clickable;
@@ -57,9 +61,12 @@ namespace TelbeLia.OrderingAddedFeatures
 			listView.Columns.Add(TelbeLia.Utilities.ApplicationTexts.Global.Text(61244));
 
 			listView.ListViewItemSorter = new ListViewItemSimpleSorter();
+			listView.ColumnClick -= new System.Windows.Forms.ColumnClickEventHandler(listViewAlbumTypes_ColumnClick);
 			listView.ColumnClick += new System.Windows.Forms.ColumnClickEventHandler(listViewAlbumTypes_ColumnClick);
 			listView.OwnerDraw = true;
+			listView.DrawItem -= new System.Windows.Forms.DrawListViewItemEventHandler(listViewAlbumTypes_DrawItem);
 			listView.DrawItem += new System.Windows.Forms.DrawListViewItemEventHandler(listViewAlbumTypes_DrawItem);
+			listView.DrawColumnHeader -= new System.Windows.Forms.DrawListViewColumnHeaderEventHandler(listViewAlbumTypes_DrawColumnHeader);
 			listView.DrawColumnHeader += new System.Windows.Forms.DrawListViewColumnHeaderEventHandler(listViewAlbumTypes_DrawColumnHeader);
 
 			foreach (AlbumTypeTagData albumType in albumTypes)
