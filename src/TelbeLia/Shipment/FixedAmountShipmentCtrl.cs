@@ -29,7 +29,7 @@ namespace TelbeLia.Shipment {
         public override void SetShipmentPropertis( Shipment shipment ) {
             if( shipment is FixedAmountShipment ) {
                 base.SetShipmentPropertis( shipment );
-                nudPrice.Value = (decimal)((FixedAmountShipment)shipment).Price;
+                nudPrice.Value = Math.Min( nudPrice.Maximum, Math.Max( nudPrice.Minimum, (decimal)((FixedAmountShipment)shipment).Price ) );
             } else {
                 throw new ArgumentException( "Wrong type of shipment\r\n" + shipment.GetType().ToString(), "Type of shipment" );
             }
