@@ -123,13 +123,13 @@ namespace TelbeLia.Shipment
             }
             for (j = 0; j < rows.Count; j++)
             {
-                priceStr = dgvPrices.Rows[j].Cells[INDEX_PRICE].Value as string;
+                priceStr = dgvPrices.Rows[rows[j]].Cells[INDEX_PRICE].Value as string;
                 if (string.IsNullOrEmpty(priceStr))
                 {
                     throw new ArgumentNullException();
                 }
                 float price = (float)Convert.ToDouble(priceStr);
-                toStr = dgvPrices.Rows[j].Cells[INDEX_QUANTITY_TO].Value as string;
+                toStr = dgvPrices.Rows[rows[j]].Cells[INDEX_QUANTITY_TO].Value as string;
                 UInt16 to = 0;
                 if (j == rows.Count - 1) // it is last row
                 {
@@ -345,7 +345,7 @@ namespace TelbeLia.Shipment
         {
             if (shipment as QuantitiesDiscountAmountShipment != null)
             {
-                base.GetShipmentPropertis(shipment);
+                base.SetShipmentPropertis(shipment);
                 SetPrices((shipment as QuantitiesDiscountAmountShipment).Prices);
             }
             else
@@ -378,9 +378,9 @@ namespace TelbeLia.Shipment
             List<UInt16> touInt16 = new List<UInt16>();
             for (j = 0; j < rows.Count; j++)
             {
-                fromStr = dgvPrices.Rows[j].Cells[INDEX_QUANTITY_FROM].Value as string;
-                toStr = dgvPrices.Rows[j].Cells[INDEX_QUANTITY_TO].Value as string;
-                priceStr = dgvPrices.Rows[j].Cells[INDEX_PRICE].Value as string;
+                fromStr = dgvPrices.Rows[rows[j]].Cells[INDEX_QUANTITY_FROM].Value as string;
+                toStr = dgvPrices.Rows[rows[j]].Cells[INDEX_QUANTITY_TO].Value as string;
+                priceStr = dgvPrices.Rows[rows[j]].Cells[INDEX_PRICE].Value as string;
                 if (string.IsNullOrEmpty(priceStr))
                 {
                     errorMessage = ApplicationTexts.Global.Text(EnumApplicationTexts.PRICE_HAS_TO_BE_FILLED);
