@@ -53,6 +53,11 @@ namespace TelbeLia.Shipment
             {
                 this.components.Dispose();
             }
+            if (disposing)
+            {
+                this.m_selectShipmentFrm.Dispose();
+                this.m_toolTip.Dispose();
+            }
             base.Dispose(disposing);
         }
 
@@ -259,7 +264,7 @@ namespace TelbeLia.Shipment
                 point2 = base.Parent.PointToScreen(point2);
                 this.m_selectShipmentFrm.Location = point2;
             }
-            if (this.m_selectShipmentFrm.Shipments == null)
+            if (this.m_selectShipmentFrm.Shipments != this.Shipments)
             {
                 this.m_selectShipmentFrm.Shipments = this.Shipments;
             }
