@@ -90,6 +90,10 @@ namespace TelbeLia.Shipment
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                m_toolTip.Dispose();
+            }
             base.Dispose(disposing);
         }
 
@@ -261,9 +265,14 @@ namespace TelbeLia.Shipment
                 listView.FullRowSelect = true;
 
                 m_toolTip.OwnerDraw = true;
+                m_toolTip.Popup -= toolTip_Popup;
+                m_toolTip.Draw -= toolTip_Draw;
                 m_toolTip.Popup += toolTip_Popup;
                 m_toolTip.Draw += toolTip_Draw;
 
+                listView.ItemMouseHover -= listView_ItemMouseHover;
+                listView.Click -= listView_Click;
+                listView.VisibleChanged -= listView_VisibleChanged;
                 listView.ItemMouseHover += listView_ItemMouseHover;
                 listView.Click += listView_Click;
                 listView.VisibleChanged += listView_VisibleChanged;
