@@ -834,6 +834,7 @@ namespace TelbeLia.Shipment
                         listViewGroup = listViewItem.Group;
                         listView.Items.RemoveAt(fromIndex);
                         listView.Items.Insert(newIndex, listViewItem);
+                        fromIndex = newIndex;
                     }
                     listView.Focus();
                     if (!listView.ClientRectangle.Contains(listView.Items[fromIndex].Bounds))
