@@ -204,7 +204,7 @@ namespace TelbeLia.Shipment
 			streamWriter.WriteLine(SHIPMENT_BLOCK + " = " + "BEGIN");
 			streamWriter.WriteLine(SHIPMENT_GROUPNAME + " = " + shipment.GroupName);
 			streamWriter.WriteLine(SHIPMENT_NAME + " = " + shipment.Name);
-			streamWriter.WriteLine(SHIPMENT_DESCRIPTION + " = " + shipment.Description);
+			streamWriter.WriteLine(SHIPMENT_DESCRIPTION + " = " + (shipment.Description ?? string.Empty).Replace("\r\n", " ").Replace('\r', ' ').Replace('\n', ' '));
 			streamWriter.WriteLine(SHIPMENT_KIND + " = " + shipment.Kind);
 			streamWriter.WriteLine(SHIPMENT_PRICE + " = " + PriceToString(shipment.Price));
 			streamWriter.WriteLine(SHIPMENT_BLOCK + " = " + "END");
