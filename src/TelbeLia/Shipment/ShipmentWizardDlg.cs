@@ -557,6 +557,7 @@ namespace TelbeLia.Shipment
         }
         Dictionary<RadioButton, ShipmentPair> m_shipments = new Dictionary<RadioButton, ShipmentPair>();
         Shipment m_shipment = null;
+        Shipment m_createdShipment = null;
         ShipmentCtrl m_shipmentCtrl = null;
         private List<ShipmentGroup> m_shipmentGruops = null;
         public List<ShipmentGroup> ShipmentGroups
@@ -904,6 +905,7 @@ namespace TelbeLia.Shipment
           {
             if (CanGoToNext(m_wizardStep))
             {
+              m_createdShipment = null;
               DialogResult = DialogResult.OK;
             }
           }
@@ -934,7 +936,11 @@ namespace TelbeLia.Shipment
         {
           get
           {
-            return CreateShipment();
+            if (m_createdShipment == null)
+            {
+              m_createdShipment = CreateShipment();
+            }
+            return m_createdShipment;
           }
         }
         protected override CreateParams CreateParams
