@@ -152,6 +152,8 @@ namespace TelbeLia.Utilities
             ApplicationTexts.Global.SetMenuTexts(this.dynTextCtxMenu, "TelbeLiaShared.AddTextDialog.dynTextCtxMenu");
 
             m_database = database;
+            m_allowClassContent = allowClassContent;
+            m_allowPersonContent = allowPersonContent;
 
             m_allowDynamicText = allow_dynamic_text;
 
@@ -159,6 +161,7 @@ namespace TelbeLia.Utilities
             {
 
                 m_show_segment_menu = show_segment_menu && (m_database != null);
+                m_segment_name = segment_name;
 
                 if (!m_show_segment_menu)
                 {
@@ -805,7 +808,7 @@ namespace TelbeLia.Utilities
                 this.ResumeLayout(false);
             }
 
-            if (!EnableText)
+            if (EnableText)
             {
                 // Text that is not empty keeps its saved direction. New text takes its direction
                 // from the current input language, and that direction is also written back to the
@@ -1063,12 +1066,14 @@ namespace TelbeLia.Utilities
         /// </summary>
         private void bntFormat_Click(object sender, System.EventArgs e)
         {
-            TextFormatDlg textDlg = new TextFormatDlg();
-            textDlg.EnableBarcode = EnableBarcode;
-            textDlg.EnableText = EnableText;
-            textDlg.m_textEl = m_textEl;
-            textDlg.TranspBackColor = chkTranspBackColor.Checked;
-            textDlg.ShowDialog();
+            using (TextFormatDlg textDlg = new TextFormatDlg())
+            {
+                textDlg.EnableBarcode = EnableBarcode;
+                textDlg.EnableText = EnableText;
+                textDlg.m_textEl = m_textEl;
+                textDlg.TranspBackColor = chkTranspBackColor.Checked;
+                textDlg.ShowDialog();
+            }
             DrawButtonImage(btnForeColor, m_textEl.ForeColor);
             chkTranspBackColor.Enabled = !m_textEl.Barcode;
             if (chkTranspBackColor.Enabled)
@@ -1098,8 +1103,10 @@ namespace TelbeLia.Utilities
 
             int borderWidth = SystemInformation.BorderSize.Width;
 
-            e.Graphics.DrawLine(new Pen(darkColor, borderWidth), 0, borderWidth, panelButtom.Width, borderWidth);
-            e.Graphics.DrawLine(new Pen(lightColor, borderWidth), 0, 2 * borderWidth, panelButtom.Width, 2 * borderWidth);
+            using (Pen darkPen = new Pen(darkColor, borderWidth))
+                e.Graphics.DrawLine(darkPen, 0, borderWidth, panelButtom.Width, borderWidth);
+            using (Pen lightPen = new Pen(lightColor, borderWidth))
+                e.Graphics.DrawLine(lightPen, 0, 2 * borderWidth, panelButtom.Width, 2 * borderWidth);
         }
 
         private void btnBackColor_Click(object sender, System.EventArgs e)
