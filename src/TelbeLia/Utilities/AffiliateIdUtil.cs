@@ -115,6 +115,8 @@ namespace TelbeLia.Utilities
         affId = dlg.SelectedCustomers[0];
       }
 
+      dlg.Dispose();
+
       return affId;
     }
 
