@@ -186,6 +186,7 @@ namespace TelbeLia.Utilities
 
                     rtlStr = file.GetData("", "RIGHT_TO_LEFT");
                     prodTypeStr = file.GetData("", "PRODUCT_TYPE");
+                    file.CloseFile();
 
                 }
                 catch (Exception z)
@@ -605,6 +606,7 @@ namespace TelbeLia.Utilities
 
             CrossPlatform.Tracer.Trace("44______________");
             html = System.IO.Path.Combine(destinationDir, STR_FLASH_RUN_FILE);
+            resultMsg = string.Empty;
 
             return true;
         }
@@ -639,18 +641,20 @@ namespace TelbeLia.Utilities
 
             try
             {
-                Bitmap toSave = (Bitmap)page.Clone();
-                System.IO.MemoryStream stream = new System.IO.MemoryStream();
-                toSave.Save(stream, System.Drawing.Imaging.ImageFormat.Jpeg);
-
-                stream.Position = 0;
-                if (!StreamUtil.SaveStream(stream, thumbPath))
+                using (Bitmap toSave = (Bitmap)page.Clone())
+                using (System.IO.MemoryStream stream = new System.IO.MemoryStream())
                 {
-                    resultMsg = "Error opening thumnail image";
-                    return false;
-                }
+                    toSave.Save(stream, System.Drawing.Imaging.ImageFormat.Jpeg);
 
-                stream.Close();
+                    stream.Position = 0;
+                    if (!StreamUtil.SaveStream(stream, thumbPath))
+                    {
+                        resultMsg = "Error opening thumnail image";
+                        return false;
+                    }
+
+                    stream.Close();
+                }
             }
             catch (Exception z)
             {
