@@ -127,8 +127,9 @@ namespace TelbeLia.Utilities
 
             parser.CloseFile();
 
-            if (!OsUtils.TryParse(sideBuf, out m_maxThumbnailSide))
-                return false;
+            int side;
+            if (OsUtils.TryParse(sideBuf, out side))
+                m_maxThumbnailSide = side;
             if (!String.IsNullOrEmpty(tmpStr1) && !String.IsNullOrEmpty(tmpStr2))
             {
                 m_ftpSeparatorA = tmpStr1[0];
