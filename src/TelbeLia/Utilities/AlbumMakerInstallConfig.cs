@@ -350,7 +350,7 @@ namespace TelbeLia.Utilities
 		{
 			bool result = false;
 
-			string[] items = text.Split(new char[] { m_sepator }, StringSplitOptions.RemoveEmptyEntries);
+			string[] items = text.Split(new char[] { m_sepator }, 2, StringSplitOptions.RemoveEmptyEntries);
 			if (items.Length == 2)
 			{
 				result = true;
