@@ -110,13 +110,15 @@ namespace TelbeLia.Utilities
             nodes = root.GetElementsByTagName("Skin");            
             if (nodes.Count != 1) throw new ArgumentOutOfRangeException("Skin", nodes.Count, string.Empty);
             XmlElement skinNode = (nodes[0] as XmlElement);
-            m_skin = skinNode.InnerText;
-            if (string.IsNullOrEmpty(m_skin)) throw new ArgumentNullException("Skin");
+            string skin = skinNode.InnerText;
+            if (string.IsNullOrEmpty(skin)) throw new ArgumentNullException("Skin");
             nodes = root.GetElementsByTagName("Lang");            
             if (nodes.Count != 1) throw new ArgumentOutOfRangeException("Lang", nodes.Count, string.Empty);
             XmlElement langNode = (nodes[0] as XmlElement);
-            m_lang = langNode.InnerText;
-            if (string.IsNullOrEmpty(m_lang)) throw new ArgumentNullException("Lang");
+            string lang = langNode.InnerText;
+            if (string.IsNullOrEmpty(lang)) throw new ArgumentNullException("Lang");
+            m_skin = skin;
+            m_lang = lang;
 
         }
 
