@@ -526,7 +526,9 @@ namespace TelbeLia.Utilities {
 				}
 
 				// Update indexes
-				IndexList.UpdateIndexes(mp500ArchiveFolder, localCommonData.FtpPayUrl);
+				if(created) {
+					IndexList.UpdateIndexes(mp500ArchiveFolder, localCommonData.FtpPayUrl);
+				}
 
 				#endregion //Copy files from several destinations
 				#region Create Setup
@@ -873,7 +875,7 @@ namespace TelbeLia.Utilities {
 									if(onProgressDelegate != null) {
 										onProgressDelegate();
 									}
-									if(!FileUtils.CopyFile(fileSystemInfo[i].FullName, Path.Combine(dstDir, fileSystemInfo[i].Name))) {
+									if(!(copied = FileUtils.CopyFile(fileSystemInfo[i].FullName, Path.Combine(dstDir, fileSystemInfo[i].Name)))) {
 										break;
 									}
 								}
@@ -987,7 +989,7 @@ namespace TelbeLia.Utilities {
 							}
 							FileUtils.CopyFile(updateFilesInfo[i].FullName, Path.Combine(applicationFolder, updateFilesInfo[i].Name));
 						} else {
-							FileUtils.CopyFile(updateFilesInfo[i].FullName, Path.Combine(applicationFolder, updateFilesInfo[i].Name));
+							if(!FileUtils.CopyFile(updateFilesInfo[i].FullName, Path.Combine(applicationFolder, updateFilesInfo[i].Name))) isOk = false;
 						}
 					} else if(updateFilesInfo[i] is DirectoryInfo) {
 						if(string.Compare(updateFilesInfo[i].Name, "Prices", true, System.Globalization.CultureInfo.InvariantCulture) == 0) {
@@ -995,7 +997,7 @@ namespace TelbeLia.Utilities {
 						} else {
 							string sourceDirectory = updateFilesInfo[i].FullName;
 							string destDirectory = Path.Combine(applicationFolder, updateFilesInfo[i].Name);
-							CopyDirectoryRecursive(sourceDirectory, destDirectory, delegate { progressManager.UpdateProgress(); });
+							if(!CopyDirectoryRecursive(sourceDirectory, destDirectory, delegate { progressManager.UpdateProgress(); })) isOk = false;
 						}
 					}
 				}
@@ -1203,12 +1205,12 @@ namespace TelbeLia.Utilities {
 					}
 					#endregion //Create download package
 				}
+			}
 
-				// Remove Temp files
-				try {
-					Directory.Delete(folderWithFiles, true);
-				} catch {
-				}
+			// Remove Temp files
+			try {
+				Directory.Delete(folderWithFiles, true);
+			} catch {
 			}
 
 			return created;
@@ -1263,8 +1265,8 @@ namespace TelbeLia.Utilities {
 			try {
 				if(Directory.Exists(pricesFolder)) {
 					LocalCommonData localcComm = new LocalCommonData();
-					if(!localcComm.HidePrice) {
-						if(localcComm.Init(Path.Combine(applicationFolder, "AlbumMaker.ini"))) {
+					if(localcComm.Init(Path.Combine(applicationFolder, "AlbumMaker.ini"))) {
+						if(!localcComm.HidePrice) {
 							DateTime pricesTime = ConfigurationBuilder.ParseLastConfigFileName(localcComm.LastPricesName);
 							string latestPricesFile = string.Empty;
 							DateTime localPricedTime = DateTime.MinValue;
@@ -1346,7 +1348,7 @@ namespace TelbeLia.Utilities {
 					// show dialog
 					if(dlg.ShowDialog() == DialogResult.OK) {
 						lastFolder = dlg.SetupPath;
-						Path.ChangeExtension(@lastFolder, ".exe");
+						lastFolder = Path.ChangeExtension(@lastFolder, ".exe");
 						string actualFolder = string.Empty;
 						try {
 							actualFolder = Path.GetDirectoryName(lastFolder);
@@ -1412,7 +1414,7 @@ namespace TelbeLia.Utilities {
 					// show dialog
 					if(dlg.ShowDialog() == DialogResult.OK) {
 						lastFolder = dlg.SetupPath;
-						Path.ChangeExtension(@lastFolder, ".exe");
+						lastFolder = Path.ChangeExtension(@lastFolder, ".exe");
 						string actualFolder = string.Empty;
 						try {
 							actualFolder = Path.GetDirectoryName(lastFolder);
@@ -1478,7 +1480,7 @@ namespace TelbeLia.Utilities {
 					// show dialog
 					if(dlg.ShowDialog() == DialogResult.OK) {
 						lastFolder = dlg.SetupPath;
-						Path.ChangeExtension(@lastFolder, ".zip");
+						lastFolder = Path.ChangeExtension(@lastFolder, ".zip");
 						string actualFolder = string.Empty;
 						try {
 							actualFolder = Path.GetDirectoryName(lastFolder);
@@ -1703,7 +1705,7 @@ namespace TelbeLia.Utilities {
 					// show dialog
 					if(dlg.ShowDialog() == DialogResult.OK) {
 						lastFolder = dlg.SetupPath;
-						Path.ChangeExtension(@lastFolder, ".exe");
+						lastFolder = Path.ChangeExtension(@lastFolder, ".exe");
 						string actualFolder = string.Empty;
 						try {
 							actualFolder = Path.GetDirectoryName(dlg.SetupPath);
