@@ -395,6 +395,7 @@ namespace TelbeLia.Utilities
         public static bool DownloadAndUpdateContentStep2()
         {
             string strFile = DownloadAndUpdateContentStep2_Validation();
+            if (string.IsNullOrEmpty(strFile)) return false;
 
             ObdeVan.ObdeVan.ThreadProc.Init("DownloadAndUpdateContentStep2");
             bool bDone = true;
@@ -908,7 +909,7 @@ namespace TelbeLia.Utilities
 
                     try
                     {
-                        File.Copy(src, dsn);
+                        File.Copy(src, dsn, true);
                     }
                     catch (Exception exp)
                     {
