@@ -333,7 +333,7 @@ namespace TelbeLia.Utilities
 							    if (m_showUI)
 							    {
 								    DirectoryInfo loadedDir = new DirectoryInfo(Path.Combine(m_baseFolder, "Loaded"));
-								    if (String.Compare(loadedDir.FullName, orderZipPath, true, CultureInfo.InvariantCulture) != 0)
+								    if (String.Compare(loadedDir.FullName, Path.GetDirectoryName(orderZipPath), true, CultureInfo.InvariantCulture) != 0)
 								    {
 									    string destDir = loadedDir.FullName;
 									    MoveLoadedZip(orderZipPath, ref destDir);
@@ -751,7 +751,10 @@ namespace TelbeLia.Utilities
 				{
 					if ((stream = response.GetResponseStream()) != null)
 					{
-						image = (Bitmap)Image.FromStream(stream, true, true);
+						MemoryStream imageStream = new MemoryStream();
+						stream.CopyTo(imageStream);
+						imageStream.Position = 0;
+						image = (Bitmap)Image.FromStream(imageStream, true, true);
 					}
 				}
 			}
@@ -1913,8 +1916,9 @@ namespace TelbeLia.Utilities
 								}
 
 								// CRC file can have different names..
-								FileInfo crcFileInfo = new FileInfo(FtpOrderUtil.GetFtpOrderCRCFile(orderDirInfo.FullName));
-								if (foldersFileInfo.Exists)
+								string crcFile = FtpOrderUtil.GetFtpOrderCRCFile(orderDirInfo.FullName);
+								FileInfo crcFileInfo = String.IsNullOrEmpty(crcFile) ? null : new FileInfo(crcFile);
+								if (crcFileInfo != null && crcFileInfo.Exists)
 								{
 									crcFileInfo.CopyTo(Path.Combine(destOrderPath, crcFileInfo.Name));
 								}
@@ -2308,6 +2312,7 @@ namespace TelbeLia.Utilities
 					catch (Exception ex)
 					{
 						OnException(ex);
+						corruptedFilesCollection.Add(crcFile);
 					}
 					finally
 					{
@@ -2451,10 +2456,7 @@ namespace TelbeLia.Utilities
 										string newPicFullName = Path.Combine(orderPicturesPath, newShortPicName);
 
 										bool rotate = orientation != 0;
-										if (!rotate)
-										{
-											File.Copy(picFullName, newPicFullName, true);
-										}
+										File.Copy(picFullName, newPicFullName, true);
 
 										if (!(ok = File.Exists(newPicFullName)))
 										{
