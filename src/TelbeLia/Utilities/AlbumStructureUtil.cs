@@ -157,7 +157,7 @@ namespace TelbeLia.Utilities
 				{
 					if( m_fix )
 					{
-						AddMissingPage( "back_back", AlbumPageType.LastPageBack, m_albumOrder.Pages.Count - 1 );
+						AddMissingPage( "back_back", AlbumPageType.LastPageBack, m_albumOrder.Pages.Count );
 						AddMissingPageFolder( "back_back", m_albumType.Width, m_albumType.Height );
 					}
 					else
@@ -186,7 +186,7 @@ namespace TelbeLia.Utilities
 				{
 					if( m_fix )
 					{
-						AddMissingPage( "last", AlbumPageType.SpreadLast, m_albumOrder.Pages.Count - 1 );
+						AddMissingPage( "last", AlbumPageType.SpreadLast, m_albumOrder.Pages.Count );
 						AddMissingPageFolder( "last", m_albumType.Width, m_albumType.Height );
 					}
 					else
@@ -446,7 +446,7 @@ namespace TelbeLia.Utilities
 			}
 			catch( Exception ex )
 			{
-				m_error	= "Error fixing page holes: " + ex.Message + "\r\n";
+				m_error	+= "Error fixing page holes: " + ex.Message + "\r\n";
 				return false;
 			}
 
@@ -739,6 +739,7 @@ namespace TelbeLia.Utilities
 					{
 						System.Drawing.Font newFont	= new System.Drawing.Font( "Arial", font.Size, font.Style );
 						box.SelectionFont			= newFont;
+						illegalFonts.Add( font.Name );
 					}
 					else
 						illegalFonts.Add( font.Name );
@@ -746,14 +747,24 @@ namespace TelbeLia.Utilities
 			}
 
 			if( m_fix )
+			{
+				if( illegalFonts.Count > 0 )
+					element.Text	= box.Rtf;
+
+				box.Dispose();
 				return true;
+			}
 
 			if( illegalFonts.Count == 0 )
+			{
+				box.Dispose();
 				return true;
+			}
 
 			string text		= box.Text;
 			if( text.Length > 15 )
 				text		= text.Substring( 0, 15 );
+			box.Dispose();
 
 			string fonts	= "";
 			for( int i = 0; i < illegalFonts.Count; i++ )
@@ -945,13 +956,13 @@ namespace TelbeLia.Utilities
 									}
 									else if( element.Type == BgFileElement.BgType.Multiple )
 									{
-										if( i == 0 && element.Center != null && element.Center.Template != null )
+										if( element.Center != null && element.Center.Template != null && ((PicInstance)element.Center.Template).FileName == file )
 											element.Center.Template		= null;
 
-										if( i == 0 && element.Left != null && element.Left.Template != null )
+										if( element.Left != null && element.Left.Template != null && ((PicInstance)element.Left.Template).FileName == file )
 											element.Left.Template		= null;
 
-										if( i == 1 && element.Right != null && element.Right.Template != null )
+										if( element.Right != null && element.Right.Template != null && ((PicInstance)element.Right.Template).FileName == file )
 											element.Right.Template		= null;
 									}
 								}
