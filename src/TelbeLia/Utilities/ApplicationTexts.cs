@@ -256,7 +256,7 @@ namespace TelbeLia.Utilities
             if (string.Compare(lang, HEBREW_STR, true, System.Globalization.CultureInfo.InvariantCulture) == 0)
                 return 1255;
             else if (string.Compare(lang, ARABIC_STR, true, System.Globalization.CultureInfo.InvariantCulture) == 0)
-                return 864;
+                return 1256;
             else if (string.Compare(lang, "Japanese", true, System.Globalization.CultureInfo.InvariantCulture) == 0)
                 return 932;
             else if (string.Compare(lang, "Greek", true, System.Globalization.CultureInfo.InvariantCulture) == 0)
