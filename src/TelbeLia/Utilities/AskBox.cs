@@ -12,19 +12,23 @@ namespace TelbeLia.Utilities
 	{
 		public static AskResult Show(string question)
 		{
-			AskDlg dlg = new AskDlg(question);
-			return dlg.ShowDialog() == DialogResult.Cancel
-				? AskResult.NoForAll
-				: dlg.Result;
+			using (AskDlg dlg = new AskDlg(question))
+			{
+				return dlg.ShowDialog() == DialogResult.Cancel
+					? AskResult.NoForAll
+					: dlg.Result;
+			}
 		}	
 
 		public static AskResult Show(string question, string text)
 		{
-			AskDlg dlg = new AskDlg(question);
-			dlg.Text = text;
-			return dlg.ShowDialog() == DialogResult.Cancel
-				? AskResult.NoForAll
-				: dlg.Result;
+			using (AskDlg dlg = new AskDlg(question))
+			{
+				dlg.Text = text;
+				return dlg.ShowDialog() == DialogResult.Cancel
+					? AskResult.NoForAll
+					: dlg.Result;
+			}
 		}		
 	}
 }
