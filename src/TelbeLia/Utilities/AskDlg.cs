@@ -233,8 +233,10 @@ namespace TelbeLia.Utilities
 			// one border width thick, as an etched separator.
 			int size = SystemInformation.BorderSize.Width;
 
-			e.Graphics.DrawLine(new Pen(controlDarkDark, size), 0, size, panelButton.Width, size);
-			e.Graphics.DrawLine(new Pen(controlLightLight, size), 0, 2*size, panelButton.Width, 2*size);
+			using (Pen darkPen = new Pen(controlDarkDark, size))
+				e.Graphics.DrawLine(darkPen, 0, size, panelButton.Width, size);
+			using (Pen lightPen = new Pen(controlLightLight, size))
+				e.Graphics.DrawLine(lightPen, 0, 2*size, panelButton.Width, 2*size);
 		}
 
 		private void btnYes_Click(object sender, System.EventArgs e)
