@@ -200,10 +200,12 @@ namespace TelbeLia.Utilities
             System.Drawing.Color LineColorHighLight = System.Windows.Forms.ControlPaint.DarkDark( System.Drawing.SystemColors.Control );
             int nLineWidth = System.Windows.Forms.SystemInformation.BorderSize.Width;
 
-            e.Graphics.DrawLine( new System.Drawing.Pen( LineColorHighLight, nLineWidth), 0, nLineWidth,
-                this.panelButtom.Width, nLineWidth );
-            e.Graphics.DrawLine( new System.Drawing.Pen( LineColorShadow, nLineWidth), 0, 2*nLineWidth,
-                this.panelButtom.Width, 2*nLineWidth);
+            using( System.Drawing.Pen penHighLight = new System.Drawing.Pen( LineColorHighLight, nLineWidth) )
+                e.Graphics.DrawLine( penHighLight, 0, nLineWidth,
+                    this.panelButtom.Width, nLineWidth );
+            using( System.Drawing.Pen penShadow = new System.Drawing.Pen( LineColorShadow, nLineWidth) )
+                e.Graphics.DrawLine( penShadow, 0, 2*nLineWidth,
+                    this.panelButtom.Width, 2*nLineWidth);
         }
   
         private void txtStartNumber_KeyPress(object sender, System.Windows.Forms.KeyPressEventArgs e)
