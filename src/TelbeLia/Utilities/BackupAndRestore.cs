@@ -101,6 +101,9 @@ namespace TelbeLia.Utilities
                 catch (Exception)
                 {
                     Tracer.SetErrorLog("Error in delete check for folder " + destinationFolderPath, 0);
+                    CultureSupport.ShowMessageBox(Global.Text(2) + ":\n" + Global.Text(10148), Global.Text(2));  // "Error restoring order"
+                    progressDisplay.CleanProgressDisplay();
+                    return string.Empty;
                 }
 
                 progressDisplay.UpdateProgress();
@@ -156,6 +159,9 @@ namespace TelbeLia.Utilities
                     {
                         Tracer.SetErrorLog("RestoreOrder: Error moving folder '" + destFolderPath + "' to '" + origFolderPath + "' (before restore)", 0);
                         errorMessage = exp.Message;
+                        CultureSupport.ShowMessageBox(errorMessage, Global.Text(2));
+                        progressDisplay.CleanProgressDisplay();
+                        return string.Empty;
                     }
                 }
                 progressDisplay.UpdateProgress();
@@ -168,6 +174,17 @@ namespace TelbeLia.Utilities
                 catch (Exception exp1)
                 {
                     CultureSupport.ShowMessageBox("When moving order " + destinationFolderPath + " to " + destFolderPath + ": \n" + exp1.ToString());
+                    if (!string.IsNullOrEmpty(origFolderPath))
+                    {
+                        try
+                        {
+                            Directory.Move(origFolderPath, destFolderPath);
+                        }
+                        catch (Exception)
+                        {
+                            Tracer.SetErrorLog("RestoreOrder: Error moving folder '" + origFolderPath + "' back to '" + destFolderPath + "'", 0);
+                        }
+                    }
                     progressDisplay.CleanProgressDisplay();
                     return string.Empty;
                 }
@@ -211,6 +228,8 @@ namespace TelbeLia.Utilities
                     }
 
                     progressDisplay.UpdateProgress();
+                    CultureSupport.ShowMessageBox(Global.Text(2) + ":\n" + Global.Text(10148) + (string.IsNullOrEmpty(errorMessage) ? string.Empty : "\n" + errorMessage), Global.Text(2));
+                    orderNumber = string.Empty;
                 }
                 else
                 {
