@@ -66,10 +66,10 @@ namespace TelbeLia.Utilities
                 /* Jammer */
                 return false;
             }
-            if (!cfg.OpenStream((FileStream)sr.BaseStream)) return false;
+            if (!cfg.OpenStream((FileStream)sr.BaseStream)) { sr.Close(); return false; }
 
             cfg.Data = m_Data;
-            if (!cfg.SaveData()) return false;
+            if (!cfg.SaveData()) { sr.Close(); return false; }
             sr.WriteLine();
             sr.AutoFlush = true;
             sr.Flush();
@@ -170,6 +170,11 @@ namespace TelbeLia.Utilities
                 {
                     j = 0;
                     pos = -1;
+                    if (rawArr[i] == (byte)StreamSeparator[0])
+                    {
+                        pos = i;
+                        j++;
+                    }
                 }
                 i++;
             }
