@@ -140,8 +140,8 @@ namespace TelbeLia.Utilities
 			if (changedSize.Width >= dependentSize.Width || changedSize.Height >= dependentSize.Height)
 				return Size.Empty;
 
-			int width = (changedSize.Width < dependentSize.Width) ? dependentSize.Width : changedSize.Width;
-			int height = (changedSize.Height < dependentSize.Height) ? dependentSize.Height : changedSize.Height;
+			int width = (changedSize.Width < dependentSize.Width) ? dependentSize.Width - changedSize.Width : changedSize.Width;
+			int height = (changedSize.Height < dependentSize.Height) ? dependentSize.Height - changedSize.Height : changedSize.Height;
 			return new Size(width, height);
 		}
 
@@ -279,7 +279,8 @@ namespace TelbeLia.Utilities
                 long remainder = 0;
                 do
                 {
-                    value = (ulong)Math.DivRem((long)value, BASE_CALC_NUM, out remainder);
+                    remainder = (long)(value % (ulong)BASE_CALC_NUM);
+                    value = value / (ulong)BASE_CALC_NUM;
                     arr[i] = (byte)remainder;
                     i++;
                 } while (value >= (ulong)BASE_CALC_NUM);
