@@ -50,7 +50,8 @@ namespace TelbeLia.Utilities {
           {
             stream = new FileStream(imagePath, FileMode.Open, FileAccess.Read);
 
-            ret = new Bitmap(stream, false);
+            using (Bitmap loaded = new Bitmap(stream, false))
+              ret = new Bitmap(loaded);
           }
           catch (System.Exception e) 
           {
@@ -328,23 +329,28 @@ namespace TelbeLia.Utilities {
 
       if (!string.IsNullOrEmpty(path)) 
       {
-        ManagementClass mc = new ManagementClass("Win32_Share");
-        ManagementObjectCollection mo = mc.GetInstances();
-
+        using (ManagementClass mc = new ManagementClass("Win32_Share"))
+        using (ManagementObjectCollection mo = mc.GetInstances())
+        {
         string physicalPath = string.Empty;
         foreach (ManagementObject share in mo) 
         {
+          using (share)
+          {
           if ((UInt32)share["Type"] == 0) 
           {
             if (!string.IsNullOrEmpty(physicalPath = (string)share["Path"]))
             {
-              if (bRet = (string.Compare(path, 0, physicalPath, 0, physicalPath.Length, true, CultureInfo.InvariantCulture) == 0)) 
+              if (bRet = (string.Compare(path, 0, physicalPath, 0, physicalPath.Length, true, CultureInfo.InvariantCulture) == 0
+                && (path.Length == physicalPath.Length || path[physicalPath.Length] == Path.DirectorySeparatorChar || physicalPath[physicalPath.Length - 1] == Path.DirectorySeparatorChar))) 
               {
                 unc = string.Format("{0}{0}{1}{0}{2}{3}", Path.DirectorySeparatorChar, Environment.MachineName, (string)share["Name"], path.Remove(0, physicalPath.Length));
                 break;
               }
             }
           }
+          }
+        }
         }
 
         return bRet;
