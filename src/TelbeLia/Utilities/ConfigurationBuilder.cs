@@ -521,7 +521,7 @@ namespace TelbeLia.Utilities
                 StreamWriter writer = null;
                 try
                 {
-                    if (null != (writer = new StreamWriter(fileName, false, Encoding.Unicode)))
+                    if (null != (writer = new StreamWriter(tmpFileName, false, Encoding.Unicode)))
                     {
                         writer.WriteLine("[COMMON]");
                         int i = 0;
@@ -570,7 +570,7 @@ namespace TelbeLia.Utilities
                     {
                         try
                         {
-                            File.Copy(fileName, tmpFileName, true);
+                            File.Copy(tmpFileName, fileName, true);
                         }
                         catch (Exception e)
                         {
@@ -1062,7 +1062,7 @@ namespace TelbeLia.Utilities
                         if (true == (ret = Directory.Exists(sourceFolderPath = Path.Combine(backupFolder, "Backgrounds"))))
                         {
                             if (Directory.Exists(configData.BackgroundFolder)) Directory.Delete(configData.BackgroundFolder, true);
-                            CopyDirectoryRecursive(sourceFolderPath, configData.BackgroundFolder);
+                            ret = CopyDirectoryRecursive(sourceFolderPath, configData.BackgroundFolder);
                         }
                     }
                     if (true == ret)
@@ -1070,7 +1070,7 @@ namespace TelbeLia.Utilities
                         if (true == (ret = Directory.Exists(sourceFolderPath = Path.Combine(backupFolder, "Cliparts"))))
                         {
                             if (Directory.Exists(configData.ClipartFolder)) Directory.Delete(configData.ClipartFolder, true);
-                            CopyDirectoryRecursive(sourceFolderPath, configData.ClipartFolder);
+                            ret = CopyDirectoryRecursive(sourceFolderPath, configData.ClipartFolder);
                         }
                     }
                     if (true == ret)
@@ -1078,7 +1078,7 @@ namespace TelbeLia.Utilities
                         if (true == (ret = Directory.Exists(sourceFolderPath = Path.Combine(backupFolder, "Masks"))))
                         {
                             if (Directory.Exists(configData.MaskFolder)) Directory.Delete(configData.MaskFolder, true);
-                            CopyDirectoryRecursive(sourceFolderPath, configData.MaskFolder);
+                            ret = CopyDirectoryRecursive(sourceFolderPath, configData.MaskFolder);
                         }
                     }
                     if (true == ret)
@@ -1086,7 +1086,7 @@ namespace TelbeLia.Utilities
                         if (true == (ret = Directory.Exists(sourceFolderPath = Path.Combine(backupFolder, "Effects"))))
                         {
                             if (Directory.Exists(configData.EffectFolder)) Directory.Delete(configData.EffectFolder, true);
-                            CopyDirectoryRecursive(sourceFolderPath, configData.EffectFolder);
+                            ret = CopyDirectoryRecursive(sourceFolderPath, configData.EffectFolder);
                         }
                     }
                     if (true == ret)
@@ -1094,7 +1094,7 @@ namespace TelbeLia.Utilities
                         if (true == (ret = Directory.Exists(sourceFolderPath = Path.Combine(backupFolder, "Frames"))))
                         {
                             if (Directory.Exists(configData.FrameFolder)) Directory.Delete(configData.FrameFolder, true);
-                            CopyDirectoryRecursive(sourceFolderPath, configData.FrameFolder);
+                            ret = CopyDirectoryRecursive(sourceFolderPath, configData.FrameFolder);
                         }
                     }
                     if (true == ret)
@@ -1102,7 +1102,7 @@ namespace TelbeLia.Utilities
                         if (true == (ret = Directory.Exists(sourceFolderPath = Path.Combine(backupFolder, "Albums"))))
                         {
                             if (Directory.Exists(configData.AlbumFolder)) Directory.Delete(configData.AlbumFolder, true);
-                            CopyDirectoryRecursive(sourceFolderPath, configData.AlbumFolder);
+                            ret = CopyDirectoryRecursive(sourceFolderPath, configData.AlbumFolder);
                         }
                     }
                     if (true == ret)
@@ -1110,7 +1110,7 @@ namespace TelbeLia.Utilities
                         if (true == (ret = Directory.Exists(sourceFolderPath = Path.Combine(backupFolder, "TemplateSets"))))
                         {
                             if (Directory.Exists(configData.TemplateSetFolder)) Directory.Delete(configData.TemplateSetFolder, true);
-                            CopyDirectoryRecursive(sourceFolderPath, configData.TemplateSetFolder);
+                            ret = CopyDirectoryRecursive(sourceFolderPath, configData.TemplateSetFolder);
                         }
                     }
                     if (true == ret)
@@ -1119,7 +1119,7 @@ namespace TelbeLia.Utilities
                         {
                             string detinationFolder = Path.Combine(OsUtils.ApplicationStartup, "MPR500_Albums");
                             if (Directory.Exists(detinationFolder)) Directory.Delete(detinationFolder, true);
-                            CopyDirectoryRecursive(sourceFolderPath, detinationFolder);
+                            ret = CopyDirectoryRecursive(sourceFolderPath, detinationFolder);
                         }
                     }
                 }
@@ -1469,8 +1469,15 @@ namespace TelbeLia.Utilities
                     System.IO.FileStream fs = null;
                     if (null != (fs = new FileStream(imagePath, FileMode.Open, FileAccess.Read)))
                     {
-                        ret = new Bitmap(Image.FromStream(fs));
-                        fs.Close();
+                        try
+                        {
+                            using (Image decoded = Image.FromStream(fs))
+                                ret = new Bitmap(decoded);
+                        }
+                        finally
+                        {
+                            fs.Close();
+                        }
                     }
                 }
             }
@@ -1604,9 +1611,9 @@ namespace TelbeLia.Utilities
                     try
                     {
                         sampleImageFile = folders[i] + OsUtils.DirSepStr + tf.BgElement.SampleFilename;
-                        FileStream fs = new FileStream(sampleImageFile, FileMode.Open, FileAccess.Read);
-                        sampleImage = new Bitmap(Image.FromStream(fs));
-                        fs.Close();
+                        using (FileStream fs = new FileStream(sampleImageFile, FileMode.Open, FileAccess.Read))
+                        using (Image decoded = Image.FromStream(fs))
+                            sampleImage = new Bitmap(decoded);
                     }
                     catch (Exception e)
                     {
