@@ -602,6 +602,7 @@ namespace TelbeLia.Utilities
                     }
                 }
             }
+            dlg.Dispose();
         }
 
         private void btnEditTitel_Click(object sender, EventArgs e)
@@ -695,6 +696,7 @@ namespace TelbeLia.Utilities
                     lstvTaxes.Items.Add(CreateListViewItem(dlg.TaxResult));
                 }
             }
+            dlg.Dispose();
         }
     }
 }
