@@ -75,7 +75,7 @@ namespace TelbeLia.Utilities
 						lstvTaxes.Items.Insert(taxIndex, CreateListViewItem(taxDlg.TaxResult)).Selected = true;
 					}
 				}
-
+				taxDlg.Dispose();
 			}
 		}
 
