@@ -274,6 +274,10 @@ namespace TelbeLia.Utilities
 			}
 
 			m_IsRunning = false;
+
+			foreach (PerformanceCounter processCounter in m_ProcessCounter)
+				processCounter.Dispose();
+			m_ProcessCounter.Clear();
 		}
 
 		static private void UpdateNumOfCores()
@@ -327,14 +331,14 @@ namespace TelbeLia.Utilities
 					float CounterValue = -1;
 					try
 					{
-						PerformanceCounter counter = new PerformanceCounter();
+						using (PerformanceCounter counter = new PerformanceCounter())
 						{
 							counter.CategoryName = category_name;
 							counter.InstanceName = instanceNames[i];
 							counter.CounterName = counter_name;
-						}
 
-						CounterValue = counter.NextValue();
+							CounterValue = counter.NextValue();
+						}
 					}
 					catch (Exception ex)
 					{
@@ -355,6 +359,7 @@ namespace TelbeLia.Utilities
 			}
 
 			m_ProcessList.Clear();
+			m_ProcessCounter.Clear();
 
 			for (int i = 0; i < processesId.Count; i++)
 			{
