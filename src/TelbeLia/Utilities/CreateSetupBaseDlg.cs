@@ -259,6 +259,8 @@ namespace TelbeLia.Utilities
                     // under the sharing check or keeps the bare file name.
                     if (!string.IsNullOrEmpty(txtFolderPath.Text = str = txtFolderPath.Text.Trim().TrimEnd(Path.DirectorySeparatorChar)))
                     {
+                        if (str.EndsWith(Path.VolumeSeparatorChar.ToString()))
+                            txtFolderPath.Text = str + Path.DirectorySeparatorChar;
                         try
                         {
                             if (this.m_checkFolderSharing)
@@ -397,13 +399,15 @@ namespace TelbeLia.Utilities
         {
             // The picker starts at the current folder text, and the box changes only when the user
             // confirms a folder.
-            FolderBrowserDialog dlgFolder = new FolderBrowserDialog();
-            dlgFolder.ShowNewFolderButton = true;
-            dlgFolder.SelectedPath = txtFolderPath.Text.Trim();
-
-            if ( dlgFolder.ShowDialog() == DialogResult.OK )
+            using (FolderBrowserDialog dlgFolder = new FolderBrowserDialog())
             {
-                txtFolderPath.Text = dlgFolder.SelectedPath;
+                dlgFolder.ShowNewFolderButton = true;
+                dlgFolder.SelectedPath = txtFolderPath.Text.Trim();
+
+                if ( dlgFolder.ShowDialog() == DialogResult.OK )
+                {
+                    txtFolderPath.Text = dlgFolder.SelectedPath;
+                }
             }
         }
     }
