@@ -1177,7 +1177,7 @@ namespace TelbeLia.Utilities
                 if (templateset != null)
                 {
                     for (int i=0; i<templateset.Count; ++i)
-                        Path.Combine(m_commonData.TemplateSetFolder, (string)templateset[i]);
+                        GetDirectorySize(ref size, Path.Combine(m_commonData.TemplateSetFolder, (string)templateset[i]), true);
                 }
 
                 if (frames != null)
@@ -1206,7 +1206,7 @@ namespace TelbeLia.Utilities
                     string fullName = string.Empty;
                     for (int i=0; i<backgrounds.Count; ++i)
                     {
-                        if (FindFirstBackgoundFile(m_commonData.BackgroundFolder, (string)backgrounds[i], ref fullName))
+                        if (FindFirstBackgoundFile(m_commonData.BackgroundFolder, Path.GetFileName((string)backgrounds[i]), ref fullName))
                         {
                             size += (new FileInfo(fullName)).Length;
                         }
@@ -1218,7 +1218,7 @@ namespace TelbeLia.Utilities
                     string fullName = string.Empty;
                     for (int i=0; i<cliparts.Count; ++i)
                     {
-                         if (FindFirstFile(m_commonData.ClipartFolder, (string)cliparts[i], ref fullName))
+                         if (FindFirstFile(m_commonData.ClipartFolder, Path.GetFileName((string)cliparts[i]), ref fullName))
                          {
                              size += (new FileInfo(fullName)).Length;
                          }
@@ -1525,7 +1525,7 @@ namespace TelbeLia.Utilities
             {
                 for (i=0; i<m_selAlbContPhisAlbums.Count; ++i)
                 {
-                    if (!Contains(templateset, m_albumTypesList[m_selAlbContPhisAlbums[i]].AlbumTypeData.TemplateSetName))
+                    if (m_albumTypesList.ContainsKey(m_selAlbContPhisAlbums[i]) && !Contains(templateset, m_albumTypesList[m_selAlbContPhisAlbums[i]].AlbumTypeData.TemplateSetName))
                     {
                         templateset.Add(m_albumTypesList[m_selAlbContPhisAlbums[i]].AlbumTypeData.TemplateSetName);
                     }
@@ -2597,6 +2597,7 @@ namespace TelbeLia.Utilities
                     this.radLangs_CheckedChanged(this.radLangs, null);
                 }
             }
+            loadSetupConfigDlg.Dispose();
         }
     }
 }
