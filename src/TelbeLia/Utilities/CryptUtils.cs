@@ -127,7 +127,7 @@ namespace TelbeLia.Utilities
                 input.Position = 0;
                 input.Read(buffer, 0, (int)input.Length);
                 buffer = EncryptDecryptBytes(buffer, encrypt);
-                if (buffer == null)
+                if (buffer == null || (buffer.Length == 0 && input.Length > CRCSize))
                     return false;
                 input.Position = 0;
                 input.SetLength(0);
