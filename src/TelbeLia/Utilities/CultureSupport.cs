@@ -62,15 +62,18 @@ namespace TelbeLia.Utilities {
 
         public static void DoubleToParts(double val, ref long leftToDecimalPoint, ref long rightToDecimalPoint, int decimalPointNumber) {
             double left = Math.Floor(val);
+            double scale = Math.Pow(10, decimalPointNumber);
+            double right = Math.Round((val - left) * scale, MidpointRounding.AwayFromZero);
+            if(right >= scale) {
+                left += 1;
+                right -= scale;
+            }
             leftToDecimalPoint = (long) left;
-            double right = val - left;
-            string str = CultureSupport.FromDouble(right, 2);
-            string str1 = str.Substring(str.IndexOf(".")+1);
-            rightToDecimalPoint = Convert.ToInt32(str1);
+            rightToDecimalPoint = (long) right;
         }
 
         public static double DoubleFromParts(long leftToDecimalPoint, long rightToDecimalPoint) {
-            string str = leftToDecimalPoint.ToString()+"."+rightToDecimalPoint.ToString();
+            string str = leftToDecimalPoint.ToString()+"."+rightToDecimalPoint.ToString("00");
             double val = ToDouble(str);
             return val;
         }
