@@ -172,8 +172,8 @@ namespace TelbeLia.Utilities
                 return null;
 
             string newName = "MultiBanner";
-            if (banner.BasePath.Length != 0)
-                newName = banner.BasePathArr[banner.BasePath.Length - 1];
+            if (banner.BasePathArr.Length != 0)
+                newName = banner.BasePathArr[banner.BasePathArr.Length - 1];
 
             return ConvertToMultiBanner(banner, picture, newName);
             
