@@ -140,7 +140,7 @@ namespace TelbeLia.Utilities
         {
             CustomUIElement element = null;
             List<CustomUIElement> elements = Elements;
-            for (int i = 0; i < elements.Count && element == null; i++)
+            for (int i = 0; elements != null && i < elements.Count && element == null; i++)
             {
                 if (elements[i].Name == Key)
                 {
@@ -154,7 +154,7 @@ namespace TelbeLia.Utilities
         {
             CustomUIElementsData area = null;
             List<CustomUIElementsData> areas = Areas;
-            for (int i = 0; i < areas.Count && area == null; i++)
+            for (int i = 0; areas != null && i < areas.Count && area == null; i++)
             {
                 if (areas[i].Key == Key)
                 {
