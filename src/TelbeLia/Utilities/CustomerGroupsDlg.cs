@@ -19,6 +19,7 @@ namespace TelbeLia.Utilities
 		protected DBDatabase               m_database = null;
 		protected NameIDList				m_groups = new NameIDList();
 		protected long						m_selectedGroupID = 0;
+		private bool						m_ownsDatabase = false;
 		/// <summary>
 		/// Required designer variable.
 		/// </summary>
@@ -64,6 +65,12 @@ namespace TelbeLia.Utilities
 					if (components != null)
 				{
 					components.Dispose();
+				}
+				if (m_ownsDatabase && m_database != null)
+				{
+					m_database.Close();
+					m_database = null;
+					m_ownsDatabase = false;
 				}
 			}
 			base.Dispose( disposing );
@@ -173,6 +180,7 @@ namespace TelbeLia.Utilities
 			if (m_database == null)
 				{
 				m_database = new DBDatabase();
+				m_ownsDatabase = true;
 				// Open the database
 				m_database.Open();
 				}
