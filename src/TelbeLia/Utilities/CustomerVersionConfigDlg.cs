@@ -421,7 +421,8 @@ namespace TelbeLia.Utilities
             {
                 ConfigUtil.SkinCmbBoxItem skinCmbBoxItem = cmbSkin.SelectedItem as ConfigUtil.SkinCmbBoxItem;
 
-                if (new SkinConfigDlg(m_commonData, skinCmbBoxItem.SkinConfig, m_allowSkinCutomization).ShowDialog() == DialogResult.OK)
+                using (SkinConfigDlg skinConfigDlg = new SkinConfigDlg(m_commonData, skinCmbBoxItem.SkinConfig, m_allowSkinCutomization))
+                if (skinConfigDlg.ShowDialog() == DialogResult.OK)
                 {
                     int itemIndex = cmbSkin.Items.IndexOf(skinCmbBoxItem);
                     cmbSkin.Items.Remove(skinCmbBoxItem);
@@ -437,7 +438,8 @@ namespace TelbeLia.Utilities
             {
                 ConfigUtil.ConfigCmbBoxItem skinConfigItem = cmbConfig.SelectedItem as ConfigUtil.ConfigCmbBoxItem;
 
-                if (new ConfigurationConfigDlg(m_commonData, skinConfigItem.Config).ShowDialog() == DialogResult.OK)
+                using (ConfigurationConfigDlg configurationConfigDlg = new ConfigurationConfigDlg(m_commonData, skinConfigItem.Config))
+                if (configurationConfigDlg.ShowDialog() == DialogResult.OK)
                 {
                     int itemIndex = cmbConfig.Items.IndexOf(skinConfigItem);
                     cmbConfig.Items.Remove(skinConfigItem);
@@ -493,7 +495,8 @@ namespace TelbeLia.Utilities
                     }
                 case CustomerVersionConfig.VersionOwnership.Owner:
                     {
-                        CustomersSelectDlg customersSelectDlg = new CustomersSelectDlg();
+                        using (CustomersSelectDlg customersSelectDlg = new CustomersSelectDlg())
+                        {
                         customersSelectDlg.Connection = m_connection;
                         customersSelectDlg.SelectedCustomers = m_owners;
 
@@ -501,16 +504,19 @@ namespace TelbeLia.Utilities
                         {
                             m_owners = customersSelectDlg.SelectedCustomers;
                         }
+                        }
                         break;
                     }
                 case CustomerVersionConfig.VersionOwnership.Custom:
                     {
-                        OwnerDlg ownerDlg = new OwnerDlg();
+                        using (OwnerDlg ownerDlg = new OwnerDlg())
+                        {
                         ownerDlg.OwnerData = m_ownerData == null ? new OwnerData() : m_ownerData;
 
                         if (ownerDlg.ShowDialog() == DialogResult.OK)
                         {
                             m_ownerData = ownerDlg.OwnerData;
+                        }
                         }
                         break;
                     }
@@ -581,7 +587,8 @@ namespace TelbeLia.Utilities
                 case CustomerVersionConfig.VersionOwnership.Owner:
                     {
 
-                        new CustomersDlg(m_connection).ShowDialog();
+                        using (CustomersDlg customersDlg = new CustomersDlg(m_connection))
+                            customersDlg.ShowDialog();
 
                         break;
                     }
