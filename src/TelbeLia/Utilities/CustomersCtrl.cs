@@ -553,10 +553,14 @@ namespace TelbeLia.Utilities
         bool isAlbumMakerCust = (custCntl.IsAlbumMakerCustomer) ? (_albumMakerCustomersCount >= _albumMakerCustomers.Count + 1) : false;
         bool isOrderMakerCust = (custCntl.IsOrderMakerCustomer) ? (_orderMakerCustomersCount >= _orderMakerCustomers.Count + 1) : false;
 
-        ListViewItem newItem = listView1.Items.Add(BulidListViewItem(AddCustomer(customer, isAlbumMakerCust, isOrderMakerCust)));
-				listView1.SelectedItems.Clear();
-				newItem.Selected = true;
-				listView1.EnsureVisible(newItem.Index);
+        AddCustomer(customer, isAlbumMakerCust, isOrderMakerCust);
+        if(_customers.Contains(customer))
+        {
+          ListViewItem newItem = listView1.Items.Add(BulidListViewItem(customer));
+          listView1.SelectedItems.Clear();
+          newItem.Selected = true;
+          listView1.EnsureVisible(newItem.Index);
+        }
 			}
 		}
 
