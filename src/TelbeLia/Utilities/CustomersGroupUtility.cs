@@ -125,9 +125,9 @@ namespace TelbeLia.Utilities
 									}
 								}
 
-								// The comparison ignores case under the invariant culture, so
-								// renaming "Retail" to "RETAIL" writes nothing.
-								if(  string.Compare((string)_groups.Name(index), (string)entry.Value, true, CultureInfo.InvariantCulture) != 0 )
+								// The comparison is case-sensitive under the invariant culture, so
+								// renaming "Retail" to "RETAIL" is written.
+								if(  string.Compare((string)_groups.Name(index), (string)entry.Value, false, CultureInfo.InvariantCulture) != 0 )
 									contact.UpdateContactGroup(id, (string)entry.Value);
 							}
 							catch(Exception ex)
