@@ -554,7 +554,7 @@ namespace TelbeLia.Utilities
                         break;
                     case PartType.DT_OrderNumber:
                         if (IsDigitString(OrderNumber) && IsDigitString((string)_param[idx]))
-                            res += GetStrInt(int.Parse(OrderNumber), int.Parse((string)_param[idx]));
+                            res += GetStrInt(long.Parse(OrderNumber), int.Parse((string)_param[idx]));
                         else
                             res += OrderNumber;
                         break;
