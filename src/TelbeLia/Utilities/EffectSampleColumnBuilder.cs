@@ -53,6 +53,7 @@ namespace TelbeLia.Utilities
 
 			CalculateLayout(list_view);
 
+			list_view.Layout -= new LayoutEventHandler(list_view_Layout);
 			list_view.Layout += new LayoutEventHandler(list_view_Layout);
 
 			list_view.ListViewItemSorter = new EffectSampleListViewSorter();

@@ -38,6 +38,7 @@ namespace TelbeLia.Utilities
 			list_view.ListViewItemSorter = new ListViewItemSorter();
 			list_view.Sorting = SortOrder.Ascending;
 
+			list_view.Layout -= new System.Windows.Forms.LayoutEventHandler(this.list_view_Layout);
 			list_view.Layout += new System.Windows.Forms.LayoutEventHandler(this.list_view_Layout);
 		}
 

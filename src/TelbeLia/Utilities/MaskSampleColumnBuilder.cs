@@ -63,6 +63,7 @@ namespace TelbeLia.Utilities
 			CalculateLayout(list_view);
 
 
+			list_view.Layout -= new LayoutEventHandler(this.list_view_Layout);
 			list_view.Layout += new LayoutEventHandler(this.list_view_Layout);
 
 			list_view.ListViewItemSorter = new MaskSampleListViewSorter();
