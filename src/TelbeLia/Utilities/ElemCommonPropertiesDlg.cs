@@ -1012,7 +1012,8 @@ namespace TelbeLia.Utilities
 				
 				if(sizeListCtl.SelectedIndices.Count == 0 && m_picW == 0 && m_picH == 0)
 				{
-					sizeListCtl.Items[0].Selected = true;
+					if (sizeListCtl.Items.Count > 0)
+						sizeListCtl.Items[0].Selected = true;
 				}
 				else
 				{
@@ -1214,8 +1215,10 @@ namespace TelbeLia.Utilities
 			int BorderWidth = System.Windows.Forms.SystemInformation.BorderSize.Width;
 
 			// Hide top buttons pannel border
-			e.Graphics.DrawLine( new Pen(controlDarkDark, BorderWidth), 0,  BorderWidth, panelBottom.Width, BorderWidth);
-			e.Graphics.DrawLine( new Pen(controlLight, BorderWidth), 0,  2*BorderWidth, panelBottom.Width, 2*BorderWidth);
+			using (Pen darkPen = new Pen(controlDarkDark, BorderWidth))
+				e.Graphics.DrawLine( darkPen, 0,  BorderWidth, panelBottom.Width, BorderWidth);
+			using (Pen lightPen = new Pen(controlLight, BorderWidth))
+				e.Graphics.DrawLine( lightPen, 0,  2*BorderWidth, panelBottom.Width, 2*BorderWidth);
 		}
 
 		private void sizeListCtl_Layout(object sender, System.Windows.Forms.LayoutEventArgs e)
@@ -1294,7 +1297,7 @@ namespace TelbeLia.Utilities
     private void ShowEffect(string effect)
 		{
       string strpath = Path.Combine(EffectsFolder, effect + ".jpg");
-      if (picEffectPreview.Visible = File.Exists(strpath))
+      if (lblEffect.Visible = picEffectPreview.Visible = File.Exists(strpath))
       {
         picEffectPreview.Image = GetThumbnailImage(strpath, pnlEffectPreview.Width, pnlEffectPreview.Height);
         picEffectPreview.Location = new Point((pnlEffectPreview.Width - picEffectPreview.Width) / 2, (pnlEffectPreview.Height - picEffectPreview.Height) / 2);
