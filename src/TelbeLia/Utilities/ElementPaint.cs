@@ -197,8 +197,10 @@ namespace TelbeLia.Utilities
                 while ((textSize.Width > text_area.Width ||
                     textSize.Height > text_area.Height)&&((font_size-=0.5f)>0.0f))
                 {
-                    result = new Font(result.FontFamily, font_size, 
+                    Font next_font = new Font(result.FontFamily, font_size, 
                         result.Style, GraphicsUnit.Point);
+                    result.Dispose();
+                    result = next_font;
                     textSize = graphics.MeasureString(text, 
                         result, text_area.Location, sf);
                 }
@@ -374,10 +376,10 @@ GetCompositeSizesAsString(el), k );
             sf.Alignment = StringAlignment.Center;
             sf.LineAlignment = StringAlignment.Center;
 
-            graphics.DrawString(element.GetImageAreaText(),
-                    new Font(control.Font.Name,
-                    Math.Min(Math.Min(element.Width, element.Height) / 3, 48), FontStyle.Bold, GraphicsUnit.Pixel),
-                    new SolidBrush(_pic_element_border_pen.Color), image_area, sf);
+            using (Font area_font = new Font(control.Font.Name,
+                    Math.Min(Math.Min(element.Width, element.Height) / 3, 48), FontStyle.Bold, GraphicsUnit.Pixel))
+            using (SolidBrush area_brush = new SolidBrush(_pic_element_border_pen.Color))
+                graphics.DrawString(element.GetImageAreaText(), area_font, area_brush, image_area, sf);
 
             string desk_text = GetCompositeElementText(element, select);
             int left, top;
@@ -449,10 +451,10 @@ GetCompositeSizesAsString(el), k );
             sf.Alignment = StringAlignment.Center;
             sf.LineAlignment = StringAlignment.Center;
 
-            graphics.DrawString(element.GetImageAreaText(),
-                    new Font(control.Font.Name,
-                    Math.Min(Math.Min(element.Width, element.Height) / 3, 48), FontStyle.Bold, GraphicsUnit.Pixel),
-                    new SolidBrush(_pic_element_border_pen.Color), image_area, sf);
+            using (Font area_font = new Font(control.Font.Name,
+                    Math.Min(Math.Min(element.Width, element.Height) / 3, 48), FontStyle.Bold, GraphicsUnit.Pixel))
+            using (SolidBrush area_brush = new SolidBrush(_pic_element_border_pen.Color))
+                graphics.DrawString(element.GetImageAreaText(), area_font, area_brush, image_area, sf);
 
             string desk_text = GetCompositeElementText(element, select);
             int left, top;
@@ -493,13 +495,16 @@ GetCompositeSizesAsString(el), k );
                     if (element.Trim == Objects.AutoTrimTypes.Cut)
                     {
                         ImageManipulation image_man = new ImageManipulation();
-                        image_man.SetImage(new Bitmap(element.Image));
+                        Bitmap source_bitmap = new Bitmap(element.Image);
+                        image_man.SetImage(source_bitmap);
                         image_man.ApplyAutoTrim(control.Height / (double)control.Width, 1, 0);
                         System.Drawing.Bitmap temp_bitmap = null;
                         image_man.GetImage(ref temp_bitmap);
                         image_man.Dispose();
                         graphics.DrawImage(temp_bitmap,
                             new Rectangle(0, 0, control.Width, control.Height));
+                        temp_bitmap.Dispose();
+                        source_bitmap.Dispose();
                     }
                     else
                     {
@@ -757,6 +762,8 @@ GetCompositeSizesAsString(el), k );
                         
             // CALCULATE SIZE
             StringCollection subStrings =  GetTextElementSubStrings( graphics, font, element );
+            if ( subStrings.Count == 0 )
+                subStrings.Add( string.Empty );
             
             // GET MAX WIDHT & MAX HEIGHT
             int width = 0;
@@ -788,6 +795,7 @@ GetCompositeSizesAsString(el), k );
                         if ( ( sz -= d_sz ) < 0)
                             return;
 
+                        font.Dispose();
                         font = GetDpiCompatibleFontBySize( element.Font, sz, real_dpi );
                         width = UIUtil.MeasureDisplayStringWidth( graphics, testText + _standart_additision, font );
                         height = subStrings.Count * UIUtil.MeasureDisplayStringHeight( graphics, "X", font );
@@ -798,11 +806,13 @@ GetCompositeSizesAsString(el), k );
                 {
                     do
                     {                        
+                        font.Dispose();
                         font = GetDpiCompatibleFontBySize( element.Font, sz += d_sz, real_dpi );
                         width = UIUtil.MeasureDisplayStringWidth( graphics, testText + _standart_additision, font );
                         height = subStrings.Count * UIUtil.MeasureDisplayStringHeight( graphics, "X", font );
                     }
                     while ( width < element.Width && height < element.Height );
+                    font.Dispose();
                     font = GetDpiCompatibleFontBySize( element.Font, sz -= d_sz, real_dpi );
                 }                
             }
@@ -911,7 +921,8 @@ GetCompositeSizesAsString(el), k );
             #endregion
 
             if ( element.BackColor != Color.Empty && element.BackColor != Color.Transparent )
-                graphics.FillRectangle( new SolidBrush( element.BackColor ), left, top, test_bmp.Width, test_bmp.Height );
+                using ( SolidBrush backBrush = new SolidBrush( element.BackColor ) )
+                    graphics.FillRectangle( backBrush, left, top, test_bmp.Width, test_bmp.Height );
             graphics.DrawImage(test_bmp, left, top );
 
             if ( select )            
@@ -926,6 +937,13 @@ GetCompositeSizesAsString(el), k );
             element.drawArea.Y = top;
             element.drawArea.Width = width;
             element.drawArea.Height = height;
+
+            gr.Dispose();
+            test_bmp.Dispose();
+            foreBrush.Dispose();
+            shadowBrush.Dispose();
+            font.Dispose();
+            sf.Dispose();
         }
 
         public static IntPtr CreateBarCodeHandle( System.Windows.Forms.Control control, TxtInstance element )
@@ -989,11 +1007,12 @@ GetCompositeSizesAsString(el), k );
             control.BackColor = Color.White;
             if ( ( barHandle = CreateBarCodeHandle( control, element ) ) != IntPtr.Zero )
             {
-                result = GetBarcodeElementSize( element, 
-                    new Metafile( Barcode.GetBarCodeMetaHandle( barHandle, IntPtr.Zero ), new WmfPlaceableFileHeader()));               
+                using ( Metafile metaFile = new Metafile( Barcode.GetBarCodeMetaHandle( barHandle, IntPtr.Zero ), new WmfPlaceableFileHeader() ) )
+                    result = GetBarcodeElementSize( element, metaFile );
                 
                 DeleteBarCodeHandle(barHandle);
             }
+            control.Dispose();
             return result;
         }
 
@@ -1004,48 +1023,58 @@ GetCompositeSizesAsString(el), k );
             IntPtr barHandle = IntPtr.Zero;
             if ( ( barHandle = CreateBarCodeHandle( control, element ) ) != IntPtr.Zero )
             {
-                int width = 0;
-                int height = 0;
+                Metafile metaFile = null;
+                Image image = null;
+                try
+                {
+                    int width = 0;
+                    int height = 0;
 
-                Metafile metaFile = new System.Drawing.Imaging.Metafile( 
-                    Barcode.GetBarCodeMetaHandle(barHandle, IntPtr.Zero), new WmfPlaceableFileHeader() );
-                Image image;
-                if ( element.Width == 0 || element.Height == 0 )
-                {
-                    Size size = GetBarcodeElementSize( element, metaFile );
-                    element.Width = width = size.Width;
-                    element.Height = height = size.Height;
-                }
-                else
-                {
-                    if (element.BarcodeAutoWidth)
+                    metaFile = new System.Drawing.Imaging.Metafile(
+                        Barcode.GetBarCodeMetaHandle(barHandle, IntPtr.Zero), new WmfPlaceableFileHeader() );
+                    if ( element.Width == 0 || element.Height == 0 )
                     {
-                        width = (int)(element.BarcodeAutoWidthZoom * metaFile.Width + 0.5);
-                        height = element.Height;
+                        Size size = GetBarcodeElementSize( element, metaFile );
+                        element.Width = width = size.Width;
+                        element.Height = height = size.Height;
                     }
                     else
                     {
-                        width = element.Width;
-                        height = element.Height;
+                        if (element.BarcodeAutoWidth)
+                        {
+                            width = (int)(element.BarcodeAutoWidthZoom * metaFile.Width + 0.5);
+                            height = element.Height;
+                        }
+                        else
+                        {
+                            width = element.Width;
+                            height = element.Height;
+                        }
                     }
+
+                    Matrix prev_transform = graphics.Transform;
+                    Matrix matrix = new Matrix();
+                    matrix.RotateAt((float)element.Rotate, new PointF(element.Left + element.Width / 2, element.Top + element.Height / 2), MatrixOrder.Prepend);
+                    graphics.Transform = matrix;
+
+                    image = metaFile.GetThumbnailImage(
+                        width, height,
+                        new Image.GetThumbnailImageAbort(ThumbnailCallback), IntPtr.Zero );
+                    graphics.DrawImage( image, element.Left, element.Top, image.Width, image.Height );
+
+                    if ( select )
+                        DrawSelBorder( graphics, element, as_main_element );
+
+                    graphics.Transform = prev_transform;
                 }
-
-                Matrix prev_transform = graphics.Transform;
-                Matrix matrix = new Matrix();
-                matrix.RotateAt((float)element.Rotate, new PointF(element.Left + element.Width / 2, element.Top + element.Height / 2), MatrixOrder.Prepend);
-                graphics.Transform = matrix;
-
-                image = metaFile.GetThumbnailImage( 
-                    width, height, 
-                    new Image.GetThumbnailImageAbort(ThumbnailCallback), IntPtr.Zero );
-                graphics.DrawImage( image, element.Left, element.Top, image.Width, image.Height );
-
-                DeleteBarCodeHandle( barHandle );
-
-                if ( select )
-                    DrawSelBorder( graphics, element, as_main_element );
-                
-                graphics.Transform = prev_transform;
+                finally
+                {
+                    if ( image != null )
+                        image.Dispose();
+                    if ( metaFile != null )
+                        metaFile.Dispose();
+                    DeleteBarCodeHandle( barHandle );
+                }
             }
         }
 
