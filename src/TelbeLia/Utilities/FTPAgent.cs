@@ -489,7 +489,8 @@ namespace TelbeLia.Utilities
 			LogWriter.WriteLog("Debug", "Starting to CheckCRC on" + FileToCheck, 4);
 
 			fileToTransfer = FileToCheck;
-			fileTrueName = FileToCheck.Split('\\')[FileToCheck.Split('\\').Length - 1];
+			fileTrueName = FileToCheck.Split(OsUtils.DirSepChr)[FileToCheck.Split(OsUtils.DirSepChr).Length - 1];
+			_isDownloading = false;
             destination = string.Empty;
 
             FTPDisconnect();
@@ -516,12 +517,12 @@ namespace TelbeLia.Utilities
 		public string[] Dir(string dir, int timeout)
 		{
 			string path = m_FTPSettings.FTPWorkDir;
-			if (path[path.Length - 1] != '/')
+			if (path.Length > 0 && path[path.Length - 1] != '/')
 				path += '/';
 
 			path += dir;
 			
-            if(path[path.Length - 1] != '/')
+            if(path.Length > 0 && path[path.Length - 1] != '/')
 				path += '/';
 			
 			object res = FTPRunCommand("GetFiles", new object[] { path }, timeout + 1);
@@ -717,6 +718,7 @@ namespace TelbeLia.Utilities
                             catch (Exception ex3)
                             {
                                 errorMessage += "EdtFtp.Connect error - " + ex3.ToString();
+                                FTPDisconnect();
                                 isError = true;
                                 m_ErrorType = TransferErrors.No_Connection;
                             }
@@ -1187,7 +1189,7 @@ namespace TelbeLia.Utilities
 
 
 
-					string[] dirs = trueTransferDir.Split('\\');
+					string[] dirs = trueTransferDir.Split('/');
 					string tempdir = string.Empty;
 
 
@@ -1972,9 +1974,10 @@ namespace TelbeLia.Utilities
 					}
 					else
 					{
-						if(agent.ErrorType == FTPAgent.TransferErrors.No_Connection 
+						if((agent.ErrorType == FTPAgent.TransferErrors.No_Connection 
 							|| agent.ErrorType == FTPAgent.TransferErrors.Folder_Error 
 							|| (agent.ErrorType == FTPAgent.TransferErrors.Transfer_Error && agent.BytesCompleted == 0))
+							&& DateTime.Compare(DateTime.Now, agent.TimeTransferStarted.AddSeconds(DefaultTimeout)) > 0)
 							timesWasntConnected++;
 
 						#region If Timedout
@@ -2105,9 +2108,10 @@ namespace TelbeLia.Utilities
 					}
 					else
 					{
-						if(agent.ErrorType == FTPAgent.TransferErrors.No_Connection 
+						if((agent.ErrorType == FTPAgent.TransferErrors.No_Connection 
 							|| agent.ErrorType == FTPAgent.TransferErrors.Folder_Error 
 							|| (agent.ErrorType == FTPAgent.TransferErrors.Transfer_Error && agent.BytesCompleted == 0))
+							&& DateTime.Compare(DateTime.Now, agent.TimeTransferStarted.AddSeconds(DefaultTimeout)) > 0)
 							timesWasntConnected++;
 
 						#region If Timedout
