@@ -158,6 +158,8 @@ namespace TelbeLia.Utilities
                 {
                     Debug.WriteLine(ex.Message);
                 }
+                if (processes[i] != processFound)
+                    processes[i].Close();
                 i++;
             }
 
