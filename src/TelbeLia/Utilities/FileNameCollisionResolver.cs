@@ -37,6 +37,6 @@ namespace TelbeLia.Utilities
             return retFileName;
         }
 
-        SortedList<string, string> m_uniqeFileNames = new SortedList<string, string>();
+        SortedList<string, string> m_uniqeFileNames = new SortedList<string, string>(StringComparer.OrdinalIgnoreCase);
     }
 }
