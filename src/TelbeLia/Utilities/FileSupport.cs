@@ -403,6 +403,7 @@ namespace TelbeLia.Utilities
 
 		public static bool DeleteDirectory(string dirName, bool showError, bool sendToRecycleBin)
 		{
+			if (sendToRecycleBin) return SendToRecycleBin(dirName, showError);
 			return DeleteDirectory(dirName, showError);
 		}
 		
@@ -420,7 +421,7 @@ namespace TelbeLia.Utilities
 
 				// remove sub-directories
 				string[] subdirs = Directory.GetDirectories(dirName);
-				for (int i=0; i<subdirs.Length; i++) DeleteDirectory(subdirs[i], throwException);
+				for (int i=0; i<subdirs.Length; i++) if (!DeleteDirectoryBasic(subdirs[i], throwException)) return false;
 
 				// remove the directory
 				Directory.Delete(dirName, true);
@@ -503,7 +504,7 @@ namespace TelbeLia.Utilities
 			string[] subDirs = Directory.GetDirectories(directoryName);
 			for (int k = 0; k < subDirs.Length; k++)
 			{
-				GetDirectoryFiles(subDirs[k], pattern, array);
+				array.AddRange(GetDirectoryFiles(subDirs[k], pattern, true));
 			}
 			
 			return array;
