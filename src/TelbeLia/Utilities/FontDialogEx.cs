@@ -854,6 +854,7 @@ namespace TelbeLia.Utilities
                 if (!cont)
                 {
                     m_FontList.Items[idx].Selected = true;
+                    m_CurrentFontFamily = m_FontList.Items[idx].Text;
                     UpdateFontData();
                 }
             }
