@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Drawing;
+using System.Globalization;
 using System.Windows.Forms;
 
 namespace TelbeLia.Utilities
@@ -32,7 +33,10 @@ namespace TelbeLia.Utilities
 				fs |= FontStyle.Italic;
 			if ((style & 4) > 0) 
 				fs |= FontStyle.Underline;
-			retFont = new Font(fontParams[0] , Convert.ToSingle(Convert.ToDouble(fontParams[1])), fs , GraphicsUnit.Point , charSet , false);
+			double size;
+			if (!double.TryParse(fontParams[1], NumberStyles.Float, CultureInfo.CurrentCulture, out size))
+				size = Convert.ToDouble(fontParams[1], CultureInfo.InvariantCulture);
+			retFont = new Font(fontParams[0] , Convert.ToSingle(size), fs , GraphicsUnit.Point , charSet , false);
 			return retFont;
 		}
 
@@ -51,7 +55,7 @@ namespace TelbeLia.Utilities
 				fontStyle |= 2;
 			if (font.Underline)
 				fontStyle |= 4;
-			retStr = font.FontFamily.Name + sepStr + font.SizeInPoints + sepStr + fontStyle + sepStr + font.GdiCharSet;
+			retStr = font.FontFamily.Name + sepStr + font.SizeInPoints.ToString(CultureInfo.InvariantCulture) + sepStr + fontStyle + sepStr + font.GdiCharSet;
 			return retStr;
 		}
 
