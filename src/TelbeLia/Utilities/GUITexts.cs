@@ -56,7 +56,8 @@ namespace TelbeLia.Utilities
         {
             try
             {
-                StreamReader reader = new StreamReader(fileName);
+                using (StreamReader reader = new StreamReader(fileName))
+                {
                 while (true)
                 {
                     string readLine = reader.ReadLine();
@@ -75,6 +76,7 @@ namespace TelbeLia.Utilities
                     }
                 }
                 reader.Close();
+                }
             }
             catch (Exception exception)
             {
@@ -88,12 +90,14 @@ namespace TelbeLia.Utilities
         {
             try
             {
-                StreamWriter writer = new StreamWriter(fileName,false,Encoding.Unicode);
+                using (StreamWriter writer = new StreamWriter(fileName,false,Encoding.Unicode))
+                {
                 for (int i = 0; i < this.m_map.Count; i++)
                 {
                     writer.WriteLine((i + 1).ToString() + "=" + GetProtectedLine((string)this.m_map[(long)(i + 1)]));
                 }
                 writer.Close();
+                }
             }
             catch
             {
@@ -107,7 +111,8 @@ namespace TelbeLia.Utilities
             GUITexts texts = new GUITexts();
             try
             {
-                StreamReader reader = new StreamReader(fileName);
+                using (StreamReader reader = new StreamReader(fileName))
+                {
                 while (true)
                 {
                     string readLine = reader.ReadLine();
@@ -131,6 +136,7 @@ namespace TelbeLia.Utilities
                     }
                 }
                 reader.Close();
+                }
             }
             catch (Exception exception)
             {
@@ -146,7 +152,8 @@ namespace TelbeLia.Utilities
             string currentText = "";
             try
             {
-                StreamWriter writer = new StreamWriter(fileName, false, Encoding.Unicode);
+                using (StreamWriter writer = new StreamWriter(fileName, false, Encoding.Unicode))
+                {
 
                 IDictionaryEnumerator idEnum = container.GetEnumerator();
                 while (idEnum.MoveNext())
@@ -163,6 +170,7 @@ namespace TelbeLia.Utilities
                     writer.WriteLine("");
                 }
                 writer.Close();
+                }
             }
             catch (Exception exception)
             {
