@@ -44,6 +44,8 @@ namespace TelbeLia.Utilities
 			}
 
 			MethodInfo mi = type.GetMethod(CommandName, argIds);
+			if (mi == null)
+				return null;
 			object result = null;
 
 			if (timeout == 0)
@@ -71,11 +73,11 @@ namespace TelbeLia.Utilities
 
 				while (startTime + TimeSpan.FromMilliseconds(timeout * 1000) > DateTime.Now)
 				{
-					if (th.ThreadState == ThreadState.Stopped)
+					if ((th.ThreadState & ThreadState.Stopped) != 0)
 						break;
 					Thread.Sleep(80);
 				}
-				if (th.ThreadState != ThreadState.Stopped)
+				if ((th.ThreadState & ThreadState.Stopped) == 0)
 				{
 					try
 					{
@@ -102,6 +104,7 @@ namespace TelbeLia.Utilities
 							string msg2 = E2.Message;
 						}
 					}
+					return null;
 				}
 				if (methodException != null)
 				{
