@@ -276,7 +276,7 @@ namespace TelbeLia.Utilities
 					tempParser.CloseFile();
 				}
 
-				if (OrderIdBaseNum.ToString() != strOrderIdBaseNum && OrderIdCharLength.ToString() != strOrderIdCharLength)
+				if (OrderIdBaseNum.ToString() != strOrderIdBaseNum || OrderIdCharLength.ToString() != strOrderIdCharLength)
 				{
 					m_UniqeHardId = string.Empty;
 				}
@@ -354,9 +354,9 @@ namespace TelbeLia.Utilities
 			DateTime now = DateTime.Now;
 
 			temp = (ulong)now.DayOfYear;
-			temp = temp * (ulong)now.Hour;
-			temp = temp * (ulong)now.Minute;
-			temp = temp * (ulong)now.Second;
+			temp = temp * 24ul + (ulong)now.Hour;
+			temp = temp * 60ul + (ulong)now.Minute;
+			temp = temp * 60ul + (ulong)now.Second;
 
 			string counter = CalcUtil.ConvertToBaseX(temp).PadLeft(5, CalcUtil.ConvertToBaseX(0ul)[0]);
 			return (UniqeHardId + counter);
@@ -589,7 +589,7 @@ namespace TelbeLia.Utilities
 			{
 				Random rnd = new Random();
 
-				return (ulong)rnd.Next((int)(MAX_ACTUAL_BASE32SIZE + 1));
+				return (ulong)(rnd.NextDouble() * (MAX_ACTUAL_BASE32SIZE + 1));
 			}
 		}
 
@@ -803,10 +803,11 @@ namespace TelbeLia.Utilities
 
 			try
 			{
-				ManagementClass mc = new
-					ManagementClass(wmiClass);
-				ManagementObjectCollection moc = mc.GetInstances();
+				using (ManagementClass mc = new
+					ManagementClass(wmiClass))
+				using (ManagementObjectCollection moc = mc.GetInstances())
 				foreach (ManagementObject mo in moc)
+				using (mo)
 				{
 					//Only get the first one
 					if (mo[wmiMustBeTrue].ToString() == "True")
@@ -840,10 +841,11 @@ namespace TelbeLia.Utilities
 
 			try
 			{
-				ManagementClass mc = new
-					ManagementClass(wmiClass);
-				ManagementObjectCollection moc = mc.GetInstances();
+				using (ManagementClass mc = new
+					ManagementClass(wmiClass))
+				using (ManagementObjectCollection moc = mc.GetInstances())
 				foreach (ManagementObject mo in moc)
+				using (mo)
 				{
 					//Only get the first one
 					if (result == "")
