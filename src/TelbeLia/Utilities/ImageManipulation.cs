@@ -76,6 +76,11 @@ namespace TelbeLia.Utilities
 		{
 			try
 			{
+				if(m_imageHandle != 0)
+				{
+					VCMPhoto_ReleaseImage(m_imageHandle);
+					m_imageHandle = 0;
+				}
 				if(image == null)
 				{
 					m_imageHandle = VCMPhoto_SetImage(new IntPtr(0), 3, 0, 0, true);
@@ -190,9 +195,10 @@ namespace TelbeLia.Utilities
                     return false;
                 }
 
-                GetImage(imageAddress, ref image);
+                bool converted = GetImage(imageAddress, ref image);
 
                 VCMPhoto_ReleaseImage(imageAddress);
+                if (!converted) return false;
             }
             catch (Exception e)
             {
@@ -266,6 +272,7 @@ namespace TelbeLia.Utilities
 		public void Dispose()
 		{
 			VCMPhoto_ReleaseImage(m_imageHandle);
+			m_imageHandle = 0;
 		}
 	}
 }
