@@ -38,10 +38,13 @@ namespace TelbeLia.Utilities
             if (imageToInsertTo == null || insertedImage == null || size == Size.Empty)
                 return;
             Graphics g = Graphics.FromImage(imageToInsertTo);
+            Bitmap resized = null;
             if (insertedImage.Size != size)
-                insertedImage = new Bitmap(insertedImage , size);
+                insertedImage = resized = new Bitmap(insertedImage , size);
             g.DrawImage(insertedImage, location);
             g.Dispose();
+            if (resized != null)
+                resized.Dispose();
         }
 
         public static Bitmap[] SplitImage(Bitmap image)
@@ -95,8 +98,9 @@ namespace TelbeLia.Utilities
 
                 Bitmap bigger = new Bitmap(image.Height, image.Width);
                 g = Graphics.FromImage(bigger);
-                g.DrawImageUnscaled(squre, new Point(0, 0));
+                g.DrawImageUnscaled(squre, direction == Direction.Left ? new Point(0, image.Width - squreSide) : new Point(image.Height - squreSide, 0));
                 g.Dispose();
+                squre.Dispose();
                 return bigger;
             }
             catch (Exception ex)
@@ -115,6 +119,7 @@ namespace TelbeLia.Utilities
             float endX = page.Width -(int)width;
             float endY = page.Height - (int)width;
             g.DrawRectangle(pen, startX, startY, endX ,endY);
+            pen.Dispose();
             g.Dispose();
         }
 
@@ -132,6 +137,8 @@ namespace TelbeLia.Utilities
             }
             catch (Exception ex)
             {
+                if (pictureStream != null)
+                    pictureStream.Close();
                 string error = ex.Message;
                 LogWriter.WriteLog("Aurigma_Error" , "On SafeOpen "+ FileName + ": \n" + error, 1);
                 return null;
