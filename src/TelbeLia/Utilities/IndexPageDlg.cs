@@ -268,7 +268,7 @@ namespace TelbeLia.Utilities {
             }
             _include_list = new ArrayList();
             foreach (IndexPageData data in items) {
-                if (_exclude_list_names.BinarySearch(data.Name) < 0) {
+                if (_exclude_list_names.BinarySearch(data.Name, _comparer) < 0) {
                     _include_list.Add(data);
                 }
             }
@@ -337,8 +337,10 @@ namespace TelbeLia.Utilities {
             System.Drawing.Color ltcornerColor = ControlPaint.Light(System.Drawing.SystemColors.Control);
             System.Drawing.Color rbcornerColor = ControlPaint.DarkDark(System.Drawing.SystemColors.Control);
             int borderWidth = SystemInformation.BorderSize.Width;
-            e.Graphics.DrawLine(new Pen(rbcornerColor, borderWidth), new Point(0, borderWidth), new Point(panelButton.Width, borderWidth));
-            e.Graphics.DrawLine(new Pen(ltcornerColor, borderWidth), new Point(0, 2*borderWidth), new Point(panelButton.Width, 2*borderWidth));
+            using (Pen rbPen = new Pen(rbcornerColor, borderWidth))
+                e.Graphics.DrawLine(rbPen, new Point(0, borderWidth), new Point(panelButton.Width, borderWidth));
+            using (Pen ltPen = new Pen(ltcornerColor, borderWidth))
+                e.Graphics.DrawLine(ltPen, new Point(0, 2*borderWidth), new Point(panelButton.Width, 2*borderWidth));
         }
 
         private void IndexPageDlg_Load(object sender, System.EventArgs e) {
