@@ -170,7 +170,7 @@ namespace TelbeLia.Utilities
 			}
 			else
 			{
-				MessageBox.Show(m_errorText,ApplicationTexts.Global.Text(2)); 
+				MessageBox.Show(m_errorText,ApplicationTexts.Global!=null ? ApplicationTexts.Global.Text(2) : Text); 
 			}
     }
   }
