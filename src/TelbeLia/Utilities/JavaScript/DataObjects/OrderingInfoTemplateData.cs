@@ -342,11 +342,11 @@ namespace TelbeLia.Utilities.JavaScript.DataObjects
 
                 for (int listIndex = 0; listIndex < list.Count; listIndex++)
                 {
-                    if (list[listIndex].ShipmentMethodIndex >= 0 && list[listIndex].ShipmentMethodIndex < shipmentObjects.Count)
+                    if (!String.IsNullOrEmpty(list[listIndex].AdvShipmentMethodId))
                         shipmentMethodIds.Add(list[listIndex].AdvShipmentMethodId);
                     else
                     {
-                        CrossPlatform.Tracer.SetLastError("On JSShipmentData.CopyFromListTo(), for shipment no. " + listIndex + ": index '" + list[listIndex].ShipmentMethodIndex + "' is out of range.", CrossPlatform.Tracer.ExceptionLevel.Warning);
+                        CrossPlatform.Tracer.SetLastError("On JSShipmentData.CopyFromListTo(), for shipment no. " + listIndex + ": shipment method id is missing.", CrossPlatform.Tracer.ExceptionLevel.Warning);
                         return;
                     }
 
