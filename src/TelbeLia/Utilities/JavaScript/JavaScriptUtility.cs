@@ -29,10 +29,11 @@ namespace TelbeLia.Utilities.JavaScript
             string[] parts = original.Split('"');
             string result = string.Empty;          
             int div;
+            bool inString = false;
             for (int i = 0; i < parts.Length; i++)
             {
                 Math.DivRem(i, 2, out div);
-                if (div == 0)
+                if (!inString)
                 {
                     parts[i] = parts[i].Replace(",", ",\r\n");
                     parts[i] = parts[i].Replace("{", "\r\n{\r\n");
@@ -41,9 +42,23 @@ namespace TelbeLia.Utilities.JavaScript
                     parts[i] = parts[i].Replace("]", "\r\n]");
                 }
                 result += '\"' + parts[i];
+                if (!EndsWithEscape(parts[i]))
+                {
+                    inString = !inString;
+                }
             }
             return result.Trim('"', '\r', '\n');
 
+        }
+
+        private static bool EndsWithEscape(string s)
+        {
+            int n = 0;
+            for (int k = s.Length - 1; k >= 0 && s[k] == '\\'; k--)
+            {
+                n++;
+            }
+            return n % 2 == 1;
         }
 
         public static string MakeJSONReadable(string original)
@@ -52,10 +67,11 @@ namespace TelbeLia.Utilities.JavaScript
             string[] parts = original.Split('"');
             string result = string.Empty;
             int div;
+            bool inString = false;
             for (int i = 0; i < parts.Length; i++)
             {
                 Math.DivRem(i, 2, out div);
-                if (div == 0)
+                if (!inString)
                 {
                     parts[i] = parts[i].Replace(",", ",\r\n");
                     parts[i] = parts[i].Replace("{", "\r\n{\r\n");
@@ -64,6 +80,10 @@ namespace TelbeLia.Utilities.JavaScript
                     parts[i] = parts[i].Replace("]", "\r\n]");
                 }
                 result += '\"' + parts[i];
+                if (!EndsWithEscape(parts[i]))
+                {
+                    inString = !inString;
+                }
             }
 
             string[] stringLines = result.Split(new string[] { "\r\n" }, StringSplitOptions.None);
