@@ -99,24 +99,37 @@ namespace TelbeLia.Utilities
         public bool FromSocket(Socket networkStream)
         {
             byte[] buffer = new byte[m_versionLen];
-            int readBytes = networkStream.Receive(buffer, buffer.Length, SocketFlags.None);
+            int readBytes = ReceiveAll(networkStream, buffer);
             if (readBytes == 0)
                 return false;
 
             m_version = System.Text.Encoding.ASCII.GetString(buffer);
             buffer = new byte[1];
-            readBytes = networkStream.Receive(buffer, buffer.Length, SocketFlags.None);
+            readBytes = ReceiveAll(networkStream, buffer);
             if (readBytes == 0)
                 return false;
 
             m_type = Convert.ToInt32(System.Text.Encoding.ASCII.GetString(buffer));
             buffer = new byte[m_jobLen];
-            readBytes = networkStream.Receive(buffer, buffer.Length, SocketFlags.None);
+            readBytes = ReceiveAll(networkStream, buffer);
             if (readBytes == 0)
                 return false;
 
             m_jobID = Convert.ToInt32(System.Text.Encoding.ASCII.GetString(buffer));
             return true;
+        }
+
+        private static int ReceiveAll(Socket socket, byte[] buffer)
+        {
+            int total = 0;
+            while (total < buffer.Length)
+            {
+                int n = socket.Receive(buffer, total, buffer.Length - total, SocketFlags.None);
+                if (n == 0)
+                    return 0;
+                total += n;
+            }
+            return total;
         }
         #endregion
 
@@ -131,19 +144,19 @@ namespace TelbeLia.Utilities
             try
             {
                 byte[] buffer = new byte[m_versionLen];
-                int readBytes = networkStream.Read(buffer, 0, buffer.Length);
+                int readBytes = ReadAll(networkStream, buffer);
                 if (readBytes == 0)
                     return false;
 
                 m_version = System.Text.Encoding.ASCII.GetString(buffer);
                 buffer = new byte[1];
-                readBytes = networkStream.Read(buffer, 0, buffer.Length);
+                readBytes = ReadAll(networkStream, buffer);
                 if (readBytes == 0)
                     return false;
 
                 m_type = Convert.ToInt32(System.Text.Encoding.ASCII.GetString(buffer));
                 buffer = new byte[m_jobLen];
-                readBytes = networkStream.Read(buffer, 0, buffer.Length);
+                readBytes = ReadAll(networkStream, buffer);
                 if (readBytes == 0)
                     return false;
 
@@ -156,6 +169,19 @@ namespace TelbeLia.Utilities
             }
 
             return true;
+        }
+
+        private static int ReadAll(NetworkStream stream, byte[] buffer)
+        {
+            int total = 0;
+            while (total < buffer.Length)
+            {
+                int n = stream.Read(buffer, total, buffer.Length - total);
+                if (n == 0)
+                    return 0;
+                total += n;
+            }
+            return total;
         }
 
         /// <summary>
