@@ -7,7 +7,7 @@ namespace TelbeLia.Utilities
 {
     public class LangUtility
     {
-        public static string[] RTLThreeLetterISOLanguageNames = new string[] { "ara", "heb", "ira", "urd", "yid" };
+        public static string[] RTLThreeLetterISOLanguageNames = new string[] { "ara", "heb", "ira", "fas", "per", "urd", "yid" };
 
 
         #region Attributes
@@ -20,6 +20,7 @@ namespace TelbeLia.Utilities
         const int LOCALE_SNATIVELANGNAME = 0x0004;
         const int LOCALE_IDEFAULTCODEPAGE = 0x000B;
         const int LOCALE_IDEFAULTANSICODEPAGE = 0x1004;
+        const int LOCALE_SISO639LANGNAME2 = 0x0067;
 
         const int LOCALE_SYSTEM_DEFAULT = 0x0800; //2048
         const int LOCALE_USER_DEFAULT = 0x0400; //1024
@@ -81,7 +82,7 @@ namespace TelbeLia.Utilities
         {
             StringBuilder result = new StringBuilder(24);
 
-            GetLocaleInfo(LOCALE_SYSTEM_DEFAULT, LOCALE_SABBREVLANGNAME, result, result.Capacity);
+            GetLocaleInfo(LOCALE_SYSTEM_DEFAULT, LOCALE_SISO639LANGNAME2, result, result.Capacity);
             return result.ToString();
         }
 
