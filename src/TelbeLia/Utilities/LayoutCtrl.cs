@@ -326,6 +326,11 @@ namespace TelbeLia.Utilities
             set 
             {
                 SetLayoutCtrls(m_layout = value);
+                bool handle = m_handleValueChanged;
+                m_handleValueChanged = false;
+                InitCtrls();
+                m_handleValueChanged = handle;
+                Refresh();
             }
         }
         [Browsable(true),
@@ -479,6 +484,8 @@ namespace TelbeLia.Utilities
         }
         protected void InitCtrls() 
         {
+            decimal max = Math.Max(numLeftLeft.Maximum, System.Convert.ToDecimal(m_realWidth));
+            numLeftLeft.Maximum = numLeft.Maximum = numCenter.Maximum = numRight.Maximum = numRightRight.Maximum = max;
             numLeftLeft.Value = System.Convert.ToDecimal(m_leftLeftRelativeWidth * m_realWidth);
             numLeft.Value = System.Convert.ToDecimal(m_leftRelativeWidth * m_realWidth);
             numCenter.Value = System.Convert.ToDecimal(m_centerRelativeWidth * m_realWidth);
@@ -523,7 +530,10 @@ namespace TelbeLia.Utilities
                     else 
                     {
                         m_leftRelativeWidth = value;
-                        m_centerRelativeWidth = 1.0 - m_leftLeftRelativeWidth - m_leftRelativeWidth - m_rightRelativeWidth - m_rightRightRelativeWidth;
+                        if (m_layout == TelbeLia.Files.BgFileElement.MultipleBgLayout.LeftRight)
+                            m_rightRelativeWidth = 1.0 - m_leftLeftRelativeWidth - m_leftRelativeWidth - m_centerRelativeWidth - m_rightRightRelativeWidth;
+                        else
+                            m_centerRelativeWidth = 1.0 - m_leftLeftRelativeWidth - m_leftRelativeWidth - m_rightRelativeWidth - m_rightRightRelativeWidth;
                     }
                 } 
                 else if (Object.ReferenceEquals(sender, numCenter))
@@ -559,6 +569,11 @@ namespace TelbeLia.Utilities
                         m_rightRelativeWidth = 1.0 - m_leftLeftRelativeWidth - m_leftRelativeWidth - m_centerRelativeWidth - m_rightRightRelativeWidth;
                     }
                 }
+                m_leftLeftRelativeWidth = Math.Max(0.0, m_leftLeftRelativeWidth);
+                m_leftRelativeWidth = Math.Max(0.0, m_leftRelativeWidth);
+                m_centerRelativeWidth = Math.Max(0.0, m_centerRelativeWidth);
+                m_rightRelativeWidth = Math.Max(0.0, m_rightRelativeWidth);
+                m_rightRightRelativeWidth = Math.Max(0.0, m_rightRightRelativeWidth);
                 InitCtrls();
                 Refresh();
                 m_handleValueChanged = true;
@@ -570,10 +585,12 @@ namespace TelbeLia.Utilities
             {
                 graphics.FillRectangle(m_brush, rectangle);
                 graphics.DrawRectangle(m_penDark, rectangle.X, rectangle.Y, Math.Max(rectangle.Width - m_penDark.Width, 0), Math.Max(rectangle.Height - m_penDark.Width, 0));
-                StringFormat sf = new StringFormat(StringFormat.GenericTypographic);
-                sf.Alignment      = StringAlignment.Center;
-                sf.LineAlignment  = StringAlignment.Center;
-                graphics.DrawString(text, Font, m_brushDark, rectangle, sf);
+                using (StringFormat sf = new StringFormat(StringFormat.GenericTypographic))
+                {
+                    sf.Alignment      = StringAlignment.Center;
+                    sf.LineAlignment  = StringAlignment.Center;
+                    graphics.DrawString(text, Font, m_brushDark, rectangle, sf);
+                }
             }
         }
 
