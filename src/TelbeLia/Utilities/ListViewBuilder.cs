@@ -38,14 +38,14 @@ namespace TelbeLia.Utilities
 
 						if ((largeImage != null) && (_listView.LargeImageList != null))
 						{
-							while (_listView.LargeImageList.Images.Count < imageIndex - 1)
+							while (_listView.LargeImageList.Images.Count <= imageIndex)
 								_listView.LargeImageList.Images.Add(_imageBuiler.LargeGraySquareImage);
 							_listView.LargeImageList.Images[imageIndex] = largeImage;
 						}
 						
 						if ((smallImage != null) && (_listView.SmallImageList != null))
 						{
-							while (_listView.SmallImageList.Images.Count < imageIndex - 1)
+							while (_listView.SmallImageList.Images.Count <= imageIndex)
 								_listView.SmallImageList.Images.Add(_imageBuiler.SmallGraySquareImage);
 							_listView.SmallImageList.Images[imageIndex] = smallImage;
 						}
@@ -168,7 +168,7 @@ namespace TelbeLia.Utilities
 			if (columnBuilder != null)
 				columnBuilder.BuildColumns(listView);
 
-			int gray_square_image_index = listView.LargeImageList.Images.Count; // do not assume
+			int gray_square_image_index = listView.LargeImageList != null ? listView.LargeImageList.Images.Count : 0; // do not assume
 
 			ListViewItem[] result = new ListViewItem[items.Count];
 			for (int i = 0; i < items.Count; ++i)
@@ -200,7 +200,7 @@ namespace TelbeLia.Utilities
 		{
 			if (columnBuilder != null)
 				columnBuilder.BuildColumns(listView);
-			int gray_square_image_index = listView.LargeImageList.Images.Count; // do not assume
+			int gray_square_image_index = listView.LargeImageList != null ? listView.LargeImageList.Images.Count : 0; // do not assume
 
 			if (imageBuilder != null)
 			{
