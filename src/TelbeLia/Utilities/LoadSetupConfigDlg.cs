@@ -320,8 +320,10 @@ namespace TelbeLia.Utilities
                                     Directory.Delete(configFile, true);
                                 }
                             }
-                            catch
+                            catch (Exception ex)
                             {
+                                ConfigUtil.OnException(ex);
+                                continue;
                             }
                         }
                         listView1.Items.RemoveAt(listView1.SelectedIndices[i]);
