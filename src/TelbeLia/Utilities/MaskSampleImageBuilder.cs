@@ -140,12 +140,14 @@ namespace TelbeLia.Utilities
 				}
 				if( File.Exists(file_name) )
 				{
-					FileStream maskStream = new FileStream(file_name, FileMode.Open, FileAccess.Read, FileShare.Read );
-					Image image = Image.FromStream(maskStream);
-					largeImage = BuildImage(image, LargeImageSize);
-					smallImage = BuildImage(image, SmallImageSize);
-					image.Dispose();
-					maskStream.Close();
+					using( FileStream maskStream = new FileStream(file_name, FileMode.Open, FileAccess.Read, FileShare.Read ) )
+					{
+						Image image = Image.FromStream(maskStream);
+						largeImage = BuildImage(image, LargeImageSize);
+						smallImage = BuildImage(image, SmallImageSize);
+						image.Dispose();
+						maskStream.Close();
+					}
 				}
 				else
 				{
