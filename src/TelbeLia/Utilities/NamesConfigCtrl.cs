@@ -154,6 +154,8 @@ namespace TelbeLia.Utilities
         public void LoadNames(BaseConfig.LangNamesCollection langNames, string[] langList)
         {
             this.Controls.Clear();
+            if (m_tableLayoutPanel != null)
+                m_tableLayoutPanel.Dispose();
             m_tableLayoutPanel = new TableLayoutPanel();
             m_tableLayoutPanel.AutoSize = true;
             m_tableLayoutPanel.AutoSizeMode = AutoSizeMode.GrowAndShrink;
@@ -187,6 +189,7 @@ namespace TelbeLia.Utilities
             txtEngliName.Tag = "English";
             txtEngliName.Margin = new System.Windows.Forms.Padding(txtEngliName.Margin.Left, txtEngliName.Margin.Top + 7, txtEngliName.Margin.Right, txtEngliName.Margin.Bottom + 7);
 
+            txtEngliName.TextChanged += new EventHandler((sender, e) => RemoveInvalidChars(sender as TextBox, true));
             m_tableLayoutPanel.Controls.Add(checkBox, 0, 0);
             m_tableLayoutPanel.Controls.Add(txtEngliName, 1, 0);
 
@@ -229,6 +232,7 @@ namespace TelbeLia.Utilities
                     textBox.Text = langNames[langList[j]];
                 }
 
+                textBox.TextChanged += new EventHandler((sender, e) => RemoveInvalidChars(sender as TextBox, false));
                 m_tableLayoutPanel.Controls.Add(chkBox, 0, i);
                 m_tableLayoutPanel.Controls.Add(textBox, 1, i);
                 i++;
@@ -301,6 +305,24 @@ namespace TelbeLia.Utilities
                 {
                     e.Handled = this.IsInvalidFileNameChars(e.KeyChar);
                 }
+            }
+        }
+
+        private void RemoveInvalidChars(TextBox textBox, bool englishRule)
+        {
+            if (textBox == null) return;
+            string text = textBox.Text;
+            System.Text.StringBuilder sb = new System.Text.StringBuilder(text.Length);
+            foreach (char c in text)
+            {
+                if (!(englishRule ? this.IsInvalideChar(c) : this.IsInvalidFileNameChars(c)))
+                    sb.Append(c);
+            }
+            if (sb.Length != text.Length)
+            {
+                int pos = Math.Max(0, textBox.SelectionStart - (text.Length - sb.Length));
+                textBox.Text = sb.ToString();
+                textBox.SelectionStart = Math.Min(pos, textBox.Text.Length);
             }
         }
 
