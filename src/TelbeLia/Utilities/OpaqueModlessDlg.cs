@@ -85,6 +85,10 @@ namespace TelbeLia.Utilities
                 {
                     components.Dispose();
                 }
+                if (m_selectColorDlg != null)
+                {
+                    m_selectColorDlg.Dispose();
+                }
             }
             base.Dispose( disposing );
         }
