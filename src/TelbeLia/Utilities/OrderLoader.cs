@@ -247,7 +247,10 @@ namespace TelbeLia.Utilities
             }
 
            
-            GetOrderFilename();
+            if ( ! GetOrderFilename())
+            {
+                return UndoChangeOrderFolderName();
+            }
 
             if ( ! ReadOrder())
             {
