@@ -114,18 +114,22 @@ namespace TelbeLia.Utilities
 		{
 			_smallSize = screenSize;
 			StreamWriter writer = new StreamWriter(fileName, false, System.Text.Encoding.Unicode );
-
-			WriteHTMLHeader( fileName, writer );
-			WriteBarcode( orderData.OrderDataObject, fileName, writer );
-			WriteDate( DateTime.Now, writer );
-			WriteHeader( orderData.OrderDataObject.Number, writer );
-			WriteHeaderTable( photoLab, company, customer, writer );
-			WriteSpecialInstructions( orderData.OrderDataObject, prices, currency, writer );
-			WriteFileDataTables( orderFolders, writer );
-			WriteQuantitiesTable( orderFolders, prices, company, showPrices, currency, writer );
-			WriteHTMLEnd(writer);
-
-			writer.Close();
+			try
+			{
+				WriteHTMLHeader( fileName, writer );
+				WriteBarcode( orderData.OrderDataObject, fileName, writer );
+				WriteDate( DateTime.Now, writer );
+				WriteHeader( orderData.OrderDataObject.Number, writer );
+				WriteHeaderTable( photoLab, company, customer, writer );
+				WriteSpecialInstructions( orderData.OrderDataObject, prices, currency, writer );
+				WriteFileDataTables( orderFolders, writer );
+				WriteQuantitiesTable( orderFolders, prices, company, showPrices, currency, writer );
+				WriteHTMLEnd(writer);
+			}
+			finally
+			{
+				writer.Close();
+			}
 		}
 
 		#endregion Public Methods
