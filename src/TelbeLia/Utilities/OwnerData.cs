@@ -219,9 +219,10 @@ namespace TelbeLia.Utilities
 
                 if(!String.IsNullOrEmpty(tempFileName) && File.Exists(tempFileName))
                 {
-                    FileStream fileXML =
+                    using(FileStream fileXML =
                         new FileStream(tempFileName, FileMode.Open, FileAccess.Read,
-                        FileShare.None);
+                        FileShare.None))
+                    {
 
                 // Десериализуем данные из XML файла
                     XmlSerializer deserializer = new XmlSerializer(typeof(List<Owner>));
@@ -231,6 +232,7 @@ namespace TelbeLia.Utilities
 
                     int index = 0;
                     while(index < serOwners.Count)loadedOwners.Add(serOwners[index++].CreateContactData());
+                    }
                 }
             }
             catch(Exception ex)
@@ -337,23 +339,27 @@ namespace TelbeLia.Utilities
 
             public static void Encrypt(string fileInput, string fileOutput)
             {
-                FileStream fileStreamInput = new FileStream(fileInput, FileMode.Open, FileAccess.Read, FileShare.None);
-                FileStream fileStreamOut = new FileStream(fileOutput, FileMode.Create, FileAccess.Write, FileShare.None);
+                using(FileStream fileStreamInput = new FileStream(fileInput, FileMode.Open, FileAccess.Read, FileShare.None))
+                using(FileStream fileStreamOut = new FileStream(fileOutput, FileMode.Create, FileAccess.Write, FileShare.None))
+                {
 
                 InnerEncrypt(fileStreamInput, fileStreamOut);
 
                 fileStreamInput.Close();
                 fileStreamOut.Close();
+                }
             }
             public static void Decrypt(string fileInput, string fileOutput)
             {
-                FileStream fileStreamInput = new FileStream(fileInput, FileMode.Open, FileAccess.Read, FileShare.None);
-                FileStream fileStreamOut = new FileStream(fileOutput, FileMode.Create, FileAccess.Write, FileShare.None);
+                using(FileStream fileStreamInput = new FileStream(fileInput, FileMode.Open, FileAccess.Read, FileShare.None))
+                using(FileStream fileStreamOut = new FileStream(fileOutput, FileMode.Create, FileAccess.Write, FileShare.None))
+                {
 
                 InnerDecrypt(fileStreamInput, fileStreamOut);
 
                 fileStreamInput.Close();
                 fileStreamOut.Close();
+                }
             }
         }
         #endregion class CryptoUtil
