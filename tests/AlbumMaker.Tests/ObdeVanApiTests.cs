@@ -65,6 +65,25 @@ namespace AlbumMaker.Tests
         }
 
         [Fact]
+        public void CancellingANewAlbumKeepsTheOpenAlbumsPictures()
+        {
+            string data = InitDataOnACopy();
+            int code;
+            string message;
+            // an album open with its pictures, then the new-album steps cancelled before the first
+            Assert.Equal("True", Run("ObdeVan.ObdeVan|Config:RefreshAlbumOrderList", null, out code, out message));
+            Assert.Equal("True", Run("ObdeVan.ObdeVan|Config:OpenAlbum", new object[] { "754BW4UU" }, out code, out message));
+            int pictures = ObdeVan.ObdeVan.Config.CommonData.Files.Count;
+            Api.CreateClass("newAlbum", "TelbeLia.Utilities.NewAlbumControl", null, ref message, ref code);
+            Assert.Equal(0, code);
+            Run("(newAlbum):AbortCreation", null, out code, out message);
+            Assert.True(code == 0, message);
+            Assert.NotEqual(0, pictures);
+            Assert.Equal(pictures, ObdeVan.ObdeVan.Config.CommonData.Files.Count);
+            Remove(data);
+        }
+
+        [Fact]
         public void RenamingAnAlbumReportsSuccess()
         {
             string data = InitDataOnACopy();

@@ -100,7 +100,7 @@ namespace TelbeLia.Utilities
         private AlbumCommonData albumData = null;
         private AlbumCommonData lastOrderData = null;
         private AlbumCommonData m_createdAlbum = null;
-        private ArrayList m_lastFilesFromAlbum = new System.Collections.ArrayList();
+        private ArrayList m_lastFilesFromAlbum = null;
 
         #endregion private data members
 
@@ -821,6 +821,8 @@ namespace TelbeLia.Utilities
             m_HideTemplateSets = false;
 
             m_CurrentAlbumCovers.Clear();
+            m_currentCover = null;
+            m_currentAlbumPrice = null;
             m_coverData = null;
         }
         private void BuildAlbumTypePropertiesText()
@@ -859,7 +861,7 @@ namespace TelbeLia.Utilities
             if (priceData != null)
             {
                 this.m_currentAlbumPrice = priceData;
-                if(priceData.BasicPageCount>0)
+                if(priceData.AddPageCount>0)
                     this.m_albumPagesIncrement = priceData.AddPageCount;
             }
             

@@ -684,6 +684,8 @@ namespace TelbeLia.Utilities
             m_albumMinPages = 1;
             m_albumMaxPages = 123;
             m_CurrentAlbumCovers.Clear();
+            m_currentCover = null;
+            m_currentAlbumPrice = null;
             m_coverData = null;
         }
 
@@ -728,7 +730,7 @@ namespace TelbeLia.Utilities
             if (albumPrice != null)
             {
                 m_currentAlbumPrice = albumPrice;
-                if (albumPrice.BasicPageCount > 0) m_albumPagesIncrement = albumPrice.AddPageCount;
+                if (albumPrice.AddPageCount > 0) m_albumPagesIncrement = albumPrice.AddPageCount;
             }
 
             m_AlbumPages = m_currentPhysAlbum.AlbumTypeData.MinPageCount.ToString() + " - " + m_currentPhysAlbum.AlbumTypeData.MaxPageCount.ToString();
@@ -1069,7 +1071,7 @@ namespace TelbeLia.Utilities
         AlbumCommonData albumData = null;
         AlbumCommonData lastOrderData = null;
         AlbumCommonData m_createdAlbum = null;
-        ArrayList m_lastFilesFromAlbum = new ArrayList();
+        ArrayList m_lastFilesFromAlbum = null;
 
         #endregion
     }
