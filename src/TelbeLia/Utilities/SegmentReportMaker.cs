@@ -220,6 +220,8 @@ namespace TelbeLia.Utilities
 		public void CreateDetailedOrderReport(string fileName,OrderData order,CustomerData customer,SegmentOrderData segment,ArrayList classes, UnitTypes unit)
 		{
 			StreamWriter writer = new StreamWriter(fileName,false,System.Text.Encoding.Unicode );
+			try
+			{
 			WriteHTMLHeader(ApplicationTexts.Global.Text(5123),writer);
 			WriteBarcode(order.Number,fileName,writer);
 			WriteDate(System.DateTime.Now,writer);
@@ -227,7 +229,11 @@ namespace TelbeLia.Utilities
 			WriteOrderDetailes(order.Number,customer.NameDisplay(),segment.PhotoDate,segment.GeneralName,writer);
 			WriteDetailedReportTableHeader(writer);
 			WriteDetailedReportTable(classes, writer,unit,false,0);
-			writer.Close();
+			}
+			finally
+			{
+				writer.Close();
+			}
 		}
 		#endregion
 
@@ -272,6 +278,8 @@ namespace TelbeLia.Utilities
 			}
 
 			StreamWriter writer = new StreamWriter(fileName,false,System.Text.Encoding.Unicode );
+			try
+			{
 			WriteHTMLHeader(ApplicationTexts.Global.Text(5123),writer);
 			WriteBarcode(orderid.ToString(),fileName,writer);
 			WriteDate(System.DateTime.Now,writer);
@@ -279,7 +287,11 @@ namespace TelbeLia.Utilities
 			WriteOrderDetailes(orderData.Number,customerData.NameDisplay(),segmentData.PhotoDate,segmentData.GeneralName,writer);
 			WriteDetailedReportTableHeader(writer);
 			WriteDetailedReportTable(classes,writer,unit,true,personid);
-			writer.Close();
+			}
+			finally
+			{
+				writer.Close();
+			}
 		}
 		#region CreateSummaryOrderReport
         /// <summary>
@@ -289,6 +301,8 @@ namespace TelbeLia.Utilities
 		{
 			ArrayList quantities = new ArrayList();
 			StreamWriter writer = new StreamWriter(fileName,false,System.Text.Encoding.Unicode );
+			try
+			{
 			WriteHTMLHeader(ApplicationTexts.Global.Text(5123),writer);
 			WriteBarcode(order.Number,fileName,writer);
 			WriteDate(System.DateTime.Now,writer);
@@ -301,7 +315,11 @@ namespace TelbeLia.Utilities
 				classData = (SegmentClassData)classes[i];
 				BuildSummaryReportArray(classData,unit,false,writer);
 			}
-			writer.Close();
+			}
+			finally
+			{
+				writer.Close();
+			}
 		}
 
         /// <summary>
@@ -336,6 +354,8 @@ namespace TelbeLia.Utilities
 			
 			ArrayList quantities = new ArrayList();
 			StreamWriter writer = new StreamWriter(fileName,false,System.Text.Encoding.Unicode );
+			try
+			{
 			WriteHTMLHeader(ApplicationTexts.Global.Text(5123),writer);
 			WriteBarcode(orderid.ToString(),fileName,writer);
 			WriteDate(System.DateTime.Now,writer);
@@ -360,7 +380,11 @@ namespace TelbeLia.Utilities
 				segmentClassReader.ReadClass(classData);
 				BuildSummaryReportArray(classData,unit,true,writer);
 			}
-			writer.Close();
+			}
+			finally
+			{
+				writer.Close();
+			}
 
 		}
 		#endregion
@@ -440,6 +464,7 @@ namespace TelbeLia.Utilities
        			subType = "&nbsp";
        		if(details == "")
        			details = "&nbsp"; 
+			writer.WriteLine("<TR>");
 			writer.WriteLine("<TD ALIGN=left><FONT face=Times New Roman, size=3><STRONG>"+ className +"</STRONG></FONT></TD>");
 			writer.WriteLine("<TD ALIGN=left><FONT face=Times New Roman, size=3>"+ printType +"</FONT></TD>");
 			writer.WriteLine("<TD ALIGN=left><FONT face=Times New Roman, size=3>"+ subType +"</FONT></TD>");
@@ -674,6 +699,8 @@ namespace TelbeLia.Utilities
            					SegmentPersonData personData = new SegmentPersonData();
            					personData.ID = personid;
            					personReader.ReadPerson(personData);
+           					if(personData.ClassId != classData.ID)
+           						continue;
            					classData.Persons.Add(personData);
            				}
            			}
