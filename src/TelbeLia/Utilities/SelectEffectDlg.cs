@@ -233,8 +233,10 @@ namespace TelbeLia.Utilities
 			Color darkColor = ControlPaint.DarkDark(SystemColors.Control);
 			
 			int borderWidth = SystemInformation.BorderSize.Width;
-			e.Graphics.DrawLine(new Pen(darkColor, borderWidth), 0, borderWidth, panelButtom.Width, borderWidth);
-			e.Graphics.DrawLine(new Pen(lightColor, borderWidth), 0, 2*borderWidth, panelButtom.Width, 2*borderWidth);
+			using (Pen darkPen = new Pen(darkColor, borderWidth))
+				e.Graphics.DrawLine(darkPen, 0, borderWidth, panelButtom.Width, borderWidth);
+			using (Pen lightPen = new Pen(lightColor, borderWidth))
+				e.Graphics.DrawLine(lightPen, 0, 2*borderWidth, panelButtom.Width, 2*borderWidth);
 		}
 		#endregion "Bottom Panel paint"
 
