@@ -740,12 +740,12 @@ namespace TelbeLia.Utilities
         {
             if (autoTrimCtl.SelectedIndex == 1)
             {
-                borderPreviewFCtl.Left = 392;
+                borderPreviewFCtl.Left = 176;
                 borderPreviewFCtl.Width = 104;
             }
             else
             {
-                borderPreviewFCtl.Left = 402;
+                borderPreviewFCtl.Left = 186;
                 borderPreviewFCtl.Width = 84;
             }
             CheckFrameBorder(true);
