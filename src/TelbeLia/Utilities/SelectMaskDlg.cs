@@ -302,8 +302,10 @@ namespace TelbeLia.Utilities
             System.Drawing.Color darkColor = ControlPaint.DarkDark(SystemColors.Control);
             int w = SystemInformation.BorderSize.Width;
 
-            e.Graphics.DrawLine(new Pen(darkColor, w), 0, w, this.panelButtom.Width, w);
-            e.Graphics.DrawLine(new Pen(lightColor, w), 0, 2 * w, this.panelButtom.Width, 2 * w);
+            using (Pen darkPen = new Pen(darkColor, w))
+                e.Graphics.DrawLine(darkPen, 0, w, this.panelButtom.Width, w);
+            using (Pen lightPen = new Pen(lightColor, w))
+                e.Graphics.DrawLine(lightPen, 0, 2 * w, this.panelButtom.Width, 2 * w);
         }
 
 
@@ -347,7 +349,7 @@ namespace TelbeLia.Utilities
                 shFileOpStruct.wFunc = (uint)Win32Api.Shell.FileFuncFlags.FO_COPY;
                 shFileOpStruct.pFrom = string.Empty;
                 shFileOpStruct.pTo = string.Empty;
-                shFileOpStruct.fFlags = (ushort)Win32Api.Shell.FILEOP_FLAGS.FOF_MULTIDESTFILES;
+                shFileOpStruct.fFlags = (this.openFileDialog.FileNames.Length == 1) ? (ushort)Win32Api.Shell.FILEOP_FLAGS.FOF_MULTIDESTFILES : (ushort)0;
                 shFileOpStruct.hNameMappings = (IntPtr)0;
                 shFileOpStruct.lpszProgressTitle = string.Empty;
 
