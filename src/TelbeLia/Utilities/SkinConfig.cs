@@ -384,15 +384,12 @@ namespace TelbeLia.Utilities
                         newSkinData.OutputFolder = skinConfigs[i].ResourcesFolder;
                         newSkinData.Folder = skinConfigs[i].DataFolder;
 
-                        if (string.IsNullOrEmpty(systemLang) == false)
-                        {
-                            if (skinConfigs[i].LangNames.ContainsKey(systemLang))
-                                newSkinData.Name = skinConfigs[i].LangNames[systemLang];
-                            else if (skinConfigs[i].LangNames.ContainsKey("English"))
-                                newSkinData.Name = skinConfigs[i].LangNames["English"];
-                            else
-                                newSkinData.Name = skinConfigs[i].DefaultName;
-                        }
+                        if (string.IsNullOrEmpty(systemLang) == false && skinConfigs[i].LangNames.ContainsKey(systemLang))
+                            newSkinData.Name = skinConfigs[i].LangNames[systemLang];
+                        else if (skinConfigs[i].LangNames.ContainsKey("English"))
+                            newSkinData.Name = skinConfigs[i].LangNames["English"];
+                        else
+                            newSkinData.Name = skinConfigs[i].DefaultName;
                         datas.Add(newSkinData);
                     }
                     if (datas.Count > 0)
