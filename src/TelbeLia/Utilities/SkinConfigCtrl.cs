@@ -116,7 +116,7 @@ namespace TelbeLia.Utilities
             itemCtrl.Controls.Add(picture, 0, 1);
 
             Button button = new Button();
-            picture.Margin = new System.Windows.Forms.Padding(3, 3, 3, 3);
+            button.Margin = new System.Windows.Forms.Padding(3, 3, 3, 3);
             button.Text = ApplicationTexts.Global.Text(56078);
             button.AutoSize = true;
             button.Tag = skinGraphicsListItem;
@@ -158,6 +158,7 @@ namespace TelbeLia.Utilities
                                 }
                             }
                         }
+                        openFileDialog.Dispose();
                     }
                 }
             };
@@ -252,7 +253,7 @@ namespace TelbeLia.Utilities
                 skinGraphicsListItem.m_filePath = Path.Combine(m_skinConfig.ResourcesFolder, skinGraphicsListItem.m_itemName);
                 skinGraphicsListItem.m_image = ConfigUtil.LoadImage(skinGraphicsListItem.m_filePath);
                 skinGraphicsListItem.m_display = ApplicationTexts.Global.Text(60343);
-                skinGraphicsListItem.m_filter = "(*.ico)|*ico";
+                skinGraphicsListItem.m_filter = "(*.ico)|*.ico";
                 m_skinGraphicsList.Add(skinGraphicsListItem.m_itemName, skinGraphicsListItem);
 
                 // AlbumSample.jpg
@@ -456,10 +457,10 @@ namespace TelbeLia.Utilities
                     {
                         // the temporary file path
                         string tempFile = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), System.IO.Path.GetFileName(filePath));
-                        // copy the welcome image to the temporary file
+                        // copy the skin image to the temporary file
                         try
                         {
-                            System.IO.File.Copy(m_welcomeScreen, tempFile, true);
+                            System.IO.File.Copy(filePath, tempFile, true);
                         }
                         catch (Exception ex)
                         {
@@ -474,8 +475,9 @@ namespace TelbeLia.Utilities
                             {
                                 normalizedBitmap.Save(filePath, System.Drawing.Imaging.ImageFormat.Jpeg);
                             }
-                            catch
+                            catch (Exception saveEx)
                             {
+                                ConfigUtil.OnException(saveEx);
                                 // if the skin image doesn't exist
                                 if (!System.IO.File.Exists(filePath))
                                 {
@@ -490,6 +492,7 @@ namespace TelbeLia.Utilities
                                     }
                                 }
                             }
+                            normalizedBitmap.Dispose();
                         }
 
                         // if the temporary file still exists
@@ -557,8 +560,9 @@ namespace TelbeLia.Utilities
                             {
                                 System.IO.File.Copy(skinGraphicsListItem.m_filePath, System.IO.Path.Combine(m_skinConfig.ResourcesFolder, System.IO.Path.ChangeExtension("SplashScreen", System.IO.Path.GetExtension(skinGraphicsListItem.m_filePath))), true);
                             }
-                            catch 
+                            catch (Exception copyEx)
                             {
+                                ConfigUtil.OnException(copyEx);
                                 // copy the splash image as it was before unsuccessfully changing
                                 try
                                 {
@@ -597,7 +601,7 @@ namespace TelbeLia.Utilities
                         if (string.Compare(skinGraphicsListItem.m_filePath, m_welcomeScreen, true, CultureInfo.InvariantCulture) != 0)
                         {
                             // the temporary file path
-                            string tempFile = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), System.IO.Path.GetFileName(m_splashScreen));
+                            string tempFile = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), System.IO.Path.GetFileName(m_welcomeScreen));
                             // copy the welcome image to TEMP folder to be sure it not replaced
                             try
                             {
@@ -629,8 +633,9 @@ namespace TelbeLia.Utilities
                             {
                                 System.IO.File.Copy(skinGraphicsListItem.m_filePath, System.IO.Path.Combine(m_skinConfig.ResourcesFolder, System.IO.Path.ChangeExtension("WelcomeScreen", System.IO.Path.GetExtension(skinGraphicsListItem.m_filePath))), true);
                             }
-                            catch 
+                            catch (Exception copyEx)
                             {
+                                ConfigUtil.OnException(copyEx);
                                 // copy the welcome image as it was before unsuccessfully changing
                                 try
                                 {
@@ -672,10 +677,10 @@ namespace TelbeLia.Utilities
                         {
                             // the temporary file path
                             string tempFile = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), System.IO.Path.GetFileName(filePath));
-                            // copy the welcome image to the temporary file
+                            // copy the icon to the temporary file
                             try
                             {
-                                System.IO.File.Copy(m_welcomeScreen, tempFile, true);
+                                System.IO.File.Copy(filePath, tempFile, true);
                             }
                             catch (Exception ex)
                             {
