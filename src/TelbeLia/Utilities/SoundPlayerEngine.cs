@@ -163,6 +163,8 @@ namespace TelbeLia.Utilities
             catch
             {
                 lastError = Marshal.GetLastWin32Error();
+                retVal = false;
+                m_LastError = "Error : " + FileName;
 				if (lastError != 0) 
 				{
 					retVal = false;
