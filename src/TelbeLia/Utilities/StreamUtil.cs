@@ -50,6 +50,7 @@ namespace TelbeLia.Utilities
             catch (Exception e)
             {
                 string strE = e.Message;
+                return null;
             }
             return result;
         }
@@ -80,6 +81,7 @@ namespace TelbeLia.Utilities
                 return null;
             MemoryStream result = new MemoryStream();
             result.Write(buffer, StartPos, Count);
+            result.Position = 0;
             return result;
         }
 
@@ -107,7 +109,7 @@ namespace TelbeLia.Utilities
             {
                 FileSupport.ResolveWorkingDir();
                 string folderName = Path.GetDirectoryName(FileName);
-                if (!Directory.Exists(folderName))
+                if (!string.IsNullOrEmpty(folderName) && !Directory.Exists(folderName))
                 {
                     DirectoryInfo info = Directory.CreateDirectory(folderName);
                     if (info == null)
