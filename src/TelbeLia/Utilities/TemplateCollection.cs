@@ -39,6 +39,7 @@ namespace TelbeLia.Utilities
         public TemplateCollection(AlbumMakerCfg parent, TelbeLia.Objects.AlbumPageType pageType)
         {
             m_parent = parent;
+            m_pageType = pageType;
         }
 
         public void RefreshTemplateList()
