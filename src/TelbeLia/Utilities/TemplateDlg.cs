@@ -37,9 +37,11 @@ namespace TelbeLia.Utilities {
 			InitializeComponent();
 
 			Bitmap bmp = new Bitmap( templatesImageList.ImageSize.Width, templatesImageList.ImageSize.Height );
-			Graphics graphics = Graphics.FromImage( bmp );
-			graphics.FillRectangle( Brushes.White, 0, 0, bmp.Width, bmp.Height );
-			graphics.DrawRectangle( new Pen( Brushes.Black, 1.0f ), 0, 0, bmp.Width, bmp.Height );
+			using ( Graphics graphics = Graphics.FromImage( bmp ) )
+			using ( Pen pen = new Pen( Brushes.Black, 1.0f ) ) {
+				graphics.FillRectangle( Brushes.White, 0, 0, bmp.Width, bmp.Height );
+				graphics.DrawRectangle( pen, 0, 0, bmp.Width, bmp.Height );
+			}
 			templatesImageList.Images.Add( bmp );
 		}
 
