@@ -2083,7 +2083,7 @@ namespace AlbumMaker
 
 				// need to remove all files saved in DB + those that are clipart files
 				long orderId = ReadOrderID();
-				string fileFolder = m_commonData.LocalConfig.BaseFolder + OsUtils.DirSepStr + m_commonData.AlbumOrderData.OrderData.Number + "\\Pictures";
+				string fileFolder = m_commonData.LocalConfig.BaseFolder + OsUtils.DirSepStr + m_commonData.AlbumOrderData.OrderData.Number + OsUtils.DirSepStr + "Pictures";
 				long fileId =  dbFile.ReadFileID(fileFolder, Path.GetFileName(imagePath));
 
 				dbOrder.RemoveOrderFile(orderId, fileId);

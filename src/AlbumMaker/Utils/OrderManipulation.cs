@@ -33,8 +33,8 @@ namespace AlbumMaker.Utils
 				AlbumPicFileData data = (AlbumPicFileData)m_commonData.Files[i];
                 data.CalculateSize();
 
-                string fileName = tempFolder + "\\Pictures\\" + data.Name;
-                string originalFileName = m_commonData.LocalConfig.BaseFolder + OsUtils.DirSepStr +  m_commonData.AlbumOrderData.OrderData.Number + "\\Pictures\\" + data.Name;
+                string fileName = tempFolder + OsUtils.DirSepStr + "Pictures" + OsUtils.DirSepStr + data.Name;
+                string originalFileName = m_commonData.LocalConfig.BaseFolder + OsUtils.DirSepStr +  m_commonData.AlbumOrderData.OrderData.Number + OsUtils.DirSepStr + "Pictures" + OsUtils.DirSepStr + data.Name;
 
                 string destFileName = fileName;
 

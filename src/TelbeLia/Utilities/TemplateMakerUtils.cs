@@ -231,7 +231,7 @@ namespace TelbeLia.Utilities
 			// the template, so they reach the native renderer.
 			if (sampleImageData.m_dataBase != null)
 			{
-				ReadActions(sampleImageData.m_dataBase, sampleImageData.m_baseFolder + OsUtils.DirSepStr + sampleImageData.m_orderNumber + @"\Pictures", sampleImageData.m_tmpl);
+				ReadActions(sampleImageData.m_dataBase, sampleImageData.m_baseFolder + OsUtils.DirSepStr + sampleImageData.m_orderNumber + OsUtils.DirSepStr + "Pictures", sampleImageData.m_tmpl);
 			}
 
 			TemplateBulder.DllInitOrderSampleText(sampleImageData.m_orderNumber, string.Empty, string.Empty);
