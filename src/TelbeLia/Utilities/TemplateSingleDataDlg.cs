@@ -375,8 +375,10 @@ namespace TelbeLia.Utilities
 			System.Drawing.Color darkDarkColor = System.Windows.Forms.ControlPaint.DarkDark(System.Drawing.SystemColors.Control);
 			int borderWidth = System.Windows.Forms.SystemInformation.BorderSize.Width;
 
-			e.Graphics.DrawLine(new System.Drawing.Pen(darkDarkColor, borderWidth), 0, borderWidth, panelButton.Width, borderWidth);
-			e.Graphics.DrawLine(new System.Drawing.Pen(lightColor, borderWidth), 0, 2 * borderWidth, panelButton.Width, 2 * borderWidth);
+			using (System.Drawing.Pen darkPen = new System.Drawing.Pen(darkDarkColor, borderWidth))
+				e.Graphics.DrawLine(darkPen, 0, borderWidth, panelButton.Width, borderWidth);
+			using (System.Drawing.Pen lightPen = new System.Drawing.Pen(lightColor, borderWidth))
+				e.Graphics.DrawLine(lightPen, 0, 2 * borderWidth, panelButton.Width, 2 * borderWidth);
             
 		}
 
