@@ -184,7 +184,7 @@ namespace TelbeLia.Utilities
         }
         public void Dispose()
         {
-            _database.Open();
+            _database.Close();
         }
         private bool ReadSpecialPhotoCommonData()
         {
@@ -256,6 +256,8 @@ namespace TelbeLia.Utilities
                             if (_segment_provider != null )
                                 if ((_id = (int)_segment_provider.NewSubSegment(_segment_id,sub_segment_name))!=0)
                                     _sub_segment[_segment_id].Add(sub_segment_name, _id);
+                                else
+                                    _id = -1;
                         }
                     }
                     else
