@@ -86,9 +86,8 @@ namespace TelbeLia.Utilities
 		#endregion
 
 		#region Constructors
-		public TextFormatDlg(bool forTexts)
+		public TextFormatDlg(bool forTexts) : this()
 		{
-			InitializeComponent();
 		}
 
 		public TextFormatDlg()
@@ -777,7 +776,7 @@ namespace TelbeLia.Utilities
 			CalculeteLayout(_barcode);
 
 			radBarcode.Enabled = !m_textEl.IsFoldTextElement;
-			this.cmbBarcodeOrientation.SelectedIndex = this.m_textEl.Rotate/90;
+			this.cmbBarcodeOrientation.SelectedIndex = ((this.m_textEl.Rotate % 360 + 360) % 360)/90;
 			
 			this.cmbType.SelectedItem = this.m_textEl.BarcodeType;
 			
@@ -847,6 +846,19 @@ namespace TelbeLia.Utilities
 		private void OKBtn_Click(object sender, System.EventArgs e)
 		{
 			int orient;
+			if (!_barcode)
+			{
+				try
+				{
+					Match m = Regex.Match(cmbTextOrientation.Text.Trim(), "(\\d+|-\\s*\\d+)");
+					Convert.ToInt32(m.Groups[0].Value.Replace(" ", string.Empty));
+				}
+				catch
+				{
+					cmbTextOrientation.Focus();
+					return;
+				}
+			}
 			m_textEl.Barcode = _barcode;
 			if (_barcode) 
 			{
@@ -922,8 +934,10 @@ namespace TelbeLia.Utilities
 			Color lightColor = ControlPaint.Light(SystemColors.Control);
 			Color darkColor = ControlPaint.DarkDark(SystemColors.Control);
 			int borderLength = SystemInformation.BorderSize.Width;
-			e.Graphics.DrawLine(new Pen(darkColor, borderLength), 0, borderLength, panelBottom.Width, borderLength);
-			e.Graphics.DrawLine(new Pen(lightColor, borderLength), 0, 2 * borderLength, panelBottom.Width, 2 * borderLength);
+			using (Pen darkPen = new Pen(darkColor, borderLength))
+				e.Graphics.DrawLine(darkPen, 0, borderLength, panelBottom.Width, borderLength);
+			using (Pen lightPen = new Pen(lightColor, borderLength))
+				e.Graphics.DrawLine(lightPen, 0, 2 * borderLength, panelBottom.Width, 2 * borderLength);
 		}
 
 		private void CalculeteLayout(bool barcode)
@@ -1006,6 +1020,7 @@ namespace TelbeLia.Utilities
 			set
 			{
 				_sample_text_element.ShadowColor = value;
+				if (_shadow_brust != null) _shadow_brust.Dispose();
 				_shadow_brust = new SolidBrush(_sample_text_element.ShadowColor);
 				lblShadawColorCtl.BackColor = _sample_text_element.ShadowColor;
 			}
@@ -1017,6 +1032,7 @@ namespace TelbeLia.Utilities
 			set
 			{
 				_sample_text_element.ForeColor = lblTextColorCtl.BackColor = value;
+				if (_text_brust != null) _text_brust.Dispose();
 				_text_brust = new SolidBrush(_sample_text_element.ForeColor);
 			}
 		}
@@ -1185,8 +1201,9 @@ namespace TelbeLia.Utilities
 			if (lblBackColor.Enabled)
 			{
 				if (m_textEl.BackColor == Color.Transparent || m_textEl.BackColor == Color.Empty)
-					m_textEl.BackColor = panelSampe.BackColor;
-				TextBackColor = m_textEl.BackColor;
+					TextBackColor = panelSampe.BackColor;
+				else
+					TextBackColor = m_textEl.BackColor;
 			}
 			else
 			{
