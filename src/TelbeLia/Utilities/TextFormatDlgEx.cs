@@ -257,6 +257,7 @@ namespace TelbeLia.Utilities
                 lviArr[0].SubItems.Add(lviArr[1].Text);
                 lviArr[0].SubItems[1].Font = FontToRead.Font;
             }
+            listView.Dispose();
 
             // Resize the font preview ListView and the ColumnHeaders:
             this.m_FontNameList.Width = maxFontHorizontalSizesInFontNameListView[0] + maxFontHorizontalSizesInFontNameListView[1] + 50;
@@ -1064,10 +1065,20 @@ namespace TelbeLia.Utilities
                 OnInputLanguageChanged(ea);
             }
 
-            if (m_RichTextBox.CustomFontFamilyList.Length != CustomFontFamilyList.Length)
+            if (!SameFontFamilies(m_RichTextBox.CustomFontFamilyList, CustomFontFamilyList))
             {
                 m_RichTextBox.CustomFontFamilyList = CustomFontFamilyList;
             }
+        }
+
+        private static bool SameFontFamilies(FontFamily[] a, FontFamily[] b)
+        {
+            if (a.Length != b.Length)
+                return false;
+            for (int i = 0; i < a.Length; i++)
+                if (!object.Equals(a[i], b[i]))
+                    return false;
+            return true;
         }
 
         private void m_TextFontSizeBox_Validating(object sender, System.ComponentModel.CancelEventArgs e)
@@ -1269,6 +1280,8 @@ namespace TelbeLia.Utilities
             {
                 components.Dispose();
             }
+            if (disposing)
+                m_tempTextBox.Dispose();
             base.Dispose(disposing);
         }
 
