@@ -37,7 +37,7 @@ namespace TelbeLia.Utilities
             get { return GetPublicSBmp(m_normal); }
             set
             {
-                m_normal = value;
+                m_normal = ImageUtil.CloneBitmap(value);
             }
         }
 
@@ -46,7 +46,7 @@ namespace TelbeLia.Utilities
             get { return GetPublicSBmp(m_highlight); }
             set
             {
-                m_highlight = value;
+                m_highlight = ImageUtil.CloneBitmap(value);
             }
         }
 
@@ -55,7 +55,7 @@ namespace TelbeLia.Utilities
             get { return GetPublicSBmp(m_down); }
             set
             {
-                m_down = value;
+                m_down = ImageUtil.CloneBitmap(value);
             }
         }
 
@@ -64,7 +64,7 @@ namespace TelbeLia.Utilities
             get { return GetPublicSBmp(m_disabled); }
             set
             {
-                m_disabled = value;
+                m_disabled = ImageUtil.CloneBitmap(value);
             }
         }
 

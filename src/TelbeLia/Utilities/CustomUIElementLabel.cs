@@ -33,7 +33,7 @@ namespace TelbeLia.Utilities
             get { return GetPublicSBmp(m_normal); }
             set
             {
-                m_normal = value;
+                m_normal = ImageUtil.CloneBitmap(value);
             }
         }
 
@@ -42,7 +42,7 @@ namespace TelbeLia.Utilities
             get { return GetPublicSBmp(m_disabled); }
             set
             {
-                m_disabled = value;
+                m_disabled = ImageUtil.CloneBitmap(value);
             }
         }
 

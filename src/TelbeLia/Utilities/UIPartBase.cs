@@ -1142,7 +1142,7 @@ namespace TelbeLia.Utilities
         public Bitmap Picture
         {
             get { return GetPublicLBmp(m_picture); }
-            set { m_picture = value; }
+            set { m_picture = ImageUtil.CloneBitmap(value); }
         }
 
         protected override bool GetFromData(MultiCfgiListData data)
