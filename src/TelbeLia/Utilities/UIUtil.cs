@@ -53,9 +53,10 @@ namespace TelbeLia.Utilities
 		#region Loading thumbnails
 		public void LoadThumbImage(string path, PictureBox pic) 
 		{
+			FileStream fst = null;
 			try
 			{
-				FileStream fst = new FileStream(path, FileMode.Open, FileAccess.Read);
+				fst = new FileStream(path, FileMode.Open, FileAccess.Read);
 
 				Image img = Image.FromStream(fst);
 				
@@ -65,6 +66,10 @@ namespace TelbeLia.Utilities
 			}
 			catch
 			{
+			}
+			finally
+			{
+				if (fst != null) fst.Close();
 			}
 		}
 
@@ -169,6 +174,7 @@ namespace TelbeLia.Utilities
 			for (int i = 0; i != names.Count; i++)
 			{
 				#region Redraw image
+				int imageIndex = -1;
 				try
 				{
 					Image img = (Image)images[i];
@@ -202,8 +208,12 @@ namespace TelbeLia.Utilities
 					graphics.DrawImage(img, new Rectangle((int)((imgSize - new_width ) / 2),
 						(int)((imgSize - new_height) / 2), 
 						(int)new_width, (int)new_height));
+					graphics.Dispose();
+					blackPen.Dispose();
+					whiteBrush.Dispose();
 				
 					imageListCtl.Images.Add(image);	
+					imageIndex = imageListCtl.Images.Count - 1;
 				}
 				catch(Exception ex)
 				{
@@ -213,7 +223,7 @@ namespace TelbeLia.Utilities
 
 				#region Add item
 				string itemText = (string)names[i];
-				listCtl.Items.Add(itemText, imageListCtl.Images.Count - 1);
+				listCtl.Items.Add(itemText, imageIndex);
 				#endregion
 			}
 		}
@@ -297,6 +307,8 @@ namespace TelbeLia.Utilities
 			format.SetMeasurableCharacterRanges(ranges);
 			regions = graphics.MeasureCharacterRanges(text, font, rect, format);
 			rect = regions[0].GetBounds(graphics);
+			regions[0].Dispose();
+			format.Dispose();
 			
 			return rect;
 		}
@@ -318,7 +330,9 @@ namespace TelbeLia.Utilities
 					if (bmp.GetPixel(i, 0).R != 255)
 						break;// trailing character pixel
 				}
+				gfx.Dispose();
 			}
+			bmp.Dispose();
 			return width;
 		}
 		#endregion
@@ -341,12 +355,12 @@ namespace TelbeLia.Utilities
 		#region DPI compatible fonts
 		public static Font GetDpiCompatibleFont(Font origFont, int dpi)
 		{
-			int size = (int)origFont.SizeInPoints;
+			float size = origFont.SizeInPoints;
 
 			LOGFONT lf = new LOGFONT();
 
 			origFont.ToLogFont(lf);
-			lf.lfHeight = -MulDiv(size, dpi , 72);
+			lf.lfHeight = -(int)Math.Round(size * dpi / 72);
 			Font ret = lf.ToFont();
 
 			return ret;
@@ -398,7 +412,7 @@ namespace TelbeLia.Utilities
 		public static bool IsNumLockOn()
 		{
 			const int VK_NUMLOCK = 0x90;
-			bool state = (Win32Api.GetKeyState(VK_NUMLOCK) & 0xffff) != 0;
+			bool state = (Win32Api.GetKeyState(VK_NUMLOCK) & 0x0001) != 0;
 			return state;
 		}
 		#endregion
