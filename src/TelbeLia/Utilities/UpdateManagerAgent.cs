@@ -687,7 +687,7 @@ namespace TelbeLia.Utilities
 
         private bool GetCurrentVersionInfo()
         {
-            bool IsOk = false;
+            bool IsOk = m_localSettings != null;
             if (m_localSettings == null)
             {
                 m_localSettings = new TelbeLia.Files.UpdateManagerConfig();
