@@ -228,6 +228,8 @@ namespace TelbeLia.Utilities
 			listView.DrawColumnHeader +=
 				new DrawListViewColumnHeaderEventHandler(
 				listViewAlbumTypes_DrawColumnHeader);
+			listView.DrawSubItem +=
+				new DrawListViewSubItemEventHandler(listViewAlbumTypes_DrawSubItem);
 
 			foreach (AlbumTypeTagData albumType in albumTypes)
 			{
@@ -511,6 +513,11 @@ namespace TelbeLia.Utilities
 		}
 		private static void listViewAlbumTypes_DrawColumnHeader(object sender,
 			DrawListViewColumnHeaderEventArgs e)
+		{
+			e.DrawDefault = true;
+		}
+		private static void listViewAlbumTypes_DrawSubItem(object sender,
+			DrawListViewSubItemEventArgs e)
 		{
 			e.DrawDefault = true;
 		}
