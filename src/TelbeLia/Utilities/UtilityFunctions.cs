@@ -353,7 +353,8 @@ namespace TelbeLia.Utilities
             int pos = 0;
             try
             {   
-            StreamReader sr = new StreamReader(fileName);
+            using (StreamReader sr = new StreamReader(fileName))
+            {
             while ((line = sr.ReadLine()) != null)
             {
                 pos = line.IndexOf("=");
@@ -494,6 +495,7 @@ namespace TelbeLia.Utilities
 
             }
             sr.Close();
+            }
 
             }
             catch (Exception ex)
@@ -561,11 +563,12 @@ namespace TelbeLia.Utilities
 
                     photo.FileName = fileName;
                 }
-                sr.Close();
+                if (sr != null) sr.Close();
                 sr = null;
             }
             catch (Exception ex)
             {
+                if (sr != null) sr.Close();
                 System.Windows.Forms.MessageBox.Show(ex.Message);
                 return false;
             }
