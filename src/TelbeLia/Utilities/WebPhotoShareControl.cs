@@ -57,6 +57,8 @@ namespace TelbeLia.Utilities
             m_Token = String.Empty;
 
             m_PhotoShareAccountName = String.Empty;
+            m_ImagesList.Clear();
+            m_AddedImages.Clear();
         }
 
         #endregion
