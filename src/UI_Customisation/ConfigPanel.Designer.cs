@@ -592,6 +592,7 @@ namespace UI_Customisation
                 newForm.Controls.Add(this);
                 TelbeLia.Utilities.ApplicationTexts.Global.SetDialogTexts(newForm);
                 newForm.Controls.Remove(this);
+                newForm.Dispose();
             }
             TelbeLia.Utilities.FormUtil.RecursiveAdjustLanguageControl(this);
         }
@@ -790,11 +791,13 @@ namespace UI_Customisation
             newDlg.Title = TelbeLia.Utilities.ApplicationTexts.Global.Text(51121);
             newDlg.Filter = SelectFilter;
             newDlg.ShowDialog();
-            if (newDlg.FileName == string.Empty) return null;
+            string SelectedFileName = newDlg.FileName;
+            newDlg.Dispose();
+            if (SelectedFileName == string.Empty) return null;
             Bitmap NewBMP = null;
             try
             {
-                NewBMP = new Bitmap(newDlg.FileName);
+                NewBMP = new Bitmap(SelectedFileName);
             }
             catch(Exception ex)
             {
@@ -823,6 +826,7 @@ namespace UI_Customisation
                 }
             }
             if (AcceptSelect) return NewBMP;
+            NewBMP.Dispose();
             return null;
         }
         protected virtual void SaveElement()
