@@ -159,9 +159,13 @@ namespace UI_Customisation
             // Cancelling the dialog changes nothing. Only OK updates the preview and the working
             // copy.
             if (dialogResult != DialogResult.OK)
+            {
+                fontDialogEx.Dispose();
                 return;
+            }
             m_FontSelectLabel.Font = fontDialogEx.Font;
             UnsavedElement.SelectedFont = fontDialogEx.Font;
+            fontDialogEx.Dispose();
             // Marks the panel as having unsaved changes before the info box is refreshed.
             m_HaveSaved = false;
             UpdateInfoBox();
