@@ -12,7 +12,7 @@ namespace UI_Customisation
   {
     protected override void Dispose(bool disposing)
     {
-      if (!m_HaveSaved)
+      if (disposing && !m_HaveSaved)
         if (UnsavedElement != null)
           SaveElement();
       if (disposing && (components != null))
@@ -292,7 +292,9 @@ namespace UI_Customisation
       if (index < 0)
         index = 0;
       m_TimeLinePanel.RemoveTimeLine(index);
+      TabPage removedPage = m_BannerTabs.TabPages[index];
       m_BannerTabs.TabPages.RemoveAt(index);
+      removedPage.Dispose();
       m_HaveSaved = false;
     }
 
@@ -442,7 +444,12 @@ namespace UI_Customisation
       m_UIUpdating = true;
       if (UnsavedElement == null)
         return;
+      TabPage[] oldPages = new TabPage[m_BannerTabs.TabPages.Count];
+      for (int p = 0; p < oldPages.Length; p++)
+        oldPages[p] = m_BannerTabs.TabPages[p];
       m_BannerTabs.TabPages.Clear();
+      foreach (TabPage oldPage in oldPages)
+        oldPage.Dispose();
       m_TimeLinePanel.ClearTimeLines();
       CustomUIElementMultiBanner.BannerData[] banners = UnsavedElement.Banners;
       for (int i = 0; i < banners.Length; i++)
