@@ -144,6 +144,7 @@ namespace UI_Customisation
                 m_HaveSaved = false;
                 UpdateInfoBox();
             }
+            clrDlg.Dispose();
         }
         #endregion
     }

@@ -335,6 +335,7 @@ namespace UI_Customisation
                 ctrl.BackColor = dlg.SelectedColor;
                 UpdateElement();    // Update the element with the new color
             }
+            dlg.Dispose();
         }
 
         private void m_EnabledChk_CheckedChanged(object sender, EventArgs e)
