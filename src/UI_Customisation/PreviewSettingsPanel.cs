@@ -368,6 +368,7 @@ namespace UI_Customisation
                     Font newFont = new Font(SystemFonts.DefaultFont.FontFamily.Name, 200);
                     g.DrawString((counter + 1).ToString(), newFont, Brushes.Black, new PointF(10, 10));
                     g.Dispose();
+                    newFont.Dispose();
                 }
                 catch (Exception e)
                 {
@@ -410,6 +411,10 @@ namespace UI_Customisation
             panel.AlbumPages = AlbumPages;
             panel.SetScript(UnsavedElement.DefaultScript);
             form.ShowDialog();
+            form.Dispose();
+            foreach (Bitmap page in AlbumPages)
+                if (page != null)
+                    page.Dispose();
         }
 
 		#region Disposing
