@@ -732,7 +732,7 @@ namespace TelbeLia.Objects
                     if (CrossPlatform.OsUtils.IsMac)
                     {
                         folder = folder.Replace('\\', CrossPlatform.OsUtils.DirSepChr);
-                        folder = folder.Trim('.', Path.DirectorySeparatorChar);
+                        folder = folder.Trim(Path.DirectorySeparatorChar);
                         folder = Path.Combine(CrossPlatform.OsUtils.CurrentDirectory, folder);
                     }
                     res_folder = Path.GetFullPath(folder);
