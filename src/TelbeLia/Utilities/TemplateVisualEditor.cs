@@ -372,7 +372,7 @@ namespace TelbeLia.Utilities
 				}
 				if( m_state != TmplFileElement.ElTypes.None )
 				{
-					Point mp = Control.MousePosition;
+					Point mp = this.m_previewPicture.PointToClient(Control.MousePosition);
 					if( this.m_dragging = (index != -1) )
 					{
 						this.m_dragging = GetElementUnderPoint( mp.X, mp.Y ) == index;
@@ -572,8 +572,11 @@ namespace TelbeLia.Utilities
                                 Region region = new Region(p);
                                 region.Intersect(bound);
                                 m_listElements.Items[i].Selected = !region.IsEmpty(temp_graphics);
+                                region.Dispose();
+                                p.Dispose();
                             }
                         }
+                        temp_graphics.Dispose();
                         this._sel_top_left_point = Point.Empty;
                         this.m_bSelectMode = false;
                         this.m_previewPicture.Refresh();
@@ -784,6 +787,8 @@ namespace TelbeLia.Utilities
             Region region = new Region(p);
             region.Intersect(free_rectangle);
             bool result = !region.IsEmpty(temp_graphics);
+            region.Dispose();
+            p.Dispose();
             temp_graphics.Dispose();
             return result;                        
         }
@@ -1334,7 +1339,7 @@ namespace TelbeLia.Utilities
 		public static bool PointInRightLowerCornerOfElement(TmplFileElement el, int x, int y, int radius )
 		{
 			RelativePointByElement(el, ref x, ref y);
-			return radius >= (int)( Math.Sqrt( Math.Pow(el.Left + el.Width - x, 2) + Math.Pow(el.Top + el.Height - y, 2)) + 0.5 );
+			return radius >= (int)( Math.Sqrt( Math.Pow(el.Width - x, 2) + Math.Pow(el.Height - y, 2)) + 0.5 );
 		}
 
 		protected int GetElementUnderPoint(int x, int y)
@@ -1605,7 +1610,7 @@ namespace TelbeLia.Utilities
                     element.WidthReal = size.Width;
                     element.Width = ToPixelW(size.Width);
                     element.HeightReal = 1.2*size.Height;
-                    element.Height = ToPixelH(size.Height);
+                    element.Height = ToPixelH(1.2*size.Height);
                     if( m_elements.IndexOf(element) < 0 )
                     {
                         index = this.AddElement(element);
@@ -3062,9 +3067,10 @@ namespace TelbeLia.Utilities
 				double position = 0;
 				el = (TmplFileElement)m_elements[sortedIndeces[0]];
 				r = GetElementAreaReal(el);
-				position =  ( direction == ConcatenateDirection.Horizontal ? r.Right : r.Bottom ) + (double)space;
+				position =  ( direction == ConcatenateDirection.Horizontal ? r.Right : r.Bottom );
 				for( int i = 1; i < sortedIndeces.Length; i ++ )
 				{
+					el = (TmplFileElement)m_elements[sortedIndeces[i]];
 					r = GetElementAreaReal(el);
 					position += direction == ConcatenateDirection.Horizontal ? r.Width : r.Height;
 				}
@@ -3973,7 +3979,7 @@ namespace TelbeLia.Utilities
 					{
 						templateFileSingle.BgElement.Right.Template = templateFileSingle.BgElement.Left.Template = null;
 					}
-					if( templateFileSingle.BgElement.BackColor == Color.Empty || templateFileSingle.BgElement.BackColor == Color.Transparent )
+					if( templateFileSingle.BgElement.BackColor != Color.Empty && templateFileSingle.BgElement.BackColor != Color.Transparent )
 						templateFileSingle.BgElement.Right.BackColor = templateFileSingle.BgElement.Left.BackColor = 
 							templateFileSingle.BgElement.BackColor;
 					else
@@ -4072,7 +4078,12 @@ namespace TelbeLia.Utilities
 							}
 							current.FileName = Path.GetFileName(imagePath);
 							current.BackColor = items[i].BackColor;
-                            AddDefaultCropAction(templateFileSingle, items[i], TemplateVisualEditor.LoadImage(imagePath));
+                            Image image = TemplateVisualEditor.LoadImage(imagePath);
+                            if (image != null)
+                            {
+                                AddDefaultCropAction(templateFileSingle, items[i], image);
+                                image.Dispose();
+                            }
                         }
 					}
 				}
