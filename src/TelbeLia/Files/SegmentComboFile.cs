@@ -72,7 +72,7 @@ namespace TelbeLia.Files {
 
         public static bool SaveCombosToFile(string fileName, ArrayList combos) {
             try {
-              StreamWriter mySW = new StreamWriter(fileName, false, System.Text.Encoding.Unicode);
+              using (StreamWriter mySW = new StreamWriter(fileName, false, System.Text.Encoding.Unicode)) {
 
               for (int i = 0; i < combos.Count; i++) {
                 TelbeLia.Objects.SegmentComboData combo = (TelbeLia.Objects.SegmentComboData)combos[i];
@@ -90,7 +90,7 @@ namespace TelbeLia.Files {
                 }
               }
 
-              mySW.Close();
+              }
             }
             catch(Exception err) {
               Debug.WriteLine(err.Message);
