@@ -274,6 +274,14 @@ namespace AlbumMaker.Tests
                 Assert.Contains("\\fs48", text);
                 Assert.Matches(@"\\b[\\ ]", text);
                 Assert.Contains("\\red255\\green0\\blue0", text);
+
+                // the page read again, as the editor opens it: the rich text comes back with its lines
+                TemplateFileSingle reread = new TemplateFileSingle();
+                Assert.True(reread.ReadTemplate(Path.Combine(mainForm.CommonData.LocalConfig.BaseFolder, mainForm.CommonData.AlbumOrderData.OrderData.Number, "page_1", "page_1.pck")));
+                RTFTextInstance pier = reread.Elements.OfType<RTFTextInstance>().Single(t => t.Text.Contains("Pier"));
+                int begin = Array.IndexOf(saved, "TEXT_SIMPLE = Pier");
+                begin = Array.IndexOf(saved, "RTF_BEGIN", begin) + 1;
+                Assert.Equal(string.Join("\n", saved, begin, Array.IndexOf(saved, "RTF_END", begin) - begin).TrimEnd('\n'), pier.Text.Replace(Environment.NewLine, "\n").TrimEnd('\n'));
             }
         }
 

@@ -164,6 +164,8 @@ namespace TelbeLia.Files
 			m_sizeX = file.m_sizeX;
 			m_sizeY = file.m_sizeY;
 			m_transparentColor = file.m_transparentColor;
+			m_editType = file.m_editType;
+			m_autoTrim = file.m_autoTrim;
 			m_bg = new BgFileElement();
 			m_bg.Copy(file.BgElement);
 
@@ -865,7 +867,7 @@ namespace TelbeLia.Files
 			{
 				if( retVal = (line.Trim() != string.Empty) )
 				{
-					string[] params_arr = line.Split( new char[] {'=' } );
+					string[] params_arr = line.Split( new char[] {'=' }, 2 );
 					if( ( retVal = ( params_arr.GetLength(0) >= 2 ) ) )
 					{
 						param_name  = params_arr[0].Trim();
@@ -891,7 +893,7 @@ namespace TelbeLia.Files
 					if( (readRtf = ( string.Compare( template_image[postion], 
 						RTF_END ) != 0  )) )
 					{
-						((RTFTextInstance)element).Text += template_image[postion];						
+						((RTFTextInstance)element).Text += template_image[postion] + Environment.NewLine;
 					}
 				}
 				else
