@@ -342,12 +342,12 @@ namespace TelbeLia.Files
                     {
                         AlbumCoverData cData = ReadCoverData(ref filecommands);
                         if (cData != null) m_albumTypeData.AlbumCovers.Add(cData);
-                        else return false;
+                        else { filecommands.Close(); return false; }
                     }
                     else if (String.Compare(field, PREVIEW_PICTURE, false) == 0)
                     {
                         PreviewPictureData pData = ReadPreviewPictureData(ref filecommands);
-                        if (pData == null) return false;
+                        if (pData == null) { filecommands.Close(); return false; }
                         m_albumTypeData.PreviewPictures.Add(pData);
                     }
                     else if (String.Compare(field, FINISHING_METHOD, false) == 0)
@@ -524,7 +524,7 @@ namespace TelbeLia.Files
             {
                 Debug.WriteLine(e.Message);
                 m_lastError = e.Message;
-                return previewPictureData;
+                return null;
             }
             return previewPictureData;
         }
@@ -574,7 +574,7 @@ namespace TelbeLia.Files
                     Directory.CreateDirectory(strTemplateDir);
                 }
             }
-            catch { return false; }
+            catch (Exception e) { m_lastError = e.Message; return false; }
             StreamWriter writer = null;
             try
             {
