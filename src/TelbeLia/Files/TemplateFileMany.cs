@@ -472,7 +472,7 @@ namespace TelbeLia.Files
 					else if(String.Compare(name, THUMB_BG_COLOR) == 0)
 					{
 						Color tmpC = GetColorFromStr(valStr);
-						if(tmpC != Color.Empty)
+						if(tmpC == Color.Empty)
 							m_thumbBgColorTrans = true;
 						else
 							m_thumbBgColorTrans = false;
