@@ -846,12 +846,13 @@ namespace TelbeLia.Utilities
 		private void OKBtn_Click(object sender, System.EventArgs e)
 		{
 			int orient;
+			int textRotate = 0;
 			if (!_barcode)
 			{
 				try
 				{
 					Match m = Regex.Match(cmbTextOrientation.Text.Trim(), "(\\d+|-\\s*\\d+)");
-					Convert.ToInt32(m.Groups[0].Value.Replace(" ", string.Empty));
+					textRotate = Convert.ToInt32(m.Groups[0].Value.Replace(" ", string.Empty)) % 360;
 				}
 				catch
 				{
@@ -881,23 +882,7 @@ namespace TelbeLia.Utilities
 				
 				m_textEl.Alignment = (TelbeLia.Objects.TextAlignTypes)alignCtl.SelectedIndex;
 				
-				try 
-				{
-					string pattern="(\\d+|-\\s*\\d+)"; 
-					Match m=Regex.Match(cmbTextOrientation.Text.Trim(),pattern);
-					if( m.Groups[0].Value!=string.Empty)
-					{
-						m_textEl.Rotate=Convert.ToInt32(m.Groups[0].Value.Replace(" ",string.Empty))%360;
-					}
-					else
-					{
-						return;
-					}
-				}
-				catch
-				{
-					return;
-				}
+				m_textEl.Rotate = textRotate;
 
 				m_textEl.Shadow = this.chkShadow.Checked;
 				if (m_textEl.Shadow)
