@@ -2443,7 +2443,6 @@ namespace TelbeLia.Utilities
 								{
 									string picFileName = Path.GetFileName(pair.Key);
 									string picFullName = Path.Combine(albumPicturesPath, picFileName);
-									int orientation = pair.Value;
 
 									if (onItemBegin != null)
 									{
@@ -2455,7 +2454,6 @@ namespace TelbeLia.Utilities
 										string newShortPicName = Path.ChangeExtension(string.Format("{0}{1:0000}", PicPrefix, i + 1), Path.GetExtension(picFileName));
 										string newPicFullName = Path.Combine(orderPicturesPath, newShortPicName);
 
-										bool rotate = orientation != 0;
 										File.Copy(picFullName, newPicFullName, true);
 
 										if (!(ok = File.Exists(newPicFullName)))

@@ -28,11 +28,9 @@ namespace TelbeLia.Utilities.JavaScript
             //'"' is the QUOTATION MARK character (U+0022) in utf-8.
             string[] parts = original.Split('"');
             string result = string.Empty;          
-            int div;
             bool inString = false;
             for (int i = 0; i < parts.Length; i++)
             {
-                Math.DivRem(i, 2, out div);
                 if (!inString)
                 {
                     parts[i] = parts[i].Replace(",", ",\r\n");
@@ -66,11 +64,9 @@ namespace TelbeLia.Utilities.JavaScript
             //'"' is the QUOTATION MARK character (U+0022) in utf-8.
             string[] parts = original.Split('"');
             string result = string.Empty;
-            int div;
             bool inString = false;
             for (int i = 0; i < parts.Length; i++)
             {
-                Math.DivRem(i, 2, out div);
                 if (!inString)
                 {
                     parts[i] = parts[i].Replace(",", ",\r\n");
