@@ -107,11 +107,13 @@ namespace UI_Customisation
         private void UpdateUI()
         {
             int totalSeconds = TotalSeconds;
+            for (int c = Controls.Count - 1; c >= 0; c--)
+                Controls[c].Dispose();
+            Controls.Clear();
+
             if (totalSeconds == 0 || Width == 0 || Height == 0)
                 return;
             float result = (float)Width / (float)totalSeconds;
-
-            Controls.Clear();
 
             int left = 0;
             for (int i = 0; i < m_TimeLineList.Count; i++)

@@ -62,5 +62,20 @@ namespace AlbumMaker.Tests
             Assert.Equal("MainScreen\\AlbumButtons\\AddPage", addPage);
             Assert.True(File.Exists(design));
         }
+
+        [Fact]
+        public void RemovingTheLastBannersTimeLeavesNoButtonOnTheTimeLine()
+        {
+            // The multi-banner panel's time line: one button a banner, none once the last is removed.
+            Type panelType = typeof(UI_Customisation.UIEditorLoader).Assembly.GetType("UI_Customisation.TimeLinePanel");
+            Panel timeLine = (Panel)Activator.CreateInstance(panelType, true);
+            timeLine.Size = new System.Drawing.Size(400, 10);
+            panelType.GetMethod("InsertTimeLine", new[] { typeof(int) }).Invoke(timeLine, new object[] { 5 });
+            Assert.Equal(1, timeLine.Controls.Count);
+            panelType.GetMethod("RemoveTimeLine").Invoke(timeLine, new object[] { 0 });
+
+            Assert.Equal(0, timeLine.Controls.Count);
+            timeLine.Dispose();
+        }
     }
 }
