@@ -83,6 +83,8 @@ namespace UI_Customisation
 			{
 				lastSkinId = skin.Name;
 			}
+			m_LastSkinId = lastSkinId;
+			editor.Dispose();
 			msg = string.Empty;
 			return true;
 		}
