@@ -59,16 +59,9 @@ namespace TelbeLia.Objects
             // If source is not a MachineDataZeta the cast throws and the exception is passed on;
             // because the field copy and base.Copy both follow the cast, nothing is copied. A null
             // source fails at the field read and likewise leaves this object unchanged.
-            try
-            {
-                MachineDataZeta Source = (MachineDataZeta)source;
-                m_hotFolder = Source.m_hotFolder;
-                base.Copy(source);
-            }
-            catch
-            {
-                throw;
-            }
+            MachineDataZeta Source = (MachineDataZeta)source;
+            m_hotFolder = Source.m_hotFolder;
+            base.Copy(source);
         }
 
         public override MachineData CloneConcreteMachine()
@@ -178,23 +171,16 @@ namespace TelbeLia.Objects
 
         public override void Copy(MachineData source)
         {
-            try
-            {
-                // As in the Zeta override, a wrong-type or null source throws to the caller before any
-                // field changes; this override does not assign DriverType itself.
-                MachineDataNHF Source = (MachineDataNHF)source;
-                m_hotFolder = Source.m_hotFolder;
-                m_responseFolder = Source.m_responseFolder;
-                m_matt = Source.m_matt;
-                m_semiMatt = Source.m_semiMatt;
-                m_glossy = Source.m_glossy;
-                m_colorCorrect = Source.m_colorCorrect;
-                base.Copy(source);
-            }
-            catch
-            {
-                throw;
-            }
+            // As in the Zeta override, a wrong-type or null source throws to the caller before any
+            // field changes; this override does not assign DriverType itself.
+            MachineDataNHF Source = (MachineDataNHF)source;
+            m_hotFolder = Source.m_hotFolder;
+            m_responseFolder = Source.m_responseFolder;
+            m_matt = Source.m_matt;
+            m_semiMatt = Source.m_semiMatt;
+            m_glossy = Source.m_glossy;
+            m_colorCorrect = Source.m_colorCorrect;
+            base.Copy(source);
         } 
 
         public override MachineData CloneConcreteMachine()
