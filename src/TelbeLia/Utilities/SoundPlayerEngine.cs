@@ -167,7 +167,6 @@ namespace TelbeLia.Utilities
                 m_LastError = "Error : " + FileName;
 				if (lastError != 0) 
 				{
-					retVal = false;
 					m_LastError = "Error " + lastError.ToString() + " : " + FileName;
 				}
 
