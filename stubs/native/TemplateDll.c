@@ -1,6 +1,6 @@
 /*
  * Stands in for TemplateDll.dll, the native page renderer the editor P/Invokes (TelbeLia/Utilities/
- * TemplateBulder.cs, called from TemplateMakerUtils, MainForm.Main, PaintUtils, DefineAlbumTypeDLG3).
+ * TemplateBulder.cs, called from TemplateMakerUtils, MainForm.Main, PaintUtils, DefineAlbumTypeDLG.Finish).
  * A plain stand-in that lets the code run: it renders nothing. Each entry point returns the neutral
  * success value its callers expect; a page sample the renderer would draw is written as a blank
  * white page of the page's size, and only where no sample file exists yet. Built as
