@@ -17,7 +17,7 @@ using Xunit;
 namespace AlbumMaker.Tests
 {
     /// <summary>
-    /// Jobs 2, 3, 4, 5, 8 and 9 of the album editor: registration, new album, open/save/copy/delete,
+    /// The album editor: registration, new album, open/save/copy/delete,
     /// pictures, pages, preview. Each test works on its own copy of the shipped data, the main window built
     /// and initialised as the start does (not shown; message boxes stay hidden as in the API).
     /// </summary>
@@ -131,7 +131,7 @@ namespace AlbumMaker.Tests
         }
 
         [Fact]
-        public void Job2_FirstRunAsksForTheCustomerCodeAndTakesAKnownOne()
+        public void FirstRunAsksForTheCustomerCodeAndTakesAKnownOne()
         {
             CommonData cd = Configuration(CopyOfShippedData(ini => ini.Replace("ASK_USER_NUMBER = 0", "ASK_USER_NUMBER = 1")));
             Assert.True(cd.LocalConfig.AskForUserNumber);
@@ -150,7 +150,7 @@ namespace AlbumMaker.Tests
         }
 
         [Fact]
-        public void Job2_AnUnknownCustomerCodeIsRefused()
+        public void AnUnknownCustomerCodeIsRefused()
         {
             Configuration(CopyOfShippedData());
             // the OK button leaves the result to its handler, so the code is checked before the dialog closes
@@ -182,7 +182,7 @@ namespace AlbumMaker.Tests
         }
 
         [Fact]
-        public void Job3_NewAlbumOpensWithItsPagesAndLayouts()
+        public void NewAlbumOpensWithItsPagesAndLayouts()
         {
             using (MainForm mainForm = Editor(CopyOfShippedData()))
             {
@@ -199,7 +199,7 @@ namespace AlbumMaker.Tests
         }
 
         [Fact]
-        public void Job3_NewAlbumOfTheCoverTypeOpensOnItsCoverAndPricesIt()
+        public void NewAlbumOfTheCoverTypeOpensOnItsCoverAndPricesIt()
         {
             using (MainForm mainForm = Editor(CopyOfShippedData()))
             {
@@ -255,7 +255,7 @@ namespace AlbumMaker.Tests
         }
 
         [Fact]
-        public void Job4_SaveCloseOpenCopyAndDeleteAnAlbum()
+        public void SaveCloseOpenCopyAndDeleteAnAlbum()
         {
             using (MainForm mainForm = Editor(CopyOfShippedData()))
             {
@@ -345,7 +345,7 @@ namespace AlbumMaker.Tests
         }
 
         [Fact]
-        public void Job5_AddRotateAndRemovePictures()
+        public void AddRotateAndRemovePictures()
         {
             using (MainForm mainForm = Editor(CopyOfShippedData()))
             {
@@ -424,7 +424,7 @@ namespace AlbumMaker.Tests
         }
 
         [Fact]
-        public void Job9_CreateFlashPreviewWritesThePlayerWithTheAlbumsPages()
+        public void CreateFlashPreviewWritesThePlayerWithTheAlbumsPages()
         {
             string data = CopyOfShippedData();
             using (MainForm mainForm = Editor(data))
@@ -469,7 +469,7 @@ namespace AlbumMaker.Tests
         }
 
         [Fact]
-        public void Job8_PagesNextDuplicateLayoutAndMove()
+        public void PagesNextDuplicateLayoutAndMove()
         {
             using (MainForm mainForm = Editor(CopyOfShippedData()))
             {
@@ -498,7 +498,7 @@ namespace AlbumMaker.Tests
         }
 
         [Fact]
-        public void Job9_AlbumPreviewShowsTheAlbumsPages()
+        public void AlbumPreviewShowsTheAlbumsPages()
         {
             using (MainForm mainForm = Editor(CopyOfShippedData()))
             {

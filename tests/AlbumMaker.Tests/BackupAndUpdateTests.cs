@@ -14,7 +14,7 @@ using Xunit;
 namespace AlbumMaker.Tests
 {
     /// <summary>
-    /// Job 11: an order's backup archive (.obf, zipped with the lab's name), the update check and the
+    /// An order's backup archive (.obf, zipped with the lab's name), the update check and the
     /// FTP uploader, these two against the lab's FTP server (Debian's pyftpdlib) started for the test.
     /// </summary>
     public class BackupAndUpdateTests

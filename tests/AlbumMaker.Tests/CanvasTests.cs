@@ -17,7 +17,7 @@ using Xunit;
 namespace AlbumMaker.Tests
 {
     /// <summary>
-    /// Jobs 6 and 7 of the album editor: page editing on the canvas and page design. Each test
+    /// The album editor: page editing on the canvas and page design. Each test
     /// works on its own copy of the shipped data, the main window built and initialised as the
     /// start does (not shown), driven through its mouse handlers, menu handlers and dialogs.
     /// </summary>
@@ -84,7 +84,7 @@ namespace AlbumMaker.Tests
         }
 
         [Fact]
-        public void Job6_APictureIsPlacedInItsFrameAndEditedOnTheCanvas()
+        public void APictureIsPlacedInItsFrameAndEditedOnTheCanvas()
         {
             using (MainForm mainForm = EditorWithAlbum())
             {
@@ -145,7 +145,7 @@ namespace AlbumMaker.Tests
         }
 
         [Fact]
-        public void Job7_FrameMaskEffectBackgroundsTextAndBarcodeMakeThePageDesign()
+        public void FrameMaskEffectBackgroundsTextAndBarcodeMakeThePageDesign()
         {
             using (MainForm mainForm = EditorWithAlbum())
             {

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace AlbumMaker.Tests
 {
-    /// <summary>Job 14: the API a front end drives by method-name strings (ElmeFen).</summary>
+    /// <summary>The API a front end drives by method-name strings (ElmeFen).</summary>
     public class ObdeVanApiTests
     {
         private static string Run(string method, object[] parameters, out int code, out string message)

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace AlbumMaker.Tests
 {
-    /// <summary>Job 10: the order's totals from Prices.dat.</summary>
+    /// <summary>The order's totals from Prices.dat.</summary>
     public class OrderPriceTests
     {
         // Prices.dat as PricesFile writes and reads it: a first group, and a group for customer C-7.

@@ -19,7 +19,7 @@ using Xunit;
 namespace AlbumMaker.Tests
 {
     /// <summary>
-    /// Jobs 9 to 11 on a copy of the shipped data: the album report, the order of an album into
+    /// Tests on a copy of the shipped data: the album report, the order of an album into
     /// its basket folder and zip, the configuration replaced from a zip; then faults mended on
     /// their way (the basket wizard's first panel).
     /// </summary>
@@ -164,7 +164,7 @@ namespace AlbumMaker.Tests
         }
 
         [Fact]
-        public void Job10_NewAlbumWithTwoPicturesIsOrderedIntoTheBasketFolderAndItsZip()
+        public void NewAlbumWithTwoPicturesIsOrderedIntoTheBasketFolderAndItsZip()
         {
             string startup = CrossPlatform.OsUtils.ApplicationStartup, folder;
             CommonData cd = Start(out folder);
@@ -233,7 +233,7 @@ namespace AlbumMaker.Tests
         }
 
         [Fact]
-        public void Job10_OnlinePaymentUploadsThePaymentFileAndStaysUnpaidWithoutAnAnswer()
+        public void OnlinePaymentUploadsThePaymentFileAndStaysUnpaidWithoutAnAnswer()
         {
             string startup = CrossPlatform.OsUtils.ApplicationStartup, folder;
             CommonData cd = Start(out folder);

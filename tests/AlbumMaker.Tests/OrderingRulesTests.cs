@@ -9,7 +9,7 @@ using Xunit;
 
 namespace AlbumMaker.Tests
 {
-    /// <summary>Job 18: the coupon, shipment and finishing rules the order uses, and their data files.</summary>
+    /// <summary>The coupon, shipment and finishing rules the order uses, and their data files.</summary>
     public class OrderingRulesTests
     {
         private static StairCoupon WithStairs(StairCoupon coupon)

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace AlbumMaker.Tests
 {
-    /// <summary>Job 15: the payment file encrypted before the upload and decrypted when the answer comes back.</summary>
+    /// <summary>The payment file encrypted before the upload and decrypted when the answer comes back.</summary>
     public class PaymentFileEncryptionTests
     {
         [Fact]

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace AlbumMaker.Tests
 {
-    /// <summary>Job 16: log in to the PhotoShare service named in PhotoShareConfig.ini and list its folders.</summary>
+    /// <summary>Log in to the PhotoShare service named in PhotoShareConfig.ini and list its folders.</summary>
     public class PhotoShareTests
     {
         private const string Envelope = "<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\" "
