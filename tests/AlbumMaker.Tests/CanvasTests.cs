@@ -37,7 +37,7 @@ namespace AlbumMaker.Tests
             NewAlbumDlg dialog = new NewAlbumDlg(cd, mainForm.AlbumIO);
             Assert.Equal(DialogResult.OK, AlbumEditorTests.Drive(dialog, d =>
             {
-                ((TextBox)d.Controls.Find("txtDescription", true)[0]).Text = "Canvas";
+                d.Controls.Find("txtDescription", true)[0].Text = "Canvas";
                 ((Button)d.Controls.Find("btnOK", true)[0]).PerformClick();
             }));
             mainForm.OpenAlbum(dialog.AlbumData.AlbumOrderData);
