@@ -76,21 +76,21 @@ namespace AlbumMaker.Tests
                 Assert.True(order.ReadAlbumOrder(cd.LocalConfig.BaseFolder, AlbumNumber, cd.ConfigData.AlbumFolder));
 
                 // View > Show report: the report is written into the album's folder.
-                ReportWriter rw = new ReportWriter();
-                rw.ResourcesFolder = cd.ResourcesFolder;
-                rw.Currency = cd.ConfigData.Currency;
-                rw.PriceFile = cd.Prices;
-                rw.CustomerData = cd.CustomerData;
-                rw.PhotoLabData = cd.PhotoLab;
-                rw.AlbumOrderData = order.AlbumOrder;
-                rw.AlbumTypeData = AlbumType(cd, order.AlbumOrder);
-                rw.AlbumOrdersBaseFolder = cd.LocalConfig.BaseFolder;
-                rw.AlbumTypesBaseFolder = cd.ConfigData.AlbumFolder;
-                rw.DisplayPrices = true;
-                Assert.True(rw.CreatReport(), rw.LastError);
+                ReportWriter writer = new ReportWriter();
+                writer.ResourcesFolder = cd.ResourcesFolder;
+                writer.Currency = cd.ConfigData.Currency;
+                writer.PriceFile = cd.Prices;
+                writer.CustomerData = cd.CustomerData;
+                writer.PhotoLabData = cd.PhotoLab;
+                writer.AlbumOrderData = order.AlbumOrder;
+                writer.AlbumTypeData = AlbumType(cd, order.AlbumOrder);
+                writer.AlbumOrdersBaseFolder = cd.LocalConfig.BaseFolder;
+                writer.AlbumTypesBaseFolder = cd.ConfigData.AlbumFolder;
+                writer.DisplayPrices = true;
+                Assert.True(writer.CreatReport(), writer.LastError);
 
-                Assert.Equal(Path.Combine(cd.LocalConfig.BaseFolder, AlbumNumber, ReportWriter.AlbumReportFileNameString), rw.AlbumReportPath);
-                string html = File.ReadAllText(rw.AlbumReportPath);
+                Assert.Equal(Path.Combine(cd.LocalConfig.BaseFolder, AlbumNumber, ReportWriter.AlbumReportFileNameString), writer.AlbumReportPath);
+                string html = File.ReadAllText(writer.AlbumReportPath);
                 Assert.Contains("Driver album", html);
                 Assert.Contains(cd.PhotoLab.Company, html);
                 Assert.Contains("$29.90", html);
