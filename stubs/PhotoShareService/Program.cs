@@ -74,9 +74,9 @@ namespace PhotoShareService
                 return "<LoginResponse xmlns=\"http://tempuri.org/\"><LoginResult><LoginResult>" + (known ? "true" : "false") + "</LoginResult><ServerMessage>"
                     + (known ? "Welcome" : "Unknown user or wrong password") + "</ServerMessage><Token>" + token + "</Token></LoginResult></LoginResponse>";
             }
-            string token2 = Parameter(xml, "token");
+            string callerToken = Parameter(xml, "token");
             string folder = Local(Parameter(xml, "folderId"));
-            if (!s_tokens.Contains(token2) || !Directory.Exists(folder) || (method != "GetFoldersByFolderId" && method != "GetImagesByFolderId"))
+            if (!s_tokens.Contains(callerToken) || !Directory.Exists(folder) || (method != "GetFoldersByFolderId" && method != "GetImagesByFolderId"))
                 return null;
 
             StringBuilder list = new StringBuilder();
@@ -97,7 +97,7 @@ namespace PhotoShareService
                         width = picture.Width;
                         height = picture.Height;
                     }
-                    string uri = s_address + "picture?token=" + token2 + "&id=" + Uri.EscapeDataString(Id(file));
+                    string uri = s_address + "picture?token=" + callerToken + "&id=" + Uri.EscapeDataString(Id(file));
                     list.Append(Item(Property("Id", "string", Id(file)), Property("Label", "string", Path.GetFileName(file)),
                         Property("ImageWidth", "int", width.ToString()), Property("ImageHeight", "int", height.ToString()),
                         Property("ImageUri", "string", uri), Property("ThumbnailUri", "string", uri)));
