@@ -360,7 +360,7 @@ namespace EnterpriseDT.Net.Ftp
 						throw new FTPException("501 Invalid restart position: " + argument);
 					Raise(CommandSent, new FTPMessageEventArgs(command));
 					m_restartOffset = offset;
-					reply = new FTPReply("350", "Restarting at " + offset.ToString(CultureInfo.InvariantCulture));
+					reply = new FTPReply(((int)FtpStatusCode.FileCommandPending).ToString(CultureInfo.InvariantCulture), "Restarting at " + offset.ToString(CultureInfo.InvariantCulture));
 					Raise(ReplyReceived, new FTPMessageEventArgs(reply.ReplyCode + " " + reply.ReplyText));
 					break;
 				}
