@@ -188,7 +188,7 @@ namespace UI_Customisation
       
       m_Element = element;
       m_RootData = rootData;
-      m_UnsavedElement = (CustomUIElement)m_Element.Clone();
+      m_UnsavedElement = m_Element.Clone();
       SetApplicationsTexts();
       LoadElement();
       SetPasteOption();
@@ -208,7 +208,7 @@ namespace UI_Customisation
       if (m_BannerCopy == null || m_Element == null)
         return;
       CustomUIElementBanner oldElement = (CustomUIElementBanner)m_Element.Clone();
-      m_Element = (CustomUIElement)m_BannerCopy.Clone();
+      m_Element = m_BannerCopy.Clone();
       oldElement.CopyBaseValuesTo(m_Element);
       base.Paste();
     }

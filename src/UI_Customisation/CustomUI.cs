@@ -716,7 +716,7 @@ namespace UI_Customisation
 			CustomUIElement ele = parse.GetElement("Album_Preview.General_Settings");
 			CustomUIElementPreviewSettings ele2 = (CustomUIElementPreviewSettings) ele;
 			m_IllustrationBox.BackgroundImageLayout = ImageLayout.Stretch;
-			m_IllustrationBox.BackgroundImage = (Image) ele2.CalendarHolder;
+			m_IllustrationBox.BackgroundImage = ele2.CalendarHolder;
 	
 			CustomUIElement tabsElement = parse.GetElement("FirstDialog.FirstSubDialog1.AButtonDlg");
 			CustomUIElement colorElement = parse.GetElement("FirstDialog.FirstSubDialog1.AColorDlg");

@@ -83,12 +83,12 @@ namespace UI_Customisation
             get
             {
                 if (m_Element == null)
-                    return (CustomUIElementFont)null;
+                    return null;
                 return (CustomUIElementFont)m_Element;
             }
             set
             {
-                m_Element = (CustomUIElement)value;
+                m_Element = value;
             }
         }
         private CustomUIElementFont UnsavedElement
@@ -96,12 +96,12 @@ namespace UI_Customisation
             get
             {
                 if (m_UnsavedElement == null)
-                    return (CustomUIElementFont)null;
+                    return null;
                 return (CustomUIElementFont)m_UnsavedElement;
             }
             set
             {
-                m_UnsavedElement = (CustomUIElement)value;
+                m_UnsavedElement = value;
             }
         }
         private System.ComponentModel.IContainer components = null;
@@ -115,7 +115,7 @@ namespace UI_Customisation
             m_RootData = rootData;
             // Cloning dereferences m_Element, so a null element throws here, before LoadElement
             // can run.
-            m_UnsavedElement = (CustomUIElement)m_Element.Clone();
+            m_UnsavedElement = m_Element.Clone();
             LoadElement();
             SetPasteOption();
             SetApplicationsTexts();
@@ -137,7 +137,7 @@ namespace UI_Customisation
             // The current element is cloned first so that its base values survive when m_Element
             // is replaced by the pasted font element.
             CustomUIElementFont customUIElementFont = (CustomUIElementFont)m_Element.Clone();
-            m_Element = (CustomUIElement)ConfigPanel.m_FontCopy.Clone();
+            m_Element = ConfigPanel.m_FontCopy.Clone();
             customUIElementFont.CopyBaseValuesTo(m_Element);
             base.Paste();
         }

@@ -167,7 +167,7 @@ namespace UI_Customisation
 
       m_Element = element;
       m_RootData = rootData;
-      m_UnsavedElement = (CustomUIElement)m_Element.Clone();
+      m_UnsavedElement = m_Element.Clone();
       SetPasteOption();
       InitMultiBanner();
       SetApplicationsTexts();
@@ -352,7 +352,7 @@ namespace UI_Customisation
       if (m_MultiBannerCopy == null || m_Element == null)
         return;
       CustomUIElementMultiBanner oldElement = (CustomUIElementMultiBanner)m_Element.Clone();
-      m_Element = (CustomUIElement)m_MultiBannerCopy.Clone();
+      m_Element = m_MultiBannerCopy.Clone();
       oldElement.CopyBaseValuesTo(m_Element);
       base.Paste();
       UpdateUI();

@@ -131,11 +131,11 @@ namespace UI_Customisation
             m_TypeList = new List<CustomUIElementPreviewScript.PreviewElementType>((CustomUIElementPreviewScript.PreviewElementType[])Enum.GetValues(typeof(CustomUIElementPreviewScript.PreviewElementType)));
 
             // Initialize the image panel
-            ConfigureImagePanel(m_BackgroundPanel, (CustomUIElementImageHolder)UnsavedElement, null);
+            ConfigureImagePanel(m_BackgroundPanel, UnsavedElement, null);
             this.ConfigureImagePanel(this.m_BackgroundPanel);
 
             //do the same for the platform image panel
-            ConfigureImagePanel(m_PlatformPanel, (CustomUIElementImageHolder)UnsavedElement, null);
+            ConfigureImagePanel(m_PlatformPanel, UnsavedElement, null);
             ConfigureImagePanel(this.m_PlatformPanel);
 
             //update the size text with default sizes of album and platform

@@ -37,12 +37,12 @@ namespace UI_Customisation
             get
             {
                 if (m_Element == null)
-                    return (CustomUIElementLabel)null;
+                    return null;
                 return (CustomUIElementLabel)m_Element;
             }
             set
             {
-                m_Element = (CustomUIElement)value;
+                m_Element = value;
             }
         }
         private CustomUIElementLabel UnsavedElement
@@ -50,12 +50,12 @@ namespace UI_Customisation
             get
             {
                 if (m_UnsavedElement == null)
-                    return (CustomUIElementLabel)null;
+                    return null;
                 return (CustomUIElementLabel)m_UnsavedElement;
             }
             set
             {
-                m_UnsavedElement = (CustomUIElement)value;
+                m_UnsavedElement = value;
             }
         }
         private System.ComponentModel.IContainer components = null;
@@ -69,12 +69,12 @@ namespace UI_Customisation
             m_RootData = rootData;
             // The clone is made before LoadElement, because LoadElement reads the icons from
             // UnsavedElement rather than from m_Element.
-            m_UnsavedElement = (CustomUIElement)m_Element.Clone();
+            m_UnsavedElement = m_Element.Clone();
             LoadElement();
             SetPasteOption();
             SetApplicationsTexts();
-            ConfigureImagePanel(m_NormalPic, (CustomUIElementImageHolder)UnsavedElement, (Control)m_NormalLabel);
-            ConfigureImagePanel(m_DisabledPic, (CustomUIElementImageHolder)UnsavedElement, (Control)m_DisabledLabel);
+            ConfigureImagePanel(m_NormalPic, UnsavedElement, m_NormalLabel);
+            ConfigureImagePanel(m_DisabledPic, UnsavedElement, m_DisabledLabel);
             UpdateImageIntegrity();
             // Set after every loading step, so a freshly opened panel starts as unchanged.
             m_HaveSaved = true;
@@ -85,9 +85,9 @@ namespace UI_Customisation
             base.OnImagePanelImageSelect(sender, e);
             // Picks the icon slot by comparing the sender's reference with each panel; any other
             // sender gets only the base handling.
-            if (sender == (object)m_NormalPic)
+            if (sender == m_NormalPic)
                 UnsavedElement.NormalPic = ((ImageSelectPanel)sender).SelectedImage;
-            else if (sender == (object)m_DisabledPic)
+            else if (sender == m_DisabledPic)
                 UnsavedElement.DisabledPic = ((ImageSelectPanel)sender).SelectedImage;
         }
 
@@ -107,7 +107,7 @@ namespace UI_Customisation
             // Keeps a clone of the current element so that its base values can be written onto the
             // pasted copy. The result has the copied icons with this element's base values.
             CustomUIElementLabel uiElementLabel = (CustomUIElementLabel)m_Element.Clone();
-            m_Element = (CustomUIElement)ConfigPanel.m_LabelCopy.Clone();
+            m_Element = ConfigPanel.m_LabelCopy.Clone();
             uiElementLabel.CopyBaseValuesTo(m_Element);
             base.Paste();
         }
