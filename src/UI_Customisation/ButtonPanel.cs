@@ -31,7 +31,7 @@ namespace UI_Customisation
       private TelbeLia.Utilities.CustomUIElementButton Element
       {
          get { return (m_Element == null) ? null : (TelbeLia.Utilities.CustomUIElementButton) m_Element; }
-         set { m_Element = (TelbeLia.Utilities.CustomUIElement) value; }
+         set { m_Element = value; }
       }
 
       /// <summary>
@@ -40,7 +40,7 @@ namespace UI_Customisation
       private TelbeLia.Utilities.CustomUIElementButton UnsavedElement
       {
          get { return (m_UnsavedElement == null) ? null : (TelbeLia.Utilities.CustomUIElementButton) m_UnsavedElement; }
-         set { m_UnsavedElement = (TelbeLia.Utilities.CustomUIElementButton) value; }
+         set { m_UnsavedElement = value; }
       }
 
       internal ButtonPanel(TelbeLia.Utilities.CustomUIElement element, TelbeLia.Utilities.CustomUIElementsData rootData)
