@@ -16,7 +16,7 @@ namespace ObdeVan
         {
             try
             {
-                messageCode = 3;
+                messageCode = (int)ObdeVanUI.ReturnCode.VSMB_MSG_INC_MSG;
                 if (parameters == null) parameters = new object[] { };
 
                 int index = m_classes.IndexOfKey(className);
@@ -34,7 +34,7 @@ namespace ObdeVan
             }
             catch (Exception e)
             {
-                messageCode = 2;
+                messageCode = (int)ObdeVanUI.ReturnCode.VSMB_MSG_API_CUSTOM;
                 messageStr = "Error: " + e.ToString();
             }
         }
@@ -47,7 +47,7 @@ namespace ObdeVan
                 if (index != -1)
                 {
                     messageStr = className + ": Class allready exists as " + m_classes.Values[index].ClassType.ToString();
-                    messageCode = 3;
+                    messageCode = (int)ObdeVanUI.ReturnCode.VSMB_MSG_INC_MSG;
                     return;
                 }
 
@@ -60,7 +60,7 @@ namespace ObdeVan
             catch (Exception e)
             {
                 messageStr = className + ": Error registring class: " + e.ToString();
-                messageCode = 3;
+                messageCode = (int)ObdeVanUI.ReturnCode.VSMB_MSG_INC_MSG;
             }
         }
 
@@ -127,7 +127,7 @@ namespace ObdeVan
             {
                 result = null;
                 messageStr = "Error converting result: " + e.ToString();
-                messageCode = 2;
+                messageCode = (int)ObdeVanUI.ReturnCode.VSMB_MSG_API_CUSTOM;
                 return;
             }
         }
@@ -159,7 +159,7 @@ namespace ObdeVan
             {
                 result = string.Empty;
                 messageStr = "Error converting result: " + e.ToString();
-                messageCode = 2;
+                messageCode = (int)ObdeVanUI.ReturnCode.VSMB_MSG_API_CUSTOM;
                 return;
             }
         }
@@ -195,7 +195,7 @@ namespace ObdeVan
             {
                 result = 0;
                 messageStr = "Error converting result: " + e.ToString();
-                messageCode = 2;
+                messageCode = (int)ObdeVanUI.ReturnCode.VSMB_MSG_API_CUSTOM;
                 return;
             }
         }
@@ -226,7 +226,7 @@ namespace ObdeVan
             {
                 result = 0;
                 messageStr = "Error converting result: " + e.ToString();
-                messageCode = 2;
+                messageCode = (int)ObdeVanUI.ReturnCode.VSMB_MSG_API_CUSTOM;
                 return;
             }
         }
@@ -257,7 +257,7 @@ namespace ObdeVan
             {
                 result = false;
                 messageStr = "Error converting result: " + e.ToString();
-                messageCode = 2;
+                messageCode = (int)ObdeVanUI.ReturnCode.VSMB_MSG_API_CUSTOM;
                 return;
             }
         }
@@ -288,7 +288,7 @@ namespace ObdeVan
             {
                 result = new byte[] { };
                 messageStr = "Error converting result: " + e.ToString();
-                messageCode = 2;
+                messageCode = (int)ObdeVanUI.ReturnCode.VSMB_MSG_API_CUSTOM;
                 return;
             }
         }
@@ -319,7 +319,7 @@ namespace ObdeVan
             {
                 result = new string[] { };
                 messageStr = "Error converting result: " + e.ToString();
-                messageCode = 2;
+                messageCode = (int)ObdeVanUI.ReturnCode.VSMB_MSG_API_CUSTOM;
                 return;
             }
         }
@@ -350,7 +350,7 @@ namespace ObdeVan
             {
                 result = new int[] { };
                 messageStr = "Error converting result: " + e.ToString();
-                messageCode = 2;
+                messageCode = (int)ObdeVanUI.ReturnCode.VSMB_MSG_API_CUSTOM;
                 return;
             }
         }
@@ -381,7 +381,7 @@ namespace ObdeVan
             {
                 result = new double[] { };
                 messageStr = "Error converting result: " + e.ToString();
-                messageCode = 2;
+                messageCode = (int)ObdeVanUI.ReturnCode.VSMB_MSG_API_CUSTOM;
                 return;
             }
         }
@@ -403,7 +403,7 @@ namespace ObdeVan
             catch (Exception e)
             {
                 messageStr = "Method " + methodName + ": " + e.ToString();
-                messageCode = 2;
+                messageCode = (int)ObdeVanUI.ReturnCode.VSMB_MSG_API_CUSTOM;
             }
 
             return result;
@@ -494,7 +494,7 @@ namespace ObdeVan
                 if (string.IsNullOrEmpty(methodName))
                 {
                     methodName = string.Empty;
-                    messageCode = 3;
+                    messageCode = (int)ObdeVanUI.ReturnCode.VSMB_MSG_INC_MSG;
                     messageStr = "Error: methodName is empty";
                     return null;
                 }
@@ -527,7 +527,7 @@ namespace ObdeVan
             catch (Exception e)
             {
                 messageStr = e.ToString();
-                messageCode = 2;
+                messageCode = (int)ObdeVanUI.ReturnCode.VSMB_MSG_API_CUSTOM;
                 return null;
             }
 
@@ -552,7 +552,7 @@ namespace ObdeVan
 			}
 			catch (Exception e)
 			{
-				messageCode = 2;
+				messageCode = (int)ObdeVanUI.ReturnCode.VSMB_MSG_API_CUSTOM;
 				messageStr = methodName + ": Error getting methods >> " + e.ToString();
 			}
         }
@@ -568,7 +568,7 @@ namespace ObdeVan
                 if (classChainParts.Count == 0)
                 {
                     messageStr = methodName + ": no class name is specified";
-                    messageCode = 3;
+                    messageCode = (int)ObdeVanUI.ReturnCode.VSMB_MSG_INC_MSG;
                     return null;
                 }
 
@@ -580,7 +580,7 @@ namespace ObdeVan
                     if (index == -1)
                     {
                         messageStr = "Error: could not find class '" + vickClassName + "'";
-                        messageCode = 3;
+                        messageCode = (int)ObdeVanUI.ReturnCode.VSMB_MSG_INC_MSG;
                         return null;
                     }
 
@@ -590,7 +590,7 @@ namespace ObdeVan
                 {
                     if (classChainParts.Count < 1)                    {
                         messageStr = "Error: missing static / object refference before :";
-                        messageCode = 3;
+                        messageCode = (int)ObdeVanUI.ReturnCode.VSMB_MSG_INC_MSG;
                         return null;
                     }
 
@@ -619,7 +619,7 @@ namespace ObdeVan
             }
             catch (Exception e)
             {
-                messageCode = 2;
+                messageCode = (int)ObdeVanUI.ReturnCode.VSMB_MSG_API_CUSTOM;
                 messageStr = "Error getting class information for " + methodName + " >> " + e.ToString();
                 return null;
             }
