@@ -101,7 +101,7 @@ namespace CrossPlatform
         /// </summary>
         public void SetResult(object result, string resultMessage)
         {
-            SetResult(result, resultMessage, 2);
+            SetResult(result, resultMessage, Tracer.ErrorSeverity.Error);
         }
 
         public void SetResult(object result, string resultMessage, int resultCode)
@@ -150,7 +150,7 @@ namespace CrossPlatform
             {
                 m_sendThreadProcFinishedEvent = true;
                 m_CurrentMethod = currentMethod;
-                m_CurrentState = 1;
+                m_CurrentState = m_status.STARTED;
 
                 m_ExtraParameter1 = string.Empty;
                 m_ExtraParameter2 = string.Empty;

@@ -45,7 +45,7 @@ namespace CrossPlatform
 
         public static void SetLastError(string errorMsg)
         {
-            SetLastError(errorMsg, 2);
+            SetLastError(errorMsg, ErrorSeverity.Error);
         }
 
         public static void InsertToLastError(string errorMsg, bool insertToEnd)

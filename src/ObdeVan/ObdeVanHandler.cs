@@ -158,7 +158,7 @@ namespace ObdeVan
                 if(result)
                     Tracer.SetLastError(errMsg, 0);
                 else
-                    Tracer.SetLastError(errMsg, 2);
+                    Tracer.SetLastError(errMsg, Tracer.ErrorSeverity.Error);
 
                 try
                 {
@@ -171,7 +171,7 @@ namespace ObdeVan
             }
             catch (Exception e)
             {
-                Tracer.SetLastError("Error: " + e.ToString(), 2);
+                Tracer.SetLastError("Error: " + e.ToString(), Tracer.ErrorSeverity.Error);
             }
 
             return Tracer.GetLastError();
@@ -216,7 +216,7 @@ namespace ObdeVan
             }
             catch (Exception e)
            {
-                Tracer.SetErrorLog("On Send Report: " + e.ToString(), 2);
+                Tracer.SetErrorLog("On Send Report: " + e.ToString(), Tracer.ErrorSeverity.Error);
             }
         }
 
@@ -395,7 +395,7 @@ namespace ObdeVan
             }
             catch (Exception e)
             {
-                Tracer.SetErrorLog("UpdateNameToPlist(" + appLocation + "): " + e.ToString(), 2);
+                Tracer.SetErrorLog("UpdateNameToPlist(" + appLocation + "): " + e.ToString(), Tracer.ErrorSeverity.Error);
             }
         }
 
@@ -785,7 +785,7 @@ namespace ObdeVan
                 thr.IsBackground = true;
                 thr.Priority = System.Threading.ThreadPriority.Normal;
                 ObdeVan.ThreadProc.Init("FirstTimeInit_Step5");
-                ObdeVan.ThreadProc.CurrentState = 1;
+                ObdeVan.ThreadProc.CurrentState = ObdeVan.ThreadProc.Status.STARTED;
                 ObdeVan.ThreadProc.ExtraParameter1 = validate;
                 thr.Start();
 
@@ -801,7 +801,7 @@ namespace ObdeVan
 
         private void FirstTimeInit_Step5_Proc()
         {
-            ObdeVan.ThreadProc.CurrentState = 2;
+            ObdeVan.ThreadProc.CurrentState = ObdeVan.ThreadProc.Status.RUNNING;
             int step = 5;
 
             bool validate = true;
@@ -812,7 +812,7 @@ namespace ObdeVan
             {
                 if (!ValidateStep(step, "FirstTimeInit_Step5_Proc"))
                 {
-                    ObdeVan.ThreadProc.SetResult(false, Tracer.GetLastError(), Tracer.GetLastCode(), 10);
+                    ObdeVan.ThreadProc.SetResult(false, Tracer.GetLastError(), Tracer.GetLastCode(), ObdeVan.ThreadProc.Status.RESERVED);
                     return;
                 }
             }
@@ -839,7 +839,7 @@ namespace ObdeVan
             catch (Exception e)
             {
                 ObdeVan.ThreadProc.SetResult(false,
-                        "FirstTimeInit_DoInitInstall: get templates - " + e.ToString(), 2, 10);
+                        "FirstTimeInit_DoInitInstall: get templates - " + e.ToString(), Tracer.ErrorSeverity.Error, ObdeVan.ThreadProc.Status.RESERVED);
                 return;
             }
 
@@ -910,7 +910,7 @@ namespace ObdeVan
             m_wasInit = true;
             AdvanceStep(step);
 
-            ObdeVan.ThreadProc.SetResult(true, Tracer.GetLastError(), Tracer.GetLastCode(), 10);
+            ObdeVan.ThreadProc.SetResult(true, Tracer.GetLastError(), Tracer.GetLastCode(), ObdeVan.ThreadProc.Status.RESERVED);
         }
         #endregion step 5
 
