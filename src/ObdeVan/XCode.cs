@@ -445,10 +445,10 @@ namespace ObdeVan
             try
             {
                 System.IntPtr pwzPckFilePathPtr = StrToU32Ptr(pwzPckFilePath);
-                System.IntPtr pwzSampleImagePrtr = StrToU32Ptr(pwzSampleImagePath);
-                MPGL_CreateSampleImage(page, pwzSampleImagePrtr, 0);
+                System.IntPtr pwzSampleImagePathPtr = StrToU32Ptr(pwzSampleImagePath);
+                MPGL_CreateSampleImage(page, pwzSampleImagePathPtr, 0);
                 ClosePtr(pwzPckFilePathPtr);
-                ClosePtr(pwzSampleImagePrtr);
+                ClosePtr(pwzSampleImagePathPtr);
             }
             catch (Exception ex)
             {
@@ -622,9 +622,9 @@ namespace ObdeVan
             TelbeLia.Files.LogWriter.WriteLog("XCode_Trace", "PageUsesImage(" + inPage.ToString() + ", " + ImageFileName + ")", 1);
             try
             {
-                System.IntPtr voidPtr = StrToU32Ptr(ImageFileName);
-                bool ret = MPGL_PageUsesImage(inPage, voidPtr);
-                ClosePtr(voidPtr);
+                System.IntPtr imageFileNamePtr = StrToU32Ptr(ImageFileName);
+                bool ret = MPGL_PageUsesImage(inPage, imageFileNamePtr);
+                ClosePtr(imageFileNamePtr);
                 return ret;
             }
             catch(Exception ex)
@@ -826,15 +826,15 @@ namespace ObdeVan
                     return -1;
                 return m_numOfPictureElements.Values[getIndex];
             }
-            int num = GetNumOfPictureElements(page);
-            if (num > -1)
+            int pictureElementCount = GetNumOfPictureElements(page);
+            if (pictureElementCount > -1)
             {
                 if (!m_numOfPictureElements.ContainsKey(pckPath))
                 {
-                    m_numOfPictureElements.Add(pckPath, num);
+                    m_numOfPictureElements.Add(pckPath, pictureElementCount);
                 }
             }
-            return num;
+            return pictureElementCount;
         }
 
         public static int GetNumOfPictureElements(System.IntPtr page)
