@@ -846,9 +846,7 @@ namespace ObdeVan
             }
             try
             {
-                int numOfPictureElements = 0;
-                numOfPictureElements = MPGL_GetNumOfPictureElements(page);
-                return numOfPictureElements;
+                return MPGL_GetNumOfPictureElements(page);
             }
             catch (Exception ex)
             {
@@ -866,9 +864,7 @@ namespace ObdeVan
             }
             try
             {
-                int numOfImageElements = 0;
-                numOfImageElements = MPGL_GetNumOfImageElements(page);
-                return numOfImageElements;
+                return MPGL_GetNumOfImageElements(page);
             }
             catch (Exception ex)
             {
@@ -920,10 +916,7 @@ namespace ObdeVan
                 return true;
             try
             {
-                bool setRes = false;
-
-                setRes = MPGL_SetBackgroundColor(page, r, g, b);
-                return setRes;
+                return MPGL_SetBackgroundColor(page, r, g, b);
             }
             catch (Exception ex)
             {
@@ -1440,11 +1433,10 @@ namespace ObdeVan
         {
             TelbeLia.Files.LogWriter.WriteLog("XCode_Trace", "AllocateMemory(" + bufferSize.ToString() + ")", 1);
             if (CrossPlatform.OsUtils.IsWin)
-                return Marshal.AllocHGlobal((int)bufferSize);
+                return Marshal.AllocHGlobal(bufferSize);
             try
             {
-                System.IntPtr returnValue = MPGL_AllocateMemory(bufferSize);
-                return returnValue;
+                return MPGL_AllocateMemory(bufferSize);
             }
             catch (Exception)
             {
