@@ -228,8 +228,7 @@ namespace ObdeVan
                 }
                 else
                 {
-                    MethodInfo mInfo = m_methods.Values[methodIndex];
-                    return mInfo;
+                    return m_methods.Values[methodIndex];
                 }
 
             }
@@ -321,15 +320,15 @@ namespace ObdeVan
                     pObject = arrLst[propertyArrayIndex];
                 }
                 
-                ObdeVanClass obj = new ObdeVanClass();
-                obj.m_name = name;
-                obj.m_classType = pObject.GetType();
-                obj.m_instance = pObject;
-                obj.m_methods = GetMethods(obj.m_classType, ref messageStr, ref messageCode);
-                if (obj.m_methods == null)
+                ObdeVanClass propertyClass = new ObdeVanClass();
+                propertyClass.m_name = name;
+                propertyClass.m_classType = pObject.GetType();
+                propertyClass.m_instance = pObject;
+                propertyClass.m_methods = GetMethods(propertyClass.m_classType, ref messageStr, ref messageCode);
+                if (propertyClass.m_methods == null)
                     return null;
 
-                return obj;
+                return propertyClass;
             }
 
             catch (Exception ex)
