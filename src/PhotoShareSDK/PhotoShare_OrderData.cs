@@ -49,27 +49,27 @@ namespace PhotoShareSDK
 
         public PhotoShare_Image_V2  GetImageByImageId(string imageId)
         {
-            PhotoShare_Image_V2 retImageDate = null;
-            String curIndex;
+            PhotoShare_Image_V2 foundImage = null;
+            String imageKey;
 
-            Dictionary<string, object>.Enumerator curImageListIndex = ImageDataList.GetEnumerator();
+            Dictionary<string, object>.Enumerator imageEnumerator = ImageDataList.GetEnumerator();
 
-            while (curImageListIndex.MoveNext())
+            while (imageEnumerator.MoveNext())
             {
-                curIndex = curImageListIndex.Current.Key;
+                imageKey = imageEnumerator.Current.Key;
 
-                Dictionary<string, object> curFile;
+                Dictionary<string, object> imageData;
 
-                if (ImageDataList[curIndex] is Dictionary<string, object>)
+                if (ImageDataList[imageKey] is Dictionary<string, object>)
                 {
-                    curFile = (Dictionary<string, object>)ImageDataList[curIndex];
+                    imageData = (Dictionary<string, object>)ImageDataList[imageKey];
 
-                    if (curFile.ContainsKey("Id"))
+                    if (imageData.ContainsKey("Id"))
                     {
 
-                        if ((string)curFile["Id"] == imageId)
+                        if ((string)imageData["Id"] == imageId)
                         {
-                            retImageDate = new PhotoShare_Image_V2(curFile);
+                            foundImage = new PhotoShare_Image_V2(imageData);
                             break;
                         }
 
@@ -78,7 +78,7 @@ namespace PhotoShareSDK
 
             }
 
-            return retImageDate;
+            return foundImage;
         }
       
     }
