@@ -12,17 +12,17 @@ namespace FacebookGraphApiWrapper
 
         public string AddName(string name)
         {
-            string NewUnuqueName = name;
+            string uniqueName = name;
             int foundCounter = 1;
 
-            while (m_NamesCheckDict.ContainsKey(NewUnuqueName))
+            while (m_NamesCheckDict.ContainsKey(uniqueName))
             {
-                NewUnuqueName = name + "(" + foundCounter + ")";
+                uniqueName = name + "(" + foundCounter + ")";
                 foundCounter++;
             }
 
-            m_NamesCheckDict.Add(NewUnuqueName, m_NamesCheckDict.Count);
-            return NewUnuqueName;
+            m_NamesCheckDict.Add(uniqueName, m_NamesCheckDict.Count);
+            return uniqueName;
         }
     }
 }
