@@ -119,9 +119,9 @@ namespace UI_Customisation
          // CopyBaseValuesTo leaves alone comes from the snapshot. Cloning the snapshot again
          // leaves it reusable for later pastes.
          if (m_ButtonCopy == null || m_Element == null) return;
-         TelbeLia.Utilities.CustomUIElementButton TempValue = (TelbeLia.Utilities.CustomUIElementButton) m_Element.Clone();
+         TelbeLia.Utilities.CustomUIElementButton oldElement = (TelbeLia.Utilities.CustomUIElementButton) m_Element.Clone();
          m_Element = m_ButtonCopy.Clone();
-         TempValue.CopyBaseValuesTo(m_Element);
+         oldElement.CopyBaseValuesTo(m_Element);
          base.Paste();
       }
 
