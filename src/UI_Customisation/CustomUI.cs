@@ -422,10 +422,9 @@ namespace UI_Customisation
             string currentDir = STR_COMMON_FOLDER + OsUtils.DirSepStr + STR_PROGRAM_DATA_DIR;
 
         string correct = currentDir.TrimEnd(OsUtils.DirSepChr);
-        string jionedPath = correct + OsUtils.DirSepStr + SubDir;
-        string reCorrented = jionedPath.TrimEnd(OsUtils.DirSepChr);
-        string fullPath = reCorrented;
-        return fullPath.TrimEnd(OsUtils.DirSepChr);
+        string joinedPath = correct + OsUtils.DirSepStr + SubDir;
+        string reCorrected = joinedPath.TrimEnd(OsUtils.DirSepChr);
+        return reCorrected.TrimEnd(OsUtils.DirSepChr);
         
         
 		}
@@ -672,13 +671,13 @@ namespace UI_Customisation
             Cursor.Current = Cursors.WaitCursor;
             TelbeLia.Utilities.BinaryCustomUIFileParser dataParse = new TelbeLia.Utilities.BinaryCustomUIFileParser();
 
-            string Src = Path.GetFullPath(SourceConfigFolder).TrimEnd(OsUtils.DirSepChr) + OsUtils.DirSepStr + STR_AFFILIATE_CONFIG_FILE;
-            string Out = Path.GetFullPath(OutputPath).TrimEnd(OsUtils.DirSepChr) + OsUtils.DirSepStr + STR_AFFILIATE_CONFIG_FILE;
+            string sourceFile = Path.GetFullPath(SourceConfigFolder).TrimEnd(OsUtils.DirSepChr) + OsUtils.DirSepStr + STR_AFFILIATE_CONFIG_FILE;
+            string outputFile = Path.GetFullPath(OutputPath).TrimEnd(OsUtils.DirSepChr) + OsUtils.DirSepStr + STR_AFFILIATE_CONFIG_FILE;
 
 
-            bool ans = dataParse.Save(Src, Out, m_Data);
+            bool saved = dataParse.Save(sourceFile, outputFile, m_Data);
             Cursor.Current = current;
-            if (!ans)
+            if (!saved)
             {
                 CultureSupport.ShowMessageBox(ApplicationTexts.Global.Text(ApplicationTexts.ApplicationText.ErrorBN_CSSaving), ApplicationTexts.Global.Text(ApplicationTexts.ApplicationText.ErrorCaption), MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
@@ -713,10 +712,10 @@ namespace UI_Customisation
 			string newpath = Path.GetDirectoryName(dlg.FileName);
 			parse.SaveLoadedImages(newpath);
 
-			CustomUIElement ele = parse.GetElement("Album_Preview.General_Settings");
-			CustomUIElementPreviewSettings ele2 = (CustomUIElementPreviewSettings) ele;
+			CustomUIElement previewElement = parse.GetElement("Album_Preview.General_Settings");
+			CustomUIElementPreviewSettings previewSettings = (CustomUIElementPreviewSettings) previewElement;
 			m_IllustrationBox.BackgroundImageLayout = ImageLayout.Stretch;
-			m_IllustrationBox.BackgroundImage = ele2.CalendarHolder;
+			m_IllustrationBox.BackgroundImage = previewSettings.CalendarHolder;
 	
 			CustomUIElement tabsElement = parse.GetElement("FirstDialog.FirstSubDialog1.AButtonDlg");
 			CustomUIElement colorElement = parse.GetElement("FirstDialog.FirstSubDialog1.AColorDlg");
