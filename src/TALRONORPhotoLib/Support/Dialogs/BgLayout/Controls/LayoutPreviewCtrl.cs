@@ -153,17 +153,12 @@ namespace TALRONORPhotoLib.Support.Dialogs.BgLayout.Controls
 					DrawRectangel(e.Graphics, this.ClientRectangle,"Whole page");
 					break;
 				case BgFileElement.MultipleBgLayout.LeftRight:					
-					leftRect = System.Drawing.Rectangle.Empty;
-					rightRect = System.Drawing.Rectangle.Empty;
                     leftRect = new System.Drawing.Rectangle(this.ClientRectangle.X, this.ClientRectangle.Y, (int) (this.ClientRectangle.Width * m_leftRelativeWidth), this.ClientRectangle.Height);
 					rightRect = new System.Drawing.Rectangle(this.ClientRectangle.X + this.ClientRectangle.Width - (int) (this.ClientRectangle.Width * m_rightRelativeWidth), this.ClientRectangle.Y, (int) (this.ClientRectangle.Width * m_rightRelativeWidth), this.ClientRectangle.Height);
 					DrawRectangel(e.Graphics, leftRect,"Left");
 					DrawRectangel(e.Graphics, rightRect,"Right");
 					break;
 				case BgFileElement.MultipleBgLayout.LeftCenterRight:
-                    leftRect = System.Drawing.Rectangle.Empty;
-                    centerRect = System.Drawing.Rectangle.Empty;
-                    rightRect = System.Drawing.Rectangle.Empty;
                     leftRect = new System.Drawing.Rectangle(this.ClientRectangle.X, this.ClientRectangle.Y, (int)(this.ClientRectangle.Width * m_leftRelativeWidth), this.ClientRectangle.Height);
                     centerRect = new System.Drawing.Rectangle(this.ClientRectangle.X + (int)(this.ClientRectangle.Width * m_leftRelativeWidth), this.ClientRectangle.Y, (int)(this.ClientRectangle.Width * m_centerRelativeWidth), this.ClientRectangle.Height);
                     rightRect = new System.Drawing.Rectangle(this.ClientRectangle.X + this.ClientRectangle.Width - (int)(this.ClientRectangle.Width * m_rightRelativeWidth), this.ClientRectangle.Y, (int)(this.ClientRectangle.Width * m_rightRelativeWidth), this.ClientRectangle.Height);
@@ -172,12 +167,6 @@ namespace TALRONORPhotoLib.Support.Dialogs.BgLayout.Controls
 					DrawRectangel(e.Graphics, rightRect,"Right");
 					break;
 				case BgFileElement.MultipleBgLayout.LeftLeftCenterRightRight:
-
-                    leftLeftRect = System.Drawing.Rectangle.Empty;
-                    leftRect = System.Drawing.Rectangle.Empty;
-                    centerRect = System.Drawing.Rectangle.Empty;
-                    rightRect = System.Drawing.Rectangle.Empty;
-                    rightRightRect = System.Drawing.Rectangle.Empty;
 
                     leftLeftRect = new System.Drawing.Rectangle(this.ClientRectangle.X, this.ClientRectangle.Y, (int)(this.ClientRectangle.Width * m_leftLeftRelativeWidth), this.ClientRectangle.Height);
                     leftRect = new System.Drawing.Rectangle(this.ClientRectangle.X + (int)(this.ClientRectangle.Width * m_leftLeftRelativeWidth), this.ClientRectangle.Y, (int)(this.ClientRectangle.Width * m_leftRelativeWidth), this.ClientRectangle.Height);
