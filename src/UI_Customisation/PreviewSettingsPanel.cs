@@ -161,10 +161,10 @@ namespace UI_Customisation
 
         private void UpdateDefaultScript()
         {
-            int selecItem = m_DefaultScriptIndexList.IndexOf(UnsavedElement.DefaultScript);
+            int selectedIndex = m_DefaultScriptIndexList.IndexOf(UnsavedElement.DefaultScript);
 
             bool HaveSaved = m_HaveSaved;
-            if (selecItem == -1)
+            if (selectedIndex == -1)
             {
                 if (m_DefaultScriptCombo.Items.Count != 0)
                 {
@@ -174,14 +174,14 @@ namespace UI_Customisation
                     }
                     else
                     {
-                        m_DefaultScriptCombo.SelectedIndex = selecItem;
+                        m_DefaultScriptCombo.SelectedIndex = selectedIndex;
                     }
                 }
                 else
                     m_DefaultScriptCombo.SelectedIndex = -1;
             }
             else
-                m_DefaultScriptCombo.SelectedIndex = selecItem;
+                m_DefaultScriptCombo.SelectedIndex = selectedIndex;
             m_HaveSaved = HaveSaved;
         }
 		#endregion Private methods
@@ -372,7 +372,7 @@ namespace UI_Customisation
                 }
                 catch (Exception e)
                 {
-                    string buu = e.Message;
+                    string error = e.Message;
                 }
                 counter++;
             }
