@@ -47,9 +47,9 @@ namespace UI_Customisation
 					Application.EnableVisualStyles();
 					Application.SetCompatibleTextRenderingDefault(false);
 				}
-				catch(Exception executex)
+				catch(Exception ex)
 				{
-					string executerror = executex.Message;
+					string error = ex.Message;
 				}
 			}
 			string msg = string.Empty;
