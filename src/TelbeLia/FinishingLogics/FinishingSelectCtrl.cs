@@ -158,23 +158,23 @@ namespace TelbeLia.FinishingLogics
         private void SetVisible(System.Collections.Generic.Dictionary<TelbeLia.FinishingLogics.Finishing, FinishingSelectCtrl.FinishingDislayItem> finishingDislayItems, AlbumOrderData albumOrderData, AlbumTypeData albumTypeData)
         {
             this.SuspendLayout();
-            bool flag = false;
-            System.Collections.Generic.Dictionary<TelbeLia.FinishingLogics.Finishing, FinishingSelectCtrl.FinishingDislayItem>.Enumerator enumerator1 = finishingDislayItems.GetEnumerator();
-            while (enumerator1.MoveNext())
+            bool anyVisibilityChanged = false;
+            System.Collections.Generic.Dictionary<TelbeLia.FinishingLogics.Finishing, FinishingSelectCtrl.FinishingDislayItem>.Enumerator enumerator = finishingDislayItems.GetEnumerator();
+            while (enumerator.MoveNext())
             {
-                TelbeLia.FinishingLogics.Finishing finishing = enumerator1.Current.Key;
-                FinishingSelectCtrl.FinishingDislayItem finishingDislayItem = enumerator1.Current.Value;
-                bool flag1 = finishing.CanCalculatePrice(albumOrderData, albumTypeData);
+                TelbeLia.FinishingLogics.Finishing finishing = enumerator.Current.Key;
+                FinishingSelectCtrl.FinishingDislayItem finishingDislayItem = enumerator.Current.Value;
+                bool canBePriced = finishing.CanCalculatePrice(albumOrderData, albumTypeData);
                 // Only an actual change counts, so calling this again with unchanged order data
                 // hides nothing new and raises no event.
-                if (finishingDislayItem.Visible != flag1)
+                if (finishingDislayItem.Visible != canBePriced)
                 {
-                    finishingDislayItem.Visible = flag1;
-                    flag = true;
+                    finishingDislayItem.Visible = canBePriced;
+                    anyVisibilityChanged = true;
                 }
             }
             this.ResumeLayout(true);
-            if ((flag && this.AllowRaiseEvents()) && (this.FinishingChanged != null))
+            if ((anyVisibilityChanged && this.AllowRaiseEvents()) && (this.FinishingChanged != null))
             {
                 this.FinishingChanged(this, new System.EventArgs());
             }
@@ -208,7 +208,7 @@ namespace TelbeLia.FinishingLogics
             if (((finishings != null) && (albumOrderData != null)) && (albumTypeData != null))
             {
                 this.SuspendLayout();
-                System.Collections.Generic.List<Label> list = new System.Collections.Generic.List<Label>();
+                System.Collections.Generic.List<Label> headerLabels = new System.Collections.Generic.List<Label>();
                 TableLayoutPanel panel = new TableLayoutPanel();
                 panel.AutoSizeMode = AutoSizeMode.GrowAndShrink;
                 panel.AutoSize = true;
@@ -241,27 +241,27 @@ namespace TelbeLia.FinishingLogics
                         this.toolTip1.SetToolTip(label, tip);
                         rowIndex = panel.RowStyles.Add(new RowStyle(SizeType.AutoSize));
                         panel.Controls.Add(label, 0, rowIndex);
-                        list.Add(label);
+                        headerLabels.Add(label);
                         finishingDislayItem.Headers.Add(label);
-                        TableLayoutPanel panel1 = new TableLayoutPanel();
-                        panel1.AutoSizeMode = AutoSizeMode.GrowAndShrink;
-                        panel1.AutoSize = true;
-                        panel1.Dock = DockStyle.Fill;
-                        panel1.Margin = new Padding(0);
-                        panel1.Padding = new Padding(0);
+                        TableLayoutPanel methodsPanel = new TableLayoutPanel();
+                        methodsPanel.AutoSizeMode = AutoSizeMode.GrowAndShrink;
+                        methodsPanel.AutoSize = true;
+                        methodsPanel.Dock = DockStyle.Fill;
+                        methodsPanel.Margin = new Padding(0);
+                        methodsPanel.Padding = new Padding(0);
                         // The first column holds the buttons; a second auto-sized column for
                         // prices exists only when prices are displayed.
-                        panel1.ColumnStyles.Add(new ColumnStyle(SizeType.AutoSize));
+                        methodsPanel.ColumnStyles.Add(new ColumnStyle(SizeType.AutoSize));
                         if (displayPrice)
                         {
-                            panel1.ColumnStyles.Add(new ColumnStyle(SizeType.AutoSize));
+                            methodsPanel.ColumnStyles.Add(new ColumnStyle(SizeType.AutoSize));
                         }
                         // Collects every button and price label built for this finishing's
                         // methods; the list is stored in the item map under each method.
-                        System.Collections.Generic.List<Control> list2 = new System.Collections.Generic.List<Control>();
+                        System.Collections.Generic.List<Control> methodControls = new System.Collections.Generic.List<Control>();
                         foreach (FinishingMethod method in finishing.Methods)
                         {
-                            ButtonBase base2 = null;
+                            ButtonBase methodButton = null;
                             // All radio buttons of a finishing share the inner panel as parent, so
                             // Windows Forms treats them as one group and checking one unchecks the
                             // others. Selection values other than Single and Multiple produce no
@@ -270,65 +270,65 @@ namespace TelbeLia.FinishingLogics
                             {
                                 // Checked is set before the handler is attached, so restoring the
                                 // saved selection raises no change event.
-                                base2 = new RadioButton();
-                                (base2 as RadioButton).Checked = method.Selected;
-                                (base2 as RadioButton).CheckedChanged += new EventHandler(this.OnRadioButtonCheckedChanged);
+                                methodButton = new RadioButton();
+                                (methodButton as RadioButton).Checked = method.Selected;
+                                (methodButton as RadioButton).CheckedChanged += new EventHandler(this.OnRadioButtonCheckedChanged);
                             }
                             else if (finishing.Selection == Selection.Multiple)
                             {
-                                base2 = new CheckBox();
-                                (base2 as CheckBox).Checked = method.Selected;
-                                (base2 as CheckBox).CheckedChanged += new EventHandler(this.OnCheckBoxCheckedChanged);
+                                methodButton = new CheckBox();
+                                (methodButton as CheckBox).Checked = method.Selected;
+                                (methodButton as CheckBox).CheckedChanged += new EventHandler(this.OnCheckBoxCheckedChanged);
                             }
-                            if (base2 != null)
+                            if (methodButton != null)
                             {
-                                base2.Tag = method;
-                                base2.Text = method.Name;
-                                base2.TextAlign = ContentAlignment.MiddleLeft;
-                                base2.AutoSize = true;
-                                base2.Anchor = AnchorStyles.Left | AnchorStyles.Top;
-                                base2.Dock = DockStyle.Fill;
+                                methodButton.Tag = method;
+                                methodButton.Text = method.Name;
+                                methodButton.TextAlign = ContentAlignment.MiddleLeft;
+                                methodButton.AutoSize = true;
+                                methodButton.Anchor = AnchorStyles.Left | AnchorStyles.Top;
+                                methodButton.Dock = DockStyle.Fill;
                                 // A left margin of 20 indents the methods under the finishing
                                 // name.
-                                base2.Margin = new Padding(20, base2.Margin.Top, 0, base2.Margin.Bottom);
-                                int num2 = panel.RowStyles.Add(new RowStyle(SizeType.AutoSize));
-                                panel1.Controls.Add(base2, 0, num2);
-                                list2.Add(base2);
+                                methodButton.Margin = new Padding(20, methodButton.Margin.Top, 0, methodButton.Margin.Bottom);
+                                int methodRow = panel.RowStyles.Add(new RowStyle(SizeType.AutoSize));
+                                methodsPanel.Controls.Add(methodButton, 0, methodRow);
+                                methodControls.Add(methodButton);
                                 // Free methods, and all methods when prices are hidden, get no
                                 // price label, leaving the price cell empty.
                                 if (displayPrice && !method.FreeOfCharge)
                                 {
-                                    Label label3 = new Label();
-                                    label3.AutoSize = true;
-                                    label3.Anchor = AnchorStyles.Right | AnchorStyles.Top;
-                                    label3.TextAlign = ContentAlignment.MiddleRight;
-                                    label3.Dock = DockStyle.Fill;
-                                    label3.Margin = new Padding(0, label3.Margin.Top, 0, label3.Margin.Bottom);
+                                    Label priceLabel = new Label();
+                                    priceLabel.AutoSize = true;
+                                    priceLabel.Anchor = AnchorStyles.Right | AnchorStyles.Top;
+                                    priceLabel.TextAlign = ContentAlignment.MiddleRight;
+                                    priceLabel.Dock = DockStyle.Fill;
+                                    priceLabel.Margin = new Padding(0, priceLabel.Margin.Top, 0, priceLabel.Margin.Bottom);
                                     // The price is computed once at build time; later order
                                     // changes only update visibility, so a shown price refreshes
                                     // only when a setter rebuilds the view.
                                     double cost = finishing.CalculateMethodPrice(albumOrderData, albumTypeData, method);
-                                    label3.Text = CultureSupport.GetPriceWithCurrency(cost, this.m_currencySymbol);
-                                    panel1.Controls.Add(label3, 1, num2);
-                                    list2.Add(label3);
+                                    priceLabel.Text = CultureSupport.GetPriceWithCurrency(cost, this.m_currencySymbol);
+                                    methodsPanel.Controls.Add(priceLabel, 1, methodRow);
+                                    methodControls.Add(priceLabel);
                                 }
-                                finishingDislayItem.Items.Add(method, list2);
+                                finishingDislayItem.Items.Add(method, methodControls);
                             }
                         }
                         rowIndex = panel.RowStyles.Add(new RowStyle(SizeType.AutoSize));
-                        panel.Controls.Add(panel1, 0, rowIndex);
+                        panel.Controls.Add(methodsPanel, 0, rowIndex);
                         this.m_finishingDislayItems.Add(finishing, finishingDislayItem);
                     }
                 }
                 this.Controls.Add(panel);
                 // Bold is applied after all headers exist, using a font derived from the control's
                 // own font.
-                if ((highlightFinishingName && (list != null)) && (list.Count > 0))
+                if ((highlightFinishingName && (headerLabels != null)) && (headerLabels.Count > 0))
                 {
                     this.m_headerFont = new Font(this.Font, FontStyle.Bold);
-                    foreach (Label label4 in list)
+                    foreach (Label headerLabel in headerLabels)
                     {
-                        label4.Font = this.m_headerFont;
+                        headerLabel.Font = this.m_headerFont;
                     }
                 }
             }
@@ -455,11 +455,11 @@ namespace TelbeLia.FinishingLogics
                 {
                     control.Visible = visible;
                 }
-                foreach (System.Collections.Generic.List<System.Windows.Forms.Control> list in this.m_items.Values)
+                foreach (System.Collections.Generic.List<System.Windows.Forms.Control> methodControls in this.m_items.Values)
                 {
-                    foreach (System.Windows.Forms.Control control2 in list)
+                    foreach (System.Windows.Forms.Control methodControl in methodControls)
                     {
-                        control2.Visible = visible;
+                        methodControl.Visible = visible;
                     }
                 }
             }
