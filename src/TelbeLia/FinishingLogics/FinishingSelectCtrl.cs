@@ -231,8 +231,7 @@ namespace TelbeLia.FinishingLogics
                         // The tooltip is the finishing's description followed, on a new line, by
                         // the factory item's description in parentheses; when the finishing has no
                         // description the tooltip is empty and the factory is not consulted.
-                        string tip = string.Empty;
-                        tip = finishing.Description;
+                        string tip = finishing.Description;
                         if (!string.IsNullOrEmpty(tip))
                         {
                             tip += "\r\n";
