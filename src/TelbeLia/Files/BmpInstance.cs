@@ -84,16 +84,16 @@ namespace TelbeLia.Files
         public override void Copy(TmplFileElement el) {
             base.Copy(el);
             if (el is BmpInstance) {
-                BmpInstance obj = (BmpInstance)el;
-                this.m_path = obj.m_path;
-                this.m_transparent = obj.m_transparent;
-                this.m_transparentColor = obj.m_transparentColor;
-                this.m_image = obj.m_image == null?null:(Image)obj.m_image.Clone();
-                this.m_backColor = obj.m_backColor;
+                BmpInstance bmp = (BmpInstance)el;
+                this.m_path = bmp.m_path;
+                this.m_transparent = bmp.m_transparent;
+                this.m_transparentColor = bmp.m_transparentColor;
+                this.m_image = bmp.m_image == null?null:(Image)bmp.m_image.Clone();
+                this.m_backColor = bmp.m_backColor;
                 this.Actions.Clear();
-                if (obj.Actions.Count > 0) {
-                    string[] actions = new string[obj.Actions.Count];
-                    obj.Actions.CopyTo(actions, 0);
+                if (bmp.Actions.Count > 0) {
+                    string[] actions = new string[bmp.Actions.Count];
+                    bmp.Actions.CopyTo(actions, 0);
                     this.Actions.AddRange(actions);
                 }
             }
@@ -114,17 +114,17 @@ namespace TelbeLia.Files
                 if (ret) {
                     ret = (obj is BmpInstance);
                     if (ret) {
-                        BmpInstance obj2 = (BmpInstance)obj;
-                        ret = string.Compare(System.IO.Path.GetFileName(this.m_path), System.IO.Path.GetFileName(obj2.m_path), true, System.Globalization.CultureInfo.InvariantCulture) == 0;
-                        if (ret) ret = (this.m_opacity == 100) || TmplFileElement.IsSameColor(this.m_backColor, obj2.m_backColor);
-                        if (ret) ret = (this.m_transparent == obj2.m_transparent);
+                        BmpInstance that = (BmpInstance)obj;
+                        ret = string.Compare(System.IO.Path.GetFileName(this.m_path), System.IO.Path.GetFileName(that.m_path), true, System.Globalization.CultureInfo.InvariantCulture) == 0;
+                        if (ret) ret = (this.m_opacity == 100) || TmplFileElement.IsSameColor(this.m_backColor, that.m_backColor);
+                        if (ret) ret = (this.m_transparent == that.m_transparent);
                         if (ret) {
-                            ret = this.m_transparent?TmplFileElement.IsSameColor(this.m_transparentColor, obj2.m_transparentColor):true;
+                            ret = this.m_transparent?TmplFileElement.IsSameColor(this.m_transparentColor, that.m_transparentColor):true;
                             if (ret) {
-                                ret = (this.m_actions.Count == obj2.m_actions.Count);
+                                ret = (this.m_actions.Count == that.m_actions.Count);
                                 if (ret) {
                                     for (int i = 0; i < this.m_actions.Count; i++) {
-                                        ret = string.Compare(this.m_actions[i], obj2.m_actions[i], true, System.Globalization.CultureInfo.InvariantCulture) == 0;
+                                        ret = string.Compare(this.m_actions[i], that.m_actions[i], true, System.Globalization.CultureInfo.InvariantCulture) == 0;
                                         if (!ret)
                                             break;
                                     }

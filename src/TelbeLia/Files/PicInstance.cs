@@ -108,22 +108,22 @@ namespace TelbeLia.Files
         public override void Copy(TmplFileElement el) {
             base.Copy(el);
             if (el is PicInstance) {
-                PicInstance el2 = (PicInstance)el;
-                this.FileName = el2.FileName;
-                this.FrameName = el2.FrameName;
-                this.FrameBorder = el2.FrameBorder;
-                this.FrameBorderColor = el2.FrameBorderColor;
-                this.FrameBorderAutoTrim = el2.FrameBorderAutoTrim;
-                this.FrameMethod = el2.FrameMethod;
-                this.TransparentColor = el2.TransparentColor;
-                this.BackColor = el2.BackColor;
-                this.Trim = el2.Trim;
-                this.WarnForPrint = el2.WarnForPrint;
+                PicInstance pic = (PicInstance)el;
+                this.FileName = pic.FileName;
+                this.FrameName = pic.FrameName;
+                this.FrameBorder = pic.FrameBorder;
+                this.FrameBorderColor = pic.FrameBorderColor;
+                this.FrameBorderAutoTrim = pic.FrameBorderAutoTrim;
+                this.FrameMethod = pic.FrameMethod;
+                this.TransparentColor = pic.TransparentColor;
+                this.BackColor = pic.BackColor;
+                this.Trim = pic.Trim;
+                this.WarnForPrint = pic.WarnForPrint;
 
                 this.Actions.Clear();
-                if (el2.Actions.Count > 0) {
-                    string[] actions = new string[el2.Actions.Count];
-                    el2.Actions.CopyTo(actions, 0);
+                if (pic.Actions.Count > 0) {
+                    string[] actions = new string[pic.Actions.Count];
+                    pic.Actions.CopyTo(actions, 0);
                     this.Actions.AddRange(actions);
                 }
             }
@@ -145,32 +145,32 @@ namespace TelbeLia.Files
                 if (ret) {
                     ret = (obj is PicInstance);
                     if (ret) {
-                        PicInstance obj2 = (PicInstance)obj;
-                        ret = string.Compare(this.m_effect, obj2.m_effect, true, System.Globalization.CultureInfo.InvariantCulture) == 0;
-                        if (ret) ret = string.Compare(this.m_fileName, obj2.m_fileName, true, System.Globalization.CultureInfo.InvariantCulture) == 0;
-                            if (ret) ret = string.Compare(this.m_frameName, obj2.m_frameName, true, System.Globalization.CultureInfo.InvariantCulture) == 0;
+                        PicInstance that = (PicInstance)obj;
+                        ret = string.Compare(this.m_effect, that.m_effect, true, System.Globalization.CultureInfo.InvariantCulture) == 0;
+                        if (ret) ret = string.Compare(this.m_fileName, that.m_fileName, true, System.Globalization.CultureInfo.InvariantCulture) == 0;
+                            if (ret) ret = string.Compare(this.m_frameName, that.m_frameName, true, System.Globalization.CultureInfo.InvariantCulture) == 0;
                             if (ret) {
                                 if (m_frameName != string.Empty) {
                                     if (string.Compare(this.m_frameName, FrameData.BORDER_FRAME_NAME, true, System.Globalization.CultureInfo.InvariantCulture) == 0) {
-                                        ret = (Math.Abs(this.m_frameBorder - obj2.m_frameBorder) <= 0.001) &&
-                                            (TmplFileElement.IsSameColor(this.m_frameBorderColor, obj2.m_frameBorderColor)) &&
-                                            (this.m_frameBorderAutoTrim == obj2.m_frameBorderAutoTrim);
+                                        ret = (Math.Abs(this.m_frameBorder - that.m_frameBorder) <= 0.001) &&
+                                            (TmplFileElement.IsSameColor(this.m_frameBorderColor, that.m_frameBorderColor)) &&
+                                            (this.m_frameBorderAutoTrim == that.m_frameBorderAutoTrim);
                                     }
                                     else {
-                                        ret = (this.m_frameMethod == obj2.m_frameMethod) &&
-                                             (TmplFileElement.IsSameColor(this.m_transparentColor, obj2.m_transparentColor));
+                                        ret = (this.m_frameMethod == that.m_frameMethod) &&
+                                             (TmplFileElement.IsSameColor(this.m_transparentColor, that.m_transparentColor));
                                     }
                                 }
 
                                 if (ret) {
-                                    ret = TmplFileElement.IsSameColor(this.m_transparentColor, obj2.m_transparentColor);
+                                    ret = TmplFileElement.IsSameColor(this.m_transparentColor, that.m_transparentColor);
                                     if (ret) {
-                                        ret = (this.m_opacity == 100) || TmplFileElement.IsSameColor(this.m_backColor, obj2.m_backColor);
+                                        ret = (this.m_opacity == 100) || TmplFileElement.IsSameColor(this.m_backColor, that.m_backColor);
                                         if (ret) {
-                                            ret = (this.m_actions.Count == obj2.m_actions.Count);
+                                            ret = (this.m_actions.Count == that.m_actions.Count);
                                             if (ret) {
                                                 for (int i = 0; i < this.m_actions.Count; i++) {
-                                                    ret = string.Compare(this.m_actions[i], obj2.m_actions[i], true, System.Globalization.CultureInfo.InvariantCulture) == 0;
+                                                    ret = string.Compare(this.m_actions[i], that.m_actions[i], true, System.Globalization.CultureInfo.InvariantCulture) == 0;
                                                     if (!ret)
                                                         break;
                                                 }

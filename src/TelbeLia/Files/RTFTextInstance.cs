@@ -107,11 +107,11 @@ namespace TelbeLia.Files
                     ret = (obj is RTFTextInstance);
                     if (ret)
                     {
-                        RTFTextInstance obj2 = (RTFTextInstance)obj;
-                        if (this.m_autoFont != obj2.m_autoFont ||
-                            this.m_isFoldTextElement != obj2.m_isFoldTextElement ||
-                            this.m_textAlignCenter != obj2.m_textAlignCenter ||
-                            string.Compare(this.m_text, obj2.m_text)!= 0)
+                        RTFTextInstance that = (RTFTextInstance)obj;
+                        if (this.m_autoFont != that.m_autoFont ||
+                            this.m_isFoldTextElement != that.m_isFoldTextElement ||
+                            this.m_textAlignCenter != that.m_textAlignCenter ||
+                            string.Compare(this.m_text, that.m_text)!= 0)
                         {
                             ret = false;
                         }

@@ -81,9 +81,9 @@ namespace TelbeLia.Files
             base.Copy(el);
             if (el is TemplateInstance)
             {
-                TemplateInstance el2 = (TemplateInstance)el;
-                this.Name = el2.Name;
-                this.TemplateType = el2.TemplateType;
+                TemplateInstance template = (TemplateInstance)el;
+                this.Name = template.Name;
+                this.TemplateType = template.TemplateType;
             }
         }
 
@@ -103,9 +103,9 @@ namespace TelbeLia.Files
                 if (ret) {
                     ret = (obj is TemplateInstance);
                     if (ret) {
-                        TemplateInstance obj2 = (TemplateInstance)obj;
-                        ret = (this.m_templateType == obj2.m_templateType) &&
-                              (string.Compare(this.m_name, obj2.m_name, true, System.Globalization.CultureInfo.InvariantCulture) == 0);
+                        TemplateInstance that = (TemplateInstance)obj;
+                        ret = (this.m_templateType == that.m_templateType) &&
+                              (string.Compare(this.m_name, that.m_name, true, System.Globalization.CultureInfo.InvariantCulture) == 0);
                     }
                 }
             }

@@ -255,20 +255,20 @@ namespace TelbeLia.Files
             bool ret = object.Equals(obj, this);
             if (ret == false) {
                 if (obj is TmplFileElement) {
-                    TmplFileElement obj2 = (TmplFileElement)obj;
-                    ret = (this.Type == obj2.Type);
+                    TmplFileElement that = (TmplFileElement)obj;
+                    ret = (this.Type == that.Type);
                     if (ret) {
-                        ret = (this.m_order == obj2.m_order) &&
-                              (this.m_rotate == obj2.m_rotate) &&
-                              (this.m_opacity == obj2.m_opacity) &&
-                              (this.m_editType == obj2.m_editType) &&
-                              (string.Compare(System.IO.Path.GetFileName(m_mask), System.IO.Path.GetFileName(obj2.m_mask), true, System.Globalization.CultureInfo.InvariantCulture) == 0) &&
-                              (string.Compare(this.m_effect, obj2.m_effect, true, System.Globalization.CultureInfo.InvariantCulture) == 0);
+                        ret = (this.m_order == that.m_order) &&
+                              (this.m_rotate == that.m_rotate) &&
+                              (this.m_opacity == that.m_opacity) &&
+                              (this.m_editType == that.m_editType) &&
+                              (string.Compare(System.IO.Path.GetFileName(m_mask), System.IO.Path.GetFileName(that.m_mask), true, System.Globalization.CultureInfo.InvariantCulture) == 0) &&
+                              (string.Compare(this.m_effect, that.m_effect, true, System.Globalization.CultureInfo.InvariantCulture) == 0);
                         if (ret) {
-                            ret = (Math.Abs(this.m_widthReal - obj2.m_widthReal) <= 0.001) &&
-                                  (Math.Abs(this.m_heightReal - obj2.m_heightReal) <= 0.001) &&
-                                  (Math.Abs(this.m_topReal - obj2.m_topReal) <= 0.001) &&
-                                  (Math.Abs(this.m_leftReal - obj2.m_leftReal) <= 0.001);
+                            ret = (Math.Abs(this.m_widthReal - that.m_widthReal) <= 0.001) &&
+                                  (Math.Abs(this.m_heightReal - that.m_heightReal) <= 0.001) &&
+                                  (Math.Abs(this.m_topReal - that.m_topReal) <= 0.001) &&
+                                  (Math.Abs(this.m_leftReal - that.m_leftReal) <= 0.001);
                         }
                     }
                 }

@@ -240,44 +240,44 @@ namespace TelbeLia.Files
                 if (ret) {
                     ret = (obj is TxtInstance);
                     if (ret) {
-                        TxtInstance obj2 = (TxtInstance)obj;
-                        ret = string.Compare(this.m_text, obj2.m_text) == 0;
+                        TxtInstance that = (TxtInstance)obj;
+                        ret = string.Compare(this.m_text, that.m_text) == 0;
                         if (ret)
-                            ret = object.Equals(this.m_font, obj2.m_font);
+                            ret = object.Equals(this.m_font, that.m_font);
                         if (ret)
-                            ret = TmplFileElement.IsSameColor(this.m_foreColor, obj2.m_foreColor);
+                            ret = TmplFileElement.IsSameColor(this.m_foreColor, that.m_foreColor);
                         if (ret)
-                            ret = TmplFileElement.IsSameColor(this.m_backColor, obj2.m_backColor);
+                            ret = TmplFileElement.IsSameColor(this.m_backColor, that.m_backColor);
                         if (ret)
-                            ret = (this.m_barcode == obj2.m_barcode);
+                            ret = (this.m_barcode == that.m_barcode);
                         if (ret) {
                             if (this.m_barcode) {
-                                ret = (this.m_barCodeType == obj2.m_barCodeType);
+                                ret = (this.m_barCodeType == that.m_barCodeType);
                                 if (ret)
-                                    ret = (this.m_barCodeDrawBorder == obj2.m_barCodeDrawBorder);
+                                    ret = (this.m_barCodeDrawBorder == that.m_barCodeDrawBorder);
                                 if (ret)
-                                    ret = (this.m_barCodeAutoWidth == obj2.m_barCodeAutoWidth);
+                                    ret = (this.m_barCodeAutoWidth == that.m_barCodeAutoWidth);
                                 if (ret && this.m_barCodeAutoWidth)
-                                    ret = (this.m_barCodeWidthZoom == obj2.m_barCodeWidthZoom);
+                                    ret = (this.m_barCodeWidthZoom == that.m_barCodeWidthZoom);
                             }
                             else {
-                                ret = (this.m_autoFontSize == obj2.m_autoFontSize);
+                                ret = (this.m_autoFontSize == that.m_autoFontSize);
                                 if (ret)
-                                    ret = (this.m_multiLine == obj2.m_multiLine);
+                                    ret = (this.m_multiLine == that.m_multiLine);
                                 if (ret)
-                                    ret = (this.m_cutToFit == obj2.m_cutToFit);
+                                    ret = (this.m_cutToFit == that.m_cutToFit);
                                 if (ret)
-                                    ret = (this.m_alignment == obj2.m_alignment);
+                                    ret = (this.m_alignment == that.m_alignment);
                                 if (ret)
-                                    ret = (this.m_shadow == obj2.m_shadow);
+                                    ret = (this.m_shadow == that.m_shadow);
                                 if (ret)
-                                    ret = (this.m_rightToLeft == obj2.m_rightToLeft);
+                                    ret = (this.m_rightToLeft == that.m_rightToLeft);
                                 if (ret && this.m_shadow) {
-                                    ret = (this.m_shadowColor == obj2.m_shadowColor);
+                                    ret = (this.m_shadowColor == that.m_shadowColor);
                                     if (ret)
-                                        ret = (this.m_shadowOffsetX == obj2.m_shadowOffsetX);
+                                        ret = (this.m_shadowOffsetX == that.m_shadowOffsetX);
                                     if (ret)
-                                        ret = (this.m_shadowOffsetY == obj2.m_shadowOffsetY);
+                                        ret = (this.m_shadowOffsetY == that.m_shadowOffsetY);
                                 }
                             }
                         }
