@@ -1019,7 +1019,7 @@ namespace TelbeLia.Files
 											{
 												txt_element.Rotate = System.Convert.ToInt32( param_value );
 												//added support for barcodes in minitemplates with different
-												//main template orientation. Fixes ticket #143 (use case #1)
+												//main template orientation.
 												if( txt_element.Rotate == 90 || txt_element.Rotate == 270 )
 												{
 													double tmp = txt_element.HeightReal;
