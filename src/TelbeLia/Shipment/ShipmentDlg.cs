@@ -480,7 +480,7 @@ namespace TelbeLia.Shipment
                     {
                         if (ApplicationTexts.Global.RightToLeft)
                         {
-                            createParams.ExStyle |= 0x00400000 | 0x00100000;
+                            createParams.ExStyle |= ShipmentDlg.WS_EX_LAYOUTRTL | ShipmentDlg.WS_EX_NOINHERITLAYOUT;
                             this.RightToLeft = RightToLeft.Yes;
                             this.RightToLeftLayout = true;
                         }
@@ -654,16 +654,16 @@ namespace TelbeLia.Shipment
             {
                 ListView listView = control as ListView;
                 Point mousePoint = listView.PointToClient(Control.MousePosition);
-                ListViewItem item1 = listView.GetItemAt(mousePoint.X, mousePoint.Y);
-                if (item1 != null)
+                ListViewItem itemUnderMouse = listView.GetItemAt(mousePoint.X, mousePoint.Y);
+                if (itemUnderMouse != null)
                 {
-                    Rectangle a = item1.Bounds;
-                    a.Inflate(-1, -1);
-                    if (a.Contains(mousePoint))
+                    Rectangle itemBounds = itemUnderMouse.Bounds;
+                    itemBounds.Inflate(-1, -1);
+                    if (itemBounds.Contains(mousePoint))
                     {
-                        if (item1.Tag is Shipment)
+                        if (itemUnderMouse.Tag is Shipment)
                         {
-                            listViewItem = item1;
+                            listViewItem = itemUnderMouse;
                         }
                     }
                 }
