@@ -422,7 +422,7 @@ namespace TelbeLia.Files
                                 if ((ret = (string.Compare(m_effect, that.m_effect, true, CultureInfo.InvariantCulture) == 0)) == true)
                                     if ((ret = (string.Compare(m_bgPicture, that.m_bgPicture, true, CultureInfo.InvariantCulture) == 0)) == true)
                                         if ((ret = (m_opacity == that.m_opacity)) == true)
-                                            ret = (m_opacity == (int)100 || IsSameColor(m_backColor, that.m_backColor));
+                                            ret = (m_opacity == 100 || IsSameColor(m_backColor, that.m_backColor));
                                 break;
                             case BgType.Frame:
                                 if ((ret = (string.Compare(m_frameFilename, that.m_frameFilename, true, CultureInfo.InvariantCulture) == 0)) == true)
@@ -440,13 +440,13 @@ namespace TelbeLia.Files
                             case BgType.Multiple:
                                 if ((ret = (m_layout == that.m_layout)) == true)
                                 {
-                                    MultipleBgItem[] list1 = GetBgItems();
-                                    MultipleBgItem[] list2 = that.GetBgItems();
-                                    if ((ret = (list1.Length == list2.Length)) == true)
+                                    MultipleBgItem[] bgItems = GetBgItems();
+                                    MultipleBgItem[] thatBgItems = that.GetBgItems();
+                                    if ((ret = (bgItems.Length == thatBgItems.Length)) == true)
                                     {
-                                        for (int i = 0; i < list1.Length; i++)
+                                        for (int i = 0; i < bgItems.Length; i++)
                                         {
-                                            if ((ret = (list1[i].CompareTo(list2[i]))) == false) break;
+                                            if ((ret = (bgItems[i].CompareTo(thatBgItems[i]))) == false) break;
                                         }
                                     }
                                 }
