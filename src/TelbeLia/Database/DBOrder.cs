@@ -246,7 +246,7 @@ namespace TelbeLia.Database
 		//result ignored when 0
 		public long GetLastOrderNumber_MY_SQL()
 		{
-            long num = 0;
+            long lastOrderNumber = 0;
             try
             {
                 string sqlString = string.Format("show table status like 'customer_order'");
@@ -254,7 +254,7 @@ namespace TelbeLia.Database
                 OdbcDataReader myReader = myC.ExecuteReader();
                 if (myReader.Read())
                 {
-                    num = myReader.GetInt32(myReader.GetOrdinal("Auto_increment"));
+                    lastOrderNumber = myReader.GetInt32(myReader.GetOrdinal("Auto_increment"));
                 }
                 myReader.Close();
             }
@@ -262,33 +262,33 @@ namespace TelbeLia.Database
             {
                 return 0;
             }
-            return num;
+            return lastOrderNumber;
 		}
 
 		//result ignored when 0
 		public long GetLastOrderNumber_SQL_SERVER()
 		{
-			long num = 0;
+			long lastOrderNumber = 0;
 			
 			try
 			{
 				bool exists = ((int)(new OdbcCommand("SELECT COUNT(Order_Id) FROM Customer_Order",m_connection)).ExecuteScalar () > 0);
 				if (exists)
 				{
-					num = (long)(decimal)(new OdbcCommand("SELECT ident_current ('Customer_Order')",m_connection)).ExecuteScalar ();
+					lastOrderNumber = (long)(decimal)(new OdbcCommand("SELECT ident_current ('Customer_Order')",m_connection)).ExecuteScalar ();
 				}
 				else
 				{
-					num = 0;
+					lastOrderNumber = 0;
 				}
 			}
 			catch (Exception e)
 			{
 				Console.WriteLine(e.Message);
-				num = 0;
+				lastOrderNumber = 0;
 			}
 
-			return num;
+			return lastOrderNumber;
 		}
 
 		public long GetLastOrderNumber(string prefix)
