@@ -196,9 +196,9 @@ namespace TelbeLia.Objects
         for( int i=0; i < file.m_orderItems.Count; i++ )
         {
           ClientOrderData.OrderItem item = (ClientOrderData.OrderItem) file.m_orderItems[i];
-          ClientOrderData.OrderItem item2 = new OrderItem();
-          item2.Copy( item );
-          m_orderItems.Add( item2 );
+          ClientOrderData.OrderItem itemCopy = new OrderItem();
+          itemCopy.Copy( item );
+          m_orderItems.Add( itemCopy );
         }
         m_effects = new ArrayList();
         for( int i=0; i < file.m_effects.Count; i++ )

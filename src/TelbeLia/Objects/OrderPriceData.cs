@@ -338,13 +338,13 @@ namespace TelbeLia.Objects
 
         public static bool ApplyTax(AlbumMaker.LocalCommonData.Tax tax, float price, ref float taxValue, ref float priceIncludingTaxes)
         {
-            bool flag = false;
-            if (flag = tax.Value > 0.00001f)
+            bool taxApplied = false;
+            if (taxApplied = tax.Value > 0.00001f)
             {
                 taxValue = (float)System.Math.Round(tax.Value / 100f * price, DIGITS);
                 priceIncludingTaxes += taxValue;
             }
-            return flag;
+            return taxApplied;
         }
 
         private static void ApplyTaxes(AlbumMaker.LocalCommonData localCommonData, OrderPriceData orderPrice)
