@@ -23,8 +23,7 @@ namespace TelbeLia.Coupons
 		protected override void OnLoad(EventArgs e)
 		{
 			base.OnLoad (e);
-			bool flag = !CouponCtrl.Designtime;
-			if (flag)
+			if (!CouponCtrl.Designtime)
 			{
 				try
 				{
