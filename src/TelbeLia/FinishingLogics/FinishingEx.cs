@@ -148,9 +148,7 @@ namespace TelbeLia.FinishingLogics
 
         internal static string PriceToString(double dPice)
         {
-            string sPrice = string.Empty;
-            sPrice = dPice.ToString("0.00##", m_numberFormatInfo);
-            return sPrice;
+            return dPice.ToString("0.00##", m_numberFormatInfo);
         }
 
         internal static double PriceFromString(string sPrice)

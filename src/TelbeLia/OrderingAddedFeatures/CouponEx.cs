@@ -125,9 +125,7 @@ namespace TelbeLia.OrderingAddedFeatures
 
     internal static string PriceToString(float fPice)
     {
-      string sPrice = string.Empty;
-      sPrice = fPice.ToString("0.00##", m_numberFormatInfo);
-      return sPrice;
+      return fPice.ToString("0.00##", m_numberFormatInfo);
     }
 
     internal static float PriceFromString(string sPrice)

@@ -144,9 +144,7 @@ namespace TelbeLia.Shipment
 
 		internal static string PriceToString(float fPice)
 		{
-			string str = string.Empty;
-			str = fPice.ToString("0.00##", m_numberFormatInfo);
-			return (str);
+			return fPice.ToString("0.00##", m_numberFormatInfo);
 		} // PriceToString
 
 		internal static float PriceFromString(string sPrice)
