@@ -14,9 +14,7 @@ namespace TelbeLia.FinishingLogics
 
         public static string GetFinishingDetalis(Finishing finishing)
         {
-            string details = string.Empty;
-            details = finishing.Description;
-            return details;
+            return finishing.Description;
         }
 
         public static string GetFinishingToolTipText(Finishing finishing)

@@ -759,9 +759,7 @@ namespace TelbeLia.Objects
 
         public static string RelativeToAbsoluteFolder(string folder, string base_folder)
         {
-            string res_folder = string.Empty;
-            res_folder = ResolvePath(folder, base_folder);
-            return res_folder;
+            return ResolvePath(folder, base_folder);
         }
 
         public static CommonConfigData GetDefCommonConfig()
