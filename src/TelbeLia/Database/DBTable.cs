@@ -301,11 +301,11 @@ namespace TelbeLia.Database
 		/// <summary>
 		/// Convert Boolean to database backed Short value.
 		/// </summary>
-		/// <param name="num">Boolean variable to convert to short.</param>
+		/// <param name="value">Boolean variable to convert to short.</param>
 		/// <returns>The number 0 (zero) when 'false' is supplied, or number 1 when 'true' is supplied.</returns>
-		protected short BoolToShort(bool num)
+		protected short BoolToShort(bool value)
 		{
-			if(!num)return 0;
+			if(!value)return 0;
 			else return 1;
 		}
 
