@@ -129,7 +129,7 @@ namespace TelbeLia.Database
 		/// <returns> True if succeeded </returns>
 		public bool ReadConfig(TelbeLia.Objects.CommonConfigData config)
 		{
-            return (bool)SafeInvokeBoolCommand(typeof(DBTable.Bool_CCD), "InternalReadConfig", config);
+            return SafeInvokeBoolCommand(typeof(DBTable.Bool_CCD), "InternalReadConfig", config);
 		}
         private bool InternalReadConfig(TelbeLia.Objects.CommonConfigData config)
         {
@@ -449,7 +449,7 @@ namespace TelbeLia.Database
 		/// <returns> True if  successed </returns>
 		public bool SaveConfig(TelbeLia.Objects.CommonConfigData config)
 		{
-            return (bool)SafeInvokeBoolCommand(typeof(DBTable.Bool_CCD), "InternalSaveConfig", config);
+            return SafeInvokeBoolCommand(typeof(DBTable.Bool_CCD), "InternalSaveConfig", config);
         }
         private bool InternalSaveConfig(TelbeLia.Objects.CommonConfigData config)
         {
