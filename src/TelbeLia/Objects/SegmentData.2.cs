@@ -38,9 +38,9 @@ namespace TelbeLia.Objects
         public SegmentData(int id)
         {
             m_id = id;
-            if (id == 1)
+            if (id == SCHOOL_SEGMENT_ID)
                 m_name = SCHOOL_SEGMENT_STR;
-            else if (id == 2)
+            else if (id == SPORTS_SEGMENT_ID)
                 m_name = SPORTS_SEGMENT_STR;
         }
 
