@@ -66,8 +66,8 @@ namespace TelbeLia.FinishingLogics
         return "fdata.dat";
       }
     }
-    static string nm;
-    public static string CurrencySymbol { set { nm = value; } get { return nm; } }
+    static string m_currencySymbol;
+    public static string CurrencySymbol { set { m_currencySymbol = value; } get { return m_currencySymbol; } }
 
 
     static Dictionary<string, Finishing> m_finishings = new Dictionary<string, Finishing>();
@@ -153,19 +153,19 @@ namespace TelbeLia.FinishingLogics
       try
       {
         res = CrpSerializer<EngineStorage>.Load<EngineStorage>(path, key, IV, ref storage);
-        string str = "Finishing report:\r\n===================\r\n";
-        str += "Finishings:\r\n";
+        string report = "Finishing report:\r\n===================\r\n";
+        report += "Finishings:\r\n";
         for (int i = 0; i < storage.Finishings.Count; i++)
-          str += storage.Finishings[i].Description + " [" + storage.Finishings[i].Guid + "]\r\n";
-        str += "\r\nAlbum Refferences:\r\n";
+          report += storage.Finishings[i].Description + " [" + storage.Finishings[i].Guid + "]\r\n";
+        report += "\r\nAlbum Refferences:\r\n";
         for (int i = 0; i < storage.AlbumTypesReferences.Count; i++)
         {
-          str += "[" + storage.AlbumTypesReferences[i].Key + "]:\r\n";
+          report += "[" + storage.AlbumTypesReferences[i].Key + "]:\r\n";
           for (int j = 0; j < storage.AlbumTypesReferences[i].Value.Count; j++)
-            str += storage.AlbumTypesReferences[i].Value[j] + "\r\n";
-          str += "\r\n";
+            report += storage.AlbumTypesReferences[i].Value[j] + "\r\n";
+          report += "\r\n";
         }
-        CrossPlatform.Tracer.Trace(str);
+        CrossPlatform.Tracer.Trace(report);
       }
       catch (Exception ex)
       {
