@@ -379,11 +379,11 @@ namespace TelbeLia.Files
 		}
 		private static void Parse(string line, ref string paramName, ref string paramValue)
 		{
-			int n = -1;
-			if ((n = line.IndexOf(SEPARATOR)) >= 0)
+			int separatorPos = -1;
+			if ((separatorPos = line.IndexOf(SEPARATOR)) >= 0)
 			{
-				paramName = line.Substring(0, n).Trim();
-				paramValue = line.Substring(n + SEPARATOR.Length).Trim();
+				paramName = line.Substring(0, separatorPos).Trim();
+				paramValue = line.Substring(separatorPos + SEPARATOR.Length).Trim();
 			}
 			else
 			{
