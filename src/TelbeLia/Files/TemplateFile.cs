@@ -540,9 +540,8 @@ namespace TelbeLia.Files
 						++i;	
 					}
 				}
-				catch( Exception exception )
+				catch( Exception )
 				{
-					string x = exception.Message;
 					++i;
 				}			
 			}
