@@ -56,8 +56,8 @@ namespace TelbeLia.OrderingAddedFeatures
 
 		public override float CalculateOrderDiscount(float orderPriceWithoutDiscount, int quantity)
 		{
-			int n = quantity / (m_quantity + 1);
-			float discount = (float)Math.Round(n * m_discount, DECIMALS);
+			int discountedItems = quantity / (m_quantity + 1);
+			float discount = (float)Math.Round(discountedItems * m_discount, DECIMALS);
 			return discount;
 		}
 

@@ -53,9 +53,9 @@ namespace TelbeLia.OrderingAddedFeatures
 
 		public override float CalculateOrderDiscount(float orderPriceWithoutDiscount, int quantity)
 		{
-			int n = quantity / (m_quantity + 1);
-			float p = orderPriceWithoutDiscount / quantity;
-			float discount = (float)Math.Round(n * p * m_percentDiscount / 100, DECIMALS);
+			int discountedItems = quantity / (m_quantity + 1);
+			float unitPrice = orderPriceWithoutDiscount / quantity;
+			float discount = (float)Math.Round(discountedItems * unitPrice * m_percentDiscount / 100, DECIMALS);
 			return discount;
 		}
 

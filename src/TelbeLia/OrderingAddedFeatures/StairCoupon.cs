@@ -57,16 +57,16 @@ namespace TelbeLia.OrderingAddedFeatures
 
 		protected float GetDiscount(ushort quantity)
 		{
-			float d = 0;
+			float discount = 0;
 			for (int i = m_stairs.Count - 1; i >= 0; i--)
 			{
 				if (quantity >= m_stairs[i].Quantity)
 				{
-					d = m_stairs[i].Discount;
+					discount = m_stairs[i].Discount;
 					break;
 				}
 			}
-			return d;
+			return discount;
 		}
 
 		protected StairCoupon()
@@ -131,15 +131,15 @@ namespace TelbeLia.OrderingAddedFeatures
 	{
 		public override float CalculateOrderDiscount(float orderPriceWithoutDiscount, int quantity)
 		{
-			float d = 0;
-			float p = orderPriceWithoutDiscount / quantity;
+			float discount = 0;
+			float unitPrice = orderPriceWithoutDiscount / quantity;
 			for (int i = 1; i <= quantity; i++)
 			{
 				float percent = GetDiscount((ushort)i);
-				d += (float)Math.Round(p * percent / 100, DECIMALS);
+				discount += (float)Math.Round(unitPrice * percent / 100, DECIMALS);
 			}
-			d = (float)Math.Round(d, DECIMALS);
-			return d;
+			discount = (float)Math.Round(discount, DECIMALS);
+			return discount;
 		}
 
 		public PercentStairCoupon()
