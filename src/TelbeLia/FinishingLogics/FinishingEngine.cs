@@ -293,9 +293,7 @@ namespace TelbeLia.FinishingLogics
 		#region Inherited members
 		public override bool CanCalculatePrice(AlbumOrderData albumOrderData, AlbumTypeData albumTypeData)
 		{
-			bool fr = false;
-			fr = true;
-			return fr;
+			return true;
 		}
 		public override double CalculateMethodPrice(AlbumOrderData albumOrderData, AlbumTypeData albumTypeData, FinishingMethod finishingMethod)
 		{
@@ -355,9 +353,7 @@ namespace TelbeLia.FinishingLogics
 		#region Inherited members
 		public override bool CanCalculatePrice(AlbumOrderData albumOrderData, AlbumTypeData albumTypeData)
 		{
-			bool fr = false;
-			fr = !(AlbumOrderData.FindExternalAlbumCoverData(albumOrderData, albumTypeData) == null);
-			return fr;
+			return !(AlbumOrderData.FindExternalAlbumCoverData(albumOrderData, albumTypeData) == null);
 		}
 		public override double CalculateMethodPrice(AlbumOrderData albumOrderData, AlbumTypeData albumTypeData, FinishingMethod finishingMethod)
 		{
@@ -382,9 +378,7 @@ namespace TelbeLia.FinishingLogics
 		#region Inherited members
 		public override bool CanCalculatePrice(AlbumOrderData albumOrderData, AlbumTypeData albumTypeData)
 		{
-			bool fr = true;
-			fr = true;
-			return fr;
+			return true;
 		}
 		public override double CalculateMethodPrice(AlbumOrderData albumOrderData, AlbumTypeData albumTypeData, FinishingMethod finishingMethod)
 		{
