@@ -412,8 +412,8 @@ namespace TelbeLia.FinishingLogics
 			Rijndael rijndael = Rijndael.Create();
 			ICryptoTransform transform = rijndael.CreateDecryptor(key, IV);
 			CryptoStream cs = new CryptoStream(fs, transform, CryptoStreamMode.Read);
-			StreamReader sw = new StreamReader(cs, System.Text.Encoding.UTF8);
-			return sw;
+			StreamReader reader = new StreamReader(cs, System.Text.Encoding.UTF8);
+			return reader;
 		}
 		internal static bool Save<TType>(StreamWriter writer, TType t)
 		{
@@ -435,14 +435,14 @@ namespace TelbeLia.FinishingLogics
             bool fr = true;
             try
             {
-                var UnEncratedStr = reader.ReadToEnd();
-                StringReader strReader = new StringReader(UnEncratedStr);
-                XmlSerializer xmll = new XmlSerializer(typeof(TType));
-                CrossPlatform.Tracer.Trace("Finishing XML:\r\n=============\r\n" + UnEncratedStr);
+                var decryptedXml = reader.ReadToEnd();
+                StringReader strReader = new StringReader(decryptedXml);
+                XmlSerializer serializer = new XmlSerializer(typeof(TType));
+                CrossPlatform.Tracer.Trace("Finishing XML:\r\n=============\r\n" + decryptedXml);
                 if (OsUtils.IsMac)
-                    t = (TType)MacDeSirialize(UnEncratedStr);
+                    t = (TType)MacDeSirialize(decryptedXml);
                 else
-                    t = (TType)xmll.Deserialize(strReader);
+                    t = (TType)serializer.Deserialize(strReader);
             }
             catch (Exception ex)
             {
