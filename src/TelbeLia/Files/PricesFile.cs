@@ -269,7 +269,7 @@ namespace TelbeLia.Files
                 for (int j = 0; j < data.Covers.Count; j++)
                 {
                     AlbumCoverPriceData data2 = (AlbumCoverPriceData) data.Covers[j];
-                    bw.Write(3);
+                    bw.Write((int) PriceTypes.AlbumCover);
                     bw.Write(data2.Material);
                     bw.Write(data2.Color);
                     bw.Write(data2.Price);
@@ -277,7 +277,7 @@ namespace TelbeLia.Files
                 for (int k = 0; k < data.FinishingMethods.Count; k++)
                 {
                     AlbumFinishingPriceData data3 = (AlbumFinishingPriceData) data.FinishingMethods[k];
-                    bw.Write(7);
+                    bw.Write((int) PriceTypes.AlbumFinishing);
                     bw.Write(data3.Name);
                     bw.Write(data3.Price);
                 }
