@@ -86,7 +86,7 @@ namespace TelbeLia.Files
                 this.m_textAlignCenter = txt.m_textAlignCenter;
                 this.m_simpleText = txt.m_simpleText;
                 this.m_warnForPrint = txt.m_warnForPrint;
-                this.PreviweBitmap = (Bitmap)txt.PreviweBitmap;
+                this.PreviweBitmap = txt.PreviweBitmap;
             }
         }
         public override TmplFileElement Clone()
