@@ -268,18 +268,18 @@ namespace TelbeLia.Files
                 bw.Write(data.AddPrice);
                 for (int j = 0; j < data.Covers.Count; j++)
                 {
-                    AlbumCoverPriceData data2 = (AlbumCoverPriceData) data.Covers[j];
+                    AlbumCoverPriceData coverData = (AlbumCoverPriceData) data.Covers[j];
                     bw.Write((int) PriceTypes.AlbumCover);
-                    bw.Write(data2.Material);
-                    bw.Write(data2.Color);
-                    bw.Write(data2.Price);
+                    bw.Write(coverData.Material);
+                    bw.Write(coverData.Color);
+                    bw.Write(coverData.Price);
                 }
                 for (int k = 0; k < data.FinishingMethods.Count; k++)
                 {
-                    AlbumFinishingPriceData data3 = (AlbumFinishingPriceData) data.FinishingMethods[k];
+                    AlbumFinishingPriceData finishingData = (AlbumFinishingPriceData) data.FinishingMethods[k];
                     bw.Write((int) PriceTypes.AlbumFinishing);
-                    bw.Write(data3.Name);
-                    bw.Write(data3.Price);
+                    bw.Write(finishingData.Name);
+                    bw.Write(finishingData.Price);
                 }
             }
         }
