@@ -293,9 +293,7 @@ namespace TelbeLia.FinishingLogics
 		#region Inherited members
 		public override bool CanCalculatePrice(AlbumOrderData albumOrderData, AlbumTypeData albumTypeData)
 		{
-			bool fr = false;
-			fr = true;
-			return fr;
+			return true;
 		}
 		public override double CalculateMethodPrice(AlbumOrderData albumOrderData, AlbumTypeData albumTypeData, FinishingMethod finishingMethod)
 		{
@@ -355,9 +353,7 @@ namespace TelbeLia.FinishingLogics
 		#region Inherited members
 		public override bool CanCalculatePrice(AlbumOrderData albumOrderData, AlbumTypeData albumTypeData)
 		{
-			bool fr = false;
-			fr = !(AlbumOrderData.FindExternalAlbumCoverData(albumOrderData, albumTypeData) == null);
-			return fr;
+			return !(AlbumOrderData.FindExternalAlbumCoverData(albumOrderData, albumTypeData) == null);
 		}
 		public override double CalculateMethodPrice(AlbumOrderData albumOrderData, AlbumTypeData albumTypeData, FinishingMethod finishingMethod)
 		{
@@ -382,9 +378,7 @@ namespace TelbeLia.FinishingLogics
 		#region Inherited members
 		public override bool CanCalculatePrice(AlbumOrderData albumOrderData, AlbumTypeData albumTypeData)
 		{
-			bool fr = true;
-			fr = true;
-			return fr;
+			return true;
 		}
 		public override double CalculateMethodPrice(AlbumOrderData albumOrderData, AlbumTypeData albumTypeData, FinishingMethod finishingMethod)
 		{
@@ -418,8 +412,8 @@ namespace TelbeLia.FinishingLogics
 			Rijndael rijndael = Rijndael.Create();
 			ICryptoTransform transform = rijndael.CreateDecryptor(key, IV);
 			CryptoStream cs = new CryptoStream(fs, transform, CryptoStreamMode.Read);
-			StreamReader sw = new StreamReader(cs, System.Text.Encoding.UTF8);
-			return sw;
+			StreamReader reader = new StreamReader(cs, System.Text.Encoding.UTF8);
+			return reader;
 		}
 		internal static bool Save<TType>(StreamWriter writer, TType t)
 		{
@@ -441,14 +435,14 @@ namespace TelbeLia.FinishingLogics
             bool fr = true;
             try
             {
-                var UnEncratedStr = reader.ReadToEnd();
-                StringReader strReader = new StringReader(UnEncratedStr);
-                XmlSerializer xmll = new XmlSerializer(typeof(TType));
-                CrossPlatform.Tracer.Trace("Finishing XML:\r\n=============\r\n" + UnEncratedStr);
+                var decryptedXml = reader.ReadToEnd();
+                StringReader strReader = new StringReader(decryptedXml);
+                XmlSerializer serializer = new XmlSerializer(typeof(TType));
+                CrossPlatform.Tracer.Trace("Finishing XML:\r\n=============\r\n" + decryptedXml);
                 if (OsUtils.IsMac)
-                    t = (TType)MacDeSirialize(UnEncratedStr);
+                    t = (TType)MacDeSirialize(decryptedXml);
                 else
-                    t = (TType)xmll.Deserialize(strReader);
+                    t = (TType)serializer.Deserialize(strReader);
             }
             catch (Exception ex)
             {
