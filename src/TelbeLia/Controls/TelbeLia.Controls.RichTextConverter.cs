@@ -187,27 +187,27 @@ namespace TelbeLia.Controls
 			}
 			if (rtf.SelectionStart != this.m_OriginalSelectionStart | rtf.SelectionLength != this.m_OriginalSelectionLength)
 			{
-				int num = this.m_OriginalSelectionStart;
-				int num2 = this.m_OriginalSelectionLength;
-				if (num >= rtf.TextLength)
+				int selectionStart = this.m_OriginalSelectionStart;
+				int selectionLength = this.m_OriginalSelectionLength;
+				if (selectionStart >= rtf.TextLength)
 				{
-					num = rtf.TextLength - 1;
+					selectionStart = rtf.TextLength - 1;
 				}
-				if (num < 0)
+				if (selectionStart < 0)
 				{
-					num = 0;
+					selectionStart = 0;
 				}
-				int num3 = rtf.TextLength - num - num2;
-				if (num3 < 0)
+				int charsAfterSelection = rtf.TextLength - selectionStart - selectionLength;
+				if (charsAfterSelection < 0)
 				{
-					num2 += num3;
+					selectionLength += charsAfterSelection;
 				}
-				if (num2 < 0)
+				if (selectionLength < 0)
 				{
-					num2 = 0;
+					selectionLength = 0;
 				}
-				rtf.SelectionStart = num;
-				rtf.SelectionLength = num2;
+				rtf.SelectionStart = selectionStart;
+				rtf.SelectionLength = selectionLength;
 			}
 		}
 
@@ -237,10 +237,10 @@ namespace TelbeLia.Controls
 				{
 					RichTextConverter richTextConverter = new RichTextConverter();
 					richTextConverter.SetRtf(rtf, ApplyGlobal);
-					List<object> result2 = richTextConverter.RunPropertyCommand(command, RuntimeHelpers.GetObjectValue(param1), RuntimeHelpers.GetObjectValue(param2));
+					List<object> results = richTextConverter.RunPropertyCommand(command, RuntimeHelpers.GetObjectValue(param1), RuntimeHelpers.GetObjectValue(param2));
 					richTextConverter.GetRtf(rtf, ApplyGlobal);
 					richTextConverter.CleanRtf();
-					result = result2;
+					result = results;
 				}
 			}
 			return result;
@@ -260,19 +260,19 @@ namespace TelbeLia.Controls
 			}
 			else
 			{
-				List<object> list = new List<object>();
+				List<object> results = new List<object>();
 				if (AllowBlankChar && rtf.SelectionLength == 0 && rtf.SelectionFont != null && !CheckGlobal)
 				{
-					list.Add(command((RichTextBox)RuntimeHelpers.GetObjectValue(rtf), RuntimeHelpers.GetObjectValue(param1), RuntimeHelpers.GetObjectValue(param2)));
-					result = list;
+					results.Add(command((RichTextBox)RuntimeHelpers.GetObjectValue(rtf), RuntimeHelpers.GetObjectValue(param1), RuntimeHelpers.GetObjectValue(param2)));
+					result = results;
 				}
 				else
 				{
 					RichTextConverter richTextConverter = new RichTextConverter();
 					richTextConverter.SetRtf(rtf, CheckGlobal);
-					list.AddRange(richTextConverter.RunPropertyCommand(command, RuntimeHelpers.GetObjectValue(param1), RuntimeHelpers.GetObjectValue(param2)));
+					results.AddRange(richTextConverter.RunPropertyCommand(command, RuntimeHelpers.GetObjectValue(param1), RuntimeHelpers.GetObjectValue(param2)));
 					richTextConverter.CleanRtf();
-					result = list;
+					result = results;
 				}
 			}
 			return result;
@@ -293,9 +293,9 @@ namespace TelbeLia.Controls
 
 		private static List<T> ConvertList<T>(List<object> original, bool KeepNullObjects, bool KeepDuplicateItems)
 		{
-			List<T> list = new List<T>();
-			int num = original.Count - 1;
-			for (int i = 0; i <= num; i++)
+			List<T> converted = new List<T>();
+			int lastIndex = original.Count - 1;
+			for (int i = 0; i <= lastIndex; i++)
 			{
 				T item = default(T);
 				try
@@ -310,57 +310,57 @@ namespace TelbeLia.Controls
 				{
 					if (KeepNullObjects)
 					{
-						list.Add(item);
+						converted.Add(item);
 					}
 				}
-				else if (list.IndexOf(item) != -1)
+				else if (converted.IndexOf(item) != -1)
 				{
 					if (KeepDuplicateItems)
 					{
-						list.Add(item);
+						converted.Add(item);
 					}
 				}
 				else
 				{
-					list.Add(item);
+					converted.Add(item);
 				}
 			}
-			return list;
+			return converted;
 		}
 
 		private List<object> RunPropertyCommand(RichTextConverter.PropertyCmd command, object param1, object param2)
 		{
-			List<object> list = new List<object>();
-			int num = this.m_CurrentSelectionStart;
-			int num2 = num + this.m_CurrentSelectionLength;
+			List<object> results = new List<object>();
+			int position = this.m_CurrentSelectionStart;
+			int end = position + this.m_CurrentSelectionLength;
 			int textLength = this.m_tester.TextLength;
-			if (num == num2)
+			if (position == end)
 			{
-				if (num > 0)
+				if (position > 0)
 				{
-					num--;
+					position--;
 				}
 				else
 				{
-					num2++;
+					end++;
 				}
 			}
-			while (num < num2)
+			while (position < end)
 			{
-				this.m_tester.SelectionStart = num;
+				this.m_tester.SelectionStart = position;
 				this.m_tester.SelectionLength = 1;
-				list.Add(command(this.m_tester, RuntimeHelpers.GetObjectValue(param1), RuntimeHelpers.GetObjectValue(param2)));
+				results.Add(command(this.m_tester, RuntimeHelpers.GetObjectValue(param1), RuntimeHelpers.GetObjectValue(param2)));
 				if (textLength == this.m_tester.TextLength)
 				{
-					num++;
+					position++;
 				}
 				else
 				{
-					num2 = this.m_tester.TextLength;
+					end = this.m_tester.TextLength;
 				}
 				textLength = this.m_tester.TextLength;
 			}
-			return list;
+			return results;
 		}
 
 		public static void FixRTFIndent(RichTextBox rtf, int indent)
@@ -398,7 +398,7 @@ namespace TelbeLia.Controls
 
 		private static void ClearHyperLink(RichTextBox rtf)
 		{
-			bool flag = false;
+			bool found = false;
 			string text = rtf.Rtf;
 			int selectionStart = rtf.SelectionStart;
 			int selectionLength = rtf.SelectionLength;
@@ -406,21 +406,21 @@ namespace TelbeLia.Controls
 			{
 				for (;;)
 				{
-					int num = text.IndexOf(RichTextConverter.STR_HYPERLINK);
-					if (num == -1)
+					int linkStart = text.IndexOf(RichTextConverter.STR_HYPERLINK);
+					if (linkStart == -1)
 					{
 						break;
 					}
-					flag = true;
-					int num2 = text.IndexOf("}", num);
+					found = true;
+					int num2 = text.IndexOf("}", linkStart);
 					if (num2 == -1)
 					{
 						break;
 					}
-					num2 = num2 - num + 1;
-					text = text.Remove(num, num2);
+					num2 = num2 - linkStart + 1;
+					text = text.Remove(linkStart, num2);
 				}
-				if (flag)
+				if (found)
 				{
 					rtf.Rtf = text;
 					rtf.SelectionStart = selectionStart;
@@ -432,10 +432,10 @@ namespace TelbeLia.Controls
 		public static bool NeedsToCleanUnsuportedRTF(RichTextBox rtf, SortedList<string, FontFamily> fontFilterList, bool checkFontFilter)
 		{
 			List<RichTextConverter.RTFType> rTFTypeList = RichTextConverter.GetRTFTypeList(rtf);
-			List<FontFamily> list = null;
+			List<FontFamily> fontFamilies = null;
 			if (checkFontFilter && fontFilterList != null && fontFilterList.Count > 0)
 			{
-				list = RichTextConverter.GetFontFamilies(rtf, true);
+				fontFamilies = RichTextConverter.GetFontFamilies(rtf, true);
 			}
 			bool result;
 			if (rTFTypeList == null)
@@ -444,36 +444,36 @@ namespace TelbeLia.Controls
 			}
 			else
 			{
-				bool flag = false;
+				bool needsCleaning = false;
 				checked
 				{
-					int num;
+					int typeIndex;
 					for (int i = 0; i < RichTextConverter.m_RTFTypeFilterList.Count; i++)
 					{
-						num = rTFTypeList.IndexOf(RichTextConverter.m_RTFTypeFilterList[i]);
-						if (num != -1)
+						typeIndex = rTFTypeList.IndexOf(RichTextConverter.m_RTFTypeFilterList[i]);
+						if (typeIndex != -1)
 						{
-							flag = true;
+							needsCleaning = true;
 						}
 					}
-					if (flag)
+					if (needsCleaning)
 					{
 						result = true;
 					}
 					else
 					{
-						if (list != null)
+						if (fontFamilies != null)
 						{
-							for (int i = 0; i < list.Count; i++)
+							for (int i = 0; i < fontFamilies.Count; i++)
 							{
-								if (list[i] != null && !fontFilterList.ContainsKey(list[i].Name))
+								if (fontFamilies[i] != null && !fontFilterList.ContainsKey(fontFamilies[i].Name))
 								{
-									flag = true;
+									needsCleaning = true;
 									break;
 								}
 							}
 						}
-						result = flag;
+						result = needsCleaning;
 					}
 				}
 			}
@@ -501,17 +501,17 @@ namespace TelbeLia.Controls
 				{
 					while (enumerator.MoveNext())
 					{
-						FontStyle fontStyle2 = (FontStyle)RuntimeHelpers.GetObjectValue(enumerator.Current);
-						if (apended == (apended | fontStyle2))
+						FontStyle styleBit = (FontStyle)RuntimeHelpers.GetObjectValue(enumerator.Current);
+						if (apended == (apended | styleBit))
 						{
 							if (state)
 							{
-								fontStyle |= fontStyle2;
+								fontStyle |= styleBit;
 							}
 						}
-						else if (original == (original | fontStyle2))
+						else if (original == (original | styleBit))
 						{
-							fontStyle |= fontStyle2;
+							fontStyle |= styleBit;
 						}
 					}
 				}
@@ -533,36 +533,36 @@ namespace TelbeLia.Controls
 
 		public static bool AppendFontFamily(RichTextBox rtf, FontFamily family, System.Drawing.FontStyle style)
 		{
-			List<object> list = RichTextConverter.RunSafePropertyChange(rtf, false, true, new RichTextConverter.PropertyCmd(RichTextConverter.RunFontFamilyChange), family, style);
+			List<object> results = RichTextConverter.RunSafePropertyChange(rtf, false, true, new RichTextConverter.PropertyCmd(RichTextConverter.RunFontFamilyChange), family, style);
 			bool result;
-			if (list == null)
+			if (results == null)
 			{
 				result = true;
 			}
 			else
 			{
-				int num = 0;
-				int num2 = 0;
+				int successCount = 0;
+				int failureCount = 0;
 				checked
 				{
-					int num3 = list.Count - 1;
-					for (int i = 0; i <= num3; i++)
+					int lastIndex = results.Count - 1;
+					for (int i = 0; i <= lastIndex; i++)
 					{
-						bool flag = true;
-						if (list[i] != null && (object)list[i].GetType() == typeof(bool) && !(bool)list[i])
+						bool succeeded = true;
+						if (results[i] != null && (object)results[i].GetType() == typeof(bool) && !(bool)results[i])
 						{
-							flag = false;
+							succeeded = false;
 						}
-						if (flag)
+						if (succeeded)
 						{
-							num++;
+							successCount++;
 						}
 						else
 						{
-							num2++;
+							failureCount++;
 						}
 					}
-					if (num2 > num)
+					if (failureCount > successCount)
 					{
 						result = false;
 					}
@@ -679,8 +679,8 @@ namespace TelbeLia.Controls
 				FontStyle fontStyle = fontStyles[0];
 				checked
 				{
-					int num = fontStyles.Count - 1;
-					for (int i = 1; i <= num; i++)
+					int lastIndex = fontStyles.Count - 1;
+					for (int i = 1; i <= lastIndex; i++)
 					{
 						fontStyle = (fontStyle | fontStyles[i]) ^ fontStyle ^ fontStyles[i];
 					}
@@ -710,25 +710,25 @@ namespace TelbeLia.Controls
 			else
 			{
 				List<object> original = RichTextConverter.RunSafePropertyQuerry(rtf, true, new RichTextConverter.PropertyCmd(RichTextConverter.RunTextSizeQuery), null, null);
-				List<Size> list = RichTextConverter.ConvertList<Size>(original, false, false);
-                int num = 0;
-				int num2 = 0;
+				List<Size> sizes = RichTextConverter.ConvertList<Size>(original, false, false);
+                int maxWidth = 0;
+				int maxHeight = 0;
 				checked
 				{
-					int num3 = list.Count - 1;
-					for (int i = 0; i <= num3; i++)
+					int lastIndex = sizes.Count - 1;
+					for (int i = 0; i <= lastIndex; i++)
 					{
-						if (list[i].Width > num)
+						if (sizes[i].Width > maxWidth)
 						{
-							num = list[i].Width;
+							maxWidth = sizes[i].Width;
 						}
-						if (list[i].Height > num2)
+						if (sizes[i].Height > maxHeight)
 						{
-							num2 = list[i].Height;
+							maxHeight = sizes[i].Height;
 						}
 					}
 				}
-				result = new Size(num,num2);
+				result = new Size(maxWidth,maxHeight);
 			}
 			return result;
 		}
@@ -782,21 +782,21 @@ namespace TelbeLia.Controls
 		{
 			int selectionStart = rtf.SelectionStart;
 			int selectionLength = rtf.SelectionLength;
-			int lineFromCharIndex = rtf.GetLineFromCharIndex(rtf.SelectionStart);
-			int num = rtf.SelectionLength + rtf.SelectionStart;
-			if (num > rtf.TextLength)
+			int firstSelectedLine = rtf.GetLineFromCharIndex(rtf.SelectionStart);
+			int selectionEnd = rtf.SelectionLength + rtf.SelectionStart;
+			if (selectionEnd > rtf.TextLength)
 			{
-				num = rtf.TextLength;
+				selectionEnd = rtf.TextLength;
 			}
-			int lineFromCharIndex2 = rtf.GetLineFromCharIndex(num);
-			List<HorizontalAlignment> list = new List<HorizontalAlignment>();
-			int num2;
-            int num3 = checked(rtf.Lines.Length - 1);
-			for (int i = 0; i <= num3; i++)
+			int lastSelectedLine = rtf.GetLineFromCharIndex(selectionEnd);
+			List<HorizontalAlignment> alignments = new List<HorizontalAlignment>();
+			int lineStart;
+            int lastLine = checked(rtf.Lines.Length - 1);
+			for (int i = 0; i <= lastLine; i++)
 			{
-				num2 = rtf.GetFirstCharIndexFromLine(i);
-				rtf.SelectionStart = num2;
-				list.Add(rtf.SelectionAlignment);
+				lineStart = rtf.GetFirstCharIndexFromLine(i);
+				rtf.SelectionStart = lineStart;
+				alignments.Add(rtf.SelectionAlignment);
 			}
 			string text = rtf.Rtf;
 			if (textDirection == RightToLeft.No)
@@ -809,14 +809,14 @@ namespace TelbeLia.Controls
 			}
 			rtf.RightToLeft = textDirection;
 			rtf.Rtf = text;
-            int num4 = checked(list.Count - 1);
-			for (int j = 0; j <= num4; j++)
+            int lastAlignmentIndex = checked(alignments.Count - 1);
+			for (int j = 0; j <= lastAlignmentIndex; j++)
 			{
-				num2 = rtf.GetFirstCharIndexFromLine(j);
-				rtf.SelectionStart = num2;
-				if (j >= lineFromCharIndex & j <= lineFromCharIndex2)
+				lineStart = rtf.GetFirstCharIndexFromLine(j);
+				rtf.SelectionStart = lineStart;
+				if (j >= firstSelectedLine & j <= lastSelectedLine)
 				{
-					if (list[j] == HorizontalAlignment.Center)
+					if (alignments[j] == HorizontalAlignment.Center)
 					{
 						rtf.SelectionAlignment = HorizontalAlignment.Center;
 					}
@@ -827,7 +827,7 @@ namespace TelbeLia.Controls
 				}
 				else
 				{
-					rtf.SelectionAlignment = list[j];
+					rtf.SelectionAlignment = alignments[j];
 				}
 			}
 			rtf.SelectionStart = selectionStart;
@@ -844,29 +844,29 @@ namespace TelbeLia.Controls
 			else
 			{
 				RichTextConverter.RTFType rTFType = (RichTextConverter.RTFType)RichTextConverter.RunRTFTypeQuery(rtf, null, null);
-				int num = RichTextConverter.m_RTFTypeFilterList.IndexOf(rTFType);
-				if (num == -1)
+				int filterIndex = RichTextConverter.m_RTFTypeFilterList.IndexOf(rTFType);
+				if (filterIndex == -1)
 				{
 					if (fontFilterList != null && rtf.SelectionFont != null && defaultFont != null && ((SortedList<string, FontFamily>)fontFilterList).Count > 0)
 					{
-						bool flag = false;
-						bool flag2 = true;
+						bool replaceFont = false;
+						bool needsLookup = true;
 						if (rtf.Tag != null && rtf.Tag is int)
 						{
 							if ((int)rtf.Tag >= 0 && ((SortedList<string, FontFamily>)fontFilterList).Keys[(int)rtf.Tag] == rtf.SelectionFont.Name)
 							{
-								flag2 = false;
+								needsLookup = false;
 							}
 						}
-						if (flag2)
+						if (needsLookup)
 						{
 							rtf.Tag = ((SortedList<string, FontFamily>)fontFilterList).IndexOfKey(rtf.SelectionFont.Name);
 							if ((int)rtf.Tag < 0)
 							{
-								flag = true;
+								replaceFont = true;
 							}
 						}
-						if (flag)
+						if (replaceFont)
 						{
 							FontEx fontEx = FontEx.CreateFont((FontFamily)defaultFont, rtf.SelectionFont.Size, rtf.SelectionFont.Style);
 							if (fontEx != null)
@@ -923,21 +923,21 @@ namespace TelbeLia.Controls
 			string text = rtf.SelectedRtf;
 			checked
 			{
-				int num = text.IndexOf("fonttbl");
-				if (num != -1)
+				int index = text.IndexOf("fonttbl");
+				if (index != -1)
 				{
-					num = text.IndexOf('{', num);
-					if (num != -1)
+					index = text.IndexOf('{', index);
+					if (index != -1)
 					{
-						int num2 = text.IndexOf('}', num);
-						if (num2 != -1)
+						int endIndex = text.IndexOf('}', index);
+						if (endIndex != -1)
 						{
-							text = text.Substring(num, num2 - num);
-							num = text.IndexOf(' ');
-							if (num != -1)
+							text = text.Substring(index, endIndex - index);
+							index = text.IndexOf(' ');
+							if (index != -1)
 							{
-								string text2 = text.Substring(num);
-								text2 = text2.Trim(new char[]
+								string fontName = text.Substring(index);
+								fontName = fontName.Trim(new char[]
 								{
 									' ',
 									':',
@@ -947,21 +947,21 @@ namespace TelbeLia.Controls
 								FontFamily fontFamily = null;
 								try
 								{
-									fontFamily = new FontFamily(text2);
+									fontFamily = new FontFamily(fontName);
 								}
 								catch (Exception)
 								{
 								}
 								if (fontFamily != null)
 								{
-									float num3 = 24f;
-									num = rtf.SelectedRtf.LastIndexOf("\\fs");
-									if (num != -1)
+									float fontSize = 24f;
+									index = rtf.SelectedRtf.LastIndexOf("\\fs");
+									if (index != -1)
 									{
-										num2 = rtf.SelectedRtf.IndexOf('\\', num + 1);
-										if (num2 != -1)
+										endIndex = rtf.SelectedRtf.IndexOf('\\', index + 1);
+										if (endIndex != -1)
 										{
-											string expression = rtf.SelectedRtf.Substring(num, num2 - num);
+											string expression = rtf.SelectedRtf.Substring(index, endIndex - index);
 											expression = expression.Trim(new char[]
 											{
 												'f',
@@ -969,19 +969,19 @@ namespace TelbeLia.Controls
 												' ',
 												'\\'
 											});
-											if (!OsUtils.TryParse(expression, out num3))
+											if (!OsUtils.TryParse(expression, out fontSize))
 											{
-												num3 = 24f;
+												fontSize = 24f;
 											}
 										}
 									}
-									if (num3 <= 0f)
+									if (fontSize <= 0f)
 									{
-										num3 = 24f;
+										fontSize = 24f;
 									}
-									num3 /= 2f;
+									fontSize /= 2f;
 									FontStyle fontStyle = FontStyle.Regular;
-									FontStyle fontStyle2 = FontStyle.Regular;
+									FontStyle effects = FontStyle.Regular;
 									if (rtf.SelectedRtf.IndexOf("\\b\\") != -1)
 									{
 										fontStyle = FontStyle.Bold;
@@ -992,9 +992,9 @@ namespace TelbeLia.Controls
 									}
 									if (rtf.SelectedRtf.IndexOf("\\ul\\") != -1)
 									{
-										fontStyle2 ^= FontStyle.Underline;
+										effects ^= FontStyle.Underline;
 									}
-									FontEx fontEx = FontEx.CreateFont(fontFamily, num3, fontStyle, fontStyle2);
+									FontEx fontEx = FontEx.CreateFont(fontFamily, fontSize, fontStyle, effects);
 									if (fontEx != null)
 									{
 										font = fontEx.Font;
@@ -1039,26 +1039,26 @@ namespace TelbeLia.Controls
 					{
 						RichTextConverter.RunShadowChange(rtf, false, null);
 						text = rtf.SelectedRtf;
-						int num = text.LastIndexOf("\\highlight");
-						if (num > -1)
+						int insertAt = text.LastIndexOf("\\highlight");
+						if (insertAt > -1)
 						{
-							num += 10;
-							num = text.IndexOf('\\', num);
+							insertAt += 10;
+							insertAt = text.IndexOf('\\', insertAt);
 						}
-						if (num == -1)
+						if (insertAt == -1)
 						{
-							num = text.LastIndexOf("\\pard\\");
-							if (num == -1)
+							insertAt = text.LastIndexOf("\\pard\\");
+							if (insertAt == -1)
 							{
-								num = text.LastIndexOf("\\fs");
-								if (num == -1)
+								insertAt = text.LastIndexOf("\\fs");
+								if (insertAt == -1)
 								{
 									result = null;
 									return result;
 								}
 							}
 						}
-						text = text.Insert(num, RichTextConverter.STR_SHADOW);
+						text = text.Insert(insertAt, RichTextConverter.STR_SHADOW);
 					}
 					rtf.SelectedRtf = text;
 					rtf.SelectionStart = selectionStart;
@@ -1109,22 +1109,22 @@ namespace TelbeLia.Controls
 			}
 			else
 			{
-				bool flag = false;
+				bool changed = false;
 				if (rtf.SelectionFont != null)
 				{
-					FontStyle style2 = rtf.SelectionFont.Style;
+					FontStyle newStyle = rtf.SelectionFont.Style;
 					if (style != null)
 					{
-						style2 = (FontStyle)RuntimeHelpers.GetObjectValue(style);
+						newStyle = (FontStyle)RuntimeHelpers.GetObjectValue(style);
 					}
-					FontEx fontEx = FontEx.CreateFont((FontFamily)family, rtf.SelectionFont.Size, style2);
+					FontEx fontEx = FontEx.CreateFont((FontFamily)family, rtf.SelectionFont.Size, newStyle);
 					if (fontEx != null)
 					{
 						if (rtf.TextLength == 0)
 						{
 							rtf.Font = fontEx.Font;
 							rtf.SelectionFont = fontEx.Font;
-							flag = true;
+							changed = true;
 						}
 						else
 						{
@@ -1132,9 +1132,9 @@ namespace TelbeLia.Controls
 							rtf.SelectionFont = fontEx.Font;
 							if (rtf.SelectionFont != null && rtf.SelectionFont.FontFamily != null && rtf.SelectionFont.FontFamily.Name == ((FontFamily)family).Name)
 							{
-								flag = true;
+								changed = true;
 							}
-							if (!flag)
+							if (!changed)
 							{
 								rtf.SelectionFont = selectionFont;
 							}
@@ -1142,10 +1142,10 @@ namespace TelbeLia.Controls
 					}
 					else
 					{
-						flag = false;
+						changed = false;
 					}
 				}
-				result = flag;
+				result = changed;
 			}
 			return result;
 		}
@@ -1287,32 +1287,32 @@ namespace TelbeLia.Controls
 
 		private static object RunTextSizeQuery(RichTextBox rtf, object UNUSED1, object UNUSED2)
 		{
-			int num = 0;
-			int num2 = 0;
+			int maxX = 0;
+			int maxY = 0;
 			checked
 			{
 				int selectionStart = rtf.SelectionStart;
-				List<Point> list = new List<Point>();
-				list.Add(rtf.GetPositionFromCharIndex(selectionStart));
+				List<Point> positions = new List<Point>();
+				positions.Add(rtf.GetPositionFromCharIndex(selectionStart));
 				rtf.SelectionStart = selectionStart + 1;
 				rtf.SelectionLength = 0;
 				rtf.SelectedText = "X";
-				list.Add(rtf.GetPositionFromCharIndex(selectionStart + 1));
+				positions.Add(rtf.GetPositionFromCharIndex(selectionStart + 1));
 				rtf.SelectionStart = selectionStart + 1;
 				rtf.SelectionLength = 1;
 				rtf.SelectedText = string.Empty;
 				rtf.SelectionStart = selectionStart;
 				rtf.SelectionLength = 1;
-				int num3 = selectionStart - 1;
-				if (num3 < 0)
+				int previousStart = selectionStart - 1;
+				if (previousStart < 0)
 				{
-					num3 = 0;
+					previousStart = 0;
 				}
-				rtf.SelectionStart = num3;
+				rtf.SelectionStart = previousStart;
 				rtf.SelectionLength = 0;
 				rtf.SelectedText = "X";
-				list.Add(rtf.GetPositionFromCharIndex(selectionStart + 1));
-				rtf.SelectionStart = num3;
+				positions.Add(rtf.GetPositionFromCharIndex(selectionStart + 1));
+				rtf.SelectionStart = previousStart;
 				rtf.SelectionLength = 1;
 				rtf.SelectedText = string.Empty;
 				rtf.SelectionStart = selectionStart;
@@ -1323,26 +1323,26 @@ namespace TelbeLia.Controls
 					rtf.SelectionStart = rtf.TextLength;
 					rtf.SelectionLength = 0;
 					rtf.SelectedText = "\nX";
-					list.Add(rtf.GetPositionFromCharIndex(rtf.TextLength - 1));
+					positions.Add(rtf.GetPositionFromCharIndex(rtf.TextLength - 1));
 					rtf.SelectionStart = textLength;
 					rtf.SelectionLength = rtf.TextLength - textLength;
 					rtf.SelectedText = string.Empty;
 				}
-				int count = list.Count;
+				int count = positions.Count;
 				int i = 0;
 				while (i < count)
 				{
-					if (list[i].X > num)
+					if (positions[i].X > maxX)
 					{
-						num = list[i].X;
+						maxX = positions[i].X;
 					}
-					if (list[i].Y > num2)
+					if (positions[i].Y > maxY)
 					{
-						num2 = list[i].Y;
+						maxY = positions[i].Y;
 					}
 					i++;
 				}
-				return new Size(num, num2);
+				return new Size(maxX, maxY);
 			}
 		}
 
