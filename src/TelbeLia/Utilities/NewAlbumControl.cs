@@ -1151,9 +1151,9 @@ namespace TelbeLia.Utilities
                 {
                     if (!string.IsNullOrEmpty(enumerator.Current.Value))
                     {
-                        int num = GetTemplatePicturesCount(enumerator.Current.Value);
-                        Tracer.Trace("recommended pages: page " + picturesCount + " - found " + num + " images");
-                        picturesCount -= num;
+                        int templatePictures = GetTemplatePicturesCount(enumerator.Current.Value);
+                        Tracer.Trace("recommended pages: page " + picturesCount + " - found " + templatePictures + " images");
+                        picturesCount -= templatePictures;
                         Tracer.Trace("recommended pages: total pages - " + picturesCount);
                     }
                 }
@@ -1195,9 +1195,9 @@ namespace TelbeLia.Utilities
             {
                 if (((AlbumOrderData.AlbumPage)albumOrderData.Pages[index]).PageType != AlbumPageType.Middle)
                 {
-                    int num = GetTemplatePicturesCount(GetTemaplatePath(albumOrderData, (AlbumOrderData.AlbumPage)albumOrderData.Pages[index]));
-                    Tracer.Trace("picture count: page " + index + " - " + num + " images");
-                    picturesCount -= num;
+                    int pagePictures = GetTemplatePicturesCount(GetTemaplatePath(albumOrderData, (AlbumOrderData.AlbumPage)albumOrderData.Pages[index]));
+                    Tracer.Trace("picture count: page " + index + " - " + pagePictures + " images");
+                    picturesCount -= pagePictures;
                     Tracer.Trace("picture count: total of " + picturesCount + " pages");
                 }
             }
@@ -1210,7 +1210,7 @@ namespace TelbeLia.Utilities
             }
             else
             {
-                int value2 = 0;
+                int middlePictures = 0;
                 int numOfPages = albumOrderData.Pages.Count;
                 Tracer.Trace("picture count: starting picturesCount");
 
@@ -1219,18 +1219,18 @@ namespace TelbeLia.Utilities
                     if (((AlbumOrderData.AlbumPage)albumOrderData.Pages[index]).PageType == AlbumPageType.Middle)
                     {
                         midPageCount++;
-                        int num = GetTemplatePicturesCount(GetTemaplatePath(albumOrderData, (AlbumOrderData.AlbumPage)albumOrderData.Pages[index]));
-                        Tracer.Trace("picture count: page " + index + " - " + num + " images");
-                        value2 += num;
-                        Tracer.Trace("picture count: total of " + value2 + " pages");
+                        int pagePictures = GetTemplatePicturesCount(GetTemaplatePath(albumOrderData, (AlbumOrderData.AlbumPage)albumOrderData.Pages[index]));
+                        Tracer.Trace("picture count: page " + index + " - " + pagePictures + " images");
+                        middlePictures += pagePictures;
+                        Tracer.Trace("picture count: total of " + middlePictures + " pages");
                     }
                 }
-                Tracer.Trace("picture count: after count, total of " + value2 + " pages");
+                Tracer.Trace("picture count: after count, total of " + middlePictures + " pages");
 
-                if (value2 > 0)
+                if (middlePictures > 0)
                 {
                     int remain = 0;
-                    int avrageImagePerMidPage = System.Math.DivRem(value2, midPageCount, out remain);
+                    int avrageImagePerMidPage = System.Math.DivRem(middlePictures, midPageCount, out remain);
                     Tracer.Trace("Avrage image per page: " + avrageImagePerMidPage + " (by " + midPageCount + " current middle pages)");
                     if (remain > 0)
                         avrageImagePerMidPage++;
