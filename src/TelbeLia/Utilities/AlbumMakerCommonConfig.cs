@@ -136,15 +136,15 @@ namespace TelbeLia.Utilities
                 m_ftpSeparatorB = tmpStr2[0];
             }
             m_photoshareWorkflow = (pwBuf == "1") ? true : false;
-            int num = 0;
-            if (OsUtils.TryParse(bnBuf, out num))
-                OrderIdBaseNum = num;
-            if (OsUtils.TryParse(llBuf, out num))
-                OrderIdCharLength = num;
-            if (OsUtils.TryParse(dateBnBuf, out num))
-                OrderIdDateBaseNum = num;
-            if (OsUtils.TryParse(dateLlBuf, out num))
-                OrderIdDateCharLength = num;
+            int parsed = 0;
+            if (OsUtils.TryParse(bnBuf, out parsed))
+                OrderIdBaseNum = parsed;
+            if (OsUtils.TryParse(llBuf, out parsed))
+                OrderIdCharLength = parsed;
+            if (OsUtils.TryParse(dateBnBuf, out parsed))
+                OrderIdDateBaseNum = parsed;
+            if (OsUtils.TryParse(dateLlBuf, out parsed))
+                OrderIdDateCharLength = parsed;
 
             return true;
         }
