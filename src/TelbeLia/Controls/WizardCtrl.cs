@@ -107,8 +107,8 @@ namespace TelbeLia.Controls
 
         public int GoTo(int index)
         {
-            bool flag = false;
-            if (flag = this.m_panels.Count != 0)
+            bool canMove = false;
+            if (canMove = this.m_panels.Count != 0)
             {
                 index = (index < 0) ? 0 : Math.Min(index, this.m_panels.Count - 1);
                 // Staying on a panel that is not the last is no change: its leave checks don't run
@@ -116,10 +116,10 @@ namespace TelbeLia.Controls
                 if (this.PanelChanging != null && (index != this.m_index || index == this.m_panels.Count - 1))
                 {
                     PanelChangingEventArgs eventArgs = new PanelChangingEventArgs(this, this.m_index, index);
-                    flag = this.PanelChanging(this, eventArgs);
+                    canMove = this.PanelChanging(this, eventArgs);
                 }
-                Tracer.Trace("MoveNext: Can move is " + flag);
-                if (flag)
+                Tracer.Trace("MoveNext: Can move is " + canMove);
+                if (canMove)
                 {
                     if ((this.m_index == (this.m_panels.Count - 1)) && (index == (this.m_panels.Count - 1)))
                     {
