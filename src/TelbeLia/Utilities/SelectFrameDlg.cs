@@ -503,7 +503,7 @@ namespace TelbeLia.Utilities
                     CrossPlatform.OsUtils.DirSepStr + "SampleImage.jpg");
             }
             UIUtil.ShowThumnails(names, file_names, templatesCtl, templatesImageList, ApplicationTexts.Global.Text(5022));
-            int num = 0;
+            int itemIndex = 0;
             for (int n = 0; n < m_templates.Count; n++)
             {
                 TemplateData template = (TemplateData)m_templates[n];
@@ -511,15 +511,15 @@ namespace TelbeLia.Utilities
                     continue;
                 if (m_templateId == template.ID || m_frameName == template.Name)
                 {
-                    templatesCtl.Items[num].Selected = true;
-                    templatesCtl.Items[num].Focused = true;
-                    templatesCtl.Items[num].EnsureVisible();
+                    templatesCtl.Items[itemIndex].Selected = true;
+                    templatesCtl.Items[itemIndex].Focused = true;
+                    templatesCtl.Items[itemIndex].EnsureVisible();
                     CheckFrameBorder(false);
                     groupNonBorderCtl.Focus();
                     templatesCtl.Focus();
                     return;
                 }
-                ++num;
+                ++itemIndex;
             }
             if (m_frameName == FrameData.BORDER_FRAME_NAME)
                 CheckFrameBorder(true);
