@@ -745,16 +745,16 @@ namespace TelbeLia.Utilities
             //if that fails, just show the size as a number in the textbox
 
             int idx = -1;
-            int num = int.MaxValue;
+            int listSize = int.MaxValue;
             int browsSize = (int)m_Font.Font.Size;
             do
             {
-                num = int.MaxValue;
+                listSize = int.MaxValue;
                 idx++;
                 if (idx < m_SizeList.Items.Count)
-                    CrossPlatform.OsUtils.TryParse(m_SizeList.Items[idx].Text, out num);
-            } while (browsSize > num);
-            if (num != int.MaxValue)
+                    CrossPlatform.OsUtils.TryParse(m_SizeList.Items[idx].Text, out listSize);
+            } while (browsSize > listSize);
+            if (listSize != int.MaxValue)
                 m_SizeList.Items[idx].Selected = true;
 
         }
