@@ -5,7 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
-using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
@@ -65,7 +64,7 @@ namespace TelbeLia.Controls
 					}
 					else if (Clipboard.ContainsFileDropList())
 					{
-						result = (object)Clipboard.GetFileDropList();
+						result = Clipboard.GetFileDropList();
 						format = DataFormats.FileDrop;
 					}
 					else if (Clipboard.ContainsImage())
@@ -227,17 +226,17 @@ namespace TelbeLia.Controls
 			{
 				if (AllowBlankChar && rtf.SelectionLength == 0 && rtf.SelectionFont != null && !ApplyGlobal)
 				{
-					object value = command((RichTextBox)RuntimeHelpers.GetObjectValue(rtf), RuntimeHelpers.GetObjectValue(param1), RuntimeHelpers.GetObjectValue(param2));
+					object value = command(rtf, param1, param2);
 					result = new List<object>(new object[]
 					{
-						RuntimeHelpers.GetObjectValue(value)
+						value
 					});
 				}
 				else
 				{
 					RichTextConverter richTextConverter = new RichTextConverter();
 					richTextConverter.SetRtf(rtf, ApplyGlobal);
-					List<object> results = richTextConverter.RunPropertyCommand(command, RuntimeHelpers.GetObjectValue(param1), RuntimeHelpers.GetObjectValue(param2));
+					List<object> results = richTextConverter.RunPropertyCommand(command, param1, param2);
 					richTextConverter.GetRtf(rtf, ApplyGlobal);
 					richTextConverter.CleanRtf();
 					result = results;
@@ -263,14 +262,14 @@ namespace TelbeLia.Controls
 				List<object> results = new List<object>();
 				if (AllowBlankChar && rtf.SelectionLength == 0 && rtf.SelectionFont != null && !CheckGlobal)
 				{
-					results.Add(command((RichTextBox)RuntimeHelpers.GetObjectValue(rtf), RuntimeHelpers.GetObjectValue(param1), RuntimeHelpers.GetObjectValue(param2)));
+					results.Add(command(rtf, param1, param2));
 					result = results;
 				}
 				else
 				{
 					RichTextConverter richTextConverter = new RichTextConverter();
 					richTextConverter.SetRtf(rtf, CheckGlobal);
-					results.AddRange(richTextConverter.RunPropertyCommand(command, RuntimeHelpers.GetObjectValue(param1), RuntimeHelpers.GetObjectValue(param2)));
+					results.AddRange(richTextConverter.RunPropertyCommand(command, param1, param2));
 					richTextConverter.CleanRtf();
 					result = results;
 				}
@@ -349,7 +348,7 @@ namespace TelbeLia.Controls
 			{
 				this.m_tester.SelectionStart = position;
 				this.m_tester.SelectionLength = 1;
-				results.Add(command(this.m_tester, RuntimeHelpers.GetObjectValue(param1), RuntimeHelpers.GetObjectValue(param2)));
+				results.Add(command(this.m_tester, param1, param2));
 				if (textLength == this.m_tester.TextLength)
 				{
 					position++;
@@ -501,7 +500,7 @@ namespace TelbeLia.Controls
 				{
 					while (enumerator.MoveNext())
 					{
-						FontStyle styleBit = (FontStyle)RuntimeHelpers.GetObjectValue(enumerator.Current);
+						FontStyle styleBit = (FontStyle)enumerator.Current;
 						if (apended == (apended | styleBit))
 						{
 							if (state)
@@ -549,7 +548,7 @@ namespace TelbeLia.Controls
 					for (int i = 0; i <= lastIndex; i++)
 					{
 						bool succeeded = true;
-						if (results[i] != null && (object)results[i].GetType() == typeof(bool) && !(bool)results[i])
+						if (results[i] != null && results[i].GetType() == typeof(bool) && !(bool)results[i])
 						{
 							succeeded = false;
 						}
@@ -1073,7 +1072,7 @@ namespace TelbeLia.Controls
 		{
 			if (rtf.SelectionFont != null)
 			{
-				FontEx fontEx = FontEx.CreateFont(rtf.SelectionFont.FontFamily, rtf.SelectionFont.Size, RichTextConverter.GetStyleChange(rtf.SelectionFont.Style, (FontStyle)RuntimeHelpers.GetObjectValue(style), (bool)state));
+				FontEx fontEx = FontEx.CreateFont(rtf.SelectionFont.FontFamily, rtf.SelectionFont.Size, RichTextConverter.GetStyleChange(rtf.SelectionFont.Style, (FontStyle)style, (bool)state));
 				if (fontEx != null)
 				{
 					rtf.SelectionFont = fontEx.Font;
@@ -1115,7 +1114,7 @@ namespace TelbeLia.Controls
 					FontStyle newStyle = rtf.SelectionFont.Style;
 					if (style != null)
 					{
-						newStyle = (FontStyle)RuntimeHelpers.GetObjectValue(style);
+						newStyle = (FontStyle)style;
 					}
 					FontEx fontEx = FontEx.CreateFont((FontFamily)family, rtf.SelectionFont.Size, newStyle);
 					if (fontEx != null)
@@ -1352,13 +1351,13 @@ namespace TelbeLia.Controls
 			{
 				return null;
 			}
-			if (textColor != null && (object)textColor.GetType() == typeof(Color) && (Color)RuntimeHelpers.GetObjectValue(textColor) != Color.Empty)
+			if (textColor != null && textColor.GetType() == typeof(Color) && (Color)textColor != Color.Empty)
 			{
 				rtf.SelectionColor = (Color)textColor;
 			}
-			if (backColor != null && (object)backColor.GetType() == typeof(Color) && (Color)RuntimeHelpers.GetObjectValue(backColor) != Color.Empty)
+			if (backColor != null && backColor.GetType() == typeof(Color) && (Color)backColor != Color.Empty)
 			{
-				RichTextConverter.AppendBackColor(rtf, (Color)RuntimeHelpers.GetObjectValue(backColor));
+				RichTextConverter.AppendBackColor(rtf, (Color)backColor);
 			}
 			return null;
 		}
@@ -1370,13 +1369,13 @@ namespace TelbeLia.Controls
 			{
 				result = null;
 			}
-			else if ((object)alignment.GetType() != typeof(HorizontalAlignment))
+			else if (alignment.GetType() != typeof(HorizontalAlignment))
 			{
 				result = null;
 			}
 			else
 			{
-				rtf.SelectionAlignment = (HorizontalAlignment)RuntimeHelpers.GetObjectValue(alignment);
+				rtf.SelectionAlignment = (HorizontalAlignment)alignment;
 				result = null;
 			}
 			return result;
@@ -1389,13 +1388,13 @@ namespace TelbeLia.Controls
 			{
 				result = null;
 			}
-			else if ((object)properties.GetType() != typeof(RichTextProperties))
+			else if (properties.GetType() != typeof(RichTextProperties))
 			{
 				result = null;
 			}
 			else
 			{
-				RichTextProperties richTextProperties = (RichTextProperties)RuntimeHelpers.GetObjectValue(properties);
+				RichTextProperties richTextProperties = (RichTextProperties)properties;
 				RichTextConverter.RunAlignmentChange(rtf, richTextProperties.SelectionAlignment, null);
 				RichTextConverter.RunColorChange(rtf, richTextProperties.SelectionColor, richTextProperties.SelectionBackColor);
 				result = null;
