@@ -127,8 +127,8 @@ namespace TelbeLia.Controls
                         if (this.Finish != null)
                         {
                             this.m_HasReachedEnd = true;
-                            FinishEventArgs args2 = new FinishEventArgs();
-                            this.Finish(this, args2);
+                            FinishEventArgs finishArgs = new FinishEventArgs();
+                            this.Finish(this, finishArgs);
                             Tracer.Trace("MoveNext: Ran Finish");
                         }
                     }
@@ -145,8 +145,8 @@ namespace TelbeLia.Controls
                         }
                         if (this.PanelChanged != null)
                         {
-                            PanelChangedEventArgs args3 = new PanelChangedEventArgs(this, this.m_index, index);
-                            this.PanelChanged(this, args3);
+                            PanelChangedEventArgs changedArgs = new PanelChangedEventArgs(this, this.m_index, index);
+                            this.PanelChanged(this, changedArgs);
                         }
                     }
                 }
