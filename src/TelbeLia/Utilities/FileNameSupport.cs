@@ -48,16 +48,16 @@ namespace TelbeLia.Utilities
 					{
 						// UTF-16 -> range from U-0000 to U-FFFF; 
 						string inum=parts[i].Substring(2, cpos-2);
-						int num=0;
+						int charCode=0;
 
 						//trye to convert number to char
-						okay=OsUtils.TryParse(inum, out num);
+						okay=OsUtils.TryParse(inum, out charCode);
 						
 						//adjust if okay
 						if(okay)
 						{
 							//connect to the start if no special char
-							outStr+=(char)num;
+							outStr+=(char)charCode;
 							//are there any chars left?
 							if((cpos+1)<parts[i].Length)
 								outStr+=parts[i].Substring(cpos+1);
