@@ -1166,10 +1166,10 @@ namespace TelbeLia.Utilities
             }
 
             int first = m_commonData.Page1;
-            int num = 0;
+            int pictureIndex = 0;
             int newIndex = -1;
 
-            if (m_albumIo.AddMiddlePage(m_templatePck, null, 0, first, m_useTmplBg, ref newIndex, ref num, true) == false)
+            if (m_albumIo.AddMiddlePage(m_templatePck, null, 0, first, m_useTmplBg, ref newIndex, ref pictureIndex, true) == false)
             {
                 CultureSupport.ShowMessageBox(ApplicationTexts.Global.Text(10035), ApplicationTexts.Global.Text(2));
                 return false;
@@ -2305,12 +2305,12 @@ namespace TelbeLia.Utilities
                 if (ImagesToRemove[i] < 0 || ImagesToRemove[i] >= m_commonData.Files.Count)
                     continue;
 
-                string file = ((AlbumPicFileData)m_commonData.Files[ImagesToRemove[i]]).LowResFileLocation;
-                string file2 = ((AlbumPicFileData)m_commonData.Files[ImagesToRemove[i]]).HighResFileLocation;
+                string lowResFile = ((AlbumPicFileData)m_commonData.Files[ImagesToRemove[i]]).LowResFileLocation;
+                string highResFile = ((AlbumPicFileData)m_commonData.Files[ImagesToRemove[i]]).HighResFileLocation;
 
-                imagesToRemove.Add(file);
-                m_ImagesToRemoveLocation.Add(file);
-                m_ImagesToRemoveLocation.Add(file2);
+                imagesToRemove.Add(lowResFile);
+                m_ImagesToRemoveLocation.Add(lowResFile);
+                m_ImagesToRemoveLocation.Add(highResFile);
             }
 
             RemoveImagesFromAlbum(imagesToRemove);
