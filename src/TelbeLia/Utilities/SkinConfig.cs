@@ -262,10 +262,10 @@ namespace TelbeLia.Utilities
                             command.CommandText = SELECT_COMMAND;
                             command.Parameters.AddWithValue("Param_Name", paramName);
 
-                            object obj = null;
-                            if ((obj = command.ExecuteScalar()) != null)
+                            object value = null;
+                            if ((value = command.ExecuteScalar()) != null)
                             {
-                                retVal = (string)obj;
+                                retVal = (string)value;
                             }
                         }
 

@@ -256,8 +256,8 @@ namespace TelbeLia.Utilities
 		{
 			for (int i = 0; i < combo.Items.Count; i++)
 			{
-				NameIDData obj = (NameIDData)combo.Items[i];
-				if (obj.m_id == id)
+				NameIDData item = (NameIDData)combo.Items[i];
+				if (item.m_id == id)
 					return i;
 			}
 			return -1;
