@@ -222,23 +222,23 @@ namespace TelbeLia.Utilities
             {
                 // Make sure that the folder name and the folder where this is is the same!
                 // Needed in case the OrderMaker didn't create a good temp folder!
-                string folder = Path.GetFileName( m_orderFolder );
-                string folder2 = m_baseFolder + OsUtils.DirSepStr + folder;                
-                string folder3 = m_orderFolder;
-                folder2 = ShareCollection.UncToPathEx( folder2, true );
-                folder3 = ShareCollection.UncToPathEx( folder3, true );
-                if ( String.Compare( folder3, folder2, true, CultureInfo.InvariantCulture ) != 0 )
+                string folderName = Path.GetFileName( m_orderFolder );
+                string expectedFolder = m_baseFolder + OsUtils.DirSepStr + folderName;                
+                string currentFolder = m_orderFolder;
+                expectedFolder = ShareCollection.UncToPathEx( expectedFolder, true );
+                currentFolder = ShareCollection.UncToPathEx( currentFolder, true );
+                if ( String.Compare( currentFolder, expectedFolder, true, CultureInfo.InvariantCulture ) != 0 )
                 {
-                    if ( Directory.Exists( folder2 ) ) 
+                    if ( Directory.Exists( expectedFolder ) ) 
                     {
-                        FileSupport.DeleteDirectory( folder2, false, true );
+                        FileSupport.DeleteDirectory( expectedFolder, false, true );
                     }
 
-                    Directory.Move( folder3, folder2 );
+                    Directory.Move( currentFolder, expectedFolder );
                 }
 
                 // Use the correct folder name 
-                m_orderFolder = m_baseFolder + OsUtils.DirSepStr + folder;                        
+                m_orderFolder = m_baseFolder + OsUtils.DirSepStr + folderName;                        
             }
             catch ( Exception exc )
             {
