@@ -45,8 +45,7 @@ namespace TelbeLia.Utilities
 
 		public static float CalculatePercentageResult(float value, float reference)
 		{
-			float result = 100 / (reference / value);
-			return result;
+			return 100 / (reference / value);
 		}
 
 		public static Size CalculateSizeRatio(Size value, Size ratio)
@@ -106,8 +105,7 @@ namespace TelbeLia.Utilities
 		public static Size CalculateFitToScreenSizeRatio(Size value, Size screen, SizeF ratio)
 		{
 			screen = CalculateSizeRatio(screen, ratio);
-			Size result = CalculateFitToScreenSize(value, screen);
-			return result;
+			return CalculateFitToScreenSize(value, screen);
 		}
 
 		public static Point CalculateAbsoluteInsertionPoint(Size value, Size screen, Point locationRatio)
@@ -131,8 +129,7 @@ namespace TelbeLia.Utilities
 		}
         public static Point AddLocations(Point point1, Point point2 )
         {
-            Point result = Point.Add(point1, new Size(point2));
-            return result;
+            return Point.Add(point1, new Size(point2));
         }
 
 		public static Size CalculateSizeDiff(Size changedSize, Size dependentSize)

@@ -19,8 +19,7 @@ namespace TelbeLia.Utilities
 		public static Object FromString(string EnumStr, Enum EnumType)
 		{
 			EnumStr = EnumStr.Replace(' ', '_');
-			Object result = Enum.Parse(EnumType.GetType(), EnumStr);
-			return result;
+			return Enum.Parse(EnumType.GetType(), EnumStr);
 		}
 
 		public static string ToFileString(Enum Variable)
@@ -142,8 +141,7 @@ namespace TelbeLia.Utilities
 
 		public static T[] GetAllElements<T>()
 		{
-			T[] result = (T[])Enum.GetValues(typeof(T));
-			return result;
+			return (T[])Enum.GetValues(typeof(T));
 		}
 
 
@@ -177,8 +175,7 @@ namespace TelbeLia.Utilities
 		private static int EnumToRaw(Enum Value)
 		{
 			Array arrEnum = Enum.GetValues(Value.GetType());
-			int result = Array.IndexOf(arrEnum, Value);
-			return result;
+			return Array.IndexOf(arrEnum, Value);
 		}
 
 		private static object ValidatePair<T>(Enum source, Enum variable)

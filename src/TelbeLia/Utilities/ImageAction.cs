@@ -31,29 +31,24 @@ namespace TelbeLia.Utilities
 
 		public static string GetRotateStr(TelbeLia.Objects.RotateTypes rotate)
 		{
-			string result = string.Format("{0} {1}", ACTION_ROTATE_STR, (int)rotate);
-			return result;
+			return string.Format("{0} {1}", ACTION_ROTATE_STR, (int)rotate);
 		}
 
 		public static string GetManualCropStr(double left, double top, double right, double bottom)
 		{
-			string result = string.Format("{0} {1} {2} {3} {4} 1", ACTION_MANUAL_CROP_STR, CultureSupport.FromDouble(left), CultureSupport.FromDouble(top), CultureSupport.FromDouble(right), CultureSupport.FromDouble(bottom));
-			return result;
+			return string.Format("{0} {1} {2} {3} {4} 1", ACTION_MANUAL_CROP_STR, CultureSupport.FromDouble(left), CultureSupport.FromDouble(top), CultureSupport.FromDouble(right), CultureSupport.FromDouble(bottom));
 		}
 		public static string GetFrameStr(double border, string name, Color color, TelbeLia.Objects.FrameMethod method)
 		{
-			string result = string.Format("{0} {1}", ACTION_FRAME_STR, GetFrameParamStr(border, name, color, method));
-			return result;
+			return string.Format("{0} {1}", ACTION_FRAME_STR, GetFrameParamStr(border, name, color, method));
 		}
 		public static string GetFrameParamStr(double border, string name, Color color, TelbeLia.Objects.FrameMethod method)
 		{
-			string result = string.Format("{0} {1}, {2}, {3}", CultureSupport.FromDouble(border), name, (int)TelbeLia.Utilities.UIUtil.COLORREFFromColor(color), (int)method);
-			return result;
+			return string.Format("{0} {1}, {2}, {3}", CultureSupport.FromDouble(border), name, (int)TelbeLia.Utilities.UIUtil.COLORREFFromColor(color), (int)method);
 		}
 		public static string GetAutoTrimParamStr(TelbeLia.Objects.AutoTrimTypes type, TelbeLia.Objects.AutoTrimParam param)
 		{
-			string result = string.Format("{0} {1}", (int)type, (int)param);
-			return result;
+			return string.Format("{0} {1}", (int)type, (int)param);
 		}
 		public static bool ParseFrameParamStr(string param, ref double border, ref string name, ref Color color, ref TelbeLia.Objects.FrameMethod method)
 		{

@@ -58,8 +58,7 @@ namespace TelbeLia.Utilities.JavaScript
         {
             if (ShowMessageAlertEvent != null) 
             {
-                int result = ShowMessageAlertEvent(title, messageString, defaultButtonLabel, secondButtonLabel, thirdButtonLabel);
-                return result;
+                return ShowMessageAlertEvent(title, messageString, defaultButtonLabel, secondButtonLabel, thirdButtonLabel);
             }
             return -1;
         }
