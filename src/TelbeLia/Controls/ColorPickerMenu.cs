@@ -70,12 +70,12 @@ namespace TelbeLia.Controls
         /// <summary>
         /// Initialize returned panel list
         /// </summary>
-        private Panel[] panel = new Panel[35];
+        private Panel[] panel = new Panel[FIXED_MAX_ITEMS];
 
         /// <summary>
         /// Color List
         /// </summary>
-        private Color[] color = new Color[35] {
+        private Color[] color = new Color[FIXED_MAX_ITEMS] {
                 Color.FromArgb(52,55,133), Color.FromArgb(29,67,126), Color.FromArgb(56,89,155), Color.FromArgb(102, 13, 178), Color.FromArgb(17,126,249), Color.FromArgb(136,137,53), Color.FromArgb(165,167,54), Color.FromArgb(196,196,47), Color.FromArgb(217,216,35),
                 Color.FromArgb(64,122,148), Color.FromArgb(77,44,30), Color.FromArgb(108,73,58), Color.FromArgb(157,94,65), Color.FromArgb(104,56,38), Color.FromArgb(167,200,214),
                 Color.FromArgb(251,182,20), Color.FromArgb(249,201,17), Color.FromArgb(255,219,98), Color.FromArgb(243,108,33), Color.FromArgb(155,175,183),
