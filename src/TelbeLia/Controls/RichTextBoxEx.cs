@@ -669,7 +669,7 @@ namespace TelbeLia.Controls
                     if (m_RecievedCtrl)
                     {
                         msg.LParam = new IntPtr(3538945);
-                        msg.WParam = new IntPtr(16);
+                        msg.WParam = new IntPtr((int)Keys.ShiftKey);
                     }
                     m_RecievedCtrl = false;
                 }
