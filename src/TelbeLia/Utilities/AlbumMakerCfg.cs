@@ -2590,12 +2590,12 @@ namespace TelbeLia.Utilities
 
             Tracer.Trace("PerformPreOrderLogics: **GetRequiredMiddlePagesAmount** - PageNumPerSheet: " + m_commonData.AlbumData.AlbumTypeData.PrintData.PageNumPerSheet);
             int remainer = 0;
-            Math.DivRem(requiredAmount, (int)m_commonData.AlbumData.AlbumTypeData.PrintData.PageNumPerSheet, out remainer);
+            Math.DivRem(requiredAmount, m_commonData.AlbumData.AlbumTypeData.PrintData.PageNumPerSheet, out remainer);
             Tracer.Trace("PerformPreOrderLogics: **GetRequiredMiddlePagesAmount** - remainder: " + remainer);
 
             if (remainer != 0)
             {
-                requiredAmount = (int)m_commonData.AlbumData.AlbumTypeData.PrintData.PageNumPerSheet * Math.Min((requiredAmount / (int)m_commonData.AlbumData.AlbumTypeData.PrintData.PageNumPerSheet) + 1, (m_commonData.AlbumData.AlbumTypeData.MaxPageCount / (int)m_commonData.AlbumData.AlbumTypeData.PrintData.PageNumPerSheet));
+                requiredAmount = m_commonData.AlbumData.AlbumTypeData.PrintData.PageNumPerSheet * Math.Min((requiredAmount / m_commonData.AlbumData.AlbumTypeData.PrintData.PageNumPerSheet) + 1, (m_commonData.AlbumData.AlbumTypeData.MaxPageCount / m_commonData.AlbumData.AlbumTypeData.PrintData.PageNumPerSheet));
                 Tracer.Trace("PerformPreOrderLogics: **GetRequiredMiddlePagesAmount** - requiredAmoun: " + requiredAmount);
             }
 
@@ -2636,7 +2636,7 @@ namespace TelbeLia.Utilities
                 int middlePagesNumber = AlbumOrderData.CalcMiddlePagesNumber(m_commonData.AlbumOrderData, m_commonData.AlbumData.AlbumTypeData);
 
                 // Requirement 1 - get the allowed pages number according to type (including the max = floor)
-                int pageNumPerSheet = (int)m_commonData.AlbumData.AlbumTypeData.PrintData.PageNumPerSheet;
+                int pageNumPerSheet = m_commonData.AlbumData.AlbumTypeData.PrintData.PageNumPerSheet;
 
                 // page sheet must not be odd on one paper side number for saddle stitch product
                 if (pageNumPerSheet % 4 != 0)
@@ -2756,7 +2756,7 @@ namespace TelbeLia.Utilities
 
                         int newElementsAdded = requiredAmount - middlePagesNumber;
                         if (m_commonData.AlbumData.AlbumTypeData.BindingMethod == BindingMethodTypes.Spread)
-                            newElementsAdded = Math.Max(1, (int)(newElementsAdded / 2));
+                            newElementsAdded = Math.Max(1, newElementsAdded / 2);
 
                         BuiltPagesFirstIndexInPreOrder = firstMiddleIndex = AddEmptyPagesToEnd(newElementsAdded);
                         if (firstMiddleIndex != -1)
@@ -2783,7 +2783,7 @@ namespace TelbeLia.Utilities
         {
             string res = string.Empty;
 
-            double remainedValue = Math.Round(value, (int)0, MidpointRounding.ToEven);
+            double remainedValue = Math.Round(value, 0, MidpointRounding.ToEven);
 
             if (remainedValue > value)
                 remainedValue--;

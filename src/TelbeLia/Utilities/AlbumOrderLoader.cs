@@ -1302,7 +1302,7 @@ namespace TelbeLia.Utilities
 
 			for (int i = 0; i < m_orderData.ShippedCustomers.Count; i++)
 			{
-				aShippedCustomer = (AlbumShippedCustomer)m_orderData.ShippedCustomers[i];
+				aShippedCustomer = m_orderData.ShippedCustomers[i];
 				aShippedCustomer.Number = endUser.Number;
 				aShippedCustomer.GroupId = endUser.GroupId;
 

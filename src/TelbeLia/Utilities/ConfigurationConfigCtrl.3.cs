@@ -78,7 +78,7 @@ namespace TelbeLia.Utilities
             //此处针对上传的主动模式和被动模式  对AutoPort作了一个改变
             //因为被动模式时 只使用的上传的具体端口号：numFTPUpPort
 
-            if (Text2ConnectionMode((string)cmbFTPUpConnectionMode.Text) == FTPSettings.ConnectionMode.Active)
+            if (Text2ConnectionMode(cmbFTPUpConnectionMode.Text) == FTPSettings.ConnectionMode.Active)
             {
                 lblFTPUpPorts.Enabled = numFTPUpPort.Enabled = !(chkFTPUpUseAutoPorts.Enabled = true);
                 lblFTPUpPorts.Enabled = numFTPUpHiPort.Enabled = numFTPUpLowPort.Enabled = !chkFTPUpUseAutoPorts.Checked;

@@ -1885,7 +1885,7 @@ namespace TelbeLia.Utilities
             {
                 foreach (TreeNode child in parentNode.Nodes)
                 {
-                    childNode = (TreeNode)child;
+                    childNode = child;
                     if (childNode.Tag is string)
                     {
                         fileName = childNode.Tag as string;
@@ -1912,7 +1912,7 @@ namespace TelbeLia.Utilities
                 bool clientUnchecked = true;
                 foreach (TreeNode child in parentNode.Nodes)
                 {
-                    childNode = (TreeNode)child;
+                    childNode = child;
                     if (childNode.Tag is string)
                     {
                         fileName = childNode.Tag as string;
@@ -1954,7 +1954,7 @@ namespace TelbeLia.Utilities
                         TreeNode childNode;
                         foreach (TreeNode child in treeNode.Nodes)
                         {
-                            childNode = (TreeNode)child;
+                            childNode = child;
                             if (treeNode.Tag is string)
                             {
                                 if (File.Exists(childNode.Tag as string))
@@ -1980,7 +1980,7 @@ namespace TelbeLia.Utilities
                                 m_applayToParent = false;
                                 foreach (TreeNode child in treeNode.Nodes)
                                 {
-                                    childNode = (TreeNode)child;
+                                    childNode = child;
                                     if (childNode.Tag is string)
                                     {
                                         if (File.Exists(childNode.Tag as string))

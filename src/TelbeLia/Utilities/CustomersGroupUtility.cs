@@ -127,7 +127,7 @@ namespace TelbeLia.Utilities
 
 								// The comparison is case-sensitive under the invariant culture, so
 								// renaming "Retail" to "RETAIL" is written.
-								if(  string.Compare((string)_groups.Name(index), (string)entry.Value, false, CultureInfo.InvariantCulture) != 0 )
+								if(  string.Compare(_groups.Name(index), (string)entry.Value, false, CultureInfo.InvariantCulture) != 0 )
 									contact.UpdateContactGroup(id, (string)entry.Value);
 							}
 							catch(Exception ex)

@@ -1275,7 +1275,7 @@ namespace TelbeLia.Utilities
         //Calculate the thumbnail size trying to save aspect ratio.
         double aspectratio = (double)origimg.Width / (double)origimg.Height;
         int nwidth = 0;
-        int nheight = (int)(height);
+        int nheight = height;
         int nawidth = (int)(nheight * aspectratio);
         nwidth = nawidth;
         if (nawidth > width)

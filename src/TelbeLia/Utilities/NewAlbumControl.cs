@@ -2203,7 +2203,7 @@ namespace TelbeLia.Utilities
                 step++;
                 while (index2 < ObdeVan.XCode.OpenPages.Count)
                 {
-                    IntPtr pageMem = (IntPtr)ObdeVan.XCode.OpenPages[index2];
+                    IntPtr pageMem = ObdeVan.XCode.OpenPages[index2];
                     bool ok = true;
                     for (int index = 0; index < ObdeVan.ObdeVan.Config.CommonData.PagesData.Count; index++)
                     {

@@ -1252,7 +1252,7 @@ namespace TelbeLia.Utilities
             m_finishingObjects.Add(new TelbeLia.Objects.AlbumFinishingPriceData());
             for (int i = 0; i < AlbumPrice.FinishingMethods.Count; i++)
             {
-                TelbeLia.Objects.AlbumFinishingPriceData f = (TelbeLia.Objects.AlbumFinishingPriceData)AlbumPrice.FinishingMethods[i];
+                TelbeLia.Objects.AlbumFinishingPriceData f = AlbumPrice.FinishingMethods[i];
                 finishingTypesList.Add(f.Name);
                 m_finishingObjects.Add(f);
             }

@@ -56,7 +56,7 @@ namespace TelbeLia.Utilities
             {
                 double result = -1;
                 if (m_gridWCtl != null)
-                    result = (double)Math.Round((decimal)m_gridWCtl.Value, _decimals);
+                    result = (double)Math.Round(m_gridWCtl.Value, _decimals);
                 return result;
             }
         }
@@ -66,7 +66,7 @@ namespace TelbeLia.Utilities
             {
                 double result = -1;
                 if (m_gridHCtl != null)
-                    result = (double)Math.Round((decimal)m_gridHCtl.Value, _decimals);
+                    result = (double)Math.Round(m_gridHCtl.Value, _decimals);
                 return result;
             }
         }
@@ -76,7 +76,7 @@ namespace TelbeLia.Utilities
             {
                 double result = -1;
                 if (m_paperWCtl != null)
-                    result = (double)Math.Round((decimal)m_paperWCtl.Value, _decimals);
+                    result = (double)Math.Round(m_paperWCtl.Value, _decimals);
                 return result;
             }
         }
@@ -86,7 +86,7 @@ namespace TelbeLia.Utilities
             {
                 double result = -1;
                 if (m_paperHCtl != null)
-                    result = (double)Math.Round((decimal)m_paperHCtl.Value, _decimals);
+                    result = (double)Math.Round(m_paperHCtl.Value, _decimals);
                 return result;
             }
         }
@@ -2142,7 +2142,7 @@ namespace TelbeLia.Utilities
 
 		public int SetElementTextOnCtl( TmplFileElement el )
 		{
-			ListViewItem sItem = (ListViewItem)this.m_listElements.Items[m_elements.IndexOf(el)];
+			ListViewItem sItem = this.m_listElements.Items[m_elements.IndexOf(el)];
 				if( el.Type == TmplFileElement.ElTypes.Grid )
 				{
 					sItem.Text = ApplicationTexts.Global.Text(8517);
@@ -2192,7 +2192,7 @@ namespace TelbeLia.Utilities
 					{
 						if( ((TmplFileElement)m_elements[k]).Type == TmplFileElement.ElTypes.CompositeItem )
 						{
-							sItem = (ListViewItem)this.m_listElements.Items[k];
+							sItem = this.m_listElements.Items[k];
 							sItem.Text = ApplicationTexts.Global.Text(8525);
 							sItem.SubItems[1].Text = GetElementSizesAsString( (TmplFileElement)m_elements[k] ); 
 						}

@@ -981,7 +981,7 @@ namespace TelbeLia.Utilities
                                     if (AlbumEnvSubCategoires[ni].Length > 0)
                                     {
                                         List<int> AlbumEnvSubCategoires_values = new List<int>(AlbumEnvSubCategoires[ni]);
-                                        MenuItem miPar = (MenuItem)m_DynTextCtxMenu.MenuItems[ni];
+                                        MenuItem miPar = m_DynTextCtxMenu.MenuItems[ni];
                                         for (int si = 0; si < miPar.MenuItems.Count; si++)
                                         {
                                             if (AlbumEnvSubCategoires_values.IndexOf(si) == -1)
