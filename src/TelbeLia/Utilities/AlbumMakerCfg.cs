@@ -1166,10 +1166,10 @@ namespace TelbeLia.Utilities
             }
 
             int first = m_commonData.Page1;
-            int num = 0;
+            int pictureIndex = 0;
             int newIndex = -1;
 
-            if (m_albumIo.AddMiddlePage(m_templatePck, null, 0, first, m_useTmplBg, ref newIndex, ref num, true) == false)
+            if (m_albumIo.AddMiddlePage(m_templatePck, null, 0, first, m_useTmplBg, ref newIndex, ref pictureIndex, true) == false)
             {
                 CultureSupport.ShowMessageBox(ApplicationTexts.Global.Text(10035), ApplicationTexts.Global.Text(2));
                 return false;
@@ -2305,12 +2305,12 @@ namespace TelbeLia.Utilities
                 if (ImagesToRemove[i] < 0 || ImagesToRemove[i] >= m_commonData.Files.Count)
                     continue;
 
-                string file = ((AlbumPicFileData)m_commonData.Files[ImagesToRemove[i]]).LowResFileLocation;
-                string file2 = ((AlbumPicFileData)m_commonData.Files[ImagesToRemove[i]]).HighResFileLocation;
+                string lowResFile = ((AlbumPicFileData)m_commonData.Files[ImagesToRemove[i]]).LowResFileLocation;
+                string highResFile = ((AlbumPicFileData)m_commonData.Files[ImagesToRemove[i]]).HighResFileLocation;
 
-                imagesToRemove.Add(file);
-                m_ImagesToRemoveLocation.Add(file);
-                m_ImagesToRemoveLocation.Add(file2);
+                imagesToRemove.Add(lowResFile);
+                m_ImagesToRemoveLocation.Add(lowResFile);
+                m_ImagesToRemoveLocation.Add(highResFile);
             }
 
             RemoveImagesFromAlbum(imagesToRemove);
@@ -2590,12 +2590,12 @@ namespace TelbeLia.Utilities
 
             Tracer.Trace("PerformPreOrderLogics: **GetRequiredMiddlePagesAmount** - PageNumPerSheet: " + m_commonData.AlbumData.AlbumTypeData.PrintData.PageNumPerSheet);
             int remainer = 0;
-            Math.DivRem(requiredAmount, (int)m_commonData.AlbumData.AlbumTypeData.PrintData.PageNumPerSheet, out remainer);
+            Math.DivRem(requiredAmount, m_commonData.AlbumData.AlbumTypeData.PrintData.PageNumPerSheet, out remainer);
             Tracer.Trace("PerformPreOrderLogics: **GetRequiredMiddlePagesAmount** - remainder: " + remainer);
 
             if (remainer != 0)
             {
-                requiredAmount = (int)m_commonData.AlbumData.AlbumTypeData.PrintData.PageNumPerSheet * Math.Min((requiredAmount / (int)m_commonData.AlbumData.AlbumTypeData.PrintData.PageNumPerSheet) + 1, (m_commonData.AlbumData.AlbumTypeData.MaxPageCount / (int)m_commonData.AlbumData.AlbumTypeData.PrintData.PageNumPerSheet));
+                requiredAmount = m_commonData.AlbumData.AlbumTypeData.PrintData.PageNumPerSheet * Math.Min((requiredAmount / m_commonData.AlbumData.AlbumTypeData.PrintData.PageNumPerSheet) + 1, (m_commonData.AlbumData.AlbumTypeData.MaxPageCount / m_commonData.AlbumData.AlbumTypeData.PrintData.PageNumPerSheet));
                 Tracer.Trace("PerformPreOrderLogics: **GetRequiredMiddlePagesAmount** - requiredAmoun: " + requiredAmount);
             }
 
@@ -2636,7 +2636,7 @@ namespace TelbeLia.Utilities
                 int middlePagesNumber = AlbumOrderData.CalcMiddlePagesNumber(m_commonData.AlbumOrderData, m_commonData.AlbumData.AlbumTypeData);
 
                 // Requirement 1 - get the allowed pages number according to type (including the max = floor)
-                int pageNumPerSheet = (int)m_commonData.AlbumData.AlbumTypeData.PrintData.PageNumPerSheet;
+                int pageNumPerSheet = m_commonData.AlbumData.AlbumTypeData.PrintData.PageNumPerSheet;
 
                 // page sheet must not be odd on one paper side number for saddle stitch product
                 if (pageNumPerSheet % 4 != 0)
@@ -2756,7 +2756,7 @@ namespace TelbeLia.Utilities
 
                         int newElementsAdded = requiredAmount - middlePagesNumber;
                         if (m_commonData.AlbumData.AlbumTypeData.BindingMethod == BindingMethodTypes.Spread)
-                            newElementsAdded = Math.Max(1, (int)(newElementsAdded / 2));
+                            newElementsAdded = Math.Max(1, newElementsAdded / 2);
 
                         BuiltPagesFirstIndexInPreOrder = firstMiddleIndex = AddEmptyPagesToEnd(newElementsAdded);
                         if (firstMiddleIndex != -1)
@@ -2783,7 +2783,7 @@ namespace TelbeLia.Utilities
         {
             string res = string.Empty;
 
-            double remainedValue = Math.Round(value, (int)0, MidpointRounding.ToEven);
+            double remainedValue = Math.Round(value, 0, MidpointRounding.ToEven);
 
             if (remainedValue > value)
                 remainedValue--;
