@@ -434,41 +434,41 @@ namespace AlbumMaker.Utils
 
 		public bool SelectedHasImage()
 		{
-			bool flag = false;
+			bool hasImage = false;
 			foreach (TmplFileElement element in m_commonData.MainForm.ClickedElements)
 			{
-				if (flag = element is PicInstance ? (element as PicInstance).FileName != string.Empty : false)
+				if (hasImage = element is PicInstance ? (element as PicInstance).FileName != string.Empty : false)
 				{
 					break;
 				}
 			}
-			return flag;
+			return hasImage;
 		}
 
 		public bool OnlyImagesSelected()
 		{
-			bool flag = false;
+			bool allImages = false;
 			foreach (TmplFileElement element in m_commonData.MainForm.ClickedElements)
 			{
-				if (!(flag = element is PicInstance ? (element as PicInstance).FileName != string.Empty : false))
+				if (!(allImages = element is PicInstance ? (element as PicInstance).FileName != string.Empty : false))
 				{
 					break;
 				}
 			}
-			return flag;
+			return allImages;
 		}
 
 		public bool SelectedHasProperty(string properyName)
 		{
-			bool flag = false;
+			bool hasProperty = false;
 			for (int i = 0; i < m_commonData.MainForm.ClickedElements.Count; i++)
 			{
-				if (flag = m_commonData.MainForm.ClickedElements[i].GetType().GetProperty(properyName) != null)
+				if (hasProperty = m_commonData.MainForm.ClickedElements[i].GetType().GetProperty(properyName) != null)
 				{
 					break;
 				}
 			}
-			return flag;
+			return hasProperty;
 		}
 
 		public bool SelectedIsText()
@@ -505,8 +505,7 @@ namespace AlbumMaker.Utils
 				TmplFileElement element = (TmplFileElement)m_commonData.MainForm.ClickedElements[i];
 				if (element.Type == TmplFileElement.ElTypes.Pic)
 				{
-					PicInstance pic = (PicInstance)element;
-					return pic;
+					return (PicInstance)element;
 				}
 			}
 
@@ -1051,13 +1050,13 @@ namespace AlbumMaker.Utils
 				backgroundExcluded = !m_commonData.MainForm.m_actionsManager.GetBackgroundImageToManipulations(m_commonData.MainForm.m_bgItems,m_commonData.MainForm.CommonData.Page1, ref error);
 			}
 
-			bool flag = false;
+			bool pasteItemAdded = false;
 			if( m_commonData.MainForm.CommonData.PageTemplate1.EditType == EditTypes.Write)
 			{
 				if (ShouldDisplayEditMenuItem(m_commonData.MainForm.miEditPaste))
 				{
 					m_commonData.MainForm.rightClickMenu.MenuItems.Add(m_commonData.MainForm.miEditPaste.Text, new EventHandler((object sender, EventArgs e) => { m_commonData.MainForm.miEditPaste.PerformClick(); }));
-					flag = true;
+					pasteItemAdded = true;
 				}
 			}
 
@@ -1071,10 +1070,10 @@ namespace AlbumMaker.Utils
 				}
 				menu.Enabled = true;
 				m_commonData.MainForm.rightClickMenu.MenuItems.Add(menu);
-				flag = true;
+				pasteItemAdded = true;
 			}
 
-			if (flag)
+			if (pasteItemAdded)
 			{
 				m_commonData.MainForm.rightClickMenu.MenuItems.Add("-");
 			}
