@@ -497,8 +497,7 @@ namespace AlbumMaker
 		public bool Init(string iniPath)
 		{
 			m_iniPath = iniPath;
-			bool ret = ReadFromFile(iniPath);
-			return ret;
+			return ReadFromFile(iniPath);
 		}
 
 		/// <summary>includes WELCOME_URL, DEMO_URL and DEMO_URL_EX</summary>
@@ -756,27 +755,27 @@ namespace AlbumMaker
                     }
                     else if (string.Compare(param, ORDERID_BASE_NUM, false) == 0)
                     {
-                        int num = 0;
-                        if (int.TryParse(value, out num))
-                            OrderIdManager.OrderIdBaseNum = num;
+                        int baseNum = 0;
+                        if (int.TryParse(value, out baseNum))
+                            OrderIdManager.OrderIdBaseNum = baseNum;
                     }
                     else if (string.Compare(param, ORDERID_CHAR_LENGTH, false) == 0)
                     {
-                        int num = 0;
-                        if (int.TryParse(value, out num))
-                            OrderIdManager.OrderIdCharLength = num;
+                        int charLength = 0;
+                        if (int.TryParse(value, out charLength))
+                            OrderIdManager.OrderIdCharLength = charLength;
                     }
                     else if (string.Compare(param, ORDERID_DATE_BASE_NUM, false) == 0)
                     {
-                        int num = 0;
-                        if (int.TryParse(value, out num))
-                            OrderIdManager.OrderIdDateBaseNum = num;
+                        int dateBaseNum = 0;
+                        if (int.TryParse(value, out dateBaseNum))
+                            OrderIdManager.OrderIdDateBaseNum = dateBaseNum;
                     }
                     else if (string.Compare(param, ORDERID_DATE_CHAR_LENGTH, false) == 0)
                     {
-                        int num = 0;
-                        if (int.TryParse(value, out num))
-                            OrderIdManager.OrderIdDateCharLength = num;
+                        int dateCharLength = 0;
+                        if (int.TryParse(value, out dateCharLength))
+                            OrderIdManager.OrderIdDateCharLength = dateCharLength;
                     }
 
                     #endregion
