@@ -95,16 +95,16 @@ namespace AlbumMaker.Dialogs
 
         private bool CheckUploadParams()
         {
-            bool flag = false;
+            bool paramsValid = false;
             this.txtUploadFilename.Text = this.txtUploadFilename.Text.Trim();
             if (!string.IsNullOrEmpty(this.txtUploadFilename.Text) && System.IO.File.Exists(this.txtUploadFilename.Text))
             {
                 Control[] controlArray = new Control[] { this.txtFtpAddress, this.txtFtpUser, this.txtFtpPassword };
-                flag = true;
+                paramsValid = true;
                 for (int i = 0; i < controlArray.Length; i++)
                 {
                     controlArray[i].Text = controlArray[i].Text.Trim();
-                    if (!(flag = !string.IsNullOrEmpty(controlArray[i].Text)))
+                    if (!(paramsValid = !string.IsNullOrEmpty(controlArray[i].Text)))
                     {
                         CultureSupport.ShowMessageBox(ApplicationTexts.Global.Text(4011), ApplicationTexts.Global.Text(2));
                         controlArray[i].Focus();
@@ -117,7 +117,7 @@ namespace AlbumMaker.Dialogs
                 CultureSupport.ShowMessageBox(ApplicationTexts.Global.Text(0x3b7), ApplicationTexts.Global.Text(2));
                 this.txtUploadFilename.Focus();
             }
-            return flag;
+            return paramsValid;
         }
 
         private void btnCancel_Click(object sender, EventArgs e)
