@@ -372,36 +372,36 @@ namespace AlbumMaker
         public static string GetToolTipText(Shipment shipment)
         {
             string toolTip = string.Empty;
-            string s0 = shipment.Name;
-            if (!string.IsNullOrEmpty(s0))
+            string name = shipment.Name;
+            if (!string.IsNullOrEmpty(name))
             {
-                toolTip += Environment.NewLine + s0;
+                toolTip += Environment.NewLine + name;
             }
 
-            string s1 = shipment.Description;
-            if (!string.IsNullOrEmpty(s1))
+            string description = shipment.Description;
+            if (!string.IsNullOrEmpty(description))
             {
-                toolTip += Environment.NewLine + s1;
+                toolTip += Environment.NewLine + description;
             }
 
-            string s2 = string.Empty;
+            string shipmentText = string.Empty;
             ShipmentFactoryItem item = ShipmentFactory.GetItem(shipment);
             if (item != null)
             {
-                s2 = item.Text;
+                shipmentText = item.Text;
             }
 
-            if (!string.IsNullOrEmpty(s2))
+            if (!string.IsNullOrEmpty(shipmentText))
             {
-                toolTip += Environment.NewLine + s2;
+                toolTip += Environment.NewLine + shipmentText;
             }
 
             if (ShipmentEngine.DisplayShipmentPrice)
             {
-				string s3 = shipment.GetPriceDescription(ShipmentEngine.CurrencySymbol);
-                if (!string.IsNullOrEmpty(s3))
+				string priceDescription = shipment.GetPriceDescription(ShipmentEngine.CurrencySymbol);
+                if (!string.IsNullOrEmpty(priceDescription))
                 {
-                    toolTip += Environment.NewLine + s3;
+                    toolTip += Environment.NewLine + priceDescription;
                 }
             }
 

@@ -92,47 +92,47 @@ namespace AlbumMaker
 
         protected string GetAddressString(ContactData contactData)
         {
-            string str1 = string.Empty;
+            string address = string.Empty;
             if (contactData != null)
             {
                 if (!string.IsNullOrEmpty(contactData.Street))
                 {
-                    if (!string.IsNullOrEmpty(str1)) str1 += ", ";
-                    str1 += contactData.Street.Trim();
+                    if (!string.IsNullOrEmpty(address)) address += ", ";
+                    address += contactData.Street.Trim();
                 }
 
                 if (!string.IsNullOrEmpty(contactData.StreetNumber))
                 {
-                    if (!string.IsNullOrEmpty(str1)) str1 += ", ";
-                    str1 += contactData.StreetNumber.Trim();
+                    if (!string.IsNullOrEmpty(address)) address += ", ";
+                    address += contactData.StreetNumber.Trim();
                 }
 
                 if (!string.IsNullOrEmpty(contactData.City))
                 {
-                    if (!string.IsNullOrEmpty(str1)) str1 += ", ";
-                    str1 += contactData.City.Trim();
+                    if (!string.IsNullOrEmpty(address)) address += ", ";
+                    address += contactData.City.Trim();
                 }
 
                 if (!string.IsNullOrEmpty(contactData.State))
                 {
-                    if (!string.IsNullOrEmpty(str1)) str1 += ", ";
-                    str1 += contactData.State.Trim();
+                    if (!string.IsNullOrEmpty(address)) address += ", ";
+                    address += contactData.State.Trim();
                 }
 
                 if (!string.IsNullOrEmpty(contactData.Country))
                 {
-                    if (!string.IsNullOrEmpty(str1)) str1 += ", ";
-                    str1 += contactData.Country.Trim();
+                    if (!string.IsNullOrEmpty(address)) address += ", ";
+                    address += contactData.Country.Trim();
                 }
 
                 if (!string.IsNullOrEmpty(contactData.ZipCode))
                 {
-                    if (!string.IsNullOrEmpty(str1)) str1 += ", ";
-                    str1 += contactData.ZipCode.Trim();
+                    if (!string.IsNullOrEmpty(address)) address += ", ";
+                    address += contactData.ZipCode.Trim();
                 }
 
             }
-            return str1;
+            return address;
         }
 
         protected string PriceToString(double price, string currencySymbol, string currencyDecimalSeparator, string currencyGroupSeparator)
