@@ -95,14 +95,14 @@ namespace AlbumMaker.Utils
                 string resourceName = "AlbumMaker.Resources.selection1.gif";
                 System.IO.Stream file = thisExe.GetManifestResourceStream(resourceName);
                 m_selPointImage = Image.FromStream(file);
-                m_selPointImage = m_selPointImage.GetThumbnailImage(PaintUtils.m_resizeHandlePixelSize, PaintUtils.m_resizeHandlePixelSize, null, (IntPtr)0);
+                m_selPointImage = m_selPointImage.GetThumbnailImage(PaintUtils.m_resizeHandlePixelSize, PaintUtils.m_resizeHandlePixelSize, null, IntPtr.Zero);
                 file.Close();
                 file = null;
 
                 resourceName = "AlbumMaker.Resources.selection2.gif";
                 file = thisExe.GetManifestResourceStream(resourceName);
                 m_firstSelPointImage = Image.FromStream(file);
-                m_firstSelPointImage = m_firstSelPointImage.GetThumbnailImage(PaintUtils.m_resizeHandlePixelSize, PaintUtils.m_resizeHandlePixelSize, null, (IntPtr)0);
+                m_firstSelPointImage = m_firstSelPointImage.GetThumbnailImage(PaintUtils.m_resizeHandlePixelSize, PaintUtils.m_resizeHandlePixelSize, null, IntPtr.Zero);
                 file.Close();
                 file = null;
             }
@@ -140,17 +140,17 @@ namespace AlbumMaker.Utils
         {
             get
             {
-                bool b = false;
+                bool allImages = false;
                 foreach (TmplFileElement tel in m_selectedElements)
                 {
-                    b = (tel is PicInstance && ((PicInstance)tel).FileName != string.Empty);
-                    if (!b)
+                    allImages = (tel is PicInstance && ((PicInstance)tel).FileName != string.Empty);
+                    if (!allImages)
                     {
                         break;
                     }
                 }
 
-                return b;
+                return allImages;
             }
         }
 
@@ -158,17 +158,17 @@ namespace AlbumMaker.Utils
         {
             get
             {
-                bool b = false;
+                bool allImages = false;
                 foreach (TmplFileElement tel in m_copiedElements)
                 {
-                    b = (tel is PicInstance && ((PicInstance)tel).FileName != string.Empty);
-                    if (!b)
+                    allImages = (tel is PicInstance && ((PicInstance)tel).FileName != string.Empty);
+                    if (!allImages)
                     {
                         break;
                     }
                 }
 
-                return b;
+                return allImages;
             }
         }
 
@@ -187,12 +187,12 @@ namespace AlbumMaker.Utils
         {
             get
             {
-                bool b = false;
-                if (b = (m_copiedElements.Count == 1))
+                bool isOneTxt = false;
+                if (isOneTxt = (m_copiedElements.Count == 1))
                 {
-                    b = ((((TmplFileElement)m_copiedElements[0]).Type == TmplFileElement.ElTypes.Txt));
+                    isOneTxt = ((((TmplFileElement)m_copiedElements[0]).Type == TmplFileElement.ElTypes.Txt));
                 }
-                return b;
+                return isOneTxt;
             }
         }
 
@@ -200,12 +200,12 @@ namespace AlbumMaker.Utils
         {
             get
             {
-                bool b = false;
-                if (b = (m_copiedElements.Count == 1))
+                bool isOneRtfItem = false;
+                if (isOneRtfItem = (m_copiedElements.Count == 1))
                 {
-                    b = ((((TmplFileElement)m_copiedElements[0]).Type == TmplFileElement.ElTypes.RTFItem));
+                    isOneRtfItem = ((((TmplFileElement)m_copiedElements[0]).Type == TmplFileElement.ElTypes.RTFItem));
                 }
-                return b;
+                return isOneRtfItem;
             }
         }
 
@@ -696,27 +696,27 @@ namespace AlbumMaker.Utils
             }
             else if (m_dragType == DragType.BG)
             {
-                bool b = false;
+                bool drawMarking = false;
                 if (m_commonData.AlbumData.TemplateSetData.BindingMethod == BindingMethodTypes.Spread)
                 {
-                    b  = true;
+                    drawMarking  = true;
                 }
                 else
                 {
                     if (GeneralUtils.IsAlbumCover(m_commonData, m_commonData.Page1))
                     {
-                        b = GeneralUtils.AllowMultiPartLayout(
+                        drawMarking = GeneralUtils.AllowMultiPartLayout(
                             m_commonData.AlbumData.AlbumTypeData,
                             GeneralUtils.GetAlbumPageType(m_commonData, m_commonData.Page1)
                             ); ;
                     }
                     else
                     {
-                        b = false;
+                        drawMarking = false;
                     }
                 }
 
-                if (b)
+                if (drawMarking)
                 {
                     DrawBackgroundMarking(e.Graphics);
                 }
@@ -794,7 +794,7 @@ namespace AlbumMaker.Utils
                         width = 130;
                     }
                     int height = (int)( (double)image.Height / (double)image.Width * width );
-                    image = image.GetThumbnailImage( width, height, null, (IntPtr) 0 );
+                    image = image.GetThumbnailImage( width, height, null, IntPtr.Zero );
 
                     // Close thumbnail creation stream
                     stream.Close();
