@@ -299,28 +299,28 @@ namespace AlbumMaker.Utils
                 // get the Fileinfo from that directory
                 FileInfo[] files = new DirectoryInfo(Directories[k]).GetFiles();
 
-                int i1 = 0;
-                while (i1 < files.Length)
+                int fileIndex = 0;
+                while (fileIndex < files.Length)
                 {
                     try
                     {
                         // lets add it to the NewFileList;
-                        if (files[i1].Exists && ((((files[i1].Attributes & FileAttributes.Hidden) == 0) | ((files[i1].Attributes & FileAttributes.System) == 0))))
+                        if (files[fileIndex].Exists && ((((files[fileIndex].Attributes & FileAttributes.Hidden) == 0) | ((files[fileIndex].Attributes & FileAttributes.System) == 0))))
                         {
                             // get the file name in lower case
-                            string onlyFileName = files[i1].Name.ToLower();
+                            string onlyFileName = files[fileIndex].Name.ToLower();
 
                             // lets add the file name lower case as a KEY to our dictionary
                             // and the fullname of the file will be the VALUE
                             if (!NewFileList.ContainsKey(onlyFileName))
                             {
                                 // if not, add the new key, and add to the List the first item
-                                NewFileList.Add(onlyFileName, new List<string>(new string[] { files[i1].FullName }));
+                                NewFileList.Add(onlyFileName, new List<string>(new string[] { files[fileIndex].FullName }));
                             }
                             else
                             {
                                 // also update the value List ( IList(string) ) to include a new file
-                                NewFileList[onlyFileName].Add(files[i1].FullName);
+                                NewFileList[onlyFileName].Add(files[fileIndex].FullName);
                             }
 
                             // lets add the not exist items from the OldFileList - to the Dictionary (NewFileList)
@@ -340,7 +340,7 @@ namespace AlbumMaker.Utils
                     {
                         string s = e.Message;
                     }
-                    i1++;
+                    fileIndex++;
                 }
             }
 
@@ -477,7 +477,7 @@ namespace AlbumMaker.Utils
                 }
                 if (page1 == -1)
                 {
-                    // Bug 6914
+                    // no page of that type: fall back to the first page
                     page1 = 0;
                 }
             }
@@ -1890,11 +1890,11 @@ namespace AlbumMaker.Utils
             {
                 string dstFile = Path.Combine(pageFolder, Path.GetFileName(files[i]));
 
-                // bug 7132
+                // the template's pck file is copied as the page's pck file
                 if (string.Compare(Path.GetExtension(files[i]), CommonData.PCK_EXT, true, CultureInfo.InvariantCulture) == 0)
                    dstFile = pagePck;
 
-                // bug 8638 - the sample picture is not copied to the page folder
+                // the sample picture is not copied to the page folder
                 if (string.Compare(Path.GetFileName(files[i]).ToLower(), SAMPLE_FILE_NAME.ToLower(), true, CultureInfo.InvariantCulture) == 0)
                 {
                 }
@@ -2002,8 +2002,7 @@ namespace AlbumMaker.Utils
             string nameOnly = name.Replace(typeName + "_", "");
             try
             {
-                int iname = Convert.ToInt32(nameOnly);
-                return iname;
+                return Convert.ToInt32(nameOnly);
             }
             catch
             {
