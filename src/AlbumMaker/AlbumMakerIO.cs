@@ -442,8 +442,7 @@ namespace AlbumMaker
 		public long ReadOrderID (string orderNumber)
 		{
 			DBOrder dbOrder = new DBOrder(m_commonData.DataBase.Handle);
-			long orderID = dbOrder.ReadOrderID(orderNumber);
-			return orderID;
+			return dbOrder.ReadOrderID(orderNumber);
 		}
 
 		public JobData ReadPagesJob ()
@@ -453,8 +452,7 @@ namespace AlbumMaker
 			if (jobList == null || jobList.Count == 0)
 				return null;
 
-			JobData jobData = jobList[0] as JobData;
-			return jobData;
+			return jobList[0] as JobData;
 		}
 
 		public ArrayList ReadJobs ()

@@ -203,14 +203,12 @@ namespace AlbumMaker
 
 			if(DialogResult == DialogResult.OK)
 			{
-				bool b = IsCustomerDataValid();
-				e.Cancel = !b;
+				e.Cancel = !IsCustomerDataValid();
 			}
 		}
 		public bool IsCustomerDataValid()
 		{
-			bool b = homeCustomerEditCtrl.ValidateControl();
-			return b;
+			return homeCustomerEditCtrl.ValidateControl();
 		}
 		public void SetBirthDate(int year, int month, int day)
 		{

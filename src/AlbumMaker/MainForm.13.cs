@@ -264,8 +264,7 @@ namespace AlbumMaker {
         {
             // The caption is the version's name in the current language. The item gets no Tag and
             // no click handler.
-            MenuItem menu = new MenuItem(ConfigUtil.GetLangName(vesionConfig, m_commonData.Lang));
-            return menu;
+            return new MenuItem(ConfigUtil.GetLangName(vesionConfig, m_commonData.Lang));
         }
 
 		/// <summary>

@@ -858,8 +858,7 @@ namespace AlbumMaker {
 		}
 
 		public bool ShowPropertiesWindow(OrderItem orderItems, OrderProperties orderProperties) {
-			bool res = true;
-			return res;
+			return true;
 		}
 
 		public bool ClosePropertiesWindow(bool success) {
