@@ -688,7 +688,7 @@ namespace AlbumMaker
       private void lblMore_Click(object sender, EventArgs e)
       {
          if (!String.IsNullOrEmpty(m_commonData.LocalConfig.ContentURL))
-            Shell.ShellExecute((IntPtr)0/*handle*/, "open"/*operation*/, m_commonData.LocalConfig.ContentURL, null/*params*/, null/*working directory*/, 1/*SW_SHOWNORMAL*/);
+            Shell.ShellExecute(IntPtr.Zero/*handle*/, "open"/*operation*/, m_commonData.LocalConfig.ContentURL, null/*params*/, null/*working directory*/, Shell.SW_SHOWNORMAL);
       }
       private void comboBox_DropDown(object sender, EventArgs e)
       {
@@ -706,7 +706,7 @@ namespace AlbumMaker
       {
          if (!m_commonData.IsLabUser)
             if (!String.IsNullOrEmpty(m_commonData.LocalConfig.PricesURL))
-               Shell.ShellExecute((IntPtr)0/*handle*/, "open"/*operation*/, m_commonData.LocalConfig.PricesURL, null/*params*/, null/*working directory*/, 1/*SW_SHOWNORMAL*/);
+               Shell.ShellExecute(IntPtr.Zero/*handle*/, "open"/*operation*/, m_commonData.LocalConfig.PricesURL, null/*params*/, null/*working directory*/, Shell.SW_SHOWNORMAL);
       }
       private void pbox_Paint(object sender, PaintEventArgs e)
       {

@@ -969,7 +969,7 @@ namespace AlbumMaker.Utils
 		public void ShowHelp(string helpFileName)
 		{
 			string fileName = GetHelpFileFullPath(helpFileName);																								
-			Win32Api.Shell.ShellExecute((IntPtr) 0, "open", fileName, 
+			Win32Api.Shell.ShellExecute(IntPtr.Zero, "open", fileName, 
 				null, null, Win32Api.Shell.SW_SHOWNORMAL);
 		}
 
