@@ -142,7 +142,7 @@ namespace AlbumMaker
 
         // close the preview on esc
         void AlbumViewDlg_KeyUp(object sender, KeyEventArgs e) {
-            if( e.KeyValue == 27 )
+            if( e.KeyCode == Keys.Escape )
                 Close();
         }
         #endregion
