@@ -321,9 +321,9 @@ namespace AlbumMaker
                 {
                     m_TimeoutNum.Value = value;
                 }
-                catch (Exception alwaysTrue)
+                catch (Exception ex)
                 {
-                    string tmp = alwaysTrue.Message;
+                    string tmp = ex.Message;
                 }
 
                 m_TestMail.Timeout = (int)m_TimeoutNum.Value;
