@@ -120,7 +120,7 @@ namespace AlbumMaker.Config
 
 			if (m_albumData.AlbumProductType == AlbumProductTypes.None)
 			{
-				if ((int)m_albumData.BindingMethod == 0 && m_albumData.EditableCover)
+				if (m_albumData.BindingMethod == BindingMethodTypes.Spread && m_albumData.EditableCover)
 					dynamicSpineYN.Checked = true;
 				else
 					spiralCoverYN.Checked = true;
