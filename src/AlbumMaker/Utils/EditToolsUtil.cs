@@ -181,7 +181,7 @@ namespace AlbumMaker.Utils
 			int index = -1;
 			for( int j = 0; j < pic.Actions.Count; j++)
 			{
-				string action = (string)pic.Actions[j];
+				string action = pic.Actions[j];
 				
 				if (ImageAction.GetActionType( action) == "Rotate")
 				{
@@ -260,7 +260,7 @@ namespace AlbumMaker.Utils
 				double left = 0, top = 0, right = 0, bottom = 0;
 				for (int j = pic.Actions.Count - 1; j >= 0; j--)
 				{
-					string action = (string)pic.Actions[j];
+					string action = pic.Actions[j];
 					if (ImageAction.GetActionType( action) == "ManualCrop")
 					{
 						cropIndex = j;
@@ -392,7 +392,7 @@ namespace AlbumMaker.Utils
 		{
 			for( int j = 0; j < pic.Actions.Count; j++)
 			{
-				string action = (string)pic.Actions[j];
+				string action = pic.Actions[j];
 				if (ImageAction.GetActionType( action) == "ManualCrop")
 					{
 						return j;
@@ -627,10 +627,10 @@ namespace AlbumMaker.Utils
 				if (!should_display)
 					continue;
 
-				MenuItem subMenu = (MenuItem)m_commonData.MainForm.miImages.MenuItems[i];
+				MenuItem subMenu = m_commonData.MainForm.miImages.MenuItems[i];
 				for (int j = 0; j < subMenu.MenuItems.Count; j++ )
 				{
-					MenuItem item = (MenuItem)subMenu.MenuItems[j];
+					MenuItem item = subMenu.MenuItems[j];
 					item.Enabled = ShouldDisplayImagesMenuItem( item);
 				}
 			}
@@ -646,10 +646,10 @@ namespace AlbumMaker.Utils
 				if (!should_display)
 					continue;
 
-				MenuItem subMenu = (MenuItem)m_commonData.MainForm.miEdit.MenuItems[i];
+				MenuItem subMenu = m_commonData.MainForm.miEdit.MenuItems[i];
 				for (int j = 0; j < subMenu.MenuItems.Count; j++ )
 				{
-					MenuItem item = (MenuItem)subMenu.MenuItems[j];
+					MenuItem item = subMenu.MenuItems[j];
 					item.Enabled = ShouldDisplayEditMenuItem( item);
 				}
 			}
@@ -665,10 +665,10 @@ namespace AlbumMaker.Utils
 				if (!should_display)
 					continue;
 
-				MenuItem subMenu = (MenuItem)m_commonData.MainForm.miDesign.MenuItems[i];
+				MenuItem subMenu = m_commonData.MainForm.miDesign.MenuItems[i];
 				for (int j = 0; j < subMenu.MenuItems.Count; j++ )
 				{
-					MenuItem item = (MenuItem)subMenu.MenuItems[j];
+					MenuItem item = subMenu.MenuItems[j];
 					item.Enabled = ShouldDisplayDesignMenuItem( item);
 				}
 			}
@@ -683,10 +683,10 @@ namespace AlbumMaker.Utils
 				if (!should_display)
 					continue;
 
-				MenuItem subMenu = (MenuItem)m_commonData.MainForm.miFormat.MenuItems[i];
+				MenuItem subMenu = m_commonData.MainForm.miFormat.MenuItems[i];
 				for (int j = 0; j < subMenu.MenuItems.Count; j++ )
 				{
-					MenuItem item = (MenuItem)subMenu.MenuItems[j];
+					MenuItem item = subMenu.MenuItems[j];
 					item.Enabled = ShouldDisplayFormatMenuItem( item);
 				}
 			}
@@ -1479,7 +1479,7 @@ namespace AlbumMaker.Utils
 						int cropIndex = -1;
 						for (int j = 0; j < pic.Actions.Count; j++)
 						{
-							string action = (string)pic.Actions[j];
+							string action = pic.Actions[j];
 							if ( ImageAction.GetCropParams(action, ref oldleft, ref oldtop, ref oldright, ref oldbottom))
 							{
 								cropIndex = j;

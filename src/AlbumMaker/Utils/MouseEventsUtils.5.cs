@@ -392,7 +392,7 @@ namespace AlbumMaker.Utils
                                                 double L = 0, T = 0, R = 0, B = 0;
                                                 for (int i = 0; i < pic.Actions.Count; ++i)
                                                 {
-                                                    if (ImageAction.GetCropParams((string)pic.Actions[i], ref L, ref T, ref R, ref B))
+                                                    if (ImageAction.GetCropParams(pic.Actions[i], ref L, ref T, ref R, ref B))
                                                     {
                                                         pic.Actions.RemoveAt(i);
                                                         break;

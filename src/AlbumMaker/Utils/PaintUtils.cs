@@ -667,7 +667,7 @@ namespace AlbumMaker.Utils
             height = 1;
             for (int i = 0; i < pic.Actions.Count; ++i)
             {
-                string act = (string)pic.Actions[i];
+                string act = pic.Actions[i];
                 if (ImageAction.GetActionType(act) == "ManualCrop")
                 {
                     double l = 0;
