@@ -2191,7 +2191,7 @@ namespace AlbumMaker
             Array.Sort(dirs, new Comparer(CultureInfo.InvariantCulture));
             for (int i = 0; i < dirs.Length; i++)
             {
-                string dir = dirs[ i ] as string;
+                string dir = dirs[ i ];
 
                 // directory name to get the album name
                 string dirName = Path.GetFileName(dir);
@@ -2629,7 +2629,7 @@ namespace AlbumMaker
 
 				// add the page
                 int idx = -1;
-                if (!AddMiddlePage(layoutImage, (ArrayList)this.AlbumData.Files, picsPerPage, currentMiddleIndex, true, ref idx, ref i, exactTemplate))
+                if (!AddMiddlePage(layoutImage, this.AlbumData.Files, picsPerPage, currentMiddleIndex, true, ref idx, ref i, exactTemplate))
                 {
 					progress.CleanProgressDisplay();
                     CultureSupport.ShowMessageBox(ApplicationTexts.Global.Text(10004), ApplicationTexts.Global.Text(2));
@@ -3084,12 +3084,12 @@ namespace AlbumMaker
 			{
 				GeneralUtils.BringToFrontReadonlyElemets(leftTmpl);
 				leftTmpl.SaveTemplate(pckOutputPath, m_commonData.ConfigData.ClipartFolder);
-				return (TemplateFileSingle)leftTmpl;
+				return leftTmpl;
 			}
 
 			GeneralUtils.BringToFrontReadonlyElemets(rightTmpl);
 			rightTmpl.SaveTemplate(pckOutputPath, m_commonData.ConfigData.ClipartFolder);
-			return (TemplateFileSingle)rightTmpl;
+			return rightTmpl;
 		}
 
 		private void AddNonprintable (BmpInstance bmp, string outputPath, string bmpPath, TemplateFileSingle tmpl, int order, bool leftRight)
@@ -4019,7 +4019,7 @@ namespace AlbumMaker
 				string[] files = Directory.GetFiles(albumPageFolder);
 				for (int i = 0; i < files.Length; i++)
 				{
-					string absfile = files[ i ] as string;
+					string absfile = files[ i ];
 
 					// do not copy PCK since it will not be there
 					if (string.Compare(Path.GetExtension(absfile), ".PCK", true, CultureInfo.InvariantCulture) == 0)
@@ -4621,7 +4621,7 @@ namespace AlbumMaker
 			}
 
             //if there are no pages to display - then there is nothing to create -> return success
-            if(((AlbumCommonData)m_commonData.AlbumData).PagesData == null)
+            if(m_commonData.AlbumData.PagesData == null)
             {
                 return true;
             }
@@ -4639,7 +4639,7 @@ namespace AlbumMaker
 			simg.m_dataBase = (m_commonData.DataBase == null) ? null : m_commonData.DataBase.Handle;
             
 			ProgressManager progress = new ProgressManager();
-			progress.InitProgressDisplay(form, 0, ((AlbumCommonData)m_commonData.AlbumData).PagesData.Count, 1, ApplicationTexts.Global.Text(msgCode), !ApplicationTexts.Global.RightToLeft);
+			progress.InitProgressDisplay(form, 0, m_commonData.AlbumData.PagesData.Count, 1, ApplicationTexts.Global.Text(msgCode), !ApplicationTexts.Global.RightToLeft);
 			
 			for (int i = 0; i < m_commonData.AlbumData.PagesData.Count; i++)
 			{
