@@ -384,7 +384,7 @@ namespace AlbumMaker.Utils
             bool bClick = true;
             if (bClick = (System.DateTime.Now <= m_downTime.AddMilliseconds(SystemInformation.DoubleClickTime)))
             {
-                Rectangle rect = new Rectangle((m_downPoint.X - ((int)SystemInformation.DoubleClickSize.Width / 2)), (m_downPoint.Y - ((int)SystemInformation.DoubleClickSize.Height / 2)),
+                Rectangle rect = new Rectangle((m_downPoint.X - (SystemInformation.DoubleClickSize.Width / 2)), (m_downPoint.Y - (SystemInformation.DoubleClickSize.Height / 2)),
                     SystemInformation.DoubleClickSize.Width, SystemInformation.DoubleClickSize.Height);
                 bClick = rect.Contains(e.Location);
             }

@@ -857,8 +857,8 @@ namespace AlbumMaker.Utils
 			pageTmpl.Elements.Add(newPicture);
 			GeneralUtils.BringToFrontReadonlyElemets(pageTmpl);
 
-			newPage.LandscapeCount = (int)(newPicture.HeightReal < newPicture.WidthReal ? 1 : 0);
-			newPage.PortraitCount = (int)(newPicture.HeightReal > newPicture.WidthReal ? 1 : 0);
+			newPage.LandscapeCount = newPicture.HeightReal < newPicture.WidthReal ? 1 : 0;
+			newPage.PortraitCount = newPicture.HeightReal > newPicture.WidthReal ? 1 : 0;
 			return newPicture.TopReal;
 		}
 
@@ -874,8 +874,8 @@ namespace AlbumMaker.Utils
 				newPicture.LeftReal += pageTmpl.SizeX / 2;
 			pageTmpl.Elements.Add(newPicture);
 			GeneralUtils.BringToFrontReadonlyElemets(pageTmpl);
-			newPage.LandscapeCount = (int)(newPicture.HeightReal < newPicture.WidthReal ? 1 : 0);
-			newPage.PortraitCount = (int)(newPicture.HeightReal > newPicture.WidthReal ? 1 : 0);
+			newPage.LandscapeCount = newPicture.HeightReal < newPicture.WidthReal ? 1 : 0;
+			newPage.PortraitCount = newPicture.HeightReal > newPicture.WidthReal ? 1 : 0;
 
 			return newPicture.TopReal;
 		}
