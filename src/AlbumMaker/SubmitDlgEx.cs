@@ -985,7 +985,7 @@ namespace AlbumMaker {
 				string[] paymentReports = null;
 				if (this.PaymentEngine != null) {
 					Tracer.Trace("Shopping basket (Finish): Running payment engine");
-					paymentReports = (string[])this.PaymentEngine.PaymentReport();
+					paymentReports = this.PaymentEngine.PaymentReport();
 				}
 				Tracer.Trace("Shopping basket (Finish): Running 'FillShoppingBasket'");
 				bool success = FillShoppingBasket(basketFolder, m_shoppingBasket, paymentReports, m_offlinePayment);
@@ -1544,9 +1544,9 @@ namespace AlbumMaker {
 
 		private void OnLoadInit() {
 			pboxOfflinePayment.Image = AlbumMakerRuntimeEnvironment.GetElementImage("Wizards.SubmitOrder.PhonePaymentIcon");
-			pboxOfflinePayment.Visible = ((Image)pboxOfflinePayment.Image != null);
+			pboxOfflinePayment.Visible = (pboxOfflinePayment.Image != null);
 			pboxOnlinePayment.Image = AlbumMakerRuntimeEnvironment.GetElementImage("Wizards.SubmitOrder.CreditCardPaymentIcon");
-			pboxOnlinePayment.Visible = ((Image)pboxOnlinePayment.Image != null);
+			pboxOnlinePayment.Visible = (pboxOnlinePayment.Image != null);
 
 			Color clr = Color.Empty;
 			Image img = null;

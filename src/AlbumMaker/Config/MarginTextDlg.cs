@@ -783,7 +783,7 @@ namespace AlbumMaker.Config
 			{
 			System.Drawing.Image im = button.Image;
 
-			button.Image = (System.Drawing.Image)this.CreateColorImage(color, button.Height, button.Height - button.Margin.Top - button.Margin.Bottom - 2); // To add a margin between color image and border
+			button.Image = this.CreateColorImage(color, button.Height, button.Height - button.Margin.Top - button.Margin.Bottom - 2); // To add a margin between color image and border
 			if (im != null) im.Dispose();
 			}
 
