@@ -720,17 +720,17 @@ namespace AlbumMaker
 
         private void bgsBtn_Click(object sender, EventArgs e)
         {
-            Win32Api.Shell.ShellExecute(IntPtr.Zero, "open", m_commonData.BackgroundHiresFolder, null, null, 1);
+            Win32Api.Shell.ShellExecute(IntPtr.Zero, "open", m_commonData.BackgroundHiresFolder, null, null, Win32Api.Shell.SW_SHOWNORMAL);
         }
 
         private void maskBtn_Click(object sender, EventArgs e)
         {
-            Win32Api.Shell.ShellExecute(IntPtr.Zero, "open", m_commonData.ConfigData.MaskFolder, null, null, 1);
+            Win32Api.Shell.ShellExecute(IntPtr.Zero, "open", m_commonData.ConfigData.MaskFolder, null, null, Win32Api.Shell.SW_SHOWNORMAL);
         }
 
         private void clipArtsBtn_Click(object sender, EventArgs e)
         {
-            Win32Api.Shell.ShellExecute(IntPtr.Zero, "open", m_commonData.ConfigData.ClipartFolder, null, null, 1);
+            Win32Api.Shell.ShellExecute(IntPtr.Zero, "open", m_commonData.ConfigData.ClipartFolder, null, null, Win32Api.Shell.SW_SHOWNORMAL);
         }
 
         private void showFramesBtn_Click(object sender, EventArgs e)

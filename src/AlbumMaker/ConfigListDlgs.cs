@@ -260,7 +260,7 @@ namespace TelbeLia.Utilities
 			btnFolder.Click += (sender, e) =>
 			{
 				if (!string.IsNullOrEmpty(m_config.ConfigFolder))
-					Win32Api.Shell.ShellExecute(IntPtr.Zero, "open", m_config.ConfigFolder, null, null, 1);
+					Win32Api.Shell.ShellExecute(IntPtr.Zero, "open", m_config.ConfigFolder, null, null, Win32Api.Shell.SW_SHOWNORMAL);
 			};
 
 			btnOK.Name = "btnOK";

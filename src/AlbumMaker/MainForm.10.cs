@@ -554,7 +554,7 @@ namespace AlbumMaker
 					string caption = string.Format("{0}\r\n{1}\r\n{2}\r\n{3}\r\n", ApplicationTexts.Global.Text(53501), ApplicationTexts.Global.Text(53502), ApplicationTexts.Global.Text(53503), missingFile);
 					MessageBox.Show(caption, Path.GetFileName(OsUtils.ApplicationStartup), MessageBoxButtons.OK
 						, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, MessageBoxOptions.ServiceNotification);
-					TelbeLia.Utilities.Win32Api.Shell.ShellExecute(IntPtr.Zero, "open", "explorer.exe", m_commonData.BackgroundHiresFolder, null, 1);
+					TelbeLia.Utilities.Win32Api.Shell.ShellExecute(IntPtr.Zero, "open", "explorer.exe", m_commonData.BackgroundHiresFolder, null, TelbeLia.Utilities.Win32Api.Shell.SW_SHOWNORMAL);
 					GeneralUtils.ShowTxtMessage(caption);
 					Environment.Exit(0);
 					return;
@@ -567,7 +567,7 @@ namespace AlbumMaker
 					string caption = string.Format("{0}\r\n{1}\r\n{2}\r\n{3}\r\n", ApplicationTexts.Global.Text(53501), ApplicationTexts.Global.Text(53502), ApplicationTexts.Global.Text(53503), missingFile);
 					MessageBox.Show(caption, Path.GetFileName(OsUtils.ApplicationStartup), MessageBoxButtons.OK
 						, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, MessageBoxOptions.ServiceNotification);
-					TelbeLia.Utilities.Win32Api.Shell.ShellExecute(IntPtr.Zero,"open","explorer.exe",m_commonData.ConfigData.ClipartFolder,null,1);
+					TelbeLia.Utilities.Win32Api.Shell.ShellExecute(IntPtr.Zero,"open","explorer.exe",m_commonData.ConfigData.ClipartFolder,null,TelbeLia.Utilities.Win32Api.Shell.SW_SHOWNORMAL);
 					GeneralUtils.ShowTxtMessage(caption);
 					Close();
 					Environment.Exit(0);
@@ -734,7 +734,7 @@ namespace AlbumMaker
 			                    		else
 			                    			url = m_commonData.LocalConfig.WelcomeURL;
 			                    		if (!string.IsNullOrEmpty(url))
-			                    			TelbeLia.Utilities.Win32Api.Shell.ShellExecute(new IntPtr(0), "open", url, null, null, 1);
+			                    			TelbeLia.Utilities.Win32Api.Shell.ShellExecute(IntPtr.Zero, "open", url, null, null, TelbeLia.Utilities.Win32Api.Shell.SW_SHOWNORMAL);
 			                    	};
 
 			// The toolbar is disabled while the modal welcome form runs. base.OnShown runs first

@@ -71,7 +71,7 @@ namespace AlbumMaker
 							// The "/select," argument makes Explorer open the containing folder
 							// with that entry highlighted.
 							Win32Api.Shell.ShellExecute( IntPtr.Zero, "open", "explorer.exe",
-								"/select," + list[ 0 ].FullName, null, 1 );
+								"/select," + list[ 0 ].FullName, null, Win32Api.Shell.SW_SHOWNORMAL );
 						}
 					}
 				}

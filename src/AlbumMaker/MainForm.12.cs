@@ -249,7 +249,7 @@ namespace AlbumMaker
                 {
                     // The URL is handed to the shell, which opens it with whatever program is
                     // registered for it.
-                    Shell.ShellExecute(IntPtr.Zero, "open", m_commonData.LocalConfig.PricesURL, null, null, 1);
+                    Shell.ShellExecute(IntPtr.Zero, "open", m_commonData.LocalConfig.PricesURL, null, null, Shell.SW_SHOWNORMAL);
                 }
             }
         }
@@ -262,7 +262,7 @@ namespace AlbumMaker
             {
                 if (m_commonData.PhotoLab.Web != String.Empty)
                 {
-                    Shell.ShellExecute(IntPtr.Zero, "open", m_commonData.PhotoLab.Web, null, null, 1);
+                    Shell.ShellExecute(IntPtr.Zero, "open", m_commonData.PhotoLab.Web, null, null, Shell.SW_SHOWNORMAL);
                 }
             }
         }
@@ -1059,7 +1059,7 @@ namespace AlbumMaker
                     MessageBoxButtons.OK, MessageBoxIcon.Hand,
                     MessageBoxDefaultButton.Button1,
                     MessageBoxOptions.ServiceNotification);
-                Win32Api.Shell.ShellExecute(IntPtr.Zero, "open", "explorer.exe", lowResBGFolder, null, 1);
+                Win32Api.Shell.ShellExecute(IntPtr.Zero, "open", "explorer.exe", lowResBGFolder, null, Win32Api.Shell.SW_SHOWNORMAL);
                 GeneralUtils.ShowTxtMessage(msg);
                 return false;
             }
@@ -1077,7 +1077,7 @@ namespace AlbumMaker
                     MessageBoxButtons.OK, MessageBoxIcon.Hand,
                     MessageBoxDefaultButton.Button1,
                     MessageBoxOptions.ServiceNotification);
-                Win32Api.Shell.ShellExecute(IntPtr.Zero, "open", "explorer.exe", ClipartFolder, null, 1);
+                Win32Api.Shell.ShellExecute(IntPtr.Zero, "open", "explorer.exe", ClipartFolder, null, Win32Api.Shell.SW_SHOWNORMAL);
                 GeneralUtils.ShowTxtMessage(msg);
                 return false;
             }

@@ -70,7 +70,7 @@ namespace AlbumMaker {
                                                   ApplicationTexts.Global.Text(7));
                     // The "/select," argument opens Explorer with the produced file
                     // highlighted, and the final 1 asks for a normal window.
-                    TelbeLia.Utilities.Win32Api.Shell.ShellExecute(IntPtr.Zero, "open", "explorer.exe", "/select," + setupFile, null, 1);
+                    TelbeLia.Utilities.Win32Api.Shell.ShellExecute(IntPtr.Zero, "open", "explorer.exe", "/select," + setupFile, null, TelbeLia.Utilities.Win32Api.Shell.SW_SHOWNORMAL);
                     operationSucceeded = true;
                     break;
 
@@ -139,7 +139,7 @@ namespace AlbumMaker {
                         // in the dialog.
                         dlg.ShowDialog();
                         dlg.Dispose();
-                        TelbeLia.Utilities.Win32Api.Shell.ShellExecute(IntPtr.Zero, "open", "explorer.exe", "/select," + setupFile, null, 1);
+                        TelbeLia.Utilities.Win32Api.Shell.ShellExecute(IntPtr.Zero, "open", "explorer.exe", "/select," + setupFile, null, TelbeLia.Utilities.Win32Api.Shell.SW_SHOWNORMAL);
                         operationSucceeded = true;
                         break;
 

@@ -413,7 +413,7 @@ namespace AlbumMaker
                                                                       Path.ChangeExtension(destFilePath, null), ref html, ref resultMsg);
                 Application.UseWaitCursor = false;
                 if (created)
-                    TelbeLia.Utilities.Win32Api.Shell.ShellExecute(IntPtr.Zero, "open", "explorer.exe", "/select," + html, null, 1);
+                    TelbeLia.Utilities.Win32Api.Shell.ShellExecute(IntPtr.Zero, "open", "explorer.exe", "/select," + html, null, TelbeLia.Utilities.Win32Api.Shell.SW_SHOWNORMAL);
                 else
                     CultureSupport.ShowMessageBox(resultMsg, ApplicationTexts.Global.Text(2));
             }

@@ -1015,7 +1015,7 @@ namespace AlbumMaker {
 						}
 					}
 
-					if (!OsUtils.IsMac) Win32Api.Shell.ShellExecute(IntPtr.Zero, "open", "explorer.exe", "/select," + basketFolder, null, 1);
+					if (!OsUtils.IsMac) Win32Api.Shell.ShellExecute(IntPtr.Zero, "open", "explorer.exe", "/select," + basketFolder, null, Win32Api.Shell.SW_SHOWNORMAL);
 					this.DialogResult = DialogResult.OK;
 				} else {
 					try {

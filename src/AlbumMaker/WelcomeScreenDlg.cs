@@ -138,7 +138,7 @@ namespace AlbumMaker
         private void OnViewDemo()
         {
             if (!string.IsNullOrEmpty(m_demoURL))
-                Shell.ShellExecute(new IntPtr(0), "open", m_demoURL, null, null, 1);
+                Shell.ShellExecute(IntPtr.Zero, "open", m_demoURL, null, null, Shell.SW_SHOWNORMAL);
         }
 
         private void OnClose()

@@ -129,7 +129,7 @@ namespace AlbumMaker.Dialogs
         {
             try
             {
-                TelbeLia.Utilities.Win32Api.Shell.ShellExecute(IntPtr.Zero, "open", "explorer.exe", "/select," + this.txtUploadFilename.Text, null, 1);
+                TelbeLia.Utilities.Win32Api.Shell.ShellExecute(IntPtr.Zero, "open", "explorer.exe", "/select," + this.txtUploadFilename.Text, null, TelbeLia.Utilities.Win32Api.Shell.SW_SHOWNORMAL);
             }
             catch
             {

@@ -319,7 +319,7 @@ namespace AlbumMaker.Utils
          try
          {
             // Open the log file with its associated program
-            Win32Api.Shell.ShellExecute(IntPtr.Zero, "open", logFile, null, null, 1);
+            Win32Api.Shell.ShellExecute(IntPtr.Zero, "open", logFile, null, null, Win32Api.Shell.SW_SHOWNORMAL);
          }
          catch( Exception ex )
          {

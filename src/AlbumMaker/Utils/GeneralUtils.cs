@@ -2975,7 +2975,7 @@ namespace AlbumMaker.Utils
                                 webBrowser.DocumentText = m_attentionHtmlText;
                             }
 
-                            Win32Api.Shell.ShellExecute(new IntPtr(0), "open", paymentURL, null, null, 6);
+                            Win32Api.Shell.ShellExecute(IntPtr.Zero, "open", paymentURL, null, null, (int)Win32Api.Shell.ShowCommands.SW_MINIMIZE);
                         }
                     }
                 }
