@@ -86,7 +86,7 @@ namespace AlbumMaker.Tools
             // The file is opened only when it was written completely. The ShellExecute result is
             // not checked, so a failure to open does not change the return value.
             if (bRetVal && show)
-                Win32Api.Shell.ShellExecute((IntPtr)0, "open", filename, null, null, (int)Win32Api.Shell.ShellShowCmd.SW_SHOWNORMAL);
+                Win32Api.Shell.ShellExecute(IntPtr.Zero, "open", filename, null, null, (int)Win32Api.Shell.ShellShowCmd.SW_SHOWNORMAL);
 
             return bRetVal;
         }
