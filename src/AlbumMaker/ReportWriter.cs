@@ -364,7 +364,7 @@ namespace AlbumMaker
             streamWriter.WriteLine("</tr>");
         }
 
-        private void AddTableLine2(StreamWriter streamWriter, string titleStr, string valueStr)
+        private void AddTableLineRightAligned(StreamWriter streamWriter, string titleStr, string valueStr)
         {
             streamWriter.WriteLine("<tr>");
             streamWriter.WriteLine(
@@ -431,38 +431,38 @@ namespace AlbumMaker
 
             if (m_albumOrderData.PriceData != null)
             {
-                AddTableLine2(streamWriter, string.Format(ApplicationTexts.Global.Text(53752), AlbumOrderData.CalcMiddlePagesNumber(m_albumOrderData, m_albumTypeData)), 
+                AddTableLineRightAligned(streamWriter, string.Format(ApplicationTexts.Global.Text(53752), AlbumOrderData.CalcMiddlePagesNumber(m_albumOrderData, m_albumTypeData)), 
                     CultureSupport.GetPriceWithCurrency(m_albumOrderData.PriceData.AlbumBlockPrice, m_currency));
-                AddTableLine2(streamWriter, ApplicationTexts.Global.Text(53753), CultureSupport.GetPriceWithCurrency(m_albumOrderData.PriceData.CoverPrice, m_currency));
+                AddTableLineRightAligned(streamWriter, ApplicationTexts.Global.Text(53753), CultureSupport.GetPriceWithCurrency(m_albumOrderData.PriceData.CoverPrice, m_currency));
                 if (m_displayFinishing)
-                    AddTableLine2(streamWriter, ApplicationTexts.Global.Text(50112), CultureSupport.GetPriceWithCurrency(m_albumOrderData.PriceData.FinishingPrice, m_currency));
+                    AddTableLineRightAligned(streamWriter, ApplicationTexts.Global.Text(50112), CultureSupport.GetPriceWithCurrency(m_albumOrderData.PriceData.FinishingPrice, m_currency));
                 if (m_displayColorCorrection)
-                    AddTableLine2(streamWriter, ApplicationTexts.Global.Text(10537), CultureSupport.GetPriceWithCurrency(m_albumOrderData.PriceData.ColorCorrectionPrice, m_currency));
-                AddTableLine2(streamWriter, ApplicationTexts.Global.Text(53754), CultureSupport.GetPriceWithCurrency(m_albumOrderData.PriceData.AlbumPrice, m_currency));
+                    AddTableLineRightAligned(streamWriter, ApplicationTexts.Global.Text(10537), CultureSupport.GetPriceWithCurrency(m_albumOrderData.PriceData.ColorCorrectionPrice, m_currency));
+                AddTableLineRightAligned(streamWriter, ApplicationTexts.Global.Text(53754), CultureSupport.GetPriceWithCurrency(m_albumOrderData.PriceData.AlbumPrice, m_currency));
                 if (m_albumOrderData.OrderData.CDOutput != 0)
-                    AddTableLine2(streamWriter, ApplicationTexts.Global.Text(53760), CultureSupport.GetPriceWithCurrency(m_albumOrderData.PriceData.CdPrice, m_currency));
+                    AddTableLineRightAligned(streamWriter, ApplicationTexts.Global.Text(53760), CultureSupport.GetPriceWithCurrency(m_albumOrderData.PriceData.CdPrice, m_currency));
                 if (m_albumOrderData.Coupon != null)
                 {
-                    AddTableLine2(streamWriter, string.Format(ApplicationTexts.Global.Text(61624), m_albumOrderData.OrderData.Copies), 
+                    AddTableLineRightAligned(streamWriter, string.Format(ApplicationTexts.Global.Text(61624), m_albumOrderData.OrderData.Copies), 
                         CultureSupport.GetPriceWithCurrency(m_albumOrderData.Coupon.OrderPriceWithoutDiscount, m_currency));
                     streamWriter.WriteLine(string.Format(format, ApplicationTexts.Global.Text(40014), 
                         CultureSupport.GetPriceWithCurrency(m_albumOrderData.Coupon.OrderDiscount, m_currency)));
                 }
-				AddTableLine2(streamWriter, string.Format(ApplicationTexts.Global.Text(53761), m_albumOrderData.OrderData.Copies), 
+				AddTableLineRightAligned(streamWriter, string.Format(ApplicationTexts.Global.Text(53761), m_albumOrderData.OrderData.Copies), 
                     CultureSupport.GetPriceWithCurrency(m_albumOrderData.PriceData.OrderPrice, m_currency));		
                 if (m_displayTaxes)
                 {
-                    AddTableLine2(streamWriter, ApplicationTexts.Global.Text(53756), "&nbsp");
+                    AddTableLineRightAligned(streamWriter, ApplicationTexts.Global.Text(53756), "&nbsp");
                     for (int taxIndex = 0; taxIndex < m_albumOrderData.PriceData.Taxes.Count; taxIndex++)
-                        AddTableLine2(streamWriter, WebUtility.HtmlEncode(m_albumOrderData.PriceData.Taxes[taxIndex].Tax), 
+                        AddTableLineRightAligned(streamWriter, WebUtility.HtmlEncode(m_albumOrderData.PriceData.Taxes[taxIndex].Tax), 
                             CultureSupport.GetPriceWithCurrency(m_albumOrderData.PriceData.Taxes[taxIndex].Price, m_currency));
                 }
                 if (m_displayShipmentPrice)
                 {
-                    AddTableLine2(streamWriter, ApplicationTexts.Global.Text(53757), CultureSupport.GetPriceWithCurrency(m_albumOrderData.PriceData.OrderPriceIncludingTaxes, m_currency));
-                    AddTableLine2(streamWriter, ApplicationTexts.Global.Text(53758), CultureSupport.GetPriceWithCurrency(m_albumOrderData.PriceData.ShipmentPrice, m_currency));
+                    AddTableLineRightAligned(streamWriter, ApplicationTexts.Global.Text(53757), CultureSupport.GetPriceWithCurrency(m_albumOrderData.PriceData.OrderPriceIncludingTaxes, m_currency));
+                    AddTableLineRightAligned(streamWriter, ApplicationTexts.Global.Text(53758), CultureSupport.GetPriceWithCurrency(m_albumOrderData.PriceData.ShipmentPrice, m_currency));
                 }
-                AddTableLine2(streamWriter, ApplicationTexts.Global.Text(53759), CultureSupport.GetPriceWithCurrency(m_albumOrderData.PriceData.TotalPrice, m_currency));
+                AddTableLineRightAligned(streamWriter, ApplicationTexts.Global.Text(53759), CultureSupport.GetPriceWithCurrency(m_albumOrderData.PriceData.TotalPrice, m_currency));
             }
             else
             {
@@ -471,22 +471,22 @@ namespace AlbumMaker
                     streamWriter.WriteLine(string.Format(format, ApplicationTexts.Global.Text(40014), 
                         CultureSupport.GetPriceWithCurrency(m_albumOrderData.Coupon.OrderDiscount, m_currency)));
                 }
-                AddTableLine2(streamWriter, ApplicationTexts.Global.Text(53759), CultureSupport.GetPriceWithCurrency(m_albumOrderData.OrderData.TotalPrice, m_currency));
+                AddTableLineRightAligned(streamWriter, ApplicationTexts.Global.Text(53759), CultureSupport.GetPriceWithCurrency(m_albumOrderData.OrderData.TotalPrice, m_currency));
             }
             if (m_albumOrderData.WasPaid != PaymentStatusTypes.NotPayed)
             {
                 if (m_albumOrderData.PaymentType == PaymentTypes.Online)
                 {
-                    AddTableLine2(streamWriter, ApplicationTexts.Global.Text(10551), ApplicationTexts.Global.Text(10552));
-                    AddTableLine2(streamWriter, ApplicationTexts.Global.Text(10553), WebUtility.HtmlEncode(m_albumOrderData.PayConfirmNumber));
+                    AddTableLineRightAligned(streamWriter, ApplicationTexts.Global.Text(10551), ApplicationTexts.Global.Text(10552));
+                    AddTableLineRightAligned(streamWriter, ApplicationTexts.Global.Text(10553), WebUtility.HtmlEncode(m_albumOrderData.PayConfirmNumber));
                 }
                 else if (m_albumOrderData.PaymentType == PaymentTypes.Phone)
                 {
-                    AddTableLine2(streamWriter, ApplicationTexts.Global.Text(10551), ApplicationTexts.Global.Text(382));
+                    AddTableLineRightAligned(streamWriter, ApplicationTexts.Global.Text(10551), ApplicationTexts.Global.Text(382));
                 }
                 else if (m_albumOrderData.PaymentType == PaymentTypes.Ftp)
                 {
-                    AddTableLine2(streamWriter, ApplicationTexts.Global.Text(10551), ApplicationTexts.Global.Text(391));
+                    AddTableLineRightAligned(streamWriter, ApplicationTexts.Global.Text(10551), ApplicationTexts.Global.Text(391));
                 }
                 if (m_albumOrderData.PriceData != null)
                 {
@@ -536,22 +536,22 @@ namespace AlbumMaker
                 streamWriter.WriteLine("</caption>");
 
                 if (m_albumOrderData.OrderData.TotalPrice > 0.001)
-                    AddTableLine2(streamWriter, ApplicationTexts.Global.Text(53759), 
+                    AddTableLineRightAligned(streamWriter, ApplicationTexts.Global.Text(53759), 
                         CultureSupport.GetPriceWithCurrency(m_albumOrderData.OrderData.TotalPrice, m_currency));
                 if (m_albumOrderData.WasPaid != PaymentStatusTypes.NotPayed)
                 {
                     if (m_albumOrderData.PaymentType == PaymentTypes.Online)
                     {
-                        AddTableLine2(streamWriter, ApplicationTexts.Global.Text(10551), ApplicationTexts.Global.Text(10552));
-                        AddTableLine2(streamWriter, ApplicationTexts.Global.Text(10553), WebUtility.HtmlEncode(m_albumOrderData.PayConfirmNumber));
+                        AddTableLineRightAligned(streamWriter, ApplicationTexts.Global.Text(10551), ApplicationTexts.Global.Text(10552));
+                        AddTableLineRightAligned(streamWriter, ApplicationTexts.Global.Text(10553), WebUtility.HtmlEncode(m_albumOrderData.PayConfirmNumber));
                     }
                     else if (m_albumOrderData.PaymentType == PaymentTypes.Phone)
                     {
-                        AddTableLine2(streamWriter, ApplicationTexts.Global.Text(10551), ApplicationTexts.Global.Text(382));
+                        AddTableLineRightAligned(streamWriter, ApplicationTexts.Global.Text(10551), ApplicationTexts.Global.Text(382));
                     }
                     else if (m_albumOrderData.PaymentType == PaymentTypes.Ftp)
                     {
-                        AddTableLine2(streamWriter, ApplicationTexts.Global.Text(10551), ApplicationTexts.Global.Text(391));
+                        AddTableLineRightAligned(streamWriter, ApplicationTexts.Global.Text(10551), ApplicationTexts.Global.Text(391));
                     }
                     if (m_albumOrderData.PayedAmmount > 0.001)
                         streamWriter.WriteLine(string.Format(format, ApplicationTexts.Global.Text(53762), 
