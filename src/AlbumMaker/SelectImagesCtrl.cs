@@ -874,7 +874,7 @@ namespace AlbumMaker
                 }
             }
         }
-        private void GetListViewParams2(TelbeLiaListView listView, bool zoomIn, ref int cols, ref int rows)
+        private void GetAlbumPicturesViewParams(TelbeLiaListView listView, bool zoomIn, ref int cols, ref int rows)
         {
             if ((listView.Cols == 2) && (listView.Rows == 5))
             {
@@ -1069,7 +1069,7 @@ namespace AlbumMaker
             int cols = 0;
             int rows = 0;
             if (object.ReferenceEquals(listView, mplvPictures)) GetListViewParams(listView, zoomOut, ref cols, ref rows);
-            else GetListViewParams2(listView, zoomOut, ref cols, ref rows);
+            else GetAlbumPicturesViewParams(listView, zoomOut, ref cols, ref rows);
 
             if ((listView.Cols != cols) || (listView.Rows != rows))
             {
