@@ -1316,7 +1316,7 @@ namespace AlbumMaker.Utils
 			textDlgEx.Preview -= m_eventHandler;
 
 		}
-		private HorizontalAlignment A2A(TextAlignTypes alignment)
+		private HorizontalAlignment ToHorizontalAlignment(TextAlignTypes alignment)
         {
             if (alignment == TextAlignTypes.Left)
                 return HorizontalAlignment.Left;
@@ -1372,7 +1372,7 @@ namespace AlbumMaker.Utils
 				textDlgEx.IsAlbumEnvOnly = true;
 				textDlgEx.AutoFontSize = element.AutoFontSize;
 
-				textDlgEx.SetText(ToVisibleText(element.Text), element.Font, element.ForeColor, element.BackColor, A2A(element.Alignment));
+				textDlgEx.SetText(ToVisibleText(element.Text), element.Font, element.ForeColor, element.BackColor, ToHorizontalAlignment(element.Alignment));
 
 				RTFTextInstance rtfTextInst = new RTFTextInstance();
 				rtfTextInst.Text = textDlgEx.RTFTextBlock_CPP;
