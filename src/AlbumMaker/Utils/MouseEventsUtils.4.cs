@@ -476,8 +476,8 @@ namespace AlbumMaker.Utils
 				if (maxX < tfe.LeftReal + tfe.WidthReal)
 					maxX = tfe.LeftReal + tfe.WidthReal;
 			}
-			double d = ((double)template.SizeX - (maxX - minX)) / 2.0;
-			double incX = d - minX;
+			double newLeft = ((double)template.SizeX - (maxX - minX)) / 2.0;
+			double incX = newLeft - minX;
 			for (int i = 0; i < m_selectedElements.Count; i++)
 			{
 				TmplFileElement tfe = (TmplFileElement)m_selectedElements[i];
@@ -512,14 +512,14 @@ namespace AlbumMaker.Utils
 				if (maxX < tfe.LeftReal + tfe.WidthReal)
 					maxX = tfe.LeftReal + tfe.WidthReal;
 			}
-			double d0 = (minX + maxX) / 2.0;
+			double selectionCenterX = (minX + maxX) / 2.0;
 			bool isOnRight = false;
-            if (Math.Abs(d0) > (double)template.SizeX / 2.0)
+            if (Math.Abs(selectionCenterX) > (double)template.SizeX / 2.0)
 				isOnRight = true;
-			double d = ((double)template.SizeX / 2.0 - (maxX - minX)) / 2.0;
+			double newLeft = ((double)template.SizeX / 2.0 - (maxX - minX)) / 2.0;
 			if (isOnRight)
-				d = (double)template.SizeX * 3.0 / 4.0 - (maxX - minX) / 2.0;
-			double incX = d - minX;
+				newLeft = (double)template.SizeX * 3.0 / 4.0 - (maxX - minX) / 2.0;
+			double incX = newLeft - minX;
 			for (int i = 0; i < m_selectedElements.Count; i++)
 			{
 				TmplFileElement tfe = (TmplFileElement)m_selectedElements[i];
@@ -554,8 +554,8 @@ namespace AlbumMaker.Utils
 				if (maxY < tfe.TopReal + tfe.HeightReal)
 					maxY = tfe.TopReal + tfe.HeightReal;
 			}
-			double d = ((double)template.SizeY - (maxY - minY)) / 2.0;
-			double incY = d - minY;
+			double newTop = ((double)template.SizeY - (maxY - minY)) / 2.0;
+			double incY = newTop - minY;
 			for (int i = 0; i < m_selectedElements.Count; i++)
 			{
 				TmplFileElement tfe = (TmplFileElement)m_selectedElements[i];
