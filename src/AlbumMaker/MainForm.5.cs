@@ -463,10 +463,10 @@ namespace AlbumMaker
             if (!m_commonData.ClientServer) return true;
 
             string path = m_commonData.LocalConfig.BaseFolder;
-            bool f = GeneralUtils.PathToUnc(ref path);
+            bool converted = GeneralUtils.PathToUnc(ref path);
             m_commonData.LocalConfig.BaseFolder = path;
 
-            if (!f)
+            if (!converted)
             {
                 CultureSupport.ShowMessageBox(ApplicationTexts.Global.Text(10178), ApplicationTexts.Global.Text(2));
                 

@@ -121,11 +121,11 @@ namespace AlbumMaker.Utils
             {
                 if (m_AlbumTypeData == null)
                 {
-                    string s = m_albumOrderData.PhysicalAlbumName;
+                    string albumName = m_albumOrderData.PhysicalAlbumName;
                     for (int i = 0; i < ObdeVan.ObdeVan.Config.CommonData.PhysAlbums.Count; i++)
                     {
                         TemplateFileAlbumType tftemp = (TemplateFileAlbumType)ObdeVan.ObdeVan.Config.CommonData.PhysAlbums[i];
-                        if (s == tftemp.AlbumTypeData.Name)
+                        if (albumName == tftemp.AlbumTypeData.Name)
                         {
                             m_AlbumTypeData = tftemp.AlbumTypeData;
                         }
