@@ -858,8 +858,7 @@ namespace AlbumMaker {
 		}
 
 		public bool ShowPropertiesWindow(OrderItem orderItems, OrderProperties orderProperties) {
-			bool res = true;
-			return res;
+			return true;
 		}
 
 		public bool ClosePropertiesWindow(bool success) {
@@ -986,7 +985,7 @@ namespace AlbumMaker {
 				string[] paymentReports = null;
 				if (this.PaymentEngine != null) {
 					Tracer.Trace("Shopping basket (Finish): Running payment engine");
-					paymentReports = (string[])this.PaymentEngine.PaymentReport();
+					paymentReports = this.PaymentEngine.PaymentReport();
 				}
 				Tracer.Trace("Shopping basket (Finish): Running 'FillShoppingBasket'");
 				bool success = FillShoppingBasket(basketFolder, m_shoppingBasket, paymentReports, m_offlinePayment);
@@ -1016,7 +1015,7 @@ namespace AlbumMaker {
 						}
 					}
 
-					if (!OsUtils.IsMac) Win32Api.Shell.ShellExecute(IntPtr.Zero, "open", "explorer.exe", "/select," + basketFolder, null, 1);
+					if (!OsUtils.IsMac) Win32Api.Shell.ShellExecute(IntPtr.Zero, "open", "explorer.exe", "/select," + basketFolder, null, Win32Api.Shell.SW_SHOWNORMAL);
 					this.DialogResult = DialogResult.OK;
 				} else {
 					try {
@@ -1545,9 +1544,9 @@ namespace AlbumMaker {
 
 		private void OnLoadInit() {
 			pboxOfflinePayment.Image = AlbumMakerRuntimeEnvironment.GetElementImage("Wizards.SubmitOrder.PhonePaymentIcon");
-			pboxOfflinePayment.Visible = ((Image)pboxOfflinePayment.Image != null);
+			pboxOfflinePayment.Visible = (pboxOfflinePayment.Image != null);
 			pboxOnlinePayment.Image = AlbumMakerRuntimeEnvironment.GetElementImage("Wizards.SubmitOrder.CreditCardPaymentIcon");
-			pboxOnlinePayment.Visible = ((Image)pboxOnlinePayment.Image != null);
+			pboxOnlinePayment.Visible = (pboxOnlinePayment.Image != null);
 
 			Color clr = Color.Empty;
 			Image img = null;

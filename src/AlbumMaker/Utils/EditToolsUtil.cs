@@ -181,7 +181,7 @@ namespace AlbumMaker.Utils
 			int index = -1;
 			for( int j = 0; j < pic.Actions.Count; j++)
 			{
-				string action = (string)pic.Actions[j];
+				string action = pic.Actions[j];
 				
 				if (ImageAction.GetActionType( action) == "Rotate")
 				{
@@ -260,7 +260,7 @@ namespace AlbumMaker.Utils
 				double left = 0, top = 0, right = 0, bottom = 0;
 				for (int j = pic.Actions.Count - 1; j >= 0; j--)
 				{
-					string action = (string)pic.Actions[j];
+					string action = pic.Actions[j];
 					if (ImageAction.GetActionType( action) == "ManualCrop")
 					{
 						cropIndex = j;
@@ -392,7 +392,7 @@ namespace AlbumMaker.Utils
 		{
 			for( int j = 0; j < pic.Actions.Count; j++)
 			{
-				string action = (string)pic.Actions[j];
+				string action = pic.Actions[j];
 				if (ImageAction.GetActionType( action) == "ManualCrop")
 					{
 						return j;
@@ -434,41 +434,41 @@ namespace AlbumMaker.Utils
 
 		public bool SelectedHasImage()
 		{
-			bool flag = false;
+			bool hasImage = false;
 			foreach (TmplFileElement element in m_commonData.MainForm.ClickedElements)
 			{
-				if (flag = element is PicInstance ? (element as PicInstance).FileName != string.Empty : false)
+				if (hasImage = element is PicInstance ? (element as PicInstance).FileName != string.Empty : false)
 				{
 					break;
 				}
 			}
-			return flag;
+			return hasImage;
 		}
 
 		public bool OnlyImagesSelected()
 		{
-			bool flag = false;
+			bool allImages = false;
 			foreach (TmplFileElement element in m_commonData.MainForm.ClickedElements)
 			{
-				if (!(flag = element is PicInstance ? (element as PicInstance).FileName != string.Empty : false))
+				if (!(allImages = element is PicInstance ? (element as PicInstance).FileName != string.Empty : false))
 				{
 					break;
 				}
 			}
-			return flag;
+			return allImages;
 		}
 
 		public bool SelectedHasProperty(string properyName)
 		{
-			bool flag = false;
+			bool hasProperty = false;
 			for (int i = 0; i < m_commonData.MainForm.ClickedElements.Count; i++)
 			{
-				if (flag = m_commonData.MainForm.ClickedElements[i].GetType().GetProperty(properyName) != null)
+				if (hasProperty = m_commonData.MainForm.ClickedElements[i].GetType().GetProperty(properyName) != null)
 				{
 					break;
 				}
 			}
-			return flag;
+			return hasProperty;
 		}
 
 		public bool SelectedIsText()
@@ -505,8 +505,7 @@ namespace AlbumMaker.Utils
 				TmplFileElement element = (TmplFileElement)m_commonData.MainForm.ClickedElements[i];
 				if (element.Type == TmplFileElement.ElTypes.Pic)
 				{
-					PicInstance pic = (PicInstance)element;
-					return pic;
+					return (PicInstance)element;
 				}
 			}
 
@@ -628,10 +627,10 @@ namespace AlbumMaker.Utils
 				if (!should_display)
 					continue;
 
-				MenuItem subMenu = (MenuItem)m_commonData.MainForm.miImages.MenuItems[i];
+				MenuItem subMenu = m_commonData.MainForm.miImages.MenuItems[i];
 				for (int j = 0; j < subMenu.MenuItems.Count; j++ )
 				{
-					MenuItem item = (MenuItem)subMenu.MenuItems[j];
+					MenuItem item = subMenu.MenuItems[j];
 					item.Enabled = ShouldDisplayImagesMenuItem( item);
 				}
 			}
@@ -647,10 +646,10 @@ namespace AlbumMaker.Utils
 				if (!should_display)
 					continue;
 
-				MenuItem subMenu = (MenuItem)m_commonData.MainForm.miEdit.MenuItems[i];
+				MenuItem subMenu = m_commonData.MainForm.miEdit.MenuItems[i];
 				for (int j = 0; j < subMenu.MenuItems.Count; j++ )
 				{
-					MenuItem item = (MenuItem)subMenu.MenuItems[j];
+					MenuItem item = subMenu.MenuItems[j];
 					item.Enabled = ShouldDisplayEditMenuItem( item);
 				}
 			}
@@ -666,10 +665,10 @@ namespace AlbumMaker.Utils
 				if (!should_display)
 					continue;
 
-				MenuItem subMenu = (MenuItem)m_commonData.MainForm.miDesign.MenuItems[i];
+				MenuItem subMenu = m_commonData.MainForm.miDesign.MenuItems[i];
 				for (int j = 0; j < subMenu.MenuItems.Count; j++ )
 				{
-					MenuItem item = (MenuItem)subMenu.MenuItems[j];
+					MenuItem item = subMenu.MenuItems[j];
 					item.Enabled = ShouldDisplayDesignMenuItem( item);
 				}
 			}
@@ -684,10 +683,10 @@ namespace AlbumMaker.Utils
 				if (!should_display)
 					continue;
 
-				MenuItem subMenu = (MenuItem)m_commonData.MainForm.miFormat.MenuItems[i];
+				MenuItem subMenu = m_commonData.MainForm.miFormat.MenuItems[i];
 				for (int j = 0; j < subMenu.MenuItems.Count; j++ )
 				{
-					MenuItem item = (MenuItem)subMenu.MenuItems[j];
+					MenuItem item = subMenu.MenuItems[j];
 					item.Enabled = ShouldDisplayFormatMenuItem( item);
 				}
 			}
@@ -1051,13 +1050,13 @@ namespace AlbumMaker.Utils
 				backgroundExcluded = !m_commonData.MainForm.m_actionsManager.GetBackgroundImageToManipulations(m_commonData.MainForm.m_bgItems,m_commonData.MainForm.CommonData.Page1, ref error);
 			}
 
-			bool flag = false;
+			bool pasteItemAdded = false;
 			if( m_commonData.MainForm.CommonData.PageTemplate1.EditType == EditTypes.Write)
 			{
 				if (ShouldDisplayEditMenuItem(m_commonData.MainForm.miEditPaste))
 				{
 					m_commonData.MainForm.rightClickMenu.MenuItems.Add(m_commonData.MainForm.miEditPaste.Text, new EventHandler((object sender, EventArgs e) => { m_commonData.MainForm.miEditPaste.PerformClick(); }));
-					flag = true;
+					pasteItemAdded = true;
 				}
 			}
 
@@ -1071,10 +1070,10 @@ namespace AlbumMaker.Utils
 				}
 				menu.Enabled = true;
 				m_commonData.MainForm.rightClickMenu.MenuItems.Add(menu);
-				flag = true;
+				pasteItemAdded = true;
 			}
 
-			if (flag)
+			if (pasteItemAdded)
 			{
 				m_commonData.MainForm.rightClickMenu.MenuItems.Add("-");
 			}
@@ -1317,7 +1316,7 @@ namespace AlbumMaker.Utils
 			textDlgEx.Preview -= m_eventHandler;
 
 		}
-		private HorizontalAlignment A2A(TextAlignTypes alignment)
+		private HorizontalAlignment ToHorizontalAlignment(TextAlignTypes alignment)
         {
             if (alignment == TextAlignTypes.Left)
                 return HorizontalAlignment.Left;
@@ -1373,7 +1372,7 @@ namespace AlbumMaker.Utils
 				textDlgEx.IsAlbumEnvOnly = true;
 				textDlgEx.AutoFontSize = element.AutoFontSize;
 
-				textDlgEx.SetText(ToVisibleText(element.Text), element.Font, element.ForeColor, element.BackColor, A2A(element.Alignment));
+				textDlgEx.SetText(ToVisibleText(element.Text), element.Font, element.ForeColor, element.BackColor, ToHorizontalAlignment(element.Alignment));
 
 				RTFTextInstance rtfTextInst = new RTFTextInstance();
 				rtfTextInst.Text = textDlgEx.RTFTextBlock_CPP;
@@ -1480,7 +1479,7 @@ namespace AlbumMaker.Utils
 						int cropIndex = -1;
 						for (int j = 0; j < pic.Actions.Count; j++)
 						{
-							string action = (string)pic.Actions[j];
+							string action = pic.Actions[j];
 							if ( ImageAction.GetCropParams(action, ref oldleft, ref oldtop, ref oldright, ref oldbottom))
 							{
 								cropIndex = j;
