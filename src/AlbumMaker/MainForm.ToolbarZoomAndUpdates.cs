@@ -652,7 +652,7 @@ namespace AlbumMaker
                     bool updated = AlbumMakerUpdateManager.UpdateSoftware();
                     if (updated)
                     {
-                        while (ObdeVan.ObdeVan.ThreadProc.CurrentState != ObdeVan.ObdeVan.ThreadProc.Status.RESERVED)
+                        while (ObdeVan.ObdeVan.ThreadProc.CurrentState != ObdeVan.ObdeVan.ThreadProc.Status.FINISHED)
                         {
                             Application.DoEvents();
                             System.Threading.Thread.Sleep(100);

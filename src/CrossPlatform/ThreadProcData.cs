@@ -19,7 +19,7 @@ namespace CrossPlatform
         {
             public readonly int STARTED = 1;
             public readonly int RUNNING = 2;
-            public readonly int RESERVED = 10;
+            public readonly int FINISHED = 10;
         }
 
         private static readonly ThreadStates m_status = new ThreadStates();
@@ -106,7 +106,7 @@ namespace CrossPlatform
 
         public void SetResult(object result, string resultMessage, int resultCode)
         {
-            SetResult(result, resultMessage, resultCode, m_status.RESERVED);
+            SetResult(result, resultMessage, resultCode, m_status.FINISHED);
         }
 
         /// <summary>

@@ -221,7 +221,7 @@ namespace ObdeVan
                             }
                             else
                             {
-                                while (ObdeVan.ThreadProc.CurrentState != ObdeVan.ThreadProc.Status.RESERVED)
+                                while (ObdeVan.ThreadProc.CurrentState != ObdeVan.ThreadProc.Status.FINISHED)
                                     System.Threading.Thread.Sleep(100);
                             }
                         }
@@ -237,11 +237,11 @@ namespace ObdeVan
                             }
                             else
                             {
-                                while (ObdeVan.ThreadProc.CurrentState != ObdeVan.ThreadProc.Status.RESERVED)
+                                while (ObdeVan.ThreadProc.CurrentState != ObdeVan.ThreadProc.Status.FINISHED)
                                     System.Threading.Thread.Sleep(100);
                                 if (ObdeVan.Config.DownloadAndUpdateContentStep2() == false)
                                 {
-                                    while (ObdeVan.ThreadProc.CurrentState != ObdeVan.ThreadProc.Status.RESERVED)
+                                    while (ObdeVan.ThreadProc.CurrentState != ObdeVan.ThreadProc.Status.FINISHED)
                                         System.Threading.Thread.Sleep(100);
                                     foundType = AlbumMakerUpdateManager.UpdateType;
                                     updateMessage = AlbumMakerUpdateManager.UpdateMessage;
@@ -413,7 +413,7 @@ namespace ObdeVan
                     {
 
                     }
-                    while (ObdeVan.ThreadProc.CurrentState != ObdeVan.ThreadProc.Status.RESERVED)
+                    while (ObdeVan.ThreadProc.CurrentState != ObdeVan.ThreadProc.Status.FINISHED)
                         System.Threading.Thread.Sleep(100);
                     if ((bool)ObdeVan.ThreadProc.GetResult() == false)
                     {
@@ -621,7 +621,7 @@ namespace ObdeVan
             ObdeVan.Config.OpenAlbum("7H99BRH4");
             ObdeVan.Config.AddPageTemplate.RefreshTemplateList();
             ObdeVan.Config.AddContentCtrl.UpdateContent(Path.Combine(strTemporary, "Versions", "Add_Content.oac"));
-            while (ObdeVan.ThreadProc.CurrentState < ObdeVan.ThreadProc.Status.RESERVED)
+            while (ObdeVan.ThreadProc.CurrentState < ObdeVan.ThreadProc.Status.FINISHED)
 			{
 				System.Threading.Thread.Sleep(500);
 			}

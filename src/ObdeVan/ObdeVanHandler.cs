@@ -812,7 +812,7 @@ namespace ObdeVan
             {
                 if (!ValidateStep(step, "FirstTimeInit_Step5_Proc"))
                 {
-                    ObdeVan.ThreadProc.SetResult(false, Tracer.GetLastError(), Tracer.GetLastCode(), ObdeVan.ThreadProc.Status.RESERVED);
+                    ObdeVan.ThreadProc.SetResult(false, Tracer.GetLastError(), Tracer.GetLastCode(), ObdeVan.ThreadProc.Status.FINISHED);
                     return;
                 }
             }
@@ -839,7 +839,7 @@ namespace ObdeVan
             catch (Exception e)
             {
                 ObdeVan.ThreadProc.SetResult(false,
-                        "FirstTimeInit_DoInitInstall: get templates - " + e.ToString(), Tracer.ErrorSeverity.Error, ObdeVan.ThreadProc.Status.RESERVED);
+                        "FirstTimeInit_DoInitInstall: get templates - " + e.ToString(), Tracer.ErrorSeverity.Error, ObdeVan.ThreadProc.Status.FINISHED);
                 return;
             }
 
@@ -910,7 +910,7 @@ namespace ObdeVan
             m_wasInit = true;
             AdvanceStep(step);
 
-            ObdeVan.ThreadProc.SetResult(true, Tracer.GetLastError(), Tracer.GetLastCode(), ObdeVan.ThreadProc.Status.RESERVED);
+            ObdeVan.ThreadProc.SetResult(true, Tracer.GetLastError(), Tracer.GetLastCode(), ObdeVan.ThreadProc.Status.FINISHED);
         }
         #endregion step 5
 

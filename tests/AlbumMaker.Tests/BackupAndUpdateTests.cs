@@ -209,7 +209,7 @@ namespace AlbumMaker.Tests
                     Assert.True(AlbumMakerUpdateManager.CheckAndUpdateLatestVersion());
                     Assert.Equal(name, AlbumMakerUpdateManager.UpdateFileName);
                     Assert.True(AlbumMakerUpdateManager.UpdateSoftware());
-                    WaitFor(() => ObdeVan.ObdeVan.ThreadProc.CurrentState == 10);
+                    WaitFor(() => ObdeVan.ObdeVan.ThreadProc.CurrentState == ObdeVan.ObdeVan.ThreadProc.Status.FINISHED);
                     Assert.Equal("Updated", File.ReadAllText(Path.Combine(data, "fonts.ini")));
                     Assert.False(AlbumMakerUpdateManager.CheckAndUpdateLatestVersion());   // now this program's version
                 }

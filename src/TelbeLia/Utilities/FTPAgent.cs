@@ -1946,7 +1946,7 @@ namespace TelbeLia.Utilities
 			CrossPlatform.ObdeVanShared.ThreadProc.CurrentState = (int)CrossPlatform.ObdeVanShared.ThreadProc.Status.RUNNING;
             bool success = TransferFileExSync(arg_agent, arg_FileToTransfer, arg_Destination, arg_ShowProgress, arg_isDownloading);
 
-			CrossPlatform.ObdeVanShared.ThreadProc.SetResult(success,string.Empty, 0, (int)CrossPlatform.ObdeVanShared.ThreadProc.Status.RESERVED);
+			CrossPlatform.ObdeVanShared.ThreadProc.SetResult(success,string.Empty, 0, (int)CrossPlatform.ObdeVanShared.ThreadProc.Status.FINISHED);
 
 		}
 
@@ -1998,7 +1998,7 @@ namespace TelbeLia.Utilities
 									if (pm != null)
 										pm.CleanProgressDisplay();
 
-								CrossPlatform.ObdeVanShared.ThreadProc.SetResult(false,string.Empty, 0, (int)CrossPlatform.ObdeVanShared.ThreadProc.Status.RESERVED);
+								CrossPlatform.ObdeVanShared.ThreadProc.SetResult(false,string.Empty, 0, (int)CrossPlatform.ObdeVanShared.ThreadProc.Status.FINISHED);
 								return false;
 							}
 
