@@ -1459,7 +1459,7 @@ namespace TelbeLia.Utilities
 			return source.Replace(_delim, _standart_delim); 
 		}
 
-		private HorizontalAlignment A2A(TextAlignTypes alignment)
+		private HorizontalAlignment ToHorizontalAlignment(TextAlignTypes alignment)
 		{
             if (alignment == TextAlignTypes.Left)
 				return HorizontalAlignment.Left; 
@@ -1474,7 +1474,7 @@ namespace TelbeLia.Utilities
 		{
 			TextFormatDlgEx dlgEx = CreateTextFormatDlgEx();
 			dlgEx.AutoFontSize = te.AutoFontSize;
-			dlgEx.SetText( ToVisibleText(te.Text), te.Font, te.ForeColor, te.BackColor, A2A(te.Alignment) );
+			dlgEx.SetText( ToVisibleText(te.Text), te.Font, te.ForeColor, te.BackColor, ToHorizontalAlignment(te.Alignment) );
 			RTFTextInstance element = new RTFTextInstance();
 			element.Text = dlgEx.RTFTextBlock_CPP;
 			element.AutoFont = te.AutoFontSize;
