@@ -423,8 +423,7 @@ namespace UI_Customisation
 
         string correct = currentDir.TrimEnd(OsUtils.DirSepChr);
         string joinedPath = correct + OsUtils.DirSepStr + SubDir;
-        string reCorrected = joinedPath.TrimEnd(OsUtils.DirSepChr);
-        return reCorrected.TrimEnd(OsUtils.DirSepChr);
+        return joinedPath.TrimEnd(OsUtils.DirSepChr);
         
         
 		}
