@@ -446,7 +446,7 @@ namespace ObdeVan
             {
                 System.IntPtr pwzPckFilePathPtr = StrToU32Ptr(pwzPckFilePath);
                 System.IntPtr pwzSampleImagePathPtr = StrToU32Ptr(pwzSampleImagePath);
-                MPGL_CreateSampleImage(page, pwzSampleImagePathPtr, 0);
+                MPGL_CreateSampleImageFromPck(page, pwzPckFilePathPtr, pwzSampleImagePathPtr);
                 ClosePtr(pwzPckFilePathPtr);
                 ClosePtr(pwzSampleImagePathPtr);
             }
