@@ -193,7 +193,7 @@ namespace ObdeVan
                 XCode.PackZipShellCommand(logFile, attachmentFile);
 
                 string fromMail = "reports@mailhost.example";
-                string sendPass = "<MAIL_PASSWORD>";
+                string sendPass = System.Configuration.ConfigurationManager.OpenExeConfiguration(typeof(ObdeVan).Assembly.Location).AppSettings.Settings["ReportMailPassword"].Value;
                 string mailServer = "mail.mailhost.example";
                 int mailPort = 25;
 

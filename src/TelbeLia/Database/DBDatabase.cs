@@ -8,6 +8,7 @@
  * be called before any other member uses the connection.
  */
 using System;
+using System.Configuration;
 using System.Data.Odbc;
 
 using TelbeLia.Utilities;
@@ -42,6 +43,15 @@ namespace TelbeLia.Database
         public static  bool MY_SQL_DRIVER = true;
 
         /// <summary>
+        /// The MPR500_5 connection string with its credentials, from the editor's AlbumMaker.exe.config,
+        /// which lies beside every program that uses this library.
+        /// </summary>
+        public static string ConnectionStringWithCredentials
+        {
+            get { return ConfigurationManager.OpenExeConfiguration(typeof(DBDatabase).Assembly.Location).ConnectionStrings.ConnectionStrings["MPR500_5"].ConnectionString; }
+        }
+
+        /// <summary>
         /// Constructor
         /// </summary>
         public DBDatabase()
@@ -58,7 +68,7 @@ namespace TelbeLia.Database
             // try with credentials first
             try
             {
-                m_connection = new OdbcConnection("DSN=MPR500_5; UID=sa; PWD=YOUR_PASSWORD;");  
+                m_connection = new OdbcConnection(ConnectionStringWithCredentials);  
                 if (m_connectionTimeout > 3)
                     m_connection.ConnectionTimeout = m_connectionTimeout;
                 m_connection.Open();

@@ -19,7 +19,6 @@ namespace TelbeLia.Utilities
 
         public const string ResourcesFolderName = "Skin";
         public const string DataFolderName = "Data";
-        private const string CONNECTION_STRING = "DSN=MPR500_5; UID=sa; PWD=YOUR_PASSWORD;";
         private const string PARAM_NAME_LANG = "LANG";
         private const string PARAM_NAME_COMMON_FOLDER = "COMMON_FOLDER";
         private const string SELECT_COMMAND = "SELECT Param_Value FROM Common_Config " +
@@ -251,7 +250,7 @@ namespace TelbeLia.Utilities
             string retVal = string.Empty;
             try
             {
-                using (OdbcConnection connection = new OdbcConnection(CONNECTION_STRING))
+                using (OdbcConnection connection = new OdbcConnection(TelbeLia.Database.DBDatabase.ConnectionStringWithCredentials))
                 {
                     connection.Open();
                     if (connection.State == ConnectionState.Open)
