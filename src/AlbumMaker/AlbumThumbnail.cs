@@ -111,6 +111,7 @@ namespace AlbumMaker {
             int bwidth, bheight;
             //  Get size of the bottom image for calculate the size of all.
             int counta = Math.Min(files.Length, count) - 1;
+            if (counta < 0) return image;
             string file = files[counta];
             using (Image clear = Image.FromFile(file, false)) {
                 //  For reducing extra area, calculate the maximum value of thumbnail view.

@@ -305,6 +305,21 @@ namespace AlbumMaker.Tests
         }
 
         [Fact]
+        public void AnAlbumWithoutPageSamplesHasNoThumbnail()
+        {
+            string album = Path.Combine(Path.GetTempPath(), "album-" + Path.GetRandomFileName());
+            Directory.CreateDirectory(Path.Combine(album, "page_1")); // a page whose sample is not written yet
+            try
+            {
+                Assert.Null(AlbumThumbnail.CreateAlbumThumbnail(new OrderItem { AlbumFolder = album }));
+            }
+            finally
+            {
+                Directory.Delete(album, true);
+            }
+        }
+
+        [Fact]
         public void WizardShowsItsFirstPanelWithoutLeavingIt()
         {
             using (WizardCtrl wizard = new WizardCtrl())
