@@ -48,7 +48,7 @@ namespace AlbumMaker
             // with the cosine and sine of the angle. The safe-area checks compare these four
             // points against the page rectangles.
             PointF[] points = new PointF[]{
-				new PointF((float)Math.Round((x + (element.WidthReal / 2) * Math.Cos(angleRad) + (element.HeightReal / 2) * Math.Sin(angleRad)), m_decimals), (float)Math.Round((y + (element.WidthReal / 2) * Math.Sin(angleRad) + (element.HeightReal / 2) * Math.Cos(angleRad)), m_decimals)),
+				new PointF((float)Math.Round((x + (-element.WidthReal / 2) * Math.Cos(angleRad) + (element.HeightReal / 2) * Math.Sin(angleRad)), m_decimals), (float)Math.Round((y + (element.WidthReal / 2) * Math.Sin(angleRad) + (element.HeightReal / 2) * Math.Cos(angleRad)), m_decimals)),
 				new PointF((float)Math.Round((x + (element.WidthReal / 2) * Math.Cos(angleRad) + (element.HeightReal / 2) * Math.Sin(angleRad)), m_decimals), (float)Math.Round((y + ( - element.WidthReal / 2) * Math.Sin(angleRad) + (element.HeightReal / 2) * Math.Cos(angleRad)), m_decimals)),
 				new PointF((float)Math.Round((x + (element.WidthReal / 2) * Math.Cos(angleRad) + (-element.HeightReal / 2) * Math.Sin(angleRad)), m_decimals), (float)Math.Round((y + ( - element.WidthReal / 2) * Math.Sin(angleRad) + (-element.HeightReal / 2) * Math.Cos(angleRad)), m_decimals)),
 				new PointF((float)Math.Round((x + (-element.WidthReal / 2) * Math.Cos(angleRad) + (-element.HeightReal / 2) * Math.Sin(angleRad)), m_decimals), (float)Math.Round((y + (element.WidthReal / 2) * Math.Sin(angleRad) + (-element.HeightReal / 2) * Math.Cos(angleRad)), m_decimals))

@@ -347,6 +347,20 @@ namespace AlbumMaker.Tests
         }
 
         [Fact]
+        public void ATextTurnedPastTheSafeAreaIsFound()
+        {
+            using (MainForm mainForm = EditorWithAlbum())
+            {
+                // the page's text, 4 x 2 centred at (6, 6), turned 30 degrees to the left: its corner reaches x 3.77
+                TxtInstance text = Page(mainForm).Elements.OfType<TxtInstance>().First();
+                text.LeftReal = 4; text.TopReal = 5; text.WidthReal = 4; text.HeightReal = 2; text.Rotate = -30;
+                MethodInfo over = typeof(MainForm).GetMethod("SafeAreaOver", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(RectangleF[]), typeof(TmplFileElement) }, null);
+                Assert.True((bool)over.Invoke(mainForm, new object[] { new[] { new RectangleF(4.2f, 0, 20, 20) }, text }));
+                Assert.False((bool)over.Invoke(mainForm, new object[] { new[] { new RectangleF(3.7f, 0, 20, 20) }, text }));
+            }
+        }
+
+        [Fact]
         public void TextTypedInAFontOutsideTheListKeepsItsLines()
         {
             using (Form form = new Form())
