@@ -1068,8 +1068,8 @@ namespace AlbumMaker
         {
             int cols = 0;
             int rows = 0;
-            if (object.ReferenceEquals(listView, mplvPictures)) GetListViewParams(listView, zoomOut, ref cols, ref rows);
-            else GetAlbumPicturesViewParams(listView, zoomOut, ref cols, ref rows);
+            if (object.ReferenceEquals(listView, mplvPictures)) GetListViewParams(listView, !zoomOut, ref cols, ref rows);
+            else GetAlbumPicturesViewParams(listView, !zoomOut, ref cols, ref rows);
 
             if ((listView.Cols != cols) || (listView.Rows != rows))
             {

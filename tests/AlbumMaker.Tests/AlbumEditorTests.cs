@@ -424,6 +424,25 @@ namespace AlbumMaker.Tests
         }
 
         [Fact]
+        public void PictureSelectorZoomButtonsShowFewerOrMorePictures()
+        {
+            Configuration(CopyOfShippedData());
+            using (SelectImagesCtrl selector = new SelectImagesCtrl())
+            {
+                typeof(SelectImagesCtrl).GetMethod("BuildAlbumPicturesView", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(selector, null); // as on load: 3 x 3 and 2 x 5
+                MethodInfo click = typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic);
+                click.Invoke(selector.btnZoomIn, new object[] { EventArgs.Empty });
+                Assert.Equal(new[] { 2, 2 }, new[] { selector.mplvPictures.Cols, selector.mplvPictures.Rows });
+                click.Invoke(selector.btnZoomOut, new object[] { EventArgs.Empty });
+                Assert.Equal(new[] { 3, 3 }, new[] { selector.mplvPictures.Cols, selector.mplvPictures.Rows });
+                click.Invoke(selector.btnAlbumPicZoomIn, new object[] { EventArgs.Empty });
+                Assert.Equal(new[] { 1, 3 }, new[] { selector.mplvAlbumPictures.Cols, selector.mplvAlbumPictures.Rows });
+                click.Invoke(selector.btnAlbumPicZoomOut, new object[] { EventArgs.Empty });
+                Assert.Equal(new[] { 2, 5 }, new[] { selector.mplvAlbumPictures.Cols, selector.mplvAlbumPictures.Rows });
+            }
+        }
+
+        [Fact]
         public void CreateFlashPreviewWritesThePlayerWithTheAlbumsPages()
         {
             string data = CopyOfShippedData();
