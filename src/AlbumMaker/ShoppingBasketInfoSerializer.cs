@@ -73,39 +73,39 @@ namespace AlbumMaker {
 
       // сериализация данных о локализации
       if (bRetVal) bRetVal = SerializeLocalizationInfo(shoppingBasketInfo);
-      else m_lastError = "Serialization error" + Environment.NewLine + "failed to serialize localization's info";
+      if (!bRetVal && m_lastError.Length == 0) m_lastError = "Serialization error" + Environment.NewLine + "failed to serialize localization's info";
 
       // сериализация данных о датах создания и последней корректировки заказа
       if (bRetVal) bRetVal = SerializeDateInfo(shoppingBasketInfo);
-      else m_lastError = "Serialization error" + Environment.NewLine + "failed to serialize date's info";
+      if (!bRetVal && m_lastError.Length == 0) m_lastError = "Serialization error" + Environment.NewLine + "failed to serialize date's info";
 
       // сериализация данных об идентификаторе заказа покупателя
       if (bRetVal) bRetVal = SerializeIdInfo(shoppingBasketInfo);
-      else m_lastError = "Serialization error" + Environment.NewLine + "failed to serialize shopping basket id's info";
+      if (!bRetVal && m_lastError.Length == 0) m_lastError = "Serialization error" + Environment.NewLine + "failed to serialize shopping basket id's info";
 
       // сериализация данных о покупателе
       if (bRetVal) bRetVal = SerializeCustomerInfo(shoppingBasketInfo);
-      else m_lastError = "Serialization error" + Environment.NewLine + "failed to serialize customer's info";
+      if (!bRetVal && m_lastError.Length == 0) m_lastError = "Serialization error" + Environment.NewLine + "failed to serialize customer's info";
 
       // сериализация данных о поставщике
       if (bRetVal) bRetVal = SerializeSupplierInfo(shoppingBasketInfo);
-      else m_lastError = "Serialization error" + Environment.NewLine + "failed to serialize supplier's info";
+      if (!bRetVal && m_lastError.Length == 0) m_lastError = "Serialization error" + Environment.NewLine + "failed to serialize supplier's info";
 
       // сериализация альбомов корзины заказов
       if (bRetVal) bRetVal = SerializeAlbumsInfo(shoppingBasketInfo);
-      else m_lastError = "Serialization error" + Environment.NewLine+ "failed to serialize albums's info";
+      if (!bRetVal && m_lastError.Length == 0) m_lastError = "Serialization error" + Environment.NewLine+ "failed to serialize albums's info";
 
       // сериализация данных о способе доставки
       if (bRetVal) bRetVal = SerializeDeliveryInfo(shoppingBasketInfo);
-      else m_lastError = "Serialization error" + Environment.NewLine+ "failed to serialize shipmets's info";
+      if (!bRetVal && m_lastError.Length == 0) m_lastError = "Serialization error" + Environment.NewLine+ "failed to serialize shipmets's info";
 
       // сериализация данных о ценах альбомов корзины заказов
       if (bRetVal) bRetVal = SerializePricesInfo(shoppingBasketInfo);
-      else m_lastError = "Serialization error" + Environment.NewLine + "failed to serialize prices's info";
+      if (!bRetVal && m_lastError.Length == 0) m_lastError = "Serialization error" + Environment.NewLine + "failed to serialize prices's info";
 
       // сериализация данных о способах и(или) более способах оплаты
       if (bRetVal) bRetVal = SerializePaymentInfo(shoppingBasketInfo);
-      else m_lastError = "Serialization error" + Environment.NewLine + "failed to serialize payment's info";
+      if (!bRetVal && m_lastError.Length == 0) m_lastError = "Serialization error" + Environment.NewLine + "failed to serialize payment's info";
 
       return bRetVal;
     }
