@@ -118,39 +118,39 @@ namespace AlbumMaker {
      
       // десериализация данных о локализации
       if (bRetVal) bRetVal = DeserializeLocalizationInfo(shoppingBasketInfo);
-      else m_lastError = "Deserialization error" + Environment.NewLine + "failed to deserialize localization's info";
+      if (!bRetVal && m_lastError.Length == 0) m_lastError = "Deserialization error" + Environment.NewLine + "failed to deserialize localization's info";
 
       // десериализация данных о датах создания и последней корректировки заказа
       if (bRetVal) bRetVal = DeserializeDateInfo(shoppingBasketInfo);
-      else m_lastError = "Deserialization error" + Environment.NewLine + "failed to deserialize date's info";
+      if (!bRetVal && m_lastError.Length == 0) m_lastError = "Deserialization error" + Environment.NewLine + "failed to deserialize date's info";
 
       // десериализация данных об идентификаторе заказа покупателя
       if (bRetVal) bRetVal = DeserializeIdInfo(shoppingBasketInfo);
-      else m_lastError = "Deserialization error" + Environment.NewLine + "failed to deserialize shopping basket id's info";
+      if (!bRetVal && m_lastError.Length == 0) m_lastError = "Deserialization error" + Environment.NewLine + "failed to deserialize shopping basket id's info";
 
       // десериализация данных о покупателе
       if (bRetVal) bRetVal = DeserializeCusomerInfo(shoppingBasketInfo);
-      else m_lastError = "Deserialization error" + Environment.NewLine + "failed to deserialize customer's info";
+      if (!bRetVal && m_lastError.Length == 0) m_lastError = "Deserialization error" + Environment.NewLine + "failed to deserialize customer's info";
 
       // десериализация данных о поставщике
       if (bRetVal) bRetVal = DeserializeSupplierInfo(shoppingBasketInfo);
-      else m_lastError = "Deserialization error" + Environment.NewLine + "failed to deserialize supplier's info";
+      if (!bRetVal && m_lastError.Length == 0) m_lastError = "Deserialization error" + Environment.NewLine + "failed to deserialize supplier's info";
 
       // десериализация альбомов корзины заказов
       if (bRetVal) bRetVal = DeserializeAlbumsInfo(shoppingBasketInfo);
-      else m_lastError = "Deserialization error" + Environment.NewLine + "failed to deserialize albums's info";
+      if (!bRetVal && m_lastError.Length == 0) m_lastError = "Deserialization error" + Environment.NewLine + "failed to deserialize albums's info";
 
       // десериализация данных о способе доставки
       if (bRetVal) bRetVal = DeserializeDeliveryInfo(shoppingBasketInfo);
-      else m_lastError = "Deserialization error" + Environment.NewLine + "failed to deserialize shipmets's info";
+      if (!bRetVal && m_lastError.Length == 0) m_lastError = "Deserialization error" + Environment.NewLine + "failed to deserialize shipmets's info";
 
       // десериализация данных о ценах альбомов корзины заказов
       if (bRetVal) bRetVal = DeserializePricesInfo(shoppingBasketInfo);
-      else m_lastError = "Deserialization error" + Environment.NewLine + "failed to deserialize prices's info";
+      if (!bRetVal && m_lastError.Length == 0) m_lastError = "Deserialization error" + Environment.NewLine + "failed to deserialize prices's info";
 
       // десериализация данных о способах и(или) более способах оплаты
       if (bRetVal) bRetVal = DeserializePaymentInfo(shoppingBasketInfo);
-      else m_lastError = "Deserialization error" + Environment.NewLine + "failed to deserialize payment's info";
+      if (!bRetVal && m_lastError.Length == 0) m_lastError = "Deserialization error" + Environment.NewLine + "failed to deserialize payment's info";
 
       if (!bRetVal) shoppingBasketInfo = null;
       return shoppingBasketInfo;

@@ -21,7 +21,7 @@ namespace AlbumMaker.Tests
     /// <summary>
     /// Tests on a copy of the shipped data: the album report, the order of an album into
     /// its basket folder and zip, the configuration replaced from a zip; then faults mended on
-    /// their way (the basket wizard's first panel).
+    /// their way (the basket wizard's first panel, the error named for a payment answer that is cut short).
     /// </summary>
     public class OrderTests
     {
@@ -324,6 +324,15 @@ namespace AlbumMaker.Tests
                 Assert.Equal(new[] { 0, 1 }, left);
                 Assert.True(finished);
             }
+        }
+
+        [Fact]
+        public void PaymentAnswerThatStopsAfterItsLocalizationNamesTheMissingDate()
+        {
+            PaymentFile answer = new PaymentFile();
+            using (StreamReader reader = new StreamReader(new MemoryStream(System.Text.Encoding.UTF8.GetBytes("[LOCALIZATION]\r\nCURRENTCY_SYMBOL = $\r\n"))))
+                Assert.Null(answer.ReadInfo(reader));
+            Assert.Contains("date's info", answer.LastError);
         }
     }
 }
