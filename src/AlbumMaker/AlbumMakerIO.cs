@@ -2376,6 +2376,9 @@ namespace AlbumMaker
                     {
                         AlbumOrderLoader.CrucifyImage(downloadedImage);
                     }
+                    copied = SaveAlbumPicture(downloadedImage, pictureFileData.Path, highResPath, lowResPath, lowResMaxWidth, lowResMaxHeight, (int)m_commonData.ConfigData.SentPicJpgCompression);
+                    downloadedImage.Dispose();
+                    return copied;
                 }
             }
             copied = true;

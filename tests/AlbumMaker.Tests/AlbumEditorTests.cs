@@ -387,6 +387,48 @@ namespace AlbumMaker.Tests
         }
 
         [Fact]
+        public void ASharedWebPictureIsAddedFromItsFullImageNotFromItsThumbnail()
+        {
+            var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            byte[] full;
+            using (Bitmap bitmap = new Bitmap(1600, 1200))
+            using (MemoryStream stream = new MemoryStream())
+            {
+                bitmap.Save(stream, ImageFormat.Jpeg);
+                full = stream.ToArray();
+            }
+            // the PhotoShare service hands the full picture at its image address
+            using (var service = new System.Net.HttpListener())
+            {
+                service.Prefixes.Add("http://127.0.0.1:" + port + "/");
+                service.Start();
+                service.BeginGetContext(result =>
+                {
+                    try
+                    {
+                        System.Net.HttpListenerContext call = service.EndGetContext(result);
+                        call.Response.OutputStream.Write(full, 0, full.Length);
+                        call.Response.Close();
+                    }
+                    catch (Exception) { }
+                }, null);
+                using (MainForm mainForm = Editor(CopyOfShippedData()))
+                {
+                    NewAlbum(mainForm, "Shared");
+                    PictureFileData shared = MakePictures(new Size(300, 200))[0]; // the thumbnail the selector listed
+                    shared.IsSharedFile = true;
+                    shared.ImageUri = "http://127.0.0.1:" + port + "/full.jpg";
+                    Assert.True(mainForm.AlbumIO.AddPictureFilesToAlbum(new List<PictureFileData> { shared }));
+                    using (Image picture = Image.FromFile(Path.Combine(OrderFolder(mainForm), "Pictures", "p0.jpg")))
+                        Assert.Equal(new Size(1600, 1200), picture.Size);
+                }
+            }
+        }
+
+        [Fact]
         public void PicturesPlacedOnPagesAreMarkedUsedAfterOpening()
         {
             using (MainForm mainForm = Editor(CopyOfShippedData()))
