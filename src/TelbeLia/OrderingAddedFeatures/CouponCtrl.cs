@@ -293,7 +293,9 @@ namespace TelbeLia.OrderingAddedFeatures
       if (coupon is StairCoupon)
       {
         base.GetCouponPropertis(coupon);
-        GetStairs();
+        List<Stair> stairs = new List<Stair>(GetStairs());
+        (coupon as StairCoupon).Stairs.Clear();
+        (coupon as StairCoupon).Stairs.AddRange(stairs);
       }
       else
       {
