@@ -84,6 +84,20 @@ namespace AlbumMaker.Tests
         }
 
         [Fact]
+        public void ChoosingTheAlbumTypeAgainKeepsTheSortType()
+        {
+            string data = InitDataOnACopy();
+            TelbeLia.Utilities.NewAlbumControl newAlbum = new TelbeLia.Utilities.NewAlbumControl();
+            Assert.True(newAlbum.PrepareForNewAlbum());
+            // no sample albums: the user's own albums of the type are listed; the third one picked
+            Assert.Equal(TelbeLia.Utilities.NewAlbumControl.SortPicturesType.UserAlbum, newAlbum.CurrentSortType);
+            Assert.True(newAlbum.SetSortSelectedIndex(2));
+            Assert.True(newAlbum.SetAlbumTypeByName("Classic"));
+            Assert.Equal(TelbeLia.Utilities.NewAlbumControl.SortPicturesType.UserAlbum, newAlbum.CurrentSortType);
+            Remove(data);
+        }
+
+        [Fact]
         public void RenamingAnAlbumReportsSuccess()
         {
             string data = InitDataOnACopy();

@@ -661,7 +661,7 @@ namespace TelbeLia.Utilities
                 m_automaticFillPages = false;
             }
 
-            int SortTypeListIndex = m_currentSortListIndex;
+            int SortTypeListIndex = (int)m_currentsortType;
             if (SortTypeListIndex > 3)
                 SortTypeListIndex = 0;
 
