@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using Api = ObdeVan.ElmeFen;
 using Xunit;
@@ -94,6 +95,25 @@ namespace AlbumMaker.Tests
             Assert.True(newAlbum.SetSortSelectedIndex(2));
             Assert.True(newAlbum.SetAlbumTypeByName("Classic"));
             Assert.Equal(TelbeLia.Utilities.NewAlbumControl.SortPicturesType.UserAlbum, newAlbum.CurrentSortType);
+            Remove(data);
+        }
+
+        [Fact]
+        public void OrderingInfoListsTheFinishingMethods()
+        {
+            string data = InitDataOnACopy();
+            int code;
+            string message;
+            Assert.Equal("True", Run("ObdeVan.ObdeVan|Config:RefreshAlbumOrderList", null, out code, out message));
+            Assert.Equal("True", Run("ObdeVan.ObdeVan|Config:OpenAlbum", new object[] { "754BW4UU" }, out code, out message));
+            TelbeLia.Utilities.OrderAlbumControl ordering = ObdeVan.ObdeVan.Config.OrderAlbumCtrl;
+            Assert.True(ordering.PrepareForOrdering(), CrossPlatform.Tracer.GetLastError());
+            // the page's request, as the page's script makes it
+            var info = new TelbeLia.Utilities.JavaScript.DataObjects.JSOrderingInfo();
+            typeof(TelbeLia.Utilities.OrderAlbumControl).GetMethod("JS_GetOrderingInfo", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(ordering, new object[] { info });
+            Assert.NotEmpty(info.Finishing_List);
+            Assert.Equal((List<string>)ordering.UIProperties["3_FinishingStrList"], info.Finishing_List);
             Remove(data);
         }
 

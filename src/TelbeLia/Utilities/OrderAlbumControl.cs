@@ -923,6 +923,7 @@ namespace TelbeLia.Utilities
             orderingInfo.Covers_Enabled = GetBoolProp("3_CoverEnabled");
 
             // Finishings
+            orderingInfo.Finishing_List.Clear();
             orderingInfo.Finishing_List.AddRange(GetListProp("3_FinishingStrList"));
             orderingInfo.Finishing_Enabled = GetBoolProp("3_FinishingEnabled");
 
@@ -931,7 +932,6 @@ namespace TelbeLia.Utilities
             hasAdvFinishings = m_finishings != null;
             orderingInfo.General_HasAdvFinishing = hasAdvFinishings;
             orderingInfo.Finishing_AdvList.Clear();
-            orderingInfo.Finishing_List.Clear();
 
             if (orderingInfo.General_HasAdvFinishing)
             {
