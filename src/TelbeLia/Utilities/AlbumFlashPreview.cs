@@ -50,6 +50,7 @@ namespace TelbeLia.Utilities
                     confData = new TelbeLia.Objects.CommonConfigData();
                     TelbeLia.Database.DBCommonConfig commonConfig = new TelbeLia.Database.DBCommonConfig(db.Handle);
                     commonConfig.ReadConfig(confData);
+                    db.Close();
 
                     albumConfigPath = confData.AlbumFolder;
                 }
