@@ -124,6 +124,22 @@ namespace AlbumMaker.Tests
             }
         }
 
+        [Fact]
+        public void AlbumOrderReadsItsPickupPoints()
+        {
+            // two pickup points as the editor writes them on Windows: each point's XML on one line
+            string path = Path.GetTempFileName();
+            string point = "PICKUP_POINT_DATA = <?xml version=\"1.0\" encoding=\"utf-16\"?> <SelfPickupPointData> <Copies>{0}</Copies> <Items Name=\"City\" Value=\"Springfield\" /> </SelfPickupPointData>";
+            File.WriteAllLines(path, new[] { "PICKUP = 1", "", "[PICKUP_POINT]", string.Format(point, 2), "[PICKUP_POINT]", string.Format(point, 3), "" });
+
+            AlbumOrderData saved = new AlbumOrderData();
+            Assert.True(FileAlbumOrder.ReadAlbumOrder(path, saved));
+            File.Delete(path);
+            Assert.Empty(saved.ShippedCustomers);
+            Assert.Equal(new[] { 2, 3 }, saved.PickupPoints.Select(p => p.Copies));
+            Assert.Equal("Springfield", saved.PickupPoints[0].Items.Single().Value);
+        }
+
         /// <summary>
         /// The shopping engine started as the Order button starts it, for the customer's details as
         /// the customer dialog leaves them.

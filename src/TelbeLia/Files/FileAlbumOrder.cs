@@ -530,6 +530,14 @@ namespace TelbeLia.Files
 						shippedCustomer.Comment = paramValue;
 					else if (string.Compare(paramName, "[PICKUP_POINT]", false) == 0)
 						albumOrderData.ShippedCustomers.Add(shippedCustomer = new AlbumShippedCustomer());
+					else if (string.Compare(paramName, "PICKUP_POINT_DATA", false) == 0)
+					{
+						// the point is kept by itself: the customer its header began is not one
+						albumOrderData.ShippedCustomers.Remove(shippedCustomer);
+						SelfPickupPointData pickupPoint = SelfPickupPointData.LoadFromDataString(paramValue);
+						if (pickupPoint != null)
+							albumOrderData.PickupPoints.Add(pickupPoint);
+					}
 					else if (String.Compare(paramName, PICKUP_PHONE, false) == 0)
 						shippedCustomer.Phone = paramValue;
 					else if (String.Compare(paramName, PICKUP_CELLULAR, false) == 0)
