@@ -140,6 +140,15 @@ namespace AlbumMaker.Tests
             Assert.Equal("Springfield", saved.PickupPoints[0].Items.Single().Value);
         }
 
+        [Fact]
+        public void ACopiedAlbumTypeIsEqualToItsSource()
+        {
+            AlbumTypeData type = new AlbumTypeData { Name = "Classic" };
+            Assert.True(new AlbumTypeData(type).IsEqual(type));
+            type.CoverMarks.FoldingSpace = 0.5;
+            Assert.False(new AlbumTypeData { Name = "Classic" }.IsEqual(type));
+        }
+
         /// <summary>
         /// The shopping engine started as the Order button starts it, for the customer's details as
         /// the customer dialog leaves them.
