@@ -149,6 +149,17 @@ namespace AlbumMaker.Tests
             Assert.False(new AlbumTypeData { Name = "Classic" }.IsEqual(type));
         }
 
+        [Fact]
+        public void CopiesOfACyraMachineKeepItsSettings()
+        {
+            MachineDataCyra cyra = new MachineDataCyra { Name = "Cyra 1", Res = 300, HotFolder = "/hot" };
+            MachineDataCyra copy = new MachineDataCyra(cyra);
+            Assert.Equal(new object[] { "Cyra 1", 300L, "/hot" }, new object[] { copy.Name, copy.Res, copy.HotFolder });
+            copy = new MachineDataCyra();
+            copy.Copy((MachineData)cyra);
+            Assert.Equal("Cyra 1", copy.Name);
+        }
+
         /// <summary>
         /// The shopping engine started as the Order button starts it, for the customer's details as
         /// the customer dialog leaves them.

@@ -62,8 +62,8 @@ namespace TelbeLia.Objects
 
 		public void Copy( MachineDataCyra source )
 		{
-			base.Copy( source );
 			base.Clean();
+			base.Copy( source );
 			m_enhance = source.m_enhance;
 			m_hotFolder = source.m_hotFolder;
 		}
