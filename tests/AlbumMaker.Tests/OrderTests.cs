@@ -361,5 +361,16 @@ namespace AlbumMaker.Tests
                 Assert.True(finished);
             }
         }
+
+        [Fact]
+        public void AnIPAddressWithAClearedBoxReadsThatPartAsZero()
+        {
+            using (IPAddressControl control = new IPAddressControl())
+            {
+                control.Address = "192.168.1.20";
+                control.Controls.Find("textBoxAddr3", true)[0].Text = "";
+                Assert.Equal("192.168.0.20", control.Address);
+            }
+        }
     }
 }

@@ -176,11 +176,11 @@ namespace TelbeLia.Controls
 			get
 			{
 				// Each box goes through Int32.Parse, so leading zeros disappear: "010" reads back
-				// as "10". An empty box throws FormatException.
-				String address =  Int32.Parse(textBoxAddr1.Text) + "." +
-					Int32.Parse(textBoxAddr2.Text) + "." +
-					Int32.Parse(textBoxAddr3.Text)+ "." +
-					Int32.Parse(textBoxAddr4.Text);
+				// as "10". An empty box reads as 0.
+				String address =  Int32.Parse("0" + textBoxAddr1.Text) + "." +
+					Int32.Parse("0" + textBoxAddr2.Text) + "." +
+					Int32.Parse("0" + textBoxAddr3.Text)+ "." +
+					Int32.Parse("0" + textBoxAddr4.Text);
 				return address;
 			} 
 		}
