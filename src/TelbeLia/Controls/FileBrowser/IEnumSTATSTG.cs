@@ -18,7 +18,7 @@ namespace TelbeLia.Controls.FileBrowser
         /// entries were actually filled.
         /// </summary>
         [MethodImplAttribute(MethodImplOptions.PreserveSig)]
-        uint Next(uint celt, [MarshalAs(UnmanagedType.LPArray)] out ShellAPI.STATSTG[] rgelt, out uint pceltFetched);
+        uint Next(uint celt, [Out, MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 0)] ShellAPI.STATSTG[] rgelt, out uint pceltFetched);
 
         [MethodImplAttribute(MethodImplOptions.PreserveSig)]
         void Skip(uint celt);
