@@ -124,6 +124,42 @@ namespace AlbumMaker.Tests
             }
         }
 
+        [Fact]
+        public void AlbumOrderReadsItsPickupPoints()
+        {
+            // two pickup points as the editor writes them on Windows: each point's XML on one line
+            string path = Path.GetTempFileName();
+            string point = "PICKUP_POINT_DATA = <?xml version=\"1.0\" encoding=\"utf-16\"?> <SelfPickupPointData> <Copies>{0}</Copies> <Items Name=\"City\" Value=\"Springfield\" /> </SelfPickupPointData>";
+            File.WriteAllLines(path, new[] { "PICKUP = 1", "", "[PICKUP_POINT]", string.Format(point, 2), "[PICKUP_POINT]", string.Format(point, 3), "" });
+
+            AlbumOrderData saved = new AlbumOrderData();
+            Assert.True(FileAlbumOrder.ReadAlbumOrder(path, saved));
+            File.Delete(path);
+            Assert.Empty(saved.ShippedCustomers);
+            Assert.Equal(new[] { 2, 3 }, saved.PickupPoints.Select(p => p.Copies));
+            Assert.Equal("Springfield", saved.PickupPoints[0].Items.Single().Value);
+        }
+
+        [Fact]
+        public void ACopiedAlbumTypeIsEqualToItsSource()
+        {
+            AlbumTypeData type = new AlbumTypeData { Name = "Classic" };
+            Assert.True(new AlbumTypeData(type).IsEqual(type));
+            type.CoverMarks.FoldingSpace = 0.5;
+            Assert.False(new AlbumTypeData { Name = "Classic" }.IsEqual(type));
+        }
+
+        [Fact]
+        public void CopiesOfACyraMachineKeepItsSettings()
+        {
+            MachineDataCyra cyra = new MachineDataCyra { Name = "Cyra 1", Res = 300, HotFolder = "/hot" };
+            MachineDataCyra copy = new MachineDataCyra(cyra);
+            Assert.Equal(new object[] { "Cyra 1", 300L, "/hot" }, new object[] { copy.Name, copy.Res, copy.HotFolder });
+            copy = new MachineDataCyra();
+            copy.Copy((MachineData)cyra);
+            Assert.Equal("Cyra 1", copy.Name);
+        }
+
         /// <summary>
         /// The shopping engine started as the Order button starts it, for the customer's details as
         /// the customer dialog leaves them.
@@ -348,6 +384,17 @@ namespace AlbumMaker.Tests
             using (StreamReader reader = new StreamReader(new MemoryStream(System.Text.Encoding.UTF8.GetBytes("[LOCALIZATION]\r\nCURRENTCY_SYMBOL = $\r\n"))))
                 Assert.Null(answer.ReadInfo(reader));
             Assert.Contains("date's info", answer.LastError);
+        }
+
+        [Fact]
+        public void AnIPAddressWithAClearedBoxReadsThatPartAsZero()
+        {
+            using (IPAddressControl control = new IPAddressControl())
+            {
+                control.Address = "192.168.1.20";
+                control.Controls.Find("textBoxAddr3", true)[0].Text = "";
+                Assert.Equal("192.168.0.20", control.Address);
+            }
         }
     }
 }
