@@ -125,19 +125,29 @@ namespace AlbumMaker.Tests
         }
 
         [Fact]
-        public void AlbumOrderReadsItsPickupPoints()
+        public void SavedAlbumOrderKeepsItsPickupPoints()
         {
-            // two pickup points as the editor writes them on Windows: each point's XML on one line
-            string path = Path.GetTempFileName();
-            string point = "PICKUP_POINT_DATA = <?xml version=\"1.0\" encoding=\"utf-16\"?> <SelfPickupPointData> <Copies>{0}</Copies> <Items Name=\"City\" Value=\"Springfield\" /> </SelfPickupPointData>";
-            File.WriteAllLines(path, new[] { "PICKUP = 1", "", "[PICKUP_POINT]", string.Format(point, 2), "[PICKUP_POINT]", string.Format(point, 3), "" });
+            string startup = CrossPlatform.OsUtils.ApplicationStartup, folder;
+            CommonData cd = Start(out folder);
+            try
+            {
+                FileAlbumOrder order = new FileAlbumOrder();
+                Assert.True(order.ReadAlbumOrder(cd.LocalConfig.BaseFolder, AlbumNumber, cd.ConfigData.AlbumFolder));
+                order.AlbumOrder.PickupPoints.Add(new SelfPickupPointData { Copies = 2 });
+                order.AlbumOrder.PickupPoints.Add(new SelfPickupPointData { Copies = 3 });
+                order.AlbumOrder.PickupPoints[0].Items.Add(new SelfPickupPointData.SelfPickupPointDataItem { Name = "City", Value = "Springfield" });
+                Assert.True(order.WriteAlbumOrder(cd.LocalConfig.BaseFolder));
 
-            AlbumOrderData saved = new AlbumOrderData();
-            Assert.True(FileAlbumOrder.ReadAlbumOrder(path, saved));
-            File.Delete(path);
-            Assert.Empty(saved.ShippedCustomers);
-            Assert.Equal(new[] { 2, 3 }, saved.PickupPoints.Select(p => p.Copies));
-            Assert.Equal("Springfield", saved.PickupPoints[0].Items.Single().Value);
+                AlbumOrderData saved = new AlbumOrderData();
+                Assert.True(FileAlbumOrder.ReadAlbumOrder(FileAlbumOrder.GetAlbumOrderFilePath(cd.LocalConfig.BaseFolder, AlbumNumber), saved));
+                Assert.Empty(saved.ShippedCustomers);
+                Assert.Equal(new[] { 2, 3 }, saved.PickupPoints.Select(p => p.Copies));
+                Assert.Equal("Springfield", saved.PickupPoints[0].Items.Single().Value);
+            }
+            finally
+            {
+                End(folder, startup);
+            }
         }
 
         [Fact]

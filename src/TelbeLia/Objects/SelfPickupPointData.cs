@@ -69,7 +69,7 @@ namespace TelbeLia.Objects
         StringWriter stringWriter = new StringWriter();
         XmlSerializer xmlSerializer = new XmlSerializer(selfPickupPointData.GetType());
         xmlSerializer.Serialize(stringWriter, selfPickupPointData);
-        dataString = stringWriter.ToString().Replace("\r\n", " ");
+        dataString = stringWriter.ToString().Replace(Environment.NewLine, " ");
       }
       catch
       {
