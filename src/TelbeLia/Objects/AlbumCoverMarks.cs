@@ -74,6 +74,11 @@ namespace TelbeLia.Objects
 			for( int i = 0; i < properties.Length; i++ )				
 				properties[i].SetValue( this, properties[i].GetValue( albumCoverMarks, null ), null );
 		}
+
+		public bool IsEqual( AlbumCoverMarks data )
+		{
+			return !System.Array.Exists( this.GetType().GetProperties(), p => !Equals( p.GetValue( this, null ), p.GetValue( data, null ) ) );
+		}
 		#endregion
 	}
 }

@@ -219,8 +219,7 @@ namespace TelbeLia.Objects
 				m_category != data.m_category || m_rightToLeft != data.m_rightToLeft ||
 				m_width != data.m_width || m_height != data.m_height || 
 				!m_printData.IsEqual( data.m_printData ) ||	!m_cutMarks.IsEqual( data.m_cutMarks ) ||
-				Array.Exists( typeof(AlbumCoverMarks).GetProperties(), p => !Equals( p.GetValue( m_coverMarks, null ), p.GetValue( data.m_coverMarks, null ) ) ) ||
-				!m_albumText.IsEqual( data.m_albumText ) ||  
+				!m_coverMarks.IsEqual( data.m_coverMarks ) || !m_albumText.IsEqual( data.m_albumText ) ||  
 				m_minPageCount != data.m_minPageCount || m_maxPageCount != data.m_maxPageCount || 
 				m_bindingMethod != data.m_bindingMethod || m_editableCover != data.m_editableCover ||
 				m_editableCoverType != data.m_editableCoverType ||m_productType != data.m_productType ||
