@@ -145,5 +145,13 @@ namespace AlbumMaker.Tests
             Assert.Equal(expectedCode, code);
             Assert.False(string.IsNullOrEmpty(message));
         }
+
+        [Fact]
+        public void SavingAPageAsATemplateWithNoAlbumOpenFails()
+        {
+            string data = InitDataOnACopy();
+            Assert.False(ObdeVan.ObdeVan.Config.ClickedSaveAsTemplate());
+            Remove(data);
+        }
     }
 }

@@ -1659,6 +1659,7 @@ namespace TelbeLia.Utilities
             {
                 Tracer.SetLastError("Internal logics error: No page is selected or album is not open", 2);
                 LogWriter.WriteLog(logSignature, "Internal logics error: No page is selected or album is not open", 1);
+                return false;
             }
 
             AlbumOrderData.AlbumPage selectedPage = (AlbumOrderData.AlbumPage)comData.AlbumData.AlbumOrderData.Pages[comData.Page1];
