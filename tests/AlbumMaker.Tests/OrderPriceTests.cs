@@ -84,5 +84,13 @@ namespace AlbumMaker.Tests
 
             Assert.Equal(11.5f, price, 2);
         }
+
+        [Theory]
+        [InlineData(1.29, "1{0}29")]
+        [InlineData(2.996, "3{0}00")]
+        public void APriceIsShownToTheNearestCent(double value, string shown)
+        {
+            Assert.Equal("$" + string.Format(shown, ObdeVan.ObdeVan.Config.DecimalSep), ObdeVan.ObdeVan.Config.ToPrice(value, "$"));
+        }
     }
 }

@@ -2784,6 +2784,7 @@ namespace TelbeLia.Utilities
         {
             string res = string.Empty;
 
+            value = Math.Round(value, 2, MidpointRounding.ToEven);
             double remainedValue = Math.Round(value, 0, MidpointRounding.ToEven);
 
             if (remainedValue > value)
@@ -2821,7 +2822,7 @@ namespace TelbeLia.Utilities
 
             modulator = Math.Round(modulator, 2, MidpointRounding.ToEven);
 
-            string modulatorStr = ((int)(modulator * 100)).ToString().PadLeft(2, '0');
+            string modulatorStr = ((int)Math.Round(modulator * 100)).ToString().PadLeft(2, '0');
 
             res = res + ObdeVan.ObdeVan.Config.DecimalSep + modulatorStr;
 
