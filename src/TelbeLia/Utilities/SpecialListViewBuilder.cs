@@ -25,7 +25,7 @@ namespace TelbeLia.Utilities
 				int[] diplayIndices = null;
 				IntPtr order = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(int)) * list_view.Columns.Count);
 				if (Win32Api.SendMessage(list_view.Handle, Win32Api.WindowMessages.LVM_GETCOLUMNORDERARRAY, 
-					(uint)list_view.Columns.Count, (uint)order.ToInt32()) != 0)
+					(uint)list_view.Columns.Count, (uint)order.ToInt64()) != 0)
 				{
 					diplayIndices = new int[list_view.Columns.Count];
 					Marshal.Copy(order, diplayIndices, 0, list_view.Columns.Count);
