@@ -35,10 +35,13 @@ namespace TelbeLia.Controls
 		ICONINFO iconInfo;
 		/// <summary>
 		/// Builds from whatever iconInfo currently holds, so callers must fill all of its fields
-		/// first. The previous managed Cursor is disposed before it is replaced.
+		/// first. The previous icon handle is destroyed and the previous managed Cursor is disposed
+		/// before they are replaced.
 		/// </summary>
 		private void Create()
 		{
+			if (handle != IntPtr.Zero)
+				DestroyIcon(handle);
 			handle = CreateIconIndirect(ref iconInfo);
 			DeleteObject(iconInfo.hbmMask);
 			DeleteObject(iconInfo.hbmColor);
