@@ -181,6 +181,10 @@ namespace TelbeLia.Database
 				if (!this.ReadParam(PROFILE_DIRNAME, ref sparam)) return false;
 				config.ProfileFolder = sparam;
 
+				sparam = ((int)AutoTrimTypes.Leave).ToString();
+				if (!this.ReadParam(AUTO_TRIM_TYPE, ref sparam)) return false;
+				config.AutoTrimType = (AutoTrimTypes) Convert.ToInt32(sparam);
+
 				sparam = ".\\Effects";
 
 				if (!this.ReadParam(EFFECT_DIRNAME, ref sparam)) return false;
