@@ -4,7 +4,7 @@
  * them, and records in the static MY_SQL_DRIVER whether the connected driver is MyODBC; the static
  * ConnectionTimeout applies to every later Open. A version row in the database drives the schema
  * upgrade: MakeVersion5_3 reads it and, if it is 5.0.x below 5.0.3, runs Update_Version5_3. That
- * method adds columns and indexes and then writes 5.3.0, so the upgrade runs only once. Open must
+ * method adds columns and indexes and writes 5.3.0 only when all of them succeeded. Open must
  * be called before any other member uses the connection.
  */
 using System;
@@ -198,6 +198,7 @@ namespace TelbeLia.Database
         public void Update_Version5_3()
         {
             string commandStr = "";
+            bool ok = true;
             // All statements run through a DBTable on this instance's connection, so Open must
             // have succeeded first.
             DBTable table = new DBTable(this.Handle);
@@ -206,79 +207,80 @@ namespace TelbeLia.Database
             // after one added just before them, such as School_Composite_Name after
             // Class_Composite_Id, so the order of these statements must be kept.
             commandStr = "ALTER TABLE Segment_Order ADD Class_Composite_Id INTEGER NOT NULL AFTER Photo_Date";
-            table.RunCommand(commandStr);
+            ok &= table.RunCommand(commandStr);
 
             commandStr = "ALTER TABLE Segment_Order ADD School_Composite_Name VARCHAR(255) NOT NULL AFTER Class_Composite_Id";
-            table.RunCommand(commandStr);
+            ok &= table.RunCommand(commandStr);
 
             commandStr = "ALTER TABLE Segment_Class ADD Composite_Name VARCHAR(255) NOT NULL AFTER Group_File_Id";
-            table.RunCommand(commandStr);
+            ok &= table.RunCommand(commandStr);
 
             commandStr = "ALTER TABLE Segment_Person ADD person_type INTEGER NOT NULL AFTER Person_Id";
-            table.RunCommand(commandStr);
+            ok &= table.RunCommand(commandStr);
 
             commandStr = "ALTER TABLE Segment_Person ADD TC_Numbers VARCHAR(255) NOT NULL AFTER Rolls";
-            table.RunCommand(commandStr);
+            ok &= table.RunCommand(commandStr);
 
             commandStr = "ALTER TABLE Special_Photo ADD Base_Template INTEGER NOT NULL DEFAULT 1 AFTER Special_Type_Id";
-            table.RunCommand(commandStr);
+            ok &= table.RunCommand(commandStr);
 
             commandStr = "ALTER TABLE Special_Photo ADD Output_Set_Id INTEGER NOT NULL DEFAULT 0 AFTER Base_Template";
-            table.RunCommand(commandStr);
+            ok &= table.RunCommand(commandStr);
 
             // Indexes come after the columns they cover; run earlier, they would name
             // Base_Template and Output_Set_Id before those columns exist.
             commandStr = "CREATE INDEX Special_Photo_Index5 ON Special_Photo (Template_Type, Base_Template)";
-            table.RunCommand(commandStr);
+            ok &= table.RunCommand(commandStr);
 
             commandStr = "CREATE INDEX Special_Photo_Index6 ON Special_Photo (Template_Type, Output_Set_Id)";
-            table.RunCommand(commandStr);
+            ok &= table.RunCommand(commandStr);
 
             commandStr = "ALTER TABLE Index_Page ADD Template_Type INTEGER NOT NULL DEFAULT 1 AFTER Template_Id";
-            table.RunCommand(commandStr);
+            ok &= table.RunCommand(commandStr);
 
             commandStr = "ALTER TABLE Index_Page ADD Segment_Id INTEGER NOT NULL AFTER Template_Type";
-            table.RunCommand(commandStr);
+            ok &= table.RunCommand(commandStr);
 
             commandStr = "ALTER TABLE Index_Page ADD Sub_Segment_Id INTEGER NOT NULL AFTER Segment_Id";
-            table.RunCommand(commandStr);
+            ok &= table.RunCommand(commandStr);
 
             commandStr = "ALTER TABLE Index_Page ADD Special_Type_Id INTEGER NOT NULL AFTER Sub_Segment_Id";
-            table.RunCommand(commandStr);
+            ok &= table.RunCommand(commandStr);
 
             commandStr = "ALTER TABLE Index_Page ADD Base_Template INTEGER NOT NULL DEFAULT 1 AFTER Special_Type_Id";
-            table.RunCommand(commandStr);
+            ok &= table.RunCommand(commandStr);
 
             commandStr = "ALTER TABLE Index_Page ADD Output_Set_Id INTEGER NOT NULL DEFAULT 0 AFTER Base_Template";
-            table.RunCommand(commandStr);
+            ok &= table.RunCommand(commandStr);
 
             commandStr = "ALTER TABLE Index_Page ADD Width DOUBLE NOT NULL AFTER Name";
-            table.RunCommand(commandStr);
+            ok &= table.RunCommand(commandStr);
 
             commandStr = "ALTER TABLE Index_Page ADD Height DOUBLE NOT NULL AFTER Width";
-            table.RunCommand(commandStr);
+            ok &= table.RunCommand(commandStr);
 
             commandStr = "CREATE INDEX Index_Page_Index2 ON Index_Page (Template_Type, Width, Height)";
-            table.RunCommand(commandStr);
+            ok &= table.RunCommand(commandStr);
 
             commandStr = "CREATE INDEX Index_Page_Index3 ON Index_Page (Template_Type, Segment_Id)";
-            table.RunCommand(commandStr);
+            ok &= table.RunCommand(commandStr);
 
             commandStr = "CREATE INDEX Index_Page_Index4 ON Index_Page (Template_Type, Special_Type_Id)";
-            table.RunCommand(commandStr);
+            ok &= table.RunCommand(commandStr);
 
             commandStr = "CREATE INDEX Index_Page_Index5 ON Index_Page (Template_Type, Base_Template)";
-            table.RunCommand(commandStr);
+            ok &= table.RunCommand(commandStr);
 
             commandStr = "CREATE INDEX Index_Page_Index6 ON Index_Page (Template_Type, Output_Set_Id)";
-            table.RunCommand(commandStr);
+            ok &= table.RunCommand(commandStr);
 
             commandStr = "ALTER TABLE Job ADD Parent_Id INTEGER NOT NULL DEFAULT 0 AFTER Job_Id";
-            table.RunCommand(commandStr);
+            ok &= table.RunCommand(commandStr);
 
-            // The RunCommand results are not checked, so the version is written once every
-            // statement has been attempted.
-            SetDataDataBaseVerdion("5.3.0");
+            // Every statement is attempted; the version is written only when all of them
+            // succeeded, so an incomplete upgrade is run again.
+            if (ok)
+                SetDataDataBaseVerdion("5.3.0");
         }
 
         /// <summary>
