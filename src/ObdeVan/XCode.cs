@@ -333,7 +333,7 @@ namespace ObdeVan
                     page = Marshal.AllocHGlobal(4);
                 else
                     page = MPGL_LoadPage(pwzPck);
-                TelbeLia.Files.LogWriter.WriteLog("Memory_Trace", "LoadPage(" + pwzPckPath + ") returned " + page.ToInt32(), 1);
+                TelbeLia.Files.LogWriter.WriteLog("Memory_Trace", "LoadPage(" + pwzPckPath + ") returned " + page.ToInt64(), 1);
                 if (page != System.IntPtr.Zero)
                 {
                     m_openPages.Add(page);
@@ -539,7 +539,7 @@ namespace ObdeVan
             internal XCodeElementInfo Clone()
             {
                 return new XCodeElementInfo() { ElementIndex = this.m_elementIndex, m_elementType = this.m_elementType , m_fileName = this.m_fileName , 
-                m_heigth = this.m_heigth, m_parentPage = new System.IntPtr(this.m_parentPage.ToInt32()), m_posX = this.m_posX, m_posY = this.m_posY, m_width = this.m_width };
+                m_heigth = this.m_heigth, m_parentPage = new System.IntPtr(this.m_parentPage.ToInt64()), m_posX = this.m_posX, m_posY = this.m_posY, m_width = this.m_width };
             }
 
             public override string ToString()
@@ -1087,7 +1087,7 @@ namespace ObdeVan
                         Thread.Sleep(500);
                 }
 
-                return true;
+                return process == null || process.ExitCode == 0;
             }
             catch (Exception ex)
             {
@@ -1204,7 +1204,7 @@ namespace ObdeVan
                 
                 msg += "\r\nTime that process ran: " + (DateTime.Now - runStart).ToString();
 
-                ret = Directory.Exists(destinationDirectory);
+                ret = (process == null || process.ExitCode == 0) && Directory.Exists(destinationDirectory);
             }
             catch (Exception ex)
             {

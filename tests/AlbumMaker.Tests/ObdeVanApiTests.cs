@@ -145,5 +145,14 @@ namespace AlbumMaker.Tests
             Assert.Equal(expectedCode, code);
             Assert.False(string.IsNullOrEmpty(message));
         }
+
+        [Fact]
+        public void ACopiedPageElementStaysOnItsPage()
+        {
+            IntPtr page = ObdeVan.XCode.LoadPage(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TemplateSets", "Classic", "TwoPictures", "TwoPictures.pck"));
+            TelbeLia.Files.TmplFileElement element = new TelbeLia.Files.TmplFileElement(ObdeVan.XCode.GetElementInfo(page, 0));
+            Assert.Equal(page, element.Clone().BaseElement.ParentPage);
+            ObdeVan.XCode.ClosePage(page);
+        }
     }
 }
