@@ -578,5 +578,18 @@ namespace AlbumMaker.Tests
                 Assert.Equal(album.Pages.Count, pages);
             }
         }
+
+        [Fact]
+        public void ACopiedPageHasAPageOfItsOwn()
+        {
+            TemplateFileSingle page = new TemplateFileSingle(), copy = new TemplateFileSingle();
+            Assert.True(page.ReadTemplate(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TemplateSets", "Classic", "TwoPictures", "TwoPictures.pck")));
+            copy.Copy(page);
+            Assert.Contains(copy.GL_PageMem, ObdeVan.XCode.OpenPages);
+            Assert.NotEqual(page.GL_PageMem, copy.GL_PageMem);
+            copy.Clean();                   // closing the copy leaves the page it was copied from open
+            Assert.Contains(page.GL_PageMem, ObdeVan.XCode.OpenPages);
+            page.Clean();
+        }
     }
 }

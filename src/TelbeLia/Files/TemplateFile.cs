@@ -170,8 +170,8 @@ namespace TelbeLia.Files
 			m_bg.Copy(file.BgElement);
 
 
-			//create new instance for the internal var & copy the content, let the user to call 'WritePage'
-			m_gl_pageMem = new IntPtr(file.m_gl_pageMem.ToInt32()); 
+			//create new instance for the internal var from the page's file (its content as last read or written), let the user to call 'WritePage'
+			m_gl_pageMem = file.m_gl_pageMem == IntPtr.Zero ? IntPtr.Zero : ObdeVan.XCode.LoadPage(file.m_gl_pagePath);
 			m_gl_pagePath = file.m_gl_pagePath;
 			return;
 		}
