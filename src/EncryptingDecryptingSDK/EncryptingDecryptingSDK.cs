@@ -74,6 +74,7 @@ namespace EncryptingDecryptingSDK
             if(ret = (fileStream.Read(len, 0, len.Length) == len.Length))
             {
                 int lenVal = BitConverter.ToInt32(len, 0);
+                if (lenVal < 0 || lenVal > fileStream.Length - fileStream.Position) return false;
 
                 byte[] readedBytes = new byte[lenVal];
 
@@ -95,7 +96,8 @@ namespace EncryptingDecryptingSDK
         {
             string retMark = string.Empty;
             byte[] bytes = null;
-            if(InnerReadBytes(fileStream, ref bytes)) retMark = Encoding.Unicode.GetString(InnerDecrypt(bytes));
+            try { if(InnerReadBytes(fileStream, ref bytes)) retMark = Encoding.Unicode.GetString(InnerDecrypt(bytes)); }
+            catch (CryptographicException) { }
             return retMark;
         }
         #endregion

@@ -34,5 +34,17 @@ namespace AlbumMaker.Tests
             File.Delete(plain);
             File.Delete(output);
         }
+
+        [Fact]
+        public void APictureIsNotTakenForAnEncryptedFile()
+        {
+            var sdk = new EncryptingDecryptingSDK.EncryptingDecryptingSDK();
+            string picture = Path.GetTempFileName();
+            using (var bitmap = new System.Drawing.Bitmap(8, 8))
+                bitmap.Save(picture, System.Drawing.Imaging.ImageFormat.Jpeg);
+
+            Assert.False(sdk.DecryptFileRequired(picture));
+            File.Delete(picture);
+        }
     }
 }
