@@ -406,5 +406,29 @@ namespace AlbumMaker.Tests
                 Assert.Equal("192.168.0.20", control.Address);
             }
         }
+
+        [Fact]
+        public void SavedAlbumOrderKeepsItsFinishings()
+        {
+            string startup = CrossPlatform.OsUtils.ApplicationStartup, folder;
+            CommonData cd = Start(out folder);
+            try
+            {
+                FileAlbumOrder order = new FileAlbumOrder();
+                Assert.True(order.ReadAlbumOrder(cd.LocalConfig.BaseFolder, AlbumNumber, cd.ConfigData.AlbumFolder));
+                order.AlbumOrder.Finishings = new List<TelbeLia.FinishingLogics.FinishingEx> { new TelbeLia.FinishingLogics.FinishingEx("Lamination", "Cover", "",
+                    new List<TelbeLia.FinishingLogics.MethodEx> { new TelbeLia.FinishingLogics.MethodEx("Matte", false, 4.5) }) };
+                Assert.True(order.WriteAlbumOrder(cd.LocalConfig.BaseFolder));
+
+                AlbumOrderData saved = new AlbumOrderData();
+                Assert.True(FileAlbumOrder.ReadAlbumOrder(FileAlbumOrder.GetAlbumOrderFilePath(cd.LocalConfig.BaseFolder, AlbumNumber), saved));
+                Assert.Equal("Lamination", saved.Finishings.Single().Name);
+                Assert.Equal(4.5, saved.Finishings[0].Methods.Single().Price);
+            }
+            finally
+            {
+                End(folder, startup);
+            }
+        }
     }
 }

@@ -485,6 +485,14 @@ namespace TelbeLia.Files
 							albumOrderData.Coupon = coupon;
 						}
 					}
+					else if (string.Compare(paramName, "ALBUM_FINISHING", false) == 0 && string.Compare(paramValue, "BEGIN", false) == 0)
+					{
+						System.Collections.Generic.List<FinishingEx> finishings = new System.Collections.Generic.List<FinishingEx>();
+						if (FinishingEx.ReadFinishingCollection(file, finishings) == true)
+						{
+							albumOrderData.Finishings = finishings;
+						}
+					}
 					else if (string.Compare(paramName, "[SHIPPED_CUSTOMER]", false) == 0)
 						albumOrderData.ShippedCustomers.Add(shippedCustomer = new AlbumShippedCustomer());
 
