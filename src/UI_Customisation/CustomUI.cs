@@ -566,6 +566,7 @@ namespace UI_Customisation
             UnSelectElement();
             if (m_ConfigFile != null)
 				m_ConfigFile.CloseFile();
+			m_Data = null;
 			Text = m_OriginalFormText;
         }
 

@@ -77,5 +77,30 @@ namespace AlbumMaker.Tests
             Assert.Equal(0, timeLine.Controls.Count);
             timeLine.Dispose();
         }
+
+        [Fact]
+        public void ADesignThatFailsToOpenGetsNothingOfThePreviousDesignSavedIntoIt()
+        {
+            // the shipped skin open, then a design whose Data/Config.ini is missing: it does not open, and Save Design writes nothing into it
+            CrossPlatform.OsUtils.ApplicationStartup = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/');
+            MPRAppTexts.Init(Path.Combine(CrossPlatform.OsUtils.ApplicationStartup, "Lang"), "English");
+            List<SkinConfig> skins = SkinConfig.BuildSkinConfigList(AlbumEditorTests.CopyOfShippedData());
+            string broken = Path.Combine(Path.GetTempPath(), "skin-" + Path.GetRandomFileName());
+            Directory.CreateDirectory(Path.Combine(broken, "Data"));
+            Directory.CreateDirectory(Path.Combine(broken, "Skin"));
+
+            Type editorType = typeof(UI_Customisation.UIEditorLoader).Assembly.GetType("UI_Customisation.CustomUI");
+            Form editor = (Form)Activator.CreateInstance(editorType, true);
+            editorType.GetProperty("CurrentSkin").SetValue(editor, new SkinData("Main", skins[0].DataFolder, skins[0].ResourcesFolder), null);
+            editor.Show();
+            editorType.GetProperty("CurrentSkin").SetValue(editor, new SkinData("Broken", Path.Combine(broken, "Data"), Path.Combine(broken, "Skin")), null);
+            editorType.GetMethod("LoadAffiliate", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(editor, null);
+            ((Button)editorType.GetField("m_BinaryCreate", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(editor)).PerformClick();
+            editor.Hide();
+            editor.Dispose();
+
+            Assert.False(File.Exists(Path.Combine(broken, "Skin", "UIConfig.dat")));
+            Directory.Delete(broken, true);
+        }
     }
 }
