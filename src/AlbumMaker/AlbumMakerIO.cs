@@ -4416,6 +4416,7 @@ namespace AlbumMaker
 					{
 						// size not the same = page not the same
 						pageIndexesToRemove.Add(i);
+						continue;
 					}
 
 				}

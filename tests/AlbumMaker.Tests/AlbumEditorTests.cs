@@ -578,5 +578,31 @@ namespace AlbumMaker.Tests
                 Assert.Equal(album.Pages.Count, pages);
             }
         }
+
+        [Fact]
+        public void ResolvingATemplateSetRemovesItsWrongSizedPageOnly()
+        {
+            using (MainForm mainForm = Editor(CopyOfShippedData()))
+            {
+                // two pages, a third of the cover's size and with no page number, then two covers
+                string sets = mainForm.CommonData.ConfigData.TemplateSetFolder;
+                string[] names = { "page_1", "page_2", "Extra", "covers_1", "covers_2" };
+                string albmc = "NAME = Fix\nSIZE_WIDTH = 20\nSIZE_HEIGHT = 20\nBINDING_METHOD = 1\nPAGE_LIST_START\n";
+                foreach (string name in names)
+                {
+                    string from = name.StartsWith("page") ? Path.Combine(sets, "Classic", "OnePicture", "OnePicture.pck") : Path.Combine(sets, "Photobook", "covers_1", "covers_1.pck");
+                    Directory.CreateDirectory(Path.Combine(sets, "Fix", name));
+                    File.Copy(from, Path.Combine(sets, "Fix", name, name + ".pck"));
+                    albmc += "PAGE_START\nPAGE_NAME = " + name + "\nPAGE_TYPE = " + (name.StartsWith("covers") ? 7 : 1) + "\nPAGE_END\n";
+                }
+                File.WriteAllText(Path.Combine(sets, "Fix", "Fix.albmc"), albmc + "PAGE_LIST_END\n", System.Text.Encoding.Unicode);
+
+                Assert.True(mainForm.AlbumIO.ResolveTemplateSet("Fix"));
+                FileTemplateSet set = new FileTemplateSet();
+                Assert.True(set.ReadTemplateSet(sets, "Fix"));
+                Assert.Equal(new[] { "page_1", "page_2", "covers_1", "covers_2" }, set.TemplateSet.Pages.Cast<TemplateSetData.Page>().Select(p => p.Name));
+                Assert.True(File.Exists(Path.Combine(sets, "Fix", "covers_2", "covers_2.pck")));
+            }
+        }
     }
 }
