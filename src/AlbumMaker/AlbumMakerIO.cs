@@ -1762,9 +1762,9 @@ namespace AlbumMaker
                     string fileName = Path.Combine(Path.Combine(m_commonData.ConfigData.AlbumFolder, m_commonData.AlbumData.AlbumTypeData.Name), coverObj.PictureFileName);
 					if (File.Exists(fileName))
 					{
-                        FileStream fs = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.Read);
-						pageData.m_image = new Bitmap(fs);
-						fs.Close();
+                        using (FileStream fs = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.Read))
+						using (Bitmap loaded = new Bitmap(fs))
+							pageData.m_image = new Bitmap(loaded);
                     }
                 }
                 catch // just catch
