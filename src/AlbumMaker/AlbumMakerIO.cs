@@ -480,6 +480,8 @@ namespace AlbumMaker
 		{
 
 			ArrayList jobList = ReadJobs();
+			if (jobList == null)
+				return;
 
 			ArrayList opData = new ArrayList();
 
@@ -2089,7 +2091,7 @@ namespace AlbumMaker
 				// read all job ids that relayed on order ID
 				ArrayList jobs = ReadJobs();
 
-				for (int i = 0; i < jobs.Count; i++)
+				for (int i = 0; jobs != null && i < jobs.Count; i++)
 				{
 					JobData jd = jobs[ i ] as JobData;
 
