@@ -2232,7 +2232,12 @@ namespace AlbumMaker
             
             AlbumData.AlbumOrderData = loader.AlbumOrderData;
             
-            ReadOrderPages(true, form, false);
+            if (!ReadOrderPages(true, form, false))
+            {
+                CultureSupport.ShowMessageBox(m_lastError, ApplicationTexts.Global.Text(2));
+                m_commonData.AlbumData = null;
+                return false;
+            }
 
             if (!ReadAlbumTemplateSet())
             {
@@ -2288,7 +2293,12 @@ namespace AlbumMaker
 
             AlbumData.AlbumOrderData = loader.AlbumOrderData;
 
-            ReadOrderPages(true, form, false);
+            if (!ReadOrderPages(true, form, false))
+            {
+                CultureSupport.ShowMessageBox(m_lastError, ApplicationTexts.Global.Text(2));
+                m_commonData.AlbumData = null;
+                return false;
+            }
 
             if (!ReadAlbumTemplateSet())
 			{
@@ -2329,7 +2339,12 @@ namespace AlbumMaker
 
             AlbumData.AlbumOrderData = loader.AlbumOrderData;
 
-            ReadOrderPages(true, form, false);
+            if (!ReadOrderPages(true, form, false))
+            {
+                CultureSupport.ShowMessageBox(m_lastError, ApplicationTexts.Global.Text(2));
+                m_commonData.AlbumData = null;
+                return false;
+            }
 
             if (!ReadAlbumTemplateSet())
             {
