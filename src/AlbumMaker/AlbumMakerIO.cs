@@ -480,6 +480,8 @@ namespace AlbumMaker
 		{
 
 			ArrayList jobList = ReadJobs();
+			if (jobList == null)
+				return;
 
 			ArrayList opData = new ArrayList();
 
@@ -1762,9 +1764,9 @@ namespace AlbumMaker
                     string fileName = Path.Combine(Path.Combine(m_commonData.ConfigData.AlbumFolder, m_commonData.AlbumData.AlbumTypeData.Name), coverObj.PictureFileName);
 					if (File.Exists(fileName))
 					{
-                        FileStream fs = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.Read);
-						pageData.m_image = new Bitmap(fs);
-						fs.Close();
+                        using (FileStream fs = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.Read))
+						using (Bitmap loaded = new Bitmap(fs))
+							pageData.m_image = new Bitmap(loaded);
                     }
                 }
                 catch // just catch
@@ -2089,7 +2091,7 @@ namespace AlbumMaker
 				// read all job ids that relayed on order ID
 				ArrayList jobs = ReadJobs();
 
-				for (int i = 0; i < jobs.Count; i++)
+				for (int i = 0; jobs != null && i < jobs.Count; i++)
 				{
 					JobData jd = jobs[ i ] as JobData;
 
@@ -2230,7 +2232,12 @@ namespace AlbumMaker
             
             AlbumData.AlbumOrderData = loader.AlbumOrderData;
             
-            ReadOrderPages(true, form, false);
+            if (!ReadOrderPages(true, form, false))
+            {
+                CultureSupport.ShowMessageBox(m_lastError, ApplicationTexts.Global.Text(2));
+                m_commonData.AlbumData = null;
+                return false;
+            }
 
             if (!ReadAlbumTemplateSet())
             {
@@ -2286,7 +2293,12 @@ namespace AlbumMaker
 
             AlbumData.AlbumOrderData = loader.AlbumOrderData;
 
-            ReadOrderPages(true, form, false);
+            if (!ReadOrderPages(true, form, false))
+            {
+                CultureSupport.ShowMessageBox(m_lastError, ApplicationTexts.Global.Text(2));
+                m_commonData.AlbumData = null;
+                return false;
+            }
 
             if (!ReadAlbumTemplateSet())
 			{
@@ -2327,7 +2339,12 @@ namespace AlbumMaker
 
             AlbumData.AlbumOrderData = loader.AlbumOrderData;
 
-            ReadOrderPages(true, form, false);
+            if (!ReadOrderPages(true, form, false))
+            {
+                CultureSupport.ShowMessageBox(m_lastError, ApplicationTexts.Global.Text(2));
+                m_commonData.AlbumData = null;
+                return false;
+            }
 
             if (!ReadAlbumTemplateSet())
             {
@@ -4416,6 +4433,7 @@ namespace AlbumMaker
 					{
 						// size not the same = page not the same
 						pageIndexesToRemove.Add(i);
+						continue;
 					}
 
 				}
