@@ -145,5 +145,103 @@ namespace AlbumMaker.Tests
             Assert.Equal(expectedCode, code);
             Assert.False(string.IsNullOrEmpty(message));
         }
+
+        /// <summary>The album opened and its ordering prepared, once change has set up the copy of the data.</summary>
+        private static TelbeLia.Utilities.OrderAlbumControl Ordering(Action<string> change, out string data)
+        {
+            data = InitDataOnACopy();
+            int code;
+            string message;
+            Assert.Equal("True", Run("ObdeVan.ObdeVan|Config:RefreshAlbumOrderList", null, out code, out message));
+            Assert.Equal("True", Run("ObdeVan.ObdeVan|Config:OpenAlbum", new object[] { "754BW4UU" }, out code, out message));
+            change(data);
+            TelbeLia.Utilities.OrderAlbumControl ordering = ObdeVan.ObdeVan.Config.OrderAlbumCtrl;
+            Assert.True(ordering.PrepareForOrdering(), CrossPlatform.Tracer.GetLastError());
+            return ordering;
+        }
+
+        /// <summary>The page's settings, read and sent back as the page's script does, after edit has changed them.</summary>
+        private static void PageSetsTheSettings(TelbeLia.Utilities.OrderAlbumControl ordering, Action<TelbeLia.Utilities.JavaScript.DataObjects.JSOrderingSettings> edit)
+        {
+            var settings = new TelbeLia.Utilities.JavaScript.DataObjects.JSOrderingSettings();
+            System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+            typeof(TelbeLia.Utilities.OrderAlbumControl).GetMethod("JS_GetOrderingSettings", flags).Invoke(ordering, new object[] { settings });
+            edit(settings);
+            typeof(TelbeLia.Utilities.OrderAlbumControl).GetMethod("JS_SetOrderingSettings", flags).Invoke(ordering, new object[] { settings });
+        }
+
+        [Fact]
+        public void ShipmentsTheSettingsBringAreKeptWithoutShipmentGroups()
+        {
+            string data;
+            TelbeLia.Utilities.OrderAlbumControl ordering = Ordering(to =>
+            {
+                File.Delete(Path.Combine(to, "sdata.dat"));   // the shipments of Prices.dat only
+                ObdeVan.ObdeVan.Config.CommonData.LocalConfig.AllowOrderShipment = true;
+            }, out data);
+            Assert.True(ordering.InitNewShipment(), CrossPlatform.Tracer.GetLastError());
+            PageSetsTheSettings(ordering, settings => Assert.Single(settings.ShipmentsList));
+            Assert.Equal(1, ordering.ShipmentCount);
+            Remove(data);
+        }
+
+        [Fact]
+        public void ThePickupPointChosenInTheSecondTableIsOrdered()
+        {
+            string data;
+            TelbeLia.Utilities.OrderAlbumControl ordering = Ordering(to =>
+            {
+                // the lab's pickup points in two tables
+                var points = new System.Data.DataSet();
+                points.ReadXml(Path.Combine(to, "PickupPoints.dat"));
+                System.Data.DataTable shops = points.Tables[0].Clone();
+                shops.TableName = "Shops";
+                shops.Rows.Add("South shop", "4 South Rd", "Town", "555-0103", "9-17");
+                points.Tables.Add(shops);
+                points.WriteXml(Path.Combine(to, "PickupPoints.dat"), System.Data.XmlWriteMode.WriteSchema);
+                ObdeVan.ObdeVan.Config.CommonData.LocalConfig.AllowOrderSelfPickupPoints = true;
+            }, out data);
+            PageSetsTheSettings(ordering, settings =>
+            {
+                settings.SelectedShipment = false;
+                settings.SelectedPickupPointTableIndex = 1;
+                settings.SelectedPickupPointIndex = 0;
+            });
+            ordering.Refresh();
+            Assert.Equal("South shop", ordering.AlbumOrder.PickupPoints[0].Items[0].Value);
+            Remove(data);
+        }
+
+        [Fact]
+        public void OrderingIsPreparedWhenThePricesAreNotLoaded()
+        {
+            string data;
+            Ordering(to =>
+            {
+                File.Delete(Path.Combine(to, "sdata.dat"));
+                ObdeVan.ObdeVan.Config.CommonData.LocalConfig.AllowOrderShipment = true;
+                ObdeVan.ObdeVan.Config.CommonData.Prices = null;   // not loaded
+            }, out data);
+            Assert.NotNull(ObdeVan.ObdeVan.Config.CommonData.Prices);   // empty prices in their place
+            Remove(data);
+        }
+
+        [Fact]
+        public void OrderingPreparedAgainShipsByTheUpdatedPrices()
+        {
+            string data;
+            TelbeLia.Utilities.OrderAlbumControl ordering = Ordering(to =>
+            {
+                File.Delete(Path.Combine(to, "sdata.dat"));
+                ObdeVan.ObdeVan.Config.CommonData.LocalConfig.AllowOrderShipment = true;
+            }, out data);
+            // the lab's price update, then the ordering again
+            Assert.True(ObdeVan.ObdeVan.Config.CommonData.ReadPrices());
+            ((TelbeLia.Objects.ShipmentPriceData)ObdeVan.ObdeVan.Config.CommonData.Prices.ShipmentPrices[0]).Price = 9.5;
+            Assert.True(ordering.PrepareForOrdering(), CrossPlatform.Tracer.GetLastError());
+            Assert.True(ordering.InitNewShipment(), CrossPlatform.Tracer.GetLastError());
+            Assert.Equal(9.5, ordering.CurrentShipmentData.Price);
+            Remove(data);
+        }
     }
 }

@@ -294,7 +294,7 @@ namespace TelbeLia.Utilities
                     }
                     else
                     {
-                        m_albumOrder.Shipment = ObdeVan.ObdeVan.Config.CommonData.Prices.ShipmentPrices.Count > 0;
+                        m_albumOrder.Shipment = ObdeVan.ObdeVan.Config.CommonData.Prices != null && ObdeVan.ObdeVan.Config.CommonData.Prices.ShipmentPrices.Count > 0;
                     }
                 }
                 else
@@ -350,6 +350,7 @@ namespace TelbeLia.Utilities
                 // ======================== //
 
                 System.Collections.ArrayList shipments = ObdeVan.ObdeVan.Config.CommonData.Prices.ShipmentPrices;
+                m_ShipmentObjects.Clear();
                 for (int i = 0; i < shipments.Count; i++)
                 {
                     TelbeLia.Objects.ShipmentPriceData ship =
@@ -668,7 +669,7 @@ namespace TelbeLia.Utilities
             if (orderingSettings.SelectedPickupPointTableIndex >= 0 && 
                 orderingSettings.SelectedPickupPointTableIndex < m_pickupPoints.Tables.Count)
             {
-                SetIntProp("5_PickupSelectedIndex", orderingSettings.SelectedPickupPointIndex);
+                SetIntProp("5_PickupSelectedTable", orderingSettings.SelectedPickupPointTableIndex);
 
                 if (orderingSettings.SelectedPickupPointIndex >= 0 &&
                     orderingSettings.SelectedPickupPointIndex < m_pickupPoints.Tables[orderingSettings.SelectedPickupPointTableIndex].Rows.Count)
@@ -705,11 +706,12 @@ namespace TelbeLia.Utilities
                                                                 orderingSettings.ShipmentsList);
 
             // set m_ShipmentMethod
-            m_ShipmentMethods.Clear();
             m_ShipmentMethodsGroups.Clear();
 
             if (HasAdvShipments)
             {
+                m_ShipmentMethods.Clear();
+
                 for (int i = 0; i < orderingSettings.ShipmentsList.Count; i++)
                 {
                     bool found = false;
@@ -739,6 +741,10 @@ namespace TelbeLia.Utilities
                         retVal.Add(new JavaScript.DataObjects.JSErrorData(JavaScript.DataObjects.JSErrorData.ErrorType.INPUT_ERROR, JavaScript.DataObjects.JSErrorData.SubErrorType.MISMATCH_ERROR, "JSOrderingSettings.ShipmentsList", "ShipmentsList[" + i + "].AdvShipmentMethodId: '" + (orderingSettings.ShipmentsList[i].AdvShipmentMethodId) + "' does not exist"));
                     }
                 }
+            }
+            else
+            {
+                m_ShipmentMethodsGroups.AddRange(new int[m_ShipmentMethods.Count]);
             }
 
             string tmp = CrossPlatform.Tracer.GetLastError();
