@@ -578,5 +578,16 @@ namespace AlbumMaker.Tests
                 Assert.Equal(album.Pages.Count, pages);
             }
         }
+
+        [Fact]
+        public void OwnersSavedAsAnEmptyListAreNotLoadedAgain()
+        {
+            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            OwnersUtil.SaveOwners(new List<ContactData> { new ContactData { Number = "1000", Company = "Lab" } }, file);
+            Assert.Single(OwnersUtil.LoadOwners(file));
+            OwnersUtil.SaveOwners(new List<ContactData>(), file);   // the last owner removed
+            Assert.Empty(OwnersUtil.LoadOwners(file));
+            File.Delete(file);
+        }
     }
 }

@@ -178,6 +178,10 @@ namespace TelbeLia.Utilities
 
                     fileXML.Close();
                 }
+                else if(File.Exists(fileName))
+                {
+                    File.Delete(fileName);
+                }
 
                 if(!String.IsNullOrEmpty(tempFileName) && File.Exists(tempFileName))
                 {
