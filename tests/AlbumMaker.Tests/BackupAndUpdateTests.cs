@@ -270,5 +270,14 @@ namespace AlbumMaker.Tests
                 }
             }
         }
+
+        [Fact]
+        public void ACommandRunByNameTakesANullArgument()
+        {
+            // as FTPAgent runs its FTP commands: by name, the method found by its arguments' types
+            System.Collections.Generic.List<string> names = new System.Collections.Generic.List<string>();
+            GeneralUtilities.InvokeCommand(names, "Add", new object[] { null });
+            Assert.Equal(new string[] { null }, names);
+        }
     }
 }

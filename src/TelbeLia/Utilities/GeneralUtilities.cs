@@ -35,7 +35,7 @@ namespace TelbeLia.Utilities
 				argIds = new Type[CommandParameters.Length];
 				for (int i = 0; i < CommandParameters.Length; i++ )
 				{
-					argIds[i] = CommandParameters[i].GetType();
+					argIds[i] = CommandParameters[i] == null ? null : CommandParameters[i].GetType();
 				}
 			}
 			else
@@ -43,7 +43,10 @@ namespace TelbeLia.Utilities
 				argIds = new Type[0];
 			}
 
-			MethodInfo mi = type.GetMethod(CommandName, argIds);
+			// a null argument has no type: any method of the name whose parameter there takes null
+			MethodInfo mi = Array.IndexOf(argIds, null) < 0 ? type.GetMethod(CommandName, argIds) :
+				Array.Find(type.GetMethods(), m => m.Name == CommandName && m.GetParameters().Length == argIds.Length &&
+					Array.TrueForAll(m.GetParameters(), p => argIds[p.Position] == null ? !p.ParameterType.IsValueType : p.ParameterType.IsAssignableFrom(argIds[p.Position])));
 			if (mi == null)
 				return null;
 			object result = null;
