@@ -281,7 +281,7 @@ namespace TelbeLia.Utilities
 			try
 			{
 			WriteHTMLHeader(ApplicationTexts.Global.Text(5123),writer);
-			WriteBarcode(orderid.ToString(),fileName,writer);
+			WriteBarcode(orderData.Number,fileName,writer);
 			WriteDate(System.DateTime.Now,writer);
 			WriteReportHeader(ApplicationTexts.Global.Text(5124),writer);
 			WriteOrderDetailes(orderData.Number,customerData.NameDisplay(),segmentData.PhotoDate,segmentData.GeneralName,writer);
@@ -357,7 +357,7 @@ namespace TelbeLia.Utilities
 			try
 			{
 			WriteHTMLHeader(ApplicationTexts.Global.Text(5123),writer);
-			WriteBarcode(orderid.ToString(),fileName,writer);
+			WriteBarcode(orderData.Number,fileName,writer);
 			WriteDate(System.DateTime.Now,writer);
 			WriteReportHeader(ApplicationTexts.Global.Text(5125),writer);
 			WriteOrderDetailes(orderData.Number,customerData.NameDisplay(),segmentData.PhotoDate,segmentData.GeneralName,writer);
