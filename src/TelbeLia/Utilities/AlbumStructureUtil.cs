@@ -873,7 +873,7 @@ namespace TelbeLia.Utilities
 
 			try
 			{
-				string filePath	= m_baseFolder + OsUtils.DirSepStr + m_albumOrder.OrderData.Number + @"\Pictures\" + element.FileName;
+				string filePath	= m_baseFolder + OsUtils.DirSepStr + m_albumOrder.OrderData.Number + OsUtils.DirSepStr + "Pictures" + OsUtils.DirSepStr + element.FileName;
 
 				if( !File.Exists( filePath ) )
 				{
@@ -936,7 +936,7 @@ namespace TelbeLia.Utilities
 
 				try
 				{
-					image	= m_baseFolder + OsUtils.DirSepStr + m_albumOrder.OrderData.Number + @"\Pictures\" + file;
+					image	= m_baseFolder + OsUtils.DirSepStr + m_albumOrder.OrderData.Number + OsUtils.DirSepStr + "Pictures" + OsUtils.DirSepStr + file;
 
 					if( !File.Exists( image ) )
 					{
