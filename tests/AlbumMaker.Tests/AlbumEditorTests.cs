@@ -617,5 +617,16 @@ namespace AlbumMaker.Tests
                 Assert.True(File.Exists(Path.Combine(sets, "Fix", "covers_2", "covers_2.pck")));
             }
         }
+
+        [Fact]
+        public void OwnersSavedAsAnEmptyListAreNotLoadedAgain()
+        {
+            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            OwnersUtil.SaveOwners(new List<ContactData> { new ContactData { Number = "1000", Company = "Lab" } }, file);
+            Assert.Single(OwnersUtil.LoadOwners(file));
+            OwnersUtil.SaveOwners(new List<ContactData>(), file);   // the last owner removed
+            Assert.Empty(OwnersUtil.LoadOwners(file));
+            File.Delete(file);
+        }
     }
 }
