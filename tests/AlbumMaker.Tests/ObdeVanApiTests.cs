@@ -101,13 +101,8 @@ namespace AlbumMaker.Tests
         [Fact]
         public void OrderingInfoListsTheFinishingMethods()
         {
-            string data = InitDataOnACopy();
-            int code;
-            string message;
-            Assert.Equal("True", Run("ObdeVan.ObdeVan|Config:RefreshAlbumOrderList", null, out code, out message));
-            Assert.Equal("True", Run("ObdeVan.ObdeVan|Config:OpenAlbum", new object[] { "754BW4UU" }, out code, out message));
-            TelbeLia.Utilities.OrderAlbumControl ordering = ObdeVan.ObdeVan.Config.OrderAlbumCtrl;
-            Assert.True(ordering.PrepareForOrdering(), CrossPlatform.Tracer.GetLastError());
+            string data;
+            TelbeLia.Utilities.OrderAlbumControl ordering = Ordering(to => { }, out data);
             // the page's request, as the page's script makes it
             var info = new TelbeLia.Utilities.JavaScript.DataObjects.JSOrderingInfo();
             typeof(TelbeLia.Utilities.OrderAlbumControl).GetMethod("JS_GetOrderingInfo", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
