@@ -2819,6 +2819,7 @@ namespace AlbumMaker
             {
                 for (int j = 0; j < elems.Count && addedPics < picsPerPage && i < picFiles.Count; j++)
                 {
+                    if (elems[j] == null) continue;
                     TmplFileElement picElem = (TmplFileElement)elems[j];
                     if (picElem.Type == TmplFileElement.ElTypes.Pic)
                     {
