@@ -1762,12 +1762,7 @@ namespace AlbumMaker
                 try
                 {
                     string fileName = Path.Combine(Path.Combine(m_commonData.ConfigData.AlbumFolder, m_commonData.AlbumData.AlbumTypeData.Name), coverObj.PictureFileName);
-					if (File.Exists(fileName))
-					{
-                        using (FileStream fs = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.Read))
-						using (Bitmap loaded = new Bitmap(fs))
-							pageData.m_image = new Bitmap(loaded);
-                    }
+					pageData.m_image = ConfigUtil.LoadBitmap(fileName);
                 }
                 catch // just catch
                 {
