@@ -393,13 +393,7 @@ namespace AlbumMaker.Tests
             probe.Start();
             int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
-            byte[] full;
-            using (Bitmap bitmap = new Bitmap(1600, 1200))
-            using (MemoryStream stream = new MemoryStream())
-            {
-                bitmap.Save(stream, ImageFormat.Jpeg);
-                full = stream.ToArray();
-            }
+            byte[] full = File.ReadAllBytes(MakePictures(new Size(1600, 1200))[0].Path);
             // the PhotoShare service hands the full picture at its image address
             using (var service = new System.Net.HttpListener())
             {

@@ -182,15 +182,18 @@ namespace AlbumMaker.Tests
             typeof(TelbeLia.Utilities.OrderAlbumControl).GetMethod("JS_SetOrderingSettings", flags).Invoke(ordering, new object[] { settings });
         }
 
+        /// <summary>Shipment allowed, with the shipments of Prices.dat only.</summary>
+        private static void ShipmentsOfPricesOnly(string to)
+        {
+            File.Delete(Path.Combine(to, "sdata.dat"));
+            ObdeVan.ObdeVan.Config.CommonData.LocalConfig.AllowOrderShipment = true;
+        }
+
         [Fact]
         public void ShipmentsTheSettingsBringAreKeptWithoutShipmentGroups()
         {
             string data;
-            TelbeLia.Utilities.OrderAlbumControl ordering = Ordering(to =>
-            {
-                File.Delete(Path.Combine(to, "sdata.dat"));   // the shipments of Prices.dat only
-                ObdeVan.ObdeVan.Config.CommonData.LocalConfig.AllowOrderShipment = true;
-            }, out data);
+            TelbeLia.Utilities.OrderAlbumControl ordering = Ordering(ShipmentsOfPricesOnly, out data);
             Assert.True(ordering.InitNewShipment(), CrossPlatform.Tracer.GetLastError());
             PageSetsTheSettings(ordering, settings => Assert.Single(settings.ShipmentsList));
             Assert.Equal(1, ordering.ShipmentCount);
@@ -230,8 +233,7 @@ namespace AlbumMaker.Tests
             string data;
             Ordering(to =>
             {
-                File.Delete(Path.Combine(to, "sdata.dat"));
-                ObdeVan.ObdeVan.Config.CommonData.LocalConfig.AllowOrderShipment = true;
+                ShipmentsOfPricesOnly(to);
                 ObdeVan.ObdeVan.Config.CommonData.Prices = null;   // not loaded
             }, out data);
             Assert.NotNull(ObdeVan.ObdeVan.Config.CommonData.Prices);   // empty prices in their place
@@ -242,11 +244,7 @@ namespace AlbumMaker.Tests
         public void OrderingPreparedAgainShipsByTheUpdatedPrices()
         {
             string data;
-            TelbeLia.Utilities.OrderAlbumControl ordering = Ordering(to =>
-            {
-                File.Delete(Path.Combine(to, "sdata.dat"));
-                ObdeVan.ObdeVan.Config.CommonData.LocalConfig.AllowOrderShipment = true;
-            }, out data);
+            TelbeLia.Utilities.OrderAlbumControl ordering = Ordering(ShipmentsOfPricesOnly, out data);
             // the lab's price update, then the ordering again
             Assert.True(ObdeVan.ObdeVan.Config.CommonData.ReadPrices());
             ((TelbeLia.Objects.ShipmentPriceData)ObdeVan.ObdeVan.Config.CommonData.Prices.ShipmentPrices[0]).Price = 9.5;

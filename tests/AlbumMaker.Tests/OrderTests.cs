@@ -101,8 +101,8 @@ namespace AlbumMaker.Tests
             }
         }
 
-        [Fact]
-        public void SavedAlbumOrderKeepsTheShipmentComment()
+        /// <summary>The shipped album order, changed by change, written and read back from its file.</summary>
+        private static AlbumOrderData SavedAndReadBack(Action<AlbumOrderData> change)
         {
             string startup = CrossPlatform.OsUtils.ApplicationStartup, folder;
             CommonData cd = Start(out folder);
@@ -110,13 +110,12 @@ namespace AlbumMaker.Tests
             {
                 FileAlbumOrder order = new FileAlbumOrder();
                 Assert.True(order.ReadAlbumOrder(cd.LocalConfig.BaseFolder, AlbumNumber, cd.ConfigData.AlbumFolder));
-                order.AlbumOrder.Shipment = true;
-                order.AlbumOrder.ShippedCustomers.Add(new AlbumShippedCustomer { Copies = 1, Comment = "Leave at the door" });
+                change(order.AlbumOrder);
                 Assert.True(order.WriteAlbumOrder(cd.LocalConfig.BaseFolder));
 
                 AlbumOrderData saved = new AlbumOrderData();
                 Assert.True(FileAlbumOrder.ReadAlbumOrder(FileAlbumOrder.GetAlbumOrderFilePath(cd.LocalConfig.BaseFolder, AlbumNumber), saved));
-                Assert.Equal("Leave at the door", saved.ShippedCustomers.Last().Comment);
+                return saved;
             }
             finally
             {
@@ -125,29 +124,28 @@ namespace AlbumMaker.Tests
         }
 
         [Fact]
+        public void SavedAlbumOrderKeepsTheShipmentComment()
+        {
+            AlbumOrderData saved = SavedAndReadBack(album =>
+            {
+                album.Shipment = true;
+                album.ShippedCustomers.Add(new AlbumShippedCustomer { Copies = 1, Comment = "Leave at the door" });
+            });
+            Assert.Equal("Leave at the door", saved.ShippedCustomers.Last().Comment);
+        }
+
+        [Fact]
         public void SavedAlbumOrderKeepsItsPickupPoints()
         {
-            string startup = CrossPlatform.OsUtils.ApplicationStartup, folder;
-            CommonData cd = Start(out folder);
-            try
+            AlbumOrderData saved = SavedAndReadBack(album =>
             {
-                FileAlbumOrder order = new FileAlbumOrder();
-                Assert.True(order.ReadAlbumOrder(cd.LocalConfig.BaseFolder, AlbumNumber, cd.ConfigData.AlbumFolder));
-                order.AlbumOrder.PickupPoints.Add(new SelfPickupPointData { Copies = 2 });
-                order.AlbumOrder.PickupPoints.Add(new SelfPickupPointData { Copies = 3 });
-                order.AlbumOrder.PickupPoints[0].Items.Add(new SelfPickupPointData.SelfPickupPointDataItem { Name = "City", Value = "Springfield" });
-                Assert.True(order.WriteAlbumOrder(cd.LocalConfig.BaseFolder));
-
-                AlbumOrderData saved = new AlbumOrderData();
-                Assert.True(FileAlbumOrder.ReadAlbumOrder(FileAlbumOrder.GetAlbumOrderFilePath(cd.LocalConfig.BaseFolder, AlbumNumber), saved));
-                Assert.Empty(saved.ShippedCustomers);
-                Assert.Equal(new[] { 2, 3 }, saved.PickupPoints.Select(p => p.Copies));
-                Assert.Equal("Springfield", saved.PickupPoints[0].Items.Single().Value);
-            }
-            finally
-            {
-                End(folder, startup);
-            }
+                album.PickupPoints.Add(new SelfPickupPointData { Copies = 2 });
+                album.PickupPoints.Add(new SelfPickupPointData { Copies = 3 });
+                album.PickupPoints[0].Items.Add(new SelfPickupPointData.SelfPickupPointDataItem { Name = "City", Value = "Springfield" });
+            });
+            Assert.Empty(saved.ShippedCustomers);
+            Assert.Equal(new[] { 2, 3 }, saved.PickupPoints.Select(p => p.Copies));
+            Assert.Equal("Springfield", saved.PickupPoints[0].Items.Single().Value);
         }
 
         [Fact]
@@ -410,25 +408,10 @@ namespace AlbumMaker.Tests
         [Fact]
         public void SavedAlbumOrderKeepsItsFinishings()
         {
-            string startup = CrossPlatform.OsUtils.ApplicationStartup, folder;
-            CommonData cd = Start(out folder);
-            try
-            {
-                FileAlbumOrder order = new FileAlbumOrder();
-                Assert.True(order.ReadAlbumOrder(cd.LocalConfig.BaseFolder, AlbumNumber, cd.ConfigData.AlbumFolder));
-                order.AlbumOrder.Finishings = new List<TelbeLia.FinishingLogics.FinishingEx> { new TelbeLia.FinishingLogics.FinishingEx("Lamination", "Cover", "",
-                    new List<TelbeLia.FinishingLogics.MethodEx> { new TelbeLia.FinishingLogics.MethodEx("Matte", false, 4.5) }) };
-                Assert.True(order.WriteAlbumOrder(cd.LocalConfig.BaseFolder));
-
-                AlbumOrderData saved = new AlbumOrderData();
-                Assert.True(FileAlbumOrder.ReadAlbumOrder(FileAlbumOrder.GetAlbumOrderFilePath(cd.LocalConfig.BaseFolder, AlbumNumber), saved));
-                Assert.Equal("Lamination", saved.Finishings.Single().Name);
-                Assert.Equal(4.5, saved.Finishings[0].Methods.Single().Price);
-            }
-            finally
-            {
-                End(folder, startup);
-            }
+            AlbumOrderData saved = SavedAndReadBack(album => album.Finishings = new List<TelbeLia.FinishingLogics.FinishingEx> { new TelbeLia.FinishingLogics.FinishingEx("Lamination", "Cover", "",
+                new List<TelbeLia.FinishingLogics.MethodEx> { new TelbeLia.FinishingLogics.MethodEx("Matte", false, 4.5) }) });
+            Assert.Equal("Lamination", saved.Finishings.Single().Name);
+            Assert.Equal(4.5, saved.Finishings[0].Methods.Single().Price);
         }
     }
 }
